@@ -1,0 +1,17 @@
+using Rg.Plugins.Popup.Pages;
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+
+namespace Eco.Views.Popups
+{
+    [XamlCompilation(XamlCompilationOptions.Compile)]
+    public partial class MoreInfoPopup : PopupPage
+    {
+        public MoreInfoPopup()
+        {
+            // Builds the XAML-declared view tree; named elements are null before this call.
+            InitializeComponent();
+        }
+
+    }
+}

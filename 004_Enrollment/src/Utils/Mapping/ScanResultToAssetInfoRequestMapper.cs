@@ -1,0 +1,41 @@
+using DorvoRix.Enums;
+using DorvoRix.Models;
+using DorvoRix.BralaVo.Contracts;
+
+namespace Enrollment.Utils.Mapping
+{
+    /// <summary>
+    /// Fills identifier and scan type; other fields of a passed-in request are left unchanged.
+    /// </summary>
+    public class ScanResultToAssetInfoRequestMapper : IMapper<ScanResult, AssetInfoRequest>
+    {
+        public AssetInfoRequest Map(ScanResult from, AssetInfoRequest to = null)
+        {
+            if (to == null)
+            {
+                to = new AssetInfoRequest();
+            }
+
+            to.Identifier = from.Value;
+            to.ScanType = ScanSourceToAssetInfoScanTypeMapper(from.Source);
+
+            return to;
+        }
+
+        /// <summary>
+        /// NFC is sent as Rfid, and so is any source not listed, so new ScanSource values fall back
+        /// to Rfid.
+        /// </summary>
+        public static AssetInfoScanType ScanSourceToAssetInfoScanTypeMapper(ScanSource from)
+        {
+            return from switch
+            {
+                ScanSource.Rfid => AssetInfoScanType.Rfid,
+                ScanSource.Nfc => AssetInfoScanType.Rfid,
+                ScanSource.BarCode => AssetInfoScanType.BarCode,
+                ScanSource.Qr => AssetInfoScanType.QRCode,
+                _ => AssetInfoScanType.Rfid
+            };
+        }
+    }
+}

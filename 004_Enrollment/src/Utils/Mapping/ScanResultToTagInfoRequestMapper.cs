@@ -1,0 +1,47 @@
+using Enrollment.Models;
+using DorvoRix.Enums;
+using DorvoRix.Models;
+using DorvoRix.BralaVo.Contracts;
+
+namespace Enrollment.Utils.Mapping
+{
+	public class ScanResultToTagInfoRequestMapper : IMapper<ScanResult, TagInfoRequest>
+	{
+		/// <summary>
+		/// Fills the given request in place, or a new one when none is passed.
+		/// </summary>
+		public TagInfoRequest Map(ScanResult from, TagInfoRequest to = null)
+		{
+			if (to == null)
+			{
+				to = new TagInfoRequest();
+			}
+
+			to.Code = from.Value;
+			to.ScanType = ScanSourceToTagInfoScanTypeMapper(from.Source);
+
+			return to;
+		}
+
+
+		/// <summary>
+		/// Keyboard, webview and any unlisted source go out as Scan; camera as Camera; a picked
+		/// file as QRCode.
+		/// </summary>
+		public static AssetInfoScanType ScanSourceToTagInfoScanTypeMapper(ScanSource from)
+		{
+			switch (from)
+			{
+				case ScanSource.PhysicalKeyboard:
+				case ScanSource.Webview:
+					return AssetInfoScanType.Scan;
+				case ScanSource.Camera:
+					return AssetInfoScanType.Camera;
+				case ScanSource.File:
+					return AssetInfoScanType.QRCode;
+				default:
+					return AssetInfoScanType.Scan;
+			}
+		}
+	}
+}

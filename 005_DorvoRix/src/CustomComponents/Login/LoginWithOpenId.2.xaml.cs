@@ -1,0 +1,17 @@
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+
+namespace DorvoRix.CustomComponents.Login
+{
+    [XamlCompilation(XamlCompilationOptions.Compile)]
+    public partial class LoginWithOpenId : ContentView
+    {
+        /// <summary>
+        /// Row visuals are driven by each item's IsSelected via XAML bindings.
+        /// </summary>
+        public LoginWithOpenId()
+        {
+            InitializeComponent();
+        }
+    }
+}

@@ -1,0 +1,13 @@
+namespace DorvoRix.Enums
+{
+    /// <summary>
+    /// Values follow declaration order, Scan = 0 to BadScan = 2, so reordering members changes
+    /// them.
+    /// </summary>
+    public enum SoundType
+    {
+        Scan,
+        GoodScan,
+        BadScan
+    }
+}

@@ -1,0 +1,7 @@
+namespace DorvoRix.Utils.Configuration
+{
+    public class AkavacheOptions
+    {
+        public string DatabaseName { get; set; }
+    }
+}

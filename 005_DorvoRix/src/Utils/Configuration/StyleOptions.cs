@@ -1,0 +1,7 @@
+namespace DorvoRix.Utils.Configuration
+{
+    public class StyleOptions
+    {
+        public string Theme { get; set; }
+    }
+}

@@ -1,0 +1,10 @@
+namespace DorvoRix.Base.Validations.Base
+{
+    public interface IValidity
+    {
+        /// <summary>
+        /// Settable, so the owner writes the result after running its validation rules.
+        /// </summary>
+        bool IsValid { get; set; }
+    }
+}

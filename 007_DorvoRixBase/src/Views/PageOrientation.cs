@@ -1,0 +1,11 @@
+namespace DorvoRix.Base.Views
+{
+    /// <summary>
+    /// Enum values start at zero, so Horizontal is the default orientation.
+    /// </summary>
+    public enum PageOrientation
+    {
+        Horizontal,
+        Vertical
+    }
+}

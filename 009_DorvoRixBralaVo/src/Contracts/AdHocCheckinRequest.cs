@@ -1,0 +1,7 @@
+namespace DorvoRix.BralaVo.Contracts
+{
+    public class AdHocCheckinRequest : TimeIdentificationMo
+    {
+        public string IdentifierValue { get; set; }
+    }
+}

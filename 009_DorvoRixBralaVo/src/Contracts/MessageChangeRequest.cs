@@ -1,0 +1,10 @@
+namespace DorvoRix.BralaVo.Contracts
+{
+    /// <summary>
+    /// Identifies one message to change.
+    /// </summary>
+    public class MessageChangeRequest
+    {
+        public long MessageId { get; set; }
+    }
+}

@@ -1,0 +1,10 @@
+namespace DorvoRix.BralaVo.Contracts
+{
+    /// <summary>
+    /// Site lookup by registration id.
+    /// </summary>
+    public class SiteScanRequest
+    {
+        public string RszRegistrationId { get; set; }
+    }
+}

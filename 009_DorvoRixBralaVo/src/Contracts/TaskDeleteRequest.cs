@@ -1,0 +1,10 @@
+namespace DorvoRix.BralaVo.Contracts
+{
+    /// <summary>
+    /// Task to delete.
+    /// </summary>
+    public class TaskDeleteRequest
+    {
+        public long TaskId { get; set; }
+    }
+}

@@ -1,0 +1,9 @@
+using System;
+
+namespace DorvoRix.BralaVo.Utils
+{
+    public class TokenChangedEventArgs : EventArgs
+    {
+        public string Token { get; set; }
+    }
+}

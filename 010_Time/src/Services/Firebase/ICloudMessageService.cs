@@ -1,0 +1,15 @@
+using System;
+
+namespace Time.Services.Firebase
+{
+    /// <summary>
+    /// MessageReceived carries the incoming message payload as a string.
+    /// </summary>
+    public interface ICloudMessageService
+	{
+		event EventHandler<string> MessageReceived;
+
+		void InvokeUpdate();
+
+	}
+}

@@ -1,0 +1,48 @@
+using System;
+using DorvoRix.Base.Interfaces;
+using DorvoRix.Base.Views.Popups;
+using DorvoRix.BralaVo.Contracts;
+using Time.ViewModels.Popups;
+using Xamarin.Forms.Xaml;
+
+namespace Time.Views.Popups
+{
+    [XamlCompilation(XamlCompilationOptions.Compile)]
+    public partial class SuggestedMomentsView : DorvoRix.Base.Views.Popups.PreferedOrientationPopup
+    {
+        /// <summary>
+        /// onConfirm receives the tapped moment and a flag saying whether its start or its end was
+        /// picked; the XAML item frames reach FromCommand and ToCommand through this view model.
+        /// </summary>
+        public SuggestedMomentsView(Action<UnitMomentMo, bool> onConfirm)
+        {
+            InitializeComponent();
+
+            BindingContext = new SuggestedMomentsViewModel(onConfirm);
+        }
+
+        protected override void OnAppearing()
+        {
+            base.OnAppearing();
+
+            if (BindingContext is IPageAppearing vm)
+            {
+                vm.OnAppearing();
+            }
+        }
+
+        /// <summary>
+        /// The view model is told before the base popup handles disappearing, the reverse of the
+        /// appearing order.
+        /// </summary>
+        protected override void OnDisappearing()
+        {
+            if (BindingContext is IPageAppearing vm)
+            {
+                vm.OnDisappearing();
+            }
+
+            base.OnDisappearing();
+        }
+    }
+}

@@ -1,0 +1,31 @@
+using DorvoRix.Base.Interfaces;
+using Time.ViewModels.StatusSelection;
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+
+namespace Time.Views.StatusSelection
+{
+    [XamlCompilation(XamlCompilationOptions.Compile)]
+    public partial class SetStatusDetailsView : ContentPage
+    {
+        public SetStatusDetailsView()
+        {
+            InitializeComponent();
+            BindingContext = new SetStatusDetailsViewModel();
+        }
+
+        protected override void OnAppearing()
+        {
+            base.OnAppearing();
+            // Skipped if the binding context was replaced by one without IPageAppearing.
+            if (BindingContext is IPageAppearing b) b.OnAppearing();
+        }
+
+        protected override void OnDisappearing()
+        {
+            // The model is told before the base teardown, the reverse of the appearing order.
+            if (BindingContext is IPageAppearing b) b.OnDisappearing();
+            base.OnDisappearing();
+        }
+    }
+}
