@@ -133,7 +133,7 @@ namespace DorvoRix.BralaVo
         /// 503 se il gateway è disabilitato.
         /// 5xx o timeout se il server è down o qualsiasi altra eccezione
         /// </summary>
-        public async Task<(BralaVoResponse, CheckinMo)> GetTimeCheckinDetails(long checkinId)
+        public async Task<(BralaVoResponse response, CheckinMo result)> GetTimeCheckinDetails(long checkinId)
         {
             try
             {
@@ -163,7 +163,7 @@ namespace DorvoRix.BralaVo
         /// Se il gateway è disabilitato allora risponderà con 503.
         /// Se il server è down o qualsiasi altra eccezione risponderà con 5xx o timeout.
         /// </summary>
-        public async Task<(BralaVoResponse, TimeCheckinStateResponse)> GetTimeCheckinState(TimeCheckinStateRequest request)
+        public async Task<(BralaVoResponse response, TimeCheckinStateResponse checkinState)> GetTimeCheckinState(TimeCheckinStateRequest request)
         {
             try
             {
@@ -192,7 +192,7 @@ namespace DorvoRix.BralaVo
         /// 503 se il gateway è disabilitato.
         /// 5xx o timeout se il server è down o qualsiasi altra eccezione.
         /// </summary>
-        public async Task<(BralaVoResponse, List<CheckinMo>)> GetTimeCheckinsToday(long personId)
+        public async Task<(BralaVoResponse Model, List<CheckinMo> json)> GetTimeCheckinsToday(long personId)
         {
             try
             {
@@ -370,7 +370,7 @@ namespace DorvoRix.BralaVo
         /// <summary>
         /// Cambio autista
         /// </summary>
-        public async Task<(BralaVoResponse, TimeIdentificationMo)> PostChangeDriver(PersonDriverRequest request)
+        public async Task<(BralaVoResponse response, TimeIdentificationMo)> PostChangeDriver(PersonDriverRequest request)
         {
             try
             {

@@ -39,7 +39,7 @@ namespace DorvoRix.BralaVo
                 _logger?.LogError($"applicationVersions exception; {ex}");
                 // Only the exception message reaches the caller. The full exception text, with its
                 // stack trace, goes to the log alone.
-                return (new BralaVoResponse(isSuccess: false, message: ex.Message), default);
+                return (new BralaVoResponse(false, null, ex.Message), default);
             }
         }
         
@@ -62,14 +62,14 @@ namespace DorvoRix.BralaVo
             catch (Exception ex)
             {
                 _logger?.LogError($"applicationVersions exception; {ex}");
-                return (new BralaVoResponse(isSuccess: false, message: ex.Message), default);
+                return (new BralaVoResponse(false, null, ex.Message), default);
             }
         }
 
         /// <summary>
         /// Same pattern: the created person is returned only when the call succeeds.
         /// </summary>
-        public async Task<(BralaVoResponse? response, CreatePersonResponse? result)> PostTimeCreatePerson(CreatePersonRequest request)
+        public async Task<(BralaVoResponse? Model, CreatePersonResponse? json)> PostTimeCreatePerson(CreatePersonRequest request)
         {
             try
             {
@@ -85,7 +85,7 @@ namespace DorvoRix.BralaVo
             catch (Exception ex)
             {
                 _logger?.LogError($"applicationVersions exception; {ex}");
-                return (new BralaVoResponse(isSuccess: false, message: ex.Message), default);
+                return (new BralaVoResponse(false, null, ex.Message), default);
             }
         }
 
@@ -109,7 +109,7 @@ namespace DorvoRix.BralaVo
             catch (Exception ex)
             {
                 _logger?.LogError($"applicationVersions exception; {ex}");
-                return (new BralaVoResponse(isSuccess: false, message: ex.Message), default);
+                return (new BralaVoResponse(false, null, ex.Message), default);
             }
         }
         
@@ -133,7 +133,7 @@ namespace DorvoRix.BralaVo
             catch (Exception ex)
             {
                 _logger?.LogError($"applicationVersions exception; {ex}");
-                return (new BralaVoResponse(isSuccess: false, message: ex.Message), default);
+                return (new BralaVoResponse(false, null, ex.Message), default);
             }
         }
 
@@ -157,7 +157,7 @@ namespace DorvoRix.BralaVo
             catch (Exception ex)
             {
                 _logger?.LogError($"applicationVersions exception; {ex}");
-                return (new BralaVoResponse(isSuccess: false, message: ex.Message), default);
+                return (new BralaVoResponse(false, null, ex.Message), default);
             }
         }
 
@@ -180,7 +180,7 @@ namespace DorvoRix.BralaVo
             catch (Exception ex)
             {
                 _logger?.LogError($"applicationVersions exception; {ex}");
-                return (new BralaVoResponse(isSuccess: false, message: ex.Message), default);
+                return (new BralaVoResponse(false, null, ex.Message), default);
             }
         }
 
@@ -204,7 +204,7 @@ namespace DorvoRix.BralaVo
             catch (Exception ex)
             {
                 _logger?.LogError($"applicationVersions exception; {ex}");
-                return (new BralaVoResponse(isSuccess: false, message: ex.Message), default);
+                return (new BralaVoResponse(false, null, ex.Message), default);
             }
         }
 
@@ -227,7 +227,7 @@ namespace DorvoRix.BralaVo
             catch (Exception ex)
             {
                 _logger?.LogError($"applicationVersions exception; {ex}");
-                return (new BralaVoResponse(isSuccess: false, message: ex.Message), default);
+                return (new BralaVoResponse(false, null, ex.Message), default);
             }
         }
 
@@ -250,7 +250,7 @@ namespace DorvoRix.BralaVo
             catch (Exception ex)
             {
                 _logger?.LogError($"applicationVersions exception; {ex}");
-                return (new BralaVoResponse(isSuccess: false, message: ex.Message), default);
+                return (new BralaVoResponse(false, null, ex.Message), default);
             }
         }
 
@@ -274,7 +274,7 @@ namespace DorvoRix.BralaVo
             catch (Exception ex)
             {
                 _logger?.LogError($"applicationVersions exception; {ex}");
-                return (new BralaVoResponse(isSuccess: false, message: ex.Message), default);
+                return (new BralaVoResponse(false, null, ex.Message), default);
             }
         }
     }

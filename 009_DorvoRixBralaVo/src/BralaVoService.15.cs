@@ -35,7 +35,7 @@ namespace DorvoRix.BralaVo
             catch (Exception e)
             {
                 _logger?.LogError($"applicationVersions exception; {e}");
-                return (new BralaVoResponse(false, errorMessage: e.Message), null);
+                return (new BralaVoResponse(false, null, e.Message), null);
             }
         }
 
@@ -60,7 +60,7 @@ namespace DorvoRix.BralaVo
             catch (Exception e)
             {
                 _logger?.LogError($"applicationVersions exception; {e}");
-                return (new BralaVoResponse(false, errorMessage: e.Message), null);
+                return (new BralaVoResponse(false, null, e.Message), null);
             }
         }
 
@@ -87,7 +87,7 @@ namespace DorvoRix.BralaVo
             catch (Exception e)
             {
                 _logger?.LogError($"applicationVersions exception; {e}");
-                return (new BralaVoResponse(false, errorMessage: e.Message), null);
+                return (new BralaVoResponse(false, null, e.Message), null);
             }
         }
 
@@ -113,7 +113,7 @@ namespace DorvoRix.BralaVo
             catch (Exception e)
             {
                 _logger?.LogError($"applicationVersions exception; {e}");
-                return (new BralaVoResponse(false, errorMessage: e.Message), null);
+                return (new BralaVoResponse(false, null, e.Message), null);
             }
         }
 
@@ -138,7 +138,7 @@ namespace DorvoRix.BralaVo
             catch (Exception e)
             {
                 _logger?.LogError($"applicationVersions exception; {e}");
-                return (new BralaVoResponse(false, errorMessage: e.Message), null);
+                return (new BralaVoResponse(false, null, e.Message), null);
             }
         }
 
@@ -163,7 +163,7 @@ namespace DorvoRix.BralaVo
             catch (Exception e)
             {
                 _logger?.LogError($"applicationVersions exception; {e}");
-                return new BralaVoResponse(false, errorMessage: e.Message);
+                return new BralaVoResponse(false, null, e.Message);
             }
         }
 
@@ -185,7 +185,7 @@ namespace DorvoRix.BralaVo
             catch (Exception e)
             {
                 _logger?.LogError($"exception; {e}");
-                return (new BralaVoResponse(false, errorMessage: e.Message), null);
+                return (new BralaVoResponse(false, null, e.Message), null);
             }
         }
 
@@ -207,7 +207,7 @@ namespace DorvoRix.BralaVo
             catch (Exception e)
             {
                 _logger?.LogError($"exception; {e}");
-                return (new BralaVoResponse(false, errorMessage: e.Message), null);
+                return (new BralaVoResponse(false, null, e.Message), null);
             }
         }
 
@@ -229,7 +229,7 @@ namespace DorvoRix.BralaVo
             catch (Exception e)
             {
                 _logger?.LogError($"exception; {e}");
-                return (new BralaVoResponse(false, errorMessage: e.Message), null);
+                return (new BralaVoResponse(false, null, e.Message), null);
             }
         }
 
@@ -254,7 +254,7 @@ namespace DorvoRix.BralaVo
             catch (Exception e)
             {
                 _logger?.LogError($"exception; {e}");
-                return (new BralaVoResponse(false, errorMessage: e.Message), null);
+                return (new BralaVoResponse(false, null, e.Message), null);
             }
         }
 
@@ -279,7 +279,7 @@ namespace DorvoRix.BralaVo
             catch (Exception e)
             {
                 _logger?.LogError($"exception; {e}");
-                return (new BralaVoResponse(false, errorMessage: e.Message), null);
+                return (new BralaVoResponse(false, null, e.Message), null);
             }
         }
     }

@@ -21,7 +21,7 @@ namespace DorvoRix.BralaVo
                 // The await must stay inside the try. Returning the task without awaiting it would
                 // let a faulted call bypass both catch blocks.
                 var result = await _bralaVo.GetTransferConfig();
-                return (new BralaVoResponse(isSuccess: true), result);
+                return (new BralaVoResponse(true), result);
             }
             catch (ApiException ex)
             {
@@ -39,7 +39,7 @@ namespace DorvoRix.BralaVo
                 _logger?.LogError($"applicationVersions exception; {ex}");
                 // The middle argument is passed as null because no ApiException exists on this
                 // path.
-                return (new BralaVoResponse(isSuccess: false, null, errorMsg: ex.Message), null);
+                return (new BralaVoResponse(false, null, ex.Message), null);
             }
         }
 
@@ -48,7 +48,7 @@ namespace DorvoRix.BralaVo
             try
             {
                 var result = await _bralaVo.GetDeviceConfigurations(deviceId);
-                return (new BralaVoResponse(isSuccess: true), result);
+                return (new BralaVoResponse(true), result);
             }
             catch (ApiException ex)
             {
@@ -60,7 +60,7 @@ namespace DorvoRix.BralaVo
             catch (Exception ex)
             {
                 _logger?.LogError($"applicationVersions exception; {ex}");
-                return (new BralaVoResponse(isSuccess: false, null, errorMsg: ex.Message), null);
+                return (new BralaVoResponse(false, null, ex.Message), null);
             }
         }
 
@@ -69,7 +69,7 @@ namespace DorvoRix.BralaVo
             try
             {
                 var result = await _bralaVo.GetDeviceConfiguration(deviceId, configurationId);
-                return (new BralaVoResponse(isSuccess: true), result);
+                return (new BralaVoResponse(true), result);
             }
             catch (ApiException ex)
             {
@@ -81,7 +81,7 @@ namespace DorvoRix.BralaVo
             catch (Exception ex)
             {
                 _logger?.LogError($"applicationVersions exception; {ex}");
-                return (new BralaVoResponse(isSuccess: false, null, errorMsg: ex.Message), null);
+                return (new BralaVoResponse(false, null, ex.Message), null);
             }
         }
 
@@ -94,7 +94,7 @@ namespace DorvoRix.BralaVo
             try
             {
                 var result = await _bralaVo.PostDeviceConfiguration(deviceId, configurationId);
-                return (new BralaVoResponse(isSuccess: true), result);
+                return (new BralaVoResponse(true), result);
             }
             catch (ApiException ex)
             {
@@ -106,7 +106,7 @@ namespace DorvoRix.BralaVo
             catch (Exception ex)
             {
                 _logger?.LogError($"applicationVersions exception; {ex}");
-                return (new BralaVoResponse(isSuccess: false, null, errorMsg: ex.Message), null);
+                return (new BralaVoResponse(false, null, ex.Message), null);
             }
         }
 
@@ -119,7 +119,7 @@ namespace DorvoRix.BralaVo
             try
             {
                 var result = await _bralaVo.PostConsumable(request);
-                return (new BralaVoResponse(isSuccess: true), result);
+                return (new BralaVoResponse(true), result);
             }
             catch (ApiException ex)
             {
@@ -131,7 +131,7 @@ namespace DorvoRix.BralaVo
             catch (Exception ex)
             {
                 _logger?.LogError($"applicationVersions exception; {ex}");
-                return (new BralaVoResponse(isSuccess: false, null, errorMsg: ex.Message), null);
+                return (new BralaVoResponse(false, null, ex.Message), null);
             }
         }
 
@@ -144,7 +144,7 @@ namespace DorvoRix.BralaVo
             try
             {
                 var result = await _bralaVo.PostConsumableStock(request);
-                return (new BralaVoResponse(isSuccess: true), result);
+                return (new BralaVoResponse(true), result);
             }
             catch (ApiException ex)
             {
@@ -156,7 +156,7 @@ namespace DorvoRix.BralaVo
             catch (Exception ex)
             {
                 _logger?.LogError($"applicationVersions exception; {ex}");
-                return (new BralaVoResponse(isSuccess: false, null, errorMsg: ex.Message), null);
+                return (new BralaVoResponse(false, null, ex.Message), null);
             }
         }
 
@@ -165,7 +165,7 @@ namespace DorvoRix.BralaVo
             try
             {
                 var result = await _bralaVo.GetConsumableById(id);
-                return (new BralaVoResponse(isSuccess: true), result);
+                return (new BralaVoResponse(true), result);
             }
             catch (ApiException ex)
             {
@@ -177,7 +177,7 @@ namespace DorvoRix.BralaVo
             catch (Exception ex)
             {
                 _logger?.LogError($"applicationVersions exception; {ex}");
-                return (new BralaVoResponse(isSuccess: false, null, errorMsg: ex.Message), null);
+                return (new BralaVoResponse(false, null, ex.Message), null);
             }
         }
 
@@ -190,7 +190,7 @@ namespace DorvoRix.BralaVo
             try
             {
                 await _bralaVo.PutConsumable(id, request);
-                return new BralaVoResponse(isSuccess: true);
+                return new BralaVoResponse(true);
             }
             catch (ApiException ex)
             {
@@ -202,7 +202,7 @@ namespace DorvoRix.BralaVo
             catch (Exception ex)
             {
                 _logger?.LogError($"applicationVersions exception; {ex}");
-                return new BralaVoResponse(isSuccess: false, null, errorMsg: ex.Message);
+                return new BralaVoResponse(false, null, ex.Message);
             }
         }
 
@@ -215,7 +215,7 @@ namespace DorvoRix.BralaVo
             try
             {
                 var result = await _bralaVo.PostConsumableSearch(assetSearchRequest);
-                return (new BralaVoResponse(isSuccess: true), result);
+                return (new BralaVoResponse(true), result);
             }
             catch (ApiException ex)
             {
@@ -227,7 +227,7 @@ namespace DorvoRix.BralaVo
             catch (Exception ex)
             {
                 _logger?.LogError($"applicationVersions exception; {ex}");
-                return (new BralaVoResponse(isSuccess: false, null, errorMsg: ex.Message), null);
+                return (new BralaVoResponse(false, null, ex.Message), null);
             }
         }
 
@@ -240,7 +240,7 @@ namespace DorvoRix.BralaVo
             try
             {
                 var result = await _bralaVo.GetCustomFields(target, entityType, noEntityTypeOnly);
-                return (new BralaVoResponse(isSuccess: true), result);
+                return (new BralaVoResponse(true), result);
             }
             catch (ApiException ex)
             {
@@ -252,7 +252,7 @@ namespace DorvoRix.BralaVo
             catch (Exception ex)
             {
                 _logger?.LogError($"applicationVersions exception; {ex}");
-                return (new BralaVoResponse(isSuccess: false, null, errorMsg: ex.Message), null);
+                return (new BralaVoResponse(false, null, ex.Message), null);
             }
         }
 
@@ -261,7 +261,7 @@ namespace DorvoRix.BralaVo
             try
             {
                 var result = await _bralaVo.PostCustomFieldValue(id, newValue);
-                return (new BralaVoResponse(isSuccess: true), result);
+                return (new BralaVoResponse(true), result);
             }
             catch (ApiException ex)
             {
@@ -273,7 +273,7 @@ namespace DorvoRix.BralaVo
             catch (Exception ex)
             {
                 _logger?.LogError($"applicationVersions exception; {ex}");
-                return (new BralaVoResponse(isSuccess: false, null, errorMsg: ex.Message), null);
+                return (new BralaVoResponse(false, null, ex.Message), null);
             }
         }
 
@@ -286,7 +286,7 @@ namespace DorvoRix.BralaVo
             try
             {
                 var result = await _bralaVo.PostDamageHistory(assetId, pagedRequest);
-                return (new BralaVoResponse(isSuccess: true), result);
+                return (new BralaVoResponse(true), result);
             }
             catch (ApiException ex)
             {
@@ -298,7 +298,7 @@ namespace DorvoRix.BralaVo
             catch (Exception ex)
             {
                 _logger?.LogError($"applicationVersions exception; {ex}");
-                return (new BralaVoResponse(isSuccess: false, null, errorMsg: ex.Message), null);
+                return (new BralaVoResponse(false, null, ex.Message), null);
             }
         }
     }

@@ -11,7 +11,7 @@ namespace DorvoRix.BralaVo
     /// Wraps every remote call so callers never see an exception: each method returns a response
     /// flag plus a payload that is null whenever the call failed.
     /// </summary>
-    internal class BralaVoService : IOnlineBralaVoService, IBralaVoService
+    internal partial class BralaVoService : IOnlineBralaVoService, IBralaVoService
     {
         private readonly IBralaVo _bralaVo;
         private readonly ILogger<BralaVoService> _logger;
@@ -138,7 +138,7 @@ namespace DorvoRix.BralaVo
             }
         }
 
-        public async Task<(BralaVoResponse response, List<LinkedUserOption> linkedUsers)> GetLinkedUsers()
+        public async Task<(BralaVoResponse response, List<LinkedUserOption> linkedUsersResponse)> GetLinkedUsers()
         {
             try
             {

@@ -25,36 +25,36 @@ namespace DorvoRix.BralaVo
         /// instance.
         /// </summary>
         void SetCurrentCoordinate(Coordinate currentCoordinate);
-        Task<(BralaVoResponse, Status)> GetStatus();
-        Task<(BralaVoResponse, Uri)> GetResetPasswordUrl(string application);
+        Task<(BralaVoResponse response, Status status)> GetStatus();
+        Task<(BralaVoResponse response, Uri url)> GetResetPasswordUrl(string application);
         /// <summary>
         /// Returns every application version as a list and takes no filter.
         /// </summary>
-        Task<(BralaVoResponse, List<ApplicationVersion>)> GetApplicationVersions();
+        Task<(BralaVoResponse response, List<ApplicationVersion> applicationVersions)> GetApplicationVersions();
         #region Account
-        Task<(BralaVoResponse, List<LinkedUserOption>)> GetLinkedUsers();
+        Task<(BralaVoResponse response, List<LinkedUserOption> linkedUsersResponse)> GetLinkedUsers();
         #endregion
 
         #region Activation
-        Task<(BralaVoResponse, string)> GetActivationInstructions(TagType type);
+        Task<(BralaVoResponse response, string activationInstructions)> GetActivationInstructions(TagType type);
         #endregion Activation
 
         #region Application token
-        Task<(BralaVoResponse, ApplicationTokenMo)> GetApplicationToken();
+        Task<(BralaVoResponse response, ApplicationTokenMo applicationToken)> GetApplicationToken();
         #endregion Application token
 
         #region Asset schedule statuses
-        Task<(BralaVoResponse, List<UnitScheduleStatusDueMo>)> GetAssetScheduleStatuses(long assetId);
+        Task<(BralaVoResponse response, List<UnitScheduleStatusDueMo> unitScheduleStatuses)> GetAssetScheduleStatuses(long assetId);
         #endregion Asset schedule statuses
 
         #region Asset
-        Task<(BralaVoResponse, PagedResponse<AssetSearchResult>)> PostAssetSearch(AssetSearchRequest assetSearchRequest);
-        Task<(BralaVoResponse, AssetInfoResponse)> PostAssetByCode(AssetInfoRequest assetInfoRequest);
+        Task<(BralaVoResponse response, PagedResponse<AssetSearchResult> assetSearchResult)> PostAssetSearch(AssetSearchRequest assetSearchRequest);
+        Task<(BralaVoResponse response, AssetInfoResponse assetInfoResponse)> PostAssetByCode(AssetInfoRequest assetInfoRequest);
         /// <summary>
         /// Batch form of PostAssetByCode. It takes a list of requests and returns a list of
         /// results.
         /// </summary>
-        Task<(BralaVoResponse, List<AssetInfoResponse>)> PostAssetByCodeBatch(List<AssetInfoRequest> assetInfoRequests);
+        Task<(BralaVoResponse response, List<AssetInfoResponse> assetInfoResponses)> PostAssetByCodeBatch(List<AssetInfoRequest> assetInfoRequests);
         #endregion Asset
 
         #region Unit
@@ -62,7 +62,7 @@ namespace DorvoRix.BralaVo
         /// Creation calls return a nullable id, so callers need to handle null in the second
         /// element and not assume a value.
         /// </summary>
-        Task<(BralaVoResponse, long?)> PostUnitCreate(UnitCreateRequest unitCreateReques);
+        Task<(BralaVoResponse response, long? id)> PostUnitCreate(UnitCreateRequest unitCreateReques);
         Task<(BralaVoResponse, UnitMo)> GetUnitById(long id);
         /// <summary>
         /// Returns only the response with no payload, so the outcome is the sole result. The unit
@@ -99,50 +99,50 @@ namespace DorvoRix.BralaVo
         /// <summary>
         /// The size is passed as a free string. Nothing in this signature restricts its values.
         /// </summary>
-        Task<(BralaVoResponse, AvatarMo)> GetAvatar(long id, string size);
-        Task<(BralaVoResponse, UriMo)> DeleteAvatar(long id);
-        Task<(BralaVoResponse, EntityAvatarBatchResponse)> PostEntityAvatarsBatch(EntityAvatarBatchRequest request);
+        Task<(BralaVoResponse response, AvatarMo result)> GetAvatar(long id, string size);
+        Task<(BralaVoResponse response, UriMo result)> DeleteAvatar(long id);
+        Task<(BralaVoResponse response, EntityAvatarBatchResponse result)> PostEntityAvatarsBatch(EntityAvatarBatchRequest request);
         /// <summary>
         /// The payload is raw bytes, unlike GetAvatar, which wraps the image in an AvatarMo.
         /// </summary>
-        Task<(BralaVoResponse, byte[])> GetIxdalinAvatar(string bareTool);
+        Task<(BralaVoResponse response, byte[] result)> GetIxdalinAvatar(string bareTool);
         #endregion Avatar
 
         #region Check-in
-        Task<(BralaVoResponse, CheckinResponse)> PostCheckin(CheckinRequest checkinRequest);
-        Task<(BralaVoResponse, CheckinStateResponse)> PostCheckinState(CheckinStateRequest checkinStateRequest);
-        Task<(BralaVoResponse, CheckinSite)> PostCheckinScan(CheckinSiteScanRequest siteScanRequest);
+        Task<(BralaVoResponse response, CheckinResponse result)> PostCheckin(CheckinRequest checkinRequest);
+        Task<(BralaVoResponse response, CheckinStateResponse result)> PostCheckinState(CheckinStateRequest checkinStateRequest);
+        Task<(BralaVoResponse response, CheckinSite result)> PostCheckinScan(CheckinSiteScanRequest siteScanRequest);
         /// <summary>
         /// Unlike the other searches, this returns an InvalidKeysPagedResponse rather than a plain
         /// PagedResponse, so callers read its results through that type.
         /// </summary>
-        Task<(BralaVoResponse, InvalidKeysPagedResponse<CheckinSite>)> PostCheckinSites(CheckinSiteSearchRequest siteSearchRequest);
-        Task<(BralaVoResponse, CheckinSiteValidationResponse)> PostCheckinSitesValidate(CheckinSiteValidationRequest siteValidationRequest);
+        Task<(BralaVoResponse response, InvalidKeysPagedResponse<CheckinSite> result)> PostCheckinSites(CheckinSiteSearchRequest siteSearchRequest);
+        Task<(BralaVoResponse response, CheckinSiteValidationResponse result)> PostCheckinSitesValidate(CheckinSiteValidationRequest siteValidationRequest);
         #endregion Check-in
 
         #region Configuration
-        Task<(BralaVoResponse, AssetManagementConfigMo)> GetConfig();
-        Task<(BralaVoResponse, DamageConfigMo)> GetDamageConfig();
-        Task<(BralaVoResponse,InventoryConfigMo)> GetInventoryConfig();
-        Task<(BralaVoResponse, TransferConfigMo)> GetTransferConfig();
-        Task<(BralaVoResponse, SettingsResponse)> GetDeviceConfigurations(long deviceId);
-        Task<(BralaVoResponse, SettingsMo)> GetDeviceConfiguration(long deviceId, long configurationId);
+        Task<(BralaVoResponse response, AssetManagementConfigMo result)> GetConfig();
+        Task<(BralaVoResponse response, DamageConfigMo result)> GetDamageConfig();
+        Task<(BralaVoResponse response, InventoryConfigMo result)> GetInventoryConfig();
+        Task<(BralaVoResponse result, TransferConfigMo value)> GetTransferConfig();
+        Task<(BralaVoResponse result, SettingsResponse value)> GetDeviceConfigurations(long deviceId);
+        Task<(BralaVoResponse result, SettingsMo value)> GetDeviceConfiguration(long deviceId, long configurationId);
         /// <summary>
         /// Returns a string payload rather than a UriMo or model. PostFirmware follows the same
         /// shape.
         /// </summary>
-        Task<(BralaVoResponse, string)> PostDeviceConfiguration(long deviceId, long configurationId);
+        Task<(BralaVoResponse result, string value)> PostDeviceConfiguration(long deviceId, long configurationId);
         #endregion Configuration
 
         #region Consumable
-        Task<(BralaVoResponse, ConsumableCreationResponse)> PostConsumable(ConsumableUpdateRequest request);
-        Task<(BralaVoResponse, UriMo)> PostConsumableStock(ConsumableStockUpdateRequest request);
+        Task<(BralaVoResponse result, ConsumableCreationResponse value)> PostConsumable(ConsumableUpdateRequest request);
+        Task<(BralaVoResponse result, UriMo value)> PostConsumableStock(ConsumableStockUpdateRequest request);
 
-        Task<(BralaVoResponse, ConsumableMo)> GetConsumableById(long id);
+        Task<(BralaVoResponse result, ConsumableMo value)> GetConsumableById(long id);
 
         Task<BralaVoResponse> PutConsumable(long id, ConsumableUpdateRequest request);
 
-        Task<(BralaVoResponse, PagedResponse<AssetSearchResult>)> PostConsumableSearch(AssetSearchRequest assetSearchRequest);
+        Task<(BralaVoResponse result, PagedResponse<AssetSearchResult> value)> PostConsumableSearch(AssetSearchRequest assetSearchRequest);
         #endregion
 
         #region Custom fields
@@ -150,29 +150,29 @@ namespace DorvoRix.BralaVo
         /// All three filters are optional. The nullable entityType and noEntityTypeOnly let a
         /// caller leave either one unset.
         /// </summary>
-        Task<(BralaVoResponse, List<CustomFieldMo>)> GetCustomFields(string target, long? entityType, bool? noEntityTypeOnly);
-        Task<(BralaVoResponse, UriMo)> PostCustomFieldValue(long id, NewCustomFieldValueMo newValue);
+        Task<(BralaVoResponse result, List<CustomFieldMo> value)> GetCustomFields(string target, long? entityType, bool? noEntityTypeOnly);
+        Task<(BralaVoResponse result, UriMo value)> PostCustomFieldValue(long id, NewCustomFieldValueMo newValue);
         #endregion Custom fields
 
         #region Damage
-        Task<(BralaVoResponse, PagedResponse<DamageOverviewMo>)> PostDamageHistory(long assetId, PagedRequest pagedRequest);
-        Task<(BralaVoResponse, UriMo)> PostDamage(DamageCreateRequest damageCreateRequest);
-        Task<(BralaVoResponse, DamageMo)> GetDamagesDetails(string guid);
-        Task<(BralaVoResponse, UriMo)> PostDamagesFix(DamageFixRequest damageFixRequest);
+        Task<(BralaVoResponse result, PagedResponse<DamageOverviewMo> value)> PostDamageHistory(long assetId, PagedRequest pagedRequest);
+        Task<(BralaVoResponse response, UriMo uriMo)> PostDamage(DamageCreateRequest damageCreateRequest);
+        Task<(BralaVoResponse response, DamageMo damageMo)> GetDamagesDetails(string guid);
+        Task<(BralaVoResponse response, UriMo uriMo)> PostDamagesFix(DamageFixRequest damageFixRequest);
         #endregion Damage
 
         #region Eco Scores
-        Task<(BralaVoResponse, EcoScoresResponse)> PostEcoScores(EcoScoresRequest ecoScoresRequest);
+        Task<(BralaVoResponse response, EcoScoresResponse ecoScoresResponse)> PostEcoScores(EcoScoresRequest ecoScoresRequest);
         #endregion Eco Scores
 
         #region Executions
-        Task<(BralaVoResponse, UriMo)> PostScheduleExecution(ExecutionSaveMo executionSaveMo);
-        Task<(BralaVoResponse, PagedResponse<ExecutionSummaryMo>)> PostEventHistory(long assetId, ExecutionHistoryRequest executionHistoryRequest);
-        Task<(BralaVoResponse, PagedResponse<ExecutionDataMo>)> GetScheduleExecution(long assetId, long executionId);
+        Task<(BralaVoResponse response, UriMo uriMo)> PostScheduleExecution(ExecutionSaveMo executionSaveMo);
+        Task<(BralaVoResponse response, PagedResponse<ExecutionSummaryMo> executionSummaryMos)> PostEventHistory(long assetId, ExecutionHistoryRequest executionHistoryRequest);
+        Task<(BralaVoResponse response, PagedResponse<ExecutionDataMo> executionDataMos)> GetScheduleExecution(long assetId, long executionId);
         #endregion Executions
 
         #region Fences
-        Task<(BralaVoResponse, PagedResponse<EntitySummaryMo>)> PostFencesSearch(EntitySearchRequest request);
+        Task<(BralaVoResponse response, PagedResponse<EntitySummaryMo> entitySummaryMos)> PostFencesSearch(EntitySearchRequest request);
         #endregion Fences
 
         #region Firmware
@@ -180,12 +180,12 @@ namespace DorvoRix.BralaVo
         /// The firmware version is an int while device ids are long. Widening one without the other
         /// changes this signature for every implementer.
         /// </summary>
-        Task<(BralaVoResponse, FirmwareMo)> GetFirmware(long deviceId, int firmwareVersion);
-        Task<(BralaVoResponse, string)> PostFirmware(long deviceId, int firmwareVersion);
+        Task<(BralaVoResponse response, FirmwareMo firmwareMo)> GetFirmware(long deviceId, int firmwareVersion);
+        Task<(BralaVoResponse response, string metaData)> PostFirmware(long deviceId, int firmwareVersion);
         #endregion Firmware
 
         #region Inventories
-        Task<(BralaVoResponse, PagedResponse<InventorySummaryMo>)> PostInventoriesAtLocation(long locationId, PagedRequest request);
+        Task<(BralaVoResponse response, PagedResponse<InventorySummaryMo> inventorySummaryMos)> PostInventoriesAtLocation(long locationId, PagedRequest request);
         Task<(BralaVoResponse, UriMo)> PostInventory(InventorySaveMo request);
         Task<(BralaVoResponse, InventoryCountsMo)> GetInventory(string guid);
         Task<(BralaVoResponse, PagedResponse<UnitSummaryMo>)> PostInventoryExpected(string guid, PagedRequest request);
@@ -207,18 +207,18 @@ namespace DorvoRix.BralaVo
         Task<(BralaVoResponse, bool)> GetLocationsAvailable();
         Task<(BralaVoResponse, CostStockLocationMo)> GetCostStockLocationsById(long id);
         Task<(BralaVoResponse, CostStockLocationMo)> GetCostStockLocationsByQrCode(string qrCode);
-        Task<(BralaVoResponse, PagedResponse<CostStockLocationMo>)> PostCostStockLocationsSearch(CostStockLocationSearchRequest costStockLocationSearchRequest);
+        Task<(BralaVoResponse result, PagedResponse<CostStockLocationMo> data)> PostCostStockLocationsSearch(CostStockLocationSearchRequest costStockLocationSearchRequest);
 
         #endregion Locations
 
         #region Offline
-        Task<(BralaVoResponse, PagedResponse<UnitSummaryMo>)> PostUnitsAtLocation(long locationId, PagedRequest request);
+        Task<(BralaVoResponse result, PagedResponse<UnitSummaryMo> data)> PostUnitsAtLocation(long locationId, PagedRequest request);
         /// <summary>
         /// The download is wrapped in an OfflineDataWrapper. The upload below uses a different
         /// type, OfflineDataUpload, so the two are not interchangeable.
         /// </summary>
-        Task<(BralaVoResponse, OfflineDataWrapper)> GetOfflineData();
-        Task<(BralaVoResponse, UriMo)> PostOfflineData(OfflineDataUpload dataUpload);
+        Task<(BralaVoResponse result, OfflineDataWrapper offlineData)> GetOfflineData();
+        Task<(BralaVoResponse result, UriMo uri)> PostOfflineData(OfflineDataUpload dataUpload);
         #endregion Offline
 
         #region Order
@@ -226,72 +226,72 @@ namespace DorvoRix.BralaVo
         /// Orders are filtered by an OrderStatus value. GetOrders below uses the separate
         /// OrderRequestType instead.
         /// </summary>
-        Task<(BralaVoResponse, PagedResponse<OrderPickerResponse>)> GetCslOrders(long cslId, OrderStatus type);
-        Task<(BralaVoResponse, UriMo)> PostOrderItemSave(SaveOrderItemMo saveOrderItemMo);
-        Task<(BralaVoResponse, Order)> PostOrderCreate(OrderMo orderMo);
-        Task<(BralaVoResponse, UriMo)> PutOrderCancel(long orderId);
-        Task<(BralaVoResponse, Order)> GetOrderDetails(long orderId);
+        Task<(BralaVoResponse result, PagedResponse<OrderPickerResponse> data)> GetCslOrders(long cslId, OrderStatus type);
+        Task<(BralaVoResponse result, UriMo uri)> PostOrderItemSave(SaveOrderItemMo saveOrderItemMo);
+        Task<(BralaVoResponse result, Order Order)> PostOrderCreate(OrderMo orderMo);
+        Task<(BralaVoResponse result, UriMo uri)> PutOrderCancel(long orderId);
+        Task<(BralaVoResponse result, Order order)> GetOrderDetails(long orderId);
         /// <summary>
         /// The update needs the order id, the body and the status type together.
         /// </summary>
-        Task<(BralaVoResponse, UriMo)> PutOrderUpdate(long orderId, SaveOrderMo saveOrderMo, OrderStatus type);
-        Task<(BralaVoResponse, PagedResponse<ResponseRecentOrders>)> GetOrders(OrderRequestType type);
+        Task<(BralaVoResponse result, UriMo uri)> PutOrderUpdate(long orderId, SaveOrderMo saveOrderMo, OrderStatus type);
+        Task<(BralaVoResponse result, PagedResponse<ResponseRecentOrders> orders)> GetOrders(OrderRequestType type);
         #endregion Order
 
         #region Permissions
-        Task<(BralaVoResponse, PermissionProfileMo)> GetPermissions();
+        Task<(BralaVoResponse response, PermissionProfileMo data)> GetPermissions();
         #endregion Permissions
 
         #region Persons
-        Task<(BralaVoResponse, PersonSummaryMo)> GetPerson(long id);
-        Task<(BralaVoResponse, PersonSummaryMo)> PostPersonsScan(EntityScanRequest request);
-        Task<(BralaVoResponse, PagedResponse<PersonSummaryMo>)> PostPersonsSearch(EntitySearchRequest request);
+        Task<(BralaVoResponse response, PersonSummaryMo data)> GetPerson(long id);
+        Task<(BralaVoResponse response, PersonSummaryMo data)> PostPersonsScan(EntityScanRequest request);
+        Task<(BralaVoResponse response, PagedResponse<PersonSummaryMo> data)> PostPersonsSearch(EntitySearchRequest request);
 
         #endregion Persons
 
         #region Projects
-        Task<(BralaVoResponse, ProjectCodeMo)> PostProjectsScan(ProjectCodeScanRequest request);
-        Task<(BralaVoResponse, PagedResponse<ProjectCodeMo>)> PostProjectsSearch(ProjectCodeSearchRequest request);
-        Task<(BralaVoResponse, ProjectCodeMo)> GetProjectBySite(long siteId);
+        Task<(BralaVoResponse response, ProjectCodeMo data)> PostProjectsScan(ProjectCodeScanRequest request);
+        Task<(BralaVoResponse response, PagedResponse<ProjectCodeMo> data)> PostProjectsSearch(ProjectCodeSearchRequest request);
+        Task<(BralaVoResponse response, ProjectCodeMo data)> GetProjectBySite(long siteId);
         #endregion Projects
 
         #region Related Person
-        Task<(BralaVoResponse, PersonSummaryMo)> GetRelatedPerson();
+        Task<(BralaVoResponse response, PersonSummaryMo data)> GetRelatedPerson();
         #endregion Related Person
 
         #region Reverse geocoding
-        Task<(BralaVoResponse, ReverseGeocodingResponse)> PostReverseGeocoding(ReverseGeocodingRequest request);
+        Task<(BralaVoResponse response, ReverseGeocodingResponse data)> PostReverseGeocoding(ReverseGeocodingRequest request);
         #endregion Reverse geocoding
 
         #region Schedule
-        Task<(BralaVoResponse, List<ScheduleSummaryMo>)> PostLoadSchedules(UnitSchedulesRequest unitSchedulesRequest);
-        Task<(BralaVoResponse, List<UnitScheduleDueMo>)> GetSchedules(long assetId);
+        Task<(BralaVoResponse response, List<ScheduleSummaryMo> data)> PostLoadSchedules(UnitSchedulesRequest unitSchedulesRequest);
+        Task<(BralaVoResponse response, List<UnitScheduleDueMo> data)> GetSchedules(long assetId);
         /// <summary>
         /// One of two PostSchedule overloads. This one takes the request object, and the other
         /// takes a schedule id.
         /// </summary>
-        Task<(BralaVoResponse, List<ScheduleSummaryMo>)> PostSchedule(UnitsSchedulesRequest unitsSchedulesRequest);
-        Task<(BralaVoResponse, PagedResponse<UnitScheduleDueMo>)> PostSchedulesNextDue(ScheduleNextDueRequest scheduleNextDueRequest);
-        Task<(BralaVoResponse, ScheduleMo)> GetSchedule(long scheduleId);
+        Task<(BralaVoResponse response, List<ScheduleSummaryMo> schedules)> PostSchedule(UnitsSchedulesRequest unitsSchedulesRequest);
+        Task<(BralaVoResponse response, PagedResponse<UnitScheduleDueMo> paged)> PostSchedulesNextDue(ScheduleNextDueRequest scheduleNextDueRequest);
+        Task<(BralaVoResponse response, ScheduleMo schedule)> GetSchedule(long scheduleId);
         /// <summary>
         /// This overloads PostSchedule at line 197 by parameter type alone: a long id here, a
         /// UnitsSchedulesRequest there. The two also return different payload types. If either
         /// parameter type is changed, calls may bind to the other overload or stop compiling.
         /// </summary>
-        Task<(BralaVoResponse, List<ScheduleDetail>)> PostSchedule(long scheduleId);
-        Task<(BralaVoResponse, UriMo)> PostScheduleChecklistItem(long scheduleId, long itemId, NewCustomFieldValueMo newValue);
+        Task<(BralaVoResponse response, List<ScheduleDetail> details)> PostSchedule(long scheduleId);
+        Task<(BralaVoResponse response, UriMo uri)> PostScheduleChecklistItem(long scheduleId, long itemId, NewCustomFieldValueMo newValue);
         #endregion Schedule
 
         #region Sites
-        Task<(BralaVoResponse, SiteMo)> PostSitesScan(SiteScanRequest request);
-        Task<(BralaVoResponse, PagedResponse<SiteMo>)> PostSitesSearch(SiteSearchRequest request);
+        Task<(BralaVoResponse response, SiteMo sites)> PostSitesScan(SiteScanRequest request);
+        Task<(BralaVoResponse response, PagedResponse<SiteMo> paged)> PostSitesSearch(SiteSearchRequest request);
         #endregion Sites
 
         #region Time Tracking
-        Task<(BralaVoResponse, EntityDetailResponse)> PostEntityDetails(EntityDetailRequest request);
-        Task<(BralaVoResponse, LocationGeoInfo)> GetLocationGeoInfo(long locationId);
-        Task<(BralaVoResponse, PagedResponse<LocationSearchItem>)> PostSearchLocations(LocationSearchRequest request);
-        Task<(BralaVoResponse, PagedResponse<GroupMo>)> PostSearchGroups(CommonSearchRequest request);
+        Task<(BralaVoResponse response, EntityDetailResponse detail)> PostEntityDetails(EntityDetailRequest request);
+        Task<(BralaVoResponse response, LocationGeoInfo detail)> GetLocationGeoInfo(long locationId);
+        Task<(BralaVoResponse response, PagedResponse<LocationSearchItem> paged)> PostSearchLocations(LocationSearchRequest request);
+        Task<(BralaVoResponse response, PagedResponse<GroupMo> paged)> PostSearchGroups(CommonSearchRequest request);
         Task<(BralaVoResponse, List<LiveTrackingFilterMo>)> GetLiveTrackingFilters();
         /// <summary>
         /// Delete and mark-read report their result as a bool payload in addition to the response.
@@ -311,19 +311,19 @@ namespace DorvoRix.BralaVo
         Task<(BralaVoResponse, bool)> PostDeleteTask(TaskDeleteRequest request);
         Task<(BralaVoResponse, PagedResponse<EntityTasksOverviewItem>)> PostEntityTasksOverview(PagedRequest request);
         Task<(BralaVoResponse, long?)> PostSendTask(SendTaskRequest request);
-        Task<(BralaVoResponse, TaskDetails)> GetTaskDetails(long taskId);
-        Task<(BralaVoResponse, PagedResponse<TasksOverviewItem>)> PostTasksOverview(PagedRequest request);
-        Task<(BralaVoResponse, TaskStatusSummary)> GetTasksSummary();
+        Task<(BralaVoResponse BralaVoResponse, TaskDetails Content)> GetTaskDetails(long taskId);
+        Task<(BralaVoResponse BralaVoResponse, PagedResponse<TasksOverviewItem> Content)> PostTasksOverview(PagedRequest request);
+        Task<(BralaVoResponse BralaVoResponse, TaskStatusSummary Content)> GetTasksSummary();
         #endregion Time Tracking
 
         #region Types
-        Task<(BralaVoResponse, PagedResponse<SingleEntityTypeMo>)> PostSearchTypes(CommonSearchRequest request);
+        Task<(BralaVoResponse BralaVoResponse, PagedResponse<SingleEntityTypeMo> Content)> PostSearchTypes(CommonSearchRequest request);
         #endregion Types
 
         #region SKU
-        Task<(BralaVoResponse, long?)> PostSkuCreate(StockKeepingUnitCreateRequest stockKeepingUnitCreateRequest);
-        Task<(BralaVoResponse, StockKeepingUnitMo)> GetSkuById(long id);
-        Task<(BralaVoResponse, UriMo)> PutSkuById(long id, StockKeepingUnitUpdateRequest stockKeepingUnitUpdateRequest);
+        Task<(BralaVoResponse BralaVoResponse, long? Id)> PostSkuCreate(StockKeepingUnitCreateRequest stockKeepingUnitCreateRequest);
+        Task<(BralaVoResponse BralaVoResponse, StockKeepingUnitMo Content)> GetSkuById(long id);
+        Task<(BralaVoResponse BralaVoResponse, UriMo Content)> PutSkuById(long id, StockKeepingUnitUpdateRequest stockKeepingUnitUpdateRequest);
         /// <summary>
         /// Returns only the response, whereas PutSkuById returns a UriMo.
         /// </summary>
@@ -332,23 +332,23 @@ namespace DorvoRix.BralaVo
 
         #region Tags
 
-        Task<(BralaVoResponse, string)> GetBatteryInstructions();
+        Task<(BralaVoResponse BralaVoResponse, string InstructionsHtml)> GetBatteryInstructions();
         Task<BralaVoResponse> PostBatteryLink(BatteryLinkRequest batteryLinkRequest);
-        Task<(BralaVoResponse, BatteryInfoResponse)> GetBatteryTypes();
-        Task<(BralaVoResponse, TagInfoResponse)> PostTagInfo(TagInfoRequest tagInfoRequest);
+        Task<(BralaVoResponse BralaVoResponse, BatteryInfoResponse BatteryInfoResponse)> GetBatteryTypes();
+        Task<(BralaVoResponse BralaVoResponse, TagInfoResponse TagInfoResponse)> PostTagInfo(TagInfoRequest tagInfoRequest);
         Task<(BralaVoResponse, TagLinkResponse)> PostTagLink(TagLinkRequest tagLinkRequest);
         Task<BralaVoResponse> PostTagUnlink(TagUnlinkRequest tagUnlinkRequest);
         Task<(BralaVoResponse, List<UnlinkReasonMo>)> GetUnlinkReasons();
         #endregion Tags
 
         #region Time Registration
-        Task<(BralaVoResponse, CheckinMo)> GetTimeCheckinDetails(long checkinId);
+        Task<(BralaVoResponse response, CheckinMo result)> GetTimeCheckinDetails(long checkinId);
         /// <summary>
         /// A Get that still takes a request object, so the request is an argument of the call and
         /// not only of a route.
         /// </summary>
-        Task<(BralaVoResponse, TimeCheckinStateResponse)> GetTimeCheckinState(TimeCheckinStateRequest request);
-        Task<(BralaVoResponse, List<CheckinMo>)> GetTimeCheckinsToday(long personId);
+        Task<(BralaVoResponse response, TimeCheckinStateResponse checkinState)> GetTimeCheckinState(TimeCheckinStateRequest request);
+        Task<(BralaVoResponse Model, List<CheckinMo> json)> GetTimeCheckinsToday(long personId);
         Task<(BralaVoResponse, List<CheckinMo>)> PostTimeCheckinsPerson(TimeCheckinPersonRequest request);
         Task<(BralaVoResponse, TimeConfigMo)> GetTimeConfig();
         Task<(BralaVoResponse, List<TimeIdentificationResponse>)> PostTimeIdentification(TimeIdentificationMo request);
@@ -358,44 +358,44 @@ namespace DorvoRix.BralaVo
         /// </summary>
         Task<(BralaVoResponse, List<TimeIdentificationResponse>)> PutTimeIdentification(long identificationId, TimeIdentificationMo request);
         Task<(BralaVoResponse, UriMo)> DeleteTimeIdentification(long identificationId);
-        Task<(BralaVoResponse, TimeIdentificationMo)> PostChangeDriver(PersonDriverRequest request);
-        Task<(BralaVoResponse, List<TimeIdentificationResponse>)> PostLeaveVehicle(LeaveVehicleRequest request);
-        Task<(BralaVoResponse, CheckinResponse)> PostAdHocCheckin(AdHocCheckinRequest request);
-        Task<(BralaVoResponse, CreatePersonResponse)> PostTimeCreatePerson(CreatePersonRequest request);
-        Task<(BralaVoResponse, PersonTimeStateMo)> GetTimeCurrentState(long personId);
+        Task<(BralaVoResponse response, TimeIdentificationMo)> PostChangeDriver(PersonDriverRequest request);
+        Task<(BralaVoResponse response, List<TimeIdentificationResponse> result)> PostLeaveVehicle(LeaveVehicleRequest request);
+        Task<(BralaVoResponse response, CheckinResponse result)> PostAdHocCheckin(AdHocCheckinRequest request);
+        Task<(BralaVoResponse Model, CreatePersonResponse json)> PostTimeCreatePerson(CreatePersonRequest request);
+        Task<(BralaVoResponse response, PersonTimeStateMo result)> GetTimeCurrentState(long personId);
         /// <summary>
         /// Takes both the person id and a StatusHistoryRequest. Both are needed to form the call.
         /// </summary>
-        Task<(BralaVoResponse, List<TimeIdentificationMo>)> GetTimeStatusHistory(long personId, StatusHistoryRequest request);
-        Task<(BralaVoResponse, List<TimeStatusMo>)> PostTimeStatuses(TimeStatusRequest timeStatusRequest);
-        Task<(BralaVoResponse, TimeStatusDetailsMo)> PostTimeStatusesDetails(long statusId, TimeStatusDetailsRequest timeStatusDetailsRequest);
-        Task<(BralaVoResponse, ActivityAccessResponse)> PostTimeRegistrationActivitiesHasAccess(ActivityAccessRequest activityAccessRequest);
-        Task<(BralaVoResponse, ConfigurationMo)> GetTimeRegistrationConfiguration();
-        Task<(BralaVoResponse, List<PersonMo>)> GetSubordinates();
-        Task<(BralaVoResponse, PagedResponse<PersonDayItemMo>)> PostTimeRegistrationOverview(OverviewRequest overviewRequest);
-        Task<(BralaVoResponse, DayDetailResponse)> PostTimeRegistrationDayDetail(DayDetailRequest dayDetailRequest);
-        Task<(BralaVoResponse, PagedResponse<ActivityMo>)> PostTimeRegistrationActivities(ActivitySearchRequest activitySearchRequest);
-        Task<(BralaVoResponse, DetailDataResponse)> PostTimeRegistrationWeekDetail(WeekDetailRequest weekDetailRequest);
-        Task<(BralaVoResponse, DetailDataResponse)> PostTimeRegistrationMonthDetail(MonthDetailRequest monthDetailRequest);
-        Task<(BralaVoResponse, MobilityResponse)> PostTimeRegistrationAddMobilityHours(AddMobilityRequest addMobilityRequest);
-        Task<(BralaVoResponse, MobilityResponse)> PostTimeRegistrationDeleteMobilityEnrty(RemoveMobilityRequest removeMobilityRequest);
-        Task<(BralaVoResponse, SetPauseResponse)> PostTimeRegistrationSetPauseTime(SetPauseTimeRequest setPauseTimeRequest);
-        Task<(BralaVoResponse, PagedResponse<ProjectMo>)> PostTimeRegistrationProjects(ProjectSearchRequest projectSearchRequest);
-        Task<(BralaVoResponse, SetWorkHoursResponse)> PostTimeRegistrationDeleteWorkHours(DeleteWorkHoursRequest deleteWorkHoursRequest);
+        Task<(BralaVoResponse response, List<TimeIdentificationMo> result)> GetTimeStatusHistory(long personId, StatusHistoryRequest request);
+        Task<(BralaVoResponse response, List<TimeStatusMo> result)> PostTimeStatuses(TimeStatusRequest timeStatusRequest);
+        Task<(BralaVoResponse response, TimeStatusDetailsMo result)> PostTimeStatusesDetails(long statusId, TimeStatusDetailsRequest timeStatusDetailsRequest);
+        Task<(BralaVoResponse response, ActivityAccessResponse result)> PostTimeRegistrationActivitiesHasAccess(ActivityAccessRequest activityAccessRequest);
+        Task<(BralaVoResponse response, ConfigurationMo result)> GetTimeRegistrationConfiguration();
+        Task<(BralaVoResponse response, List<PersonMo> result)> GetSubordinates();
+        Task<(BralaVoResponse Response, PagedResponse<PersonDayItemMo> resultResponse)> PostTimeRegistrationOverview(OverviewRequest overviewRequest);
+        Task<(BralaVoResponse Response, DayDetailResponse resultResponse)> PostTimeRegistrationDayDetail(DayDetailRequest dayDetailRequest);
+        Task<(BralaVoResponse response, PagedResponse<ActivityMo> result)> PostTimeRegistrationActivities(ActivitySearchRequest activitySearchRequest);
+        Task<(BralaVoResponse Response, DetailDataResponse resultResponse)> PostTimeRegistrationWeekDetail(WeekDetailRequest weekDetailRequest);
+        Task<(BralaVoResponse Response, DetailDataResponse resultResponse)> PostTimeRegistrationMonthDetail(MonthDetailRequest monthDetailRequest);
+        Task<(BralaVoResponse Response, MobilityResponse resultResponse)> PostTimeRegistrationAddMobilityHours(AddMobilityRequest addMobilityRequest);
+        Task<(BralaVoResponse Response, MobilityResponse resultResponse)> PostTimeRegistrationDeleteMobilityEnrty(RemoveMobilityRequest removeMobilityRequest);
+        Task<(BralaVoResponse Response, SetPauseResponse resultResponse)> PostTimeRegistrationSetPauseTime(SetPauseTimeRequest setPauseTimeRequest);
+        Task<(BralaVoResponse Response, PagedResponse<ProjectMo> resultResponse)> PostTimeRegistrationProjects(ProjectSearchRequest projectSearchRequest);
+        Task<(BralaVoResponse Response, SetWorkHoursResponse resultResponse)> PostTimeRegistrationDeleteWorkHours(DeleteWorkHoursRequest deleteWorkHoursRequest);
         /// <summary>
         /// Single and batch delete share the SetWorkHoursResponse payload type with
         /// PostTimeRegistrationSetWorkHours.
         /// </summary>
-        Task<(BralaVoResponse, SetWorkHoursResponse)> PostTimeRegistrationDeleteWorkHoursBatch(BatchDeleteWorkHoursRequest batchDeleteWorkHoursRequest);
-        Task<(BralaVoResponse, SetWorkHoursResponse)> PostTimeRegistrationSetWorkHours(SetWorkHoursRequest setWorkhoursRequest);
-        Task<(BralaVoResponse, HoursBatchResponse)> PostTimeRegistrationSetBatchHours(HoursBatchRequest hoursBatchRequest);
-        Task<(BralaVoResponse, LockStatusResponse)> PostTimeRegistrationCheckLocked(CheckLockStatusRequest checkLockStatusRequest);
+        Task<(BralaVoResponse Response, SetWorkHoursResponse resultResponse)> PostTimeRegistrationDeleteWorkHoursBatch(BatchDeleteWorkHoursRequest batchDeleteWorkHoursRequest);
+        Task<(BralaVoResponse Response, SetWorkHoursResponse resultResponse)> PostTimeRegistrationSetWorkHours(SetWorkHoursRequest setWorkhoursRequest);
+        Task<(BralaVoResponse response, HoursBatchResponse hoursBatchResponse)> PostTimeRegistrationSetBatchHours(HoursBatchRequest hoursBatchRequest);
+        Task<(BralaVoResponse response, LockStatusResponse lockStatusResponse)> PostTimeRegistrationCheckLocked(CheckLockStatusRequest checkLockStatusRequest);
         #endregion Time Registration
 
         #region Transfers
-        Task<(BralaVoResponse, PagedResponse<TransferOverviewMo>)> PostOpenTransfers(long locationId, PagedRequest pagedRequest);
-        Task<(BralaVoResponse, UriMo)> PostTransfers(TransferCreateRequest transferCreateRequest);
-        Task<(BralaVoResponse, TransferMo)> Gettransfer(string guid);
+        Task<(BralaVoResponse response, PagedResponse<TransferOverviewMo> pagedTransfersResponse)> PostOpenTransfers(long locationId, PagedRequest pagedRequest);
+        Task<(BralaVoResponse response, UriMo uriMo)> PostTransfers(TransferCreateRequest transferCreateRequest);
+        Task<(BralaVoResponse response, TransferMo transferMo)> Gettransfer(string guid);
         /// <summary>
         /// Confirmation carries no payload, so the response is the only result.
         /// </summary>
@@ -407,17 +407,17 @@ namespace DorvoRix.BralaVo
         /// A second Unit region. Unit members are split across two regions, so look in both when
         /// searching for them.
         /// </summary>
-        Task<(BralaVoResponse, UnitUnresolvedItemsSummaryMo)> GetOpenItemsByUnit(long unitId);
-        Task<(BralaVoResponse, PagedResponse<UnitEntitySummaryMo>)> PostUnitsSearch(EntitySearchRequest request);
-        Task<(BralaVoResponse, UnitEntitySummaryMo)> PostUnitByCode(EntityScanRequest request);
+        Task<(BralaVoResponse response, UnitUnresolvedItemsSummaryMo unitUnresolvedItemsSummaryMo)> GetOpenItemsByUnit(long unitId);
+        Task<(BralaVoResponse response, PagedResponse<UnitEntitySummaryMo> unitEntitySummaryMos)> PostUnitsSearch(EntitySearchRequest request);
+        Task<(BralaVoResponse response, UnitEntitySummaryMo unitEntitySummaryMo)> PostUnitByCode(EntityScanRequest request);
         /// <summary>
         /// The odometer may be null, so the second element must be checked before use.
         /// </summary>
-        Task<(BralaVoResponse, long?)> GetUnitOdometer(long unitId);
+        Task<(BralaVoResponse response, long? odometer)> GetUnitOdometer(long unitId);
         /// <summary>
         /// Returns a list, not a paged response, so all results come back in one call.
         /// </summary>
-        Task<(BralaVoResponse, List<UnitMomentMo>)> PostUnitMoments(UnitMomentsRequest request);
+        Task<(BralaVoResponse response, List<UnitMomentMo> unitMomentMos)> PostUnitMoments(UnitMomentsRequest request);
         #endregion Unit
     }
 }

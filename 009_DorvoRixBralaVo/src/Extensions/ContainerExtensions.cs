@@ -28,12 +28,12 @@ namespace DorvoRix.BralaVo.Extensions
 
             var refitSettings = new RefitSettings
             {
-                JsonSerializerSettings = new JsonSerializerSettings
+                ContentSerializer = new NewtonsoftJsonContentSerializer(new JsonSerializerSettings
                 {
                     MissingMemberHandling = MissingMemberHandling.Ignore,
                     NullValueHandling = NullValueHandling.Ignore,
                     ContractResolver = new JsonLowerCaseUnderscoreContractResolver()
-                }
+                })
             };
 
             services.AddRefitClient<IBralaVo>(refitSettings)
@@ -60,12 +60,12 @@ namespace DorvoRix.BralaVo.Extensions
 
             var refitSettings = new RefitSettings
             {
-                JsonSerializerSettings = new JsonSerializerSettings
+                ContentSerializer = new NewtonsoftJsonContentSerializer(new JsonSerializerSettings
                 {
                     MissingMemberHandling = MissingMemberHandling.Ignore,
                     NullValueHandling = NullValueHandling.Ignore,
                     ContractResolver = new JsonLowerCaseUnderscoreContractResolver()
-                }
+                })
             };
 
             services.AddRefitClient<IBralaVo>(refitSettings)

@@ -31,9 +31,9 @@ namespace DorvoRix.BralaVo.Utils
         /// </summary>
         Task<Token> RefreshAccessToken();
 
-        (BralaVoResponse response, bool usesTwoFactor) HasTwoFactor(string username, string password);
-        (BralaVoResponse response, LoginOptions options) LoginWithOptions(string username, string password);
-        (BralaVoResponse response, LoginOptions options) LoginWithOptions(string token);
+        (BralaVoResponse response, bool hasTwoFactor) HasTwoFactor(string username, string password);
+        (BralaVoResponse response, LoginOptions loginOptions) LoginWithOptions(string username, string password);
+        (BralaVoResponse response, LoginOptions loginOptions) LoginWithOptions(string token);
         AuthenticationHeaderValue GetBearerAuthenticationHeader();
     }
 }
