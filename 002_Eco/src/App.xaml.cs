@@ -4,7 +4,6 @@ using System.Net.Http;
 using System.Reflection;
 using System.Threading.Tasks;
 using Eco.Models;
-using Eco.Resources.Strings;
 using Eco.Services.Pagination;
 using Eco.Services.Session;
 using Eco.Styles;
@@ -12,11 +11,11 @@ using Eco.Styles.Themes;
 using Microsoft.Extensions.Configuration;
 using Microsoft.Extensions.DependencyInjection;
 using DorvoRix.Base;
-using DorvoRix.Base.Models;
-using DorvoRix.Base.Services.Login;
-using DorvoRix.Base.Services.Logging;
-using DorvoRix.Base.Services.Resource;
-using DorvoRix.Base.Utils.Configurations;
+using DorvoRix.Models;
+using DorvoRix.Services.Login;
+using DorvoRix.Services.Logging;
+using DorvoRix.Services.Resource;
+using DorvoRix.Utils.Configuration;
 using DorvoRix.BralaVo;
 using DorvoRix.BralaVo.Extensions;
 using DorvoRix.BralaVo.Utils;
@@ -99,7 +98,7 @@ namespace Eco
         {
             var services = new ServiceCollection();
             services.AddOptions(); // IOptions
-            services.Configure<DraverenConnectionOptions>(_configuration.GetSection("BralaVoApi"));
+            services.Configure<BralaVoApiOptions>(_configuration.GetSection("BralaVoApi"));
             ConfigureWebService(services);
             services.AddSingleton(_configuration);
 
@@ -113,14 +112,14 @@ namespace Eco
             ServiceProvider = services.BuildServiceProvider();
 
             // Lets the shared library's static container resolve from this same provider.
-            DorvoRix.Base.IocContainer.Container.InitializeWith(ServiceProvider);
+            DorvoRix.IoCContainer.Container.InitializeWith(ServiceProvider);
             ServiceProvider.GetRequiredService<IResourceService>()
                 .RegisterResourceManager("Eco.Resources.Strings", typeof(App).Assembly);
         }
 
         private static void ConfigureWebService(IServiceCollection services)
         {
-            DraverenConnectionOptions apiOptions = _configuration.GetSection("BralaVoApi").Get<DraverenConnectionOptions>();
+            BralaVoApiOptions apiOptions = _configuration.GetSection("BralaVoApi").Get<BralaVoApiOptions>();
 
             // The key check plus a false default means an absent preference counts as off.
             bool isLocal = Preferences.ContainsKey("TESTMODE") && Preferences.Get("TESTMODE", false);

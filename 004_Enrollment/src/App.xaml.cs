@@ -189,7 +189,7 @@ namespace Enrollment
 
         private static void ConfigureContainer()
         {
-            IoCContainer.Container.InitializeWith(ServiceProvider, RealmConfiguration);
+            DorvoRix.IoCContainer.Container.InitializeWith(ServiceProvider, RealmConfiguration);
         }
 
         private static void ConfigureWebService(IServiceCollection services)
@@ -238,7 +238,7 @@ namespace Enrollment
         }
         private static void ConfigureStyling()
         {
-            var styleService = IoCContainer.Container.GetRequiredService<IStyleService>();
+            var styleService = DorvoRix.IoCContainer.Container.GetRequiredService<IStyleService>();
             styleService.LoadTheme();
 
             var resourceService = ServiceProvider.GetRequiredService<IResourceService>();

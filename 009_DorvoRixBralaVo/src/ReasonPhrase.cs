@@ -15,6 +15,7 @@ namespace DorvoRix.BralaVo
         ERROR_PERSON_WITHOUT_STATUS,
         ERROR_UNKNOWN_PERSON,
         ERROR_UNKNOWN_UNIT,
-        WRONG_ASSOCIATION
+        WRONG_ASSOCIATION,
+        IllegalAccess
     }
 }

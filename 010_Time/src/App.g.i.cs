@@ -1,9 +1,9 @@
 using Microsoft.Extensions.Configuration;
 using Microsoft.Extensions.DependencyInjection;
-using DorvoRix.Base.Models;
-using DorvoRix.Base.Services.Logging;
-using DorvoRix.Base.Services.Login;
-using DorvoRix.Base.Services.Resource;
+using DorvoRix.Models;
+using DorvoRix.Services.Logging;
+using DorvoRix.Services.Login;
+using DorvoRix.Services.Resource;
 using DorvoRix.BralaVo.Extensions;
 using System;
 using System.Collections.Generic;
@@ -75,7 +75,7 @@ namespace Time {
         private void ConfigureServiceProvider() {
             ServiceCollection services = new ServiceCollection();
             services.AddOptions();
-            services.Configure<DorvoRix.Base.Utils.Configurations.DraverenConnectionOptions>(_configuration.GetSection("BralaVoApi"));
+            services.Configure<DorvoRix.Utils.Configuration.BralaVoApiOptions>(_configuration.GetSection("BralaVoApi"));
             ConfigureWebService(services);
             services.AddSingleton<IConfiguration>(_configuration);
             services.AddSingleton<ITimeConfigService, TimeConfigService>();
@@ -99,7 +99,7 @@ namespace Time {
 
             ServiceProvider = services.BuildServiceProvider();
 
-            DorvoRix.Base.IocContainer.Container.InitializeWith(ServiceProvider);
+            DorvoRix.IoCContainer.Container.InitializeWith(ServiceProvider);
 
             ServiceProvider.GetRequiredService<IResourceService>().RegisterResourceManager("Time.Resources.Strings", typeof(App).Assembly);
 
@@ -111,7 +111,7 @@ namespace Time {
         }
 
         private static void ConfigureWebService(IServiceCollection services) {
-            var apiOptions = _configuration.GetSection("BralaVoApi").Get<DorvoRix.Base.Utils.Configurations.DraverenConnectionOptions>();
+            var apiOptions = _configuration.GetSection("BralaVoApi").Get<DorvoRix.Utils.Configuration.BralaVoApiOptions>();
             bool isTestModeActive = Xamarin.Essentials.Preferences.ContainsKey("TESTMODE") ? Xamarin.Essentials.Preferences.Get("TESTMODE", false) : false;
             bool isAcceptanceModeActive = Xamarin.Essentials.Preferences.ContainsKey("ACCEPTANCEMODE") ? Xamarin.Essentials.Preferences.Get("ACCEPTANCEMODE", false) : false;
             if (isTestModeActive) {
@@ -139,7 +139,7 @@ namespace Time {
 
         private static void ConfigureOpenIdConfigurations() {
             ILoginService loginService = ServiceProvider.GetRequiredService<ILoginService>();
-            DorvoRix.Base.Models.OpenIdConfigurationMo openIdConfigurationMo = new DorvoRix.Base.Models.OpenIdConfigurationMo() {
+            DorvoRix.Models.OpenIdConfigurationMo openIdConfigurationMo = new DorvoRix.Models.OpenIdConfigurationMo() {
                 GoogleClientId = OauthSettings.GOOGLE_CLIENT_ID,
                 GoogleRedirectUrl = OauthSettings.GOOGLE_REDIRECT_URL,
                 MicrosoftRedirectUrl = OauthSettings.MICROSOFT_REDIRECT_URL,
@@ -150,7 +150,7 @@ namespace Time {
 
         private static void ConfigureAppCenter() {
             ILogService logService = ServiceProvider.GetRequiredService<ILogService>();
-            DorvoRix.Base.Utils.Configurations.AppCenterOptions appCenterOptions = _configuration.GetSection("AppCenter").Get<DorvoRix.Base.Utils.Configurations.AppCenterOptions>();
+            DorvoRix.Utils.Configuration.AppCenterOptions appCenterOptions = _configuration.GetSection("AppCenter").Get<DorvoRix.Utils.Configuration.AppCenterOptions>();
             logService.Initialize(appCenterOptions.AndroidKey, appCenterOptions.iOSKey);
         }
 
@@ -205,37 +205,37 @@ namespace Time {
                 this.__InitComponentRuntime();
                 return;
             }
-            global::DorvoRix.Base.Converters.FirstValidationErrorConverter __resource_301_47 = new global::DorvoRix.Base.Converters.FirstValidationErrorConverter(); 
+            global::DorvoRix.Converters.FirstValidationErrorConverter __resource_301_47 = new global::DorvoRix.Converters.FirstValidationErrorConverter(); 
             global::Xamarin.Forms.Xaml.Diagnostics.VisualDiagnostics.RegisterSourceInfo(__resource_301_47, new global::System.Uri(@"App.xaml" + ";assembly=" + "Time", global::System.UriKind.Relative), 11, 14);
-            global::DorvoRix.Base.Converters.StringNotNullOrEmptyBoolConverter __resource_302_49 = new global::DorvoRix.Base.Converters.StringNotNullOrEmptyBoolConverter(); 
+            global::DorvoRix.Converters.StringNotNullOrEmptyBoolConverter __resource_302_49 = new global::DorvoRix.Converters.StringNotNullOrEmptyBoolConverter(); 
             global::Xamarin.Forms.Xaml.Diagnostics.VisualDiagnostics.RegisterSourceInfo(__resource_302_49, new global::System.Uri(@"App.xaml" + ";assembly=" + "Time", global::System.UriKind.Relative), 12, 14);
-            global::DorvoRix.Base.Converters.StringNullOrEmptyBoolConverter __resource_303_45 = new global::DorvoRix.Base.Converters.StringNullOrEmptyBoolConverter(); 
+            global::DorvoRix.Converters.StringNullOrEmptyBoolConverter __resource_303_45 = new global::DorvoRix.Converters.StringNullOrEmptyBoolConverter(); 
             global::Xamarin.Forms.Xaml.Diagnostics.VisualDiagnostics.RegisterSourceInfo(__resource_303_45, new global::System.Uri(@"App.xaml" + ";assembly=" + "Time", global::System.UriKind.Relative), 13, 14);
-            global::DorvoRix.Base.Converters.IsNotNullConverter __resource_304_33 = new global::DorvoRix.Base.Converters.IsNotNullConverter(); 
+            global::DorvoRix.Converters.IsNotNullConverter __resource_304_33 = new global::DorvoRix.Converters.IsNotNullConverter(); 
             global::Xamarin.Forms.Xaml.Diagnostics.VisualDiagnostics.RegisterSourceInfo(__resource_304_33, new global::System.Uri(@"App.xaml" + ";assembly=" + "Time", global::System.UriKind.Relative), 14, 14);
-            global::DorvoRix.Base.Converters.IsNullConverter __resource_305_29 = new global::DorvoRix.Base.Converters.IsNullConverter(); 
+            global::DorvoRix.Converters.IsNullConverter __resource_305_29 = new global::DorvoRix.Converters.IsNullConverter(); 
             global::Xamarin.Forms.Xaml.Diagnostics.VisualDiagnostics.RegisterSourceInfo(__resource_305_29, new global::System.Uri(@"App.xaml" + ";assembly=" + "Time", global::System.UriKind.Relative), 15, 14);
-            global::DorvoRix.Base.Converters.InverseBoolConverter __resource_306_35 = new global::DorvoRix.Base.Converters.InverseBoolConverter(); 
+            global::DorvoRix.Converters.InverseBoolConverter __resource_306_35 = new global::DorvoRix.Converters.InverseBoolConverter(); 
             global::Xamarin.Forms.Xaml.Diagnostics.VisualDiagnostics.RegisterSourceInfo(__resource_306_35, new global::System.Uri(@"App.xaml" + ";assembly=" + "Time", global::System.UriKind.Relative), 16, 14);
-            global::DorvoRix.Base.Converters.ItemAppearingEventArgsToItemAppearingConverter __resource_307_64 = new global::DorvoRix.Base.Converters.ItemAppearingEventArgsToItemAppearingConverter(); 
+            global::DorvoRix.Converters.ItemAppearingEventArgsToItemAppearingConverter __resource_307_64 = new global::DorvoRix.Converters.ItemAppearingEventArgsToItemAppearingConverter(); 
             global::Xamarin.Forms.Xaml.Diagnostics.VisualDiagnostics.RegisterSourceInfo(__resource_307_64, new global::System.Uri(@"App.xaml" + ";assembly=" + "Time", global::System.UriKind.Relative), 17, 14);
-            global::DorvoRix.Base.Converters.SelectedItemEventArgsToSelectedItemConverter __resource_308_55 = new global::DorvoRix.Base.Converters.SelectedItemEventArgsToSelectedItemConverter(); 
+            global::DorvoRix.Converters.SelectedItemEventArgsToSelectedItemConverter __resource_308_55 = new global::DorvoRix.Converters.SelectedItemEventArgsToSelectedItemConverter(); 
             global::Xamarin.Forms.Xaml.Diagnostics.VisualDiagnostics.RegisterSourceInfo(__resource_308_55, new global::System.Uri(@"App.xaml" + ";assembly=" + "Time", global::System.UriKind.Relative), 18, 14);
-            global::DorvoRix.Base.Converters.ColonSpaceConverter __resource_309_39 = new global::DorvoRix.Base.Converters.ColonSpaceConverter(); 
+            global::DorvoRix.Converters.ColonSpaceConverter __resource_309_39 = new global::DorvoRix.Converters.ColonSpaceConverter(); 
             global::Xamarin.Forms.Xaml.Diagnostics.VisualDiagnostics.RegisterSourceInfo(__resource_309_39, new global::System.Uri(@"App.xaml" + ";assembly=" + "Time", global::System.UriKind.Relative), 19, 14);
-            global::DorvoRix.Base.Converters.IntIsNotZeroConverter __resource_310_41 = new global::DorvoRix.Base.Converters.IntIsNotZeroConverter(); 
+            global::DorvoRix.Converters.IntIsNotZeroConverter __resource_310_41 = new global::DorvoRix.Converters.IntIsNotZeroConverter(); 
             global::Xamarin.Forms.Xaml.Diagnostics.VisualDiagnostics.RegisterSourceInfo(__resource_310_41, new global::System.Uri(@"App.xaml" + ";assembly=" + "Time", global::System.UriKind.Relative), 20, 14);
-            global::DorvoRix.Base.Converters.IntIsZeroConverter __resource_311_37 = new global::DorvoRix.Base.Converters.IntIsZeroConverter(); 
+            global::DorvoRix.Converters.IntIsZeroConverter __resource_311_37 = new global::DorvoRix.Converters.IntIsZeroConverter(); 
             global::Xamarin.Forms.Xaml.Diagnostics.VisualDiagnostics.RegisterSourceInfo(__resource_311_37, new global::System.Uri(@"App.xaml" + ";assembly=" + "Time", global::System.UriKind.Relative), 21, 14);
-            global::DorvoRix.Base.Converters.AllTrueMultiConverter __resource_312_36 = new global::DorvoRix.Base.Converters.AllTrueMultiConverter(); 
+            global::DorvoRix.Converters.AllTrueMultiConverter __resource_312_36 = new global::DorvoRix.Converters.AllTrueMultiConverter(); 
             global::Xamarin.Forms.Xaml.Diagnostics.VisualDiagnostics.RegisterSourceInfo(__resource_312_36, new global::System.Uri(@"App.xaml" + ";assembly=" + "Time", global::System.UriKind.Relative), 22, 14);
-            global::DorvoRix.Base.Converters.OneTrueMultiConverter __resource_313_36 = new global::DorvoRix.Base.Converters.OneTrueMultiConverter(); 
+            global::DorvoRix.Converters.OneTrueMultiConverter __resource_313_36 = new global::DorvoRix.Converters.OneTrueMultiConverter(); 
             global::Xamarin.Forms.Xaml.Diagnostics.VisualDiagnostics.RegisterSourceInfo(__resource_313_36, new global::System.Uri(@"App.xaml" + ";assembly=" + "Time", global::System.UriKind.Relative), 23, 14);
-            global::DorvoRix.Base.Converters.CollectionNotNullOrEmptyConverter __resource_314_53 = new global::DorvoRix.Base.Converters.CollectionNotNullOrEmptyConverter(); 
+            global::DorvoRix.Converters.CollectionNotNullOrEmptyConverter __resource_314_53 = new global::DorvoRix.Converters.CollectionNotNullOrEmptyConverter(); 
             global::Xamarin.Forms.Xaml.Diagnostics.VisualDiagnostics.RegisterSourceInfo(__resource_314_53, new global::System.Uri(@"App.xaml" + ";assembly=" + "Time", global::System.UriKind.Relative), 24, 14);
-            global::DorvoRix.Base.Converters.CollectionNullOrEmptyConverter __resource_315_49 = new global::DorvoRix.Base.Converters.CollectionNullOrEmptyConverter(); 
+            global::DorvoRix.Converters.CollectionNullOrEmptyConverter __resource_315_49 = new global::DorvoRix.Converters.CollectionNullOrEmptyConverter(); 
             global::Xamarin.Forms.Xaml.Diagnostics.VisualDiagnostics.RegisterSourceInfo(__resource_315_49, new global::System.Uri(@"App.xaml" + ";assembly=" + "Time", global::System.UriKind.Relative), 25, 14);
-            global::DorvoRix.Base.Converters.StringToColorConverter __resource_316_40 = new global::DorvoRix.Base.Converters.StringToColorConverter(); 
+            global::DorvoRix.Converters.StringToColorConverter __resource_316_40 = new global::DorvoRix.Converters.StringToColorConverter(); 
             global::Xamarin.Forms.Xaml.Diagnostics.VisualDiagnostics.RegisterSourceInfo(__resource_316_40, new global::System.Uri(@"App.xaml" + ";assembly=" + "Time", global::System.UriKind.Relative), 26, 14);
             global::Time.Converters.CheckinStatusNameToStringConverter __resource_317_57 = new global::Time.Converters.CheckinStatusNameToStringConverter(); 
             global::Xamarin.Forms.Xaml.Diagnostics.VisualDiagnostics.RegisterSourceInfo(__resource_317_57, new global::System.Uri(@"App.xaml" + ";assembly=" + "Time", global::System.UriKind.Relative), 27, 14);

@@ -1,5 +1,6 @@
 using Time.ViewModels;
 using Time.Views;
+using Time.Views.Login;
 using Time.Views.PersonSection;
 using Time.Views.PinCodeSection;
 using Time.Views.StatusSelection;

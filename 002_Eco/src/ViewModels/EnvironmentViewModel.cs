@@ -40,7 +40,7 @@ namespace Eco.ViewModels
 
 		public ICommand CancelCommand => new Command(async () =>
 		{
-			await Utils.RunIsBusyTaskAsync.Execute(async () =>
+			await DorvoRix.Utils.RunIsBusyTaskAsync.Execute(async () =>
 			{
 				await OnCancel();
 			});

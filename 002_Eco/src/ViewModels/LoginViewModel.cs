@@ -9,22 +9,22 @@ using System.Threading.Tasks;
 using System.Windows.Input;
 using Xamarin.Essentials;
 using Xamarin.Forms;
-using DorvoRix.Base.Models;
+using DorvoRix.Models;
 using DorvoRix.Base;
-using DorvoRix.Base.Utils;
+using DorvoRix.Utils;
 using DorvoRix.BralaVo;
 using Microsoft.Extensions.DependencyInjection;
-using DorvoRix.Base.Services.Logging;
-using DorvoRix.Base.Services.Login;
+using DorvoRix.Services.Logging;
+using DorvoRix.Services.Login;
 using Eco.Views.Popups;
 using Microsoft.Extensions.Configuration;
-using DorvoRix.Base.Services;
-using DorvoRix.Base.Validations.Base;
-using DorvoRix.Base.Validations;
-using DorvoRix.Base.Interfaces;
+using DorvoRix.Services;
+using DorvoRix.Validations.Base;
+using DorvoRix.Validations;
+using DorvoRix.Interfaces;
 using IdentityModel.OidcClient;
 using DorvoRix.BralaVo.Contracts;
-using DorvoRix.Base.Resources;
+using DorvoRix.Resources;
 
 namespace Eco.ViewModels
 {
@@ -109,7 +109,7 @@ namespace Eco.ViewModels
 
             // Microsoft and Google sign-in skip form validation because username and password are
             // not used for them.
-            if (type != LoginType.Microsoft && type != LoginType.Google && !lvOptions.ValidateForm())
+            if (type != LoginType.MICROSOFT && type != LoginType.GOOGLE && !lvOptions.ValidateForm())
             {
                 return;
             }
@@ -133,11 +133,11 @@ namespace Eco.ViewModels
                 return;
             }
 
-            if (type == LoginType.Microsoft || type == LoginType.Google)
+            if (type == LoginType.MICROSOFT || type == LoginType.GOOGLE)
             {
                 LoginResult openidLoginResult;
 
-                if (type == LoginType.Microsoft)
+                if (type == LoginType.MICROSOFT)
                 {
                     openidLoginResult = await loginService.CreateMicrosoftToken();
                 }

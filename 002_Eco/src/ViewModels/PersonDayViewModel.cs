@@ -12,7 +12,7 @@ using Microsoft.Extensions.DependencyInjection;
 using MvvmHelpers;
 
 using DorvoRix.Base;
-using DorvoRix.Base.Interfaces;
+using DorvoRix.Interfaces;
 using DorvoRix.BralaVo;
 using DorvoRix.BralaVo.Contracts;
 
@@ -184,7 +184,7 @@ namespace Eco.ViewModels
 					DateTitle = date.ToString("ddd, MMMM dd");
 			}
 
-			await Utils.RunIsBusyTaskAsync.Execute(async () =>
+			await DorvoRix.Utils.RunIsBusyTaskAsync.Execute(async () =>
 			{
 				await GetData();
 			});
@@ -253,8 +253,8 @@ namespace Eco.ViewModels
 						}
 					}
 
-					var noInternetService = App.ServiceProvider.GetRequiredService<DorvoRix.Base.Services.Internet.INoInternetService>();
-					if (!noInternetService.HasInternet)
+					var noInternetService = App.ServiceProvider.GetRequiredService<DorvoRix.Services.Internet.INoInternetService>();
+					if (!await noInternetService.HasInternet(false))
                     {
 						Action Action = null;
 						Action = new Action(async () => await GetData());
@@ -316,25 +316,25 @@ namespace Eco.ViewModels
 								lstLonItem.Add(unit.MapData[i].Lon);
 
 								// Only the first listed violation type decides the segment's type.
-								if (unit.MapData[i].ViolationTypes[0] == ViolationType.Speed)
+								if (unit.MapData[i].ViolationTypes[0] == ViolationType.SPEED)
 								{
 									item.ViolationType = ViolationTypeEnum.Speed;
 									speedAux.Add(unit.MapData[i].Speed ?? 0);
 									maxSpeedAux.Add(unit.MapData[i].MaxSpeed ?? 0);
 								}
 
-								else if (unit.MapData[i].ViolationTypes[0] == ViolationType.AccelerationX ||
-									unit.MapData[i].ViolationTypes[0] == ViolationType.DecelerationX)
+								else if (unit.MapData[i].ViolationTypes[0] == ViolationType.G_FORCE_X_MODERATE ||
+									unit.MapData[i].ViolationTypes[0] == ViolationType.G_FORCE_X_SEVERE)
 								{
-									// A negative AccelerationX is labelled Acceleration and a
-									// non-negative one Deacceleration.
+									// A negative AccelerationX is labelled Accelerate and a
+									// non-negative one Braking.
 									item.ViolationType = unit.MapData[i].AccelerationX < 0 ?
-										ViolationTypeEnum.Acceleration : ViolationTypeEnum.Deacceleration;
+										ViolationTypeEnum.Accelerate : ViolationTypeEnum.Braking;
 									speedAux.Add(unit.MapData[i].AccelerationX ?? 0);
 								}
 
-								else if (unit.MapData[i].ViolationTypes[0] == ViolationType.Left ||
-									unit.MapData[i].ViolationTypes[0] == ViolationType.Right)
+								else if (unit.MapData[i].ViolationTypes[0] == ViolationType.G_FORCE_Y_MODERATE ||
+									unit.MapData[i].ViolationTypes[0] == ViolationType.G_FORCE_Y_SEVERE)
 								{
 									item.ViolationType = ViolationTypeEnum.Turning;
 									speedAux.Add(unit.MapData[i].AccelerationY ?? 0);
@@ -345,8 +345,8 @@ namespace Eco.ViewModels
 								// extending the same segment; any other type change ends it here,
 								// so each acceleration or turning sample becomes its own segment.
 								if (!(unit.MapData[i].InViolation && i < unit.MapData.Count - 1 &&
-									unit.MapData[i - 1].ViolationTypes[0] == ViolationType.Speed &&
-									unit.MapData[i].ViolationTypes[0] == ViolationType.Speed))
+									unit.MapData[i - 1].ViolationTypes[0] == ViolationType.SPEED &&
+									unit.MapData[i].ViolationTypes[0] == ViolationType.SPEED))
 									break;
 							}
 
@@ -358,7 +358,7 @@ namespace Eco.ViewModels
 								while (!unit.MapData[i].InViolation && i < unit.MapData.Count - 1)
 								{
 									item.Green = true;
-									item.ViolationType = ViolationTypeEnum.Unknow;
+									item.ViolationType = ViolationTypeEnum.None;
 
 									item.Points.Add(new Position(unit.MapData[i].Lat, unit.MapData[i].Lon));
 									any = true;

@@ -1,7 +1,7 @@
 using Eco.Models;
 using Microsoft.Extensions.DependencyInjection;
 using MvvmHelpers;
-using DorvoRix.Base.Interfaces;
+using DorvoRix.Interfaces;
 using DorvoRix.BralaVo;
 using DorvoRix.BralaVo.Contracts;
 using System;

@@ -1,4 +1,4 @@
-using DorvoRix.Base.Interfaces;
+using DorvoRix.Interfaces;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using Eco.ViewModels;

@@ -1,13 +1,7 @@
 using Xamarin.Forms;
 using Eco.ViewModels;
-using Grpc.Core;
-using DorvoRix.GrpcProtos;
-using DorvoRix.Base.Extensions;
-using DorvoRix.Base.Constants;
-using DorvoRix.Base.Logic;
 using DorvoRix.Base;
-using DorvoRix.Base.Styles;
-using Eco.Logic;
+using DorvoRix.Styles;
 using Serilog;
 using Expander = Xamarin.CommunityToolkit.UI.Views.Expander;
 
@@ -15,11 +9,6 @@ namespace Eco.Views
 {
     public partial class RouteDetailsPage : ContentPage
     {
-        public RouteDetailsPage()
-        {
-            InitializeComponent();
-        }
-
         /// <summary>
         /// Builds the list item as a ViewCell: a themed colored bar on the left and an Expander on
         /// the right. The header shows the type and time, and the content shows speed, max speed

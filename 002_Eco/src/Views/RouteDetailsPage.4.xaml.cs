@@ -1,5 +1,5 @@
 using Xamarin.Forms;
-using DorvoRix.Base.Styles;
+using DorvoRix.Styles;
 using Expander = Xamarin.CommunityToolkit.UI.Views.Expander;
 
 namespace Eco.Views
@@ -8,6 +8,8 @@ namespace Eco.Views
     {
         private sealed partial class j
         {
+            internal RouteDetailsPage root;
+
             /// <summary>
             /// Builds one list entry: an outer frame, a thin border frame, and a two-column grid
             /// holding a coloured bar and an expander. The theme, trigger and resource lookups run

@@ -1,6 +1,6 @@
 using System;
 using System.Collections.Generic;
-using DorvoRix.Base.Interfaces;
+using DorvoRix.Interfaces;
 using DorvoRix.BralaVo.Contracts;
 using Eco.Models;
 using Eco.ViewModels;
@@ -12,7 +12,6 @@ namespace Eco.Views
     /// <summary>
     /// Route details page
     /// </summary>
-    [Xamarin.Forms.Xaml.XamlFilePath("Views/RouteDetailsPage.xaml")]
     public partial class RouteDetailsPage : ContentPage
     {
         public static MapData MapDatas;
@@ -25,6 +24,8 @@ namespace Eco.Views
         public RouteDetailsPage()
         {
             InitializeComponent();
+            ViolationList.ItemTemplate = CreateViolationTemplate();
+            BindableLayout.SetItemTemplate(SLScroll, new DataTemplate(() => new j { root = this }.LoadDataTemplate()));
             // MapDatas and EcoScores are static and read only here, so they must be set before the
             // page is constructed.
             BindingContext = viewModel = new RouteDetailsPageViewModel(MapDatas,EcoScores);

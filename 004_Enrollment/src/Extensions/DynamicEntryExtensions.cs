@@ -47,33 +47,33 @@ namespace Enrollment.Extensions
 
             switch (dynamicEntry.InputType.ToChecklistInputType())
             {
-                case ChecklistInputType.Boolean:
+                case ChecklistInputType.CHECKBOX:
                     // Each cast assumes the entry type's value shape: bool, string, numeric text,
                     // epoch long or entity id long. Any other shape throws InvalidCastException.
                     executionItem.BooleanValue = (bool)dynamicEntry.Value;
                     return executionItem;
 
-                case ChecklistInputType.StringSelect:
+                case ChecklistInputType.SELECT:
                     executionItem.SelectValue = dynamicEntry.Value.ToString();
                     return executionItem;
 
-                case ChecklistInputType.StringTextBox:
+                case ChecklistInputType.TEXT:
                     executionItem.StringValue = (string)dynamicEntry.Value;
                     return executionItem;
 
-                case ChecklistInputType.Numeric:
+                case ChecklistInputType.NUMERIC:
                     // Parsing uses the current culture, so the decimal separator follows the
                     // device locale. Non-numeric text throws FormatException.
                     executionItem.NumericValue = double.Parse((string)dynamicEntry.Value);
                     return executionItem;
 
-                case ChecklistInputType.Date:
+                case ChecklistInputType.DATE:
                     executionItem.DateValue = DateTimeConverter.ToDateTime((long)dynamicEntry.Value);
                     return executionItem;
 
-                case ChecklistInputType.OrganisationEntry:
-                case ChecklistInputType.AssetEntry:
-                case ChecklistInputType.UserEntry:
+                case ChecklistInputType.LOCATION:
+                case ChecklistInputType.UNIT:
+                case ChecklistInputType.PERSON:
                     executionItem.EntityId = (long)dynamicEntry.Value;
                     return executionItem;
 
@@ -109,9 +109,9 @@ namespace Enrollment.Extensions
         {
             return item.InputType switch
             {
-                ChecklistInputType.OrganisationEntry => GetDefaultValueForEntityEntry(item),
-                ChecklistInputType.AssetEntry => GetDefaultValueForEntityEntry(item),
-                ChecklistInputType.UserEntry => GetDefaultValueForEntityEntry(item),
+                ChecklistInputType.LOCATION => GetDefaultValueForEntityEntry(item),
+                ChecklistInputType.UNIT => GetDefaultValueForEntityEntry(item),
+                ChecklistInputType.PERSON => GetDefaultValueForEntityEntry(item),
                 _ => item.DefaultValue
             };
         }
@@ -122,10 +122,10 @@ namespace Enrollment.Extensions
             var value = string.IsNullOrEmpty(field.Value) ? field.DefaultValue : field.Value;
             return field.FieldType switch
             {
-                CustomFieldTypeMo.AssetEntry => GetDefaultValueForEntityEntry(field),
-                CustomFieldTypeMo.UserEntry => GetDefaultValueForEntityEntry(field),
-                CustomFieldTypeMo.OrganisationEntry => GetDefaultValueForEntityEntry(field),
-                CustomFieldTypeMo.Multiselect => string.IsNullOrEmpty(field.Value) ? value : (object)JsonConvert.DeserializeObject<ICollection<object>>(field.Value),
+                CustomFieldTypeMo.UNIT => GetDefaultValueForEntityEntry(field),
+                CustomFieldTypeMo.PERSON => GetDefaultValueForEntityEntry(field),
+                CustomFieldTypeMo.LOCATION => GetDefaultValueForEntityEntry(field),
+                CustomFieldTypeMo.MULTI_SELECT => string.IsNullOrEmpty(field.Value) ? value : (object)JsonConvert.DeserializeObject<ICollection<object>>(field.Value),
                 _ => value
             };
         }

@@ -11,59 +11,49 @@ namespace Enrollment.Extensions
     public static class InputTypeExtensions
     {
         /// <summary>
-        /// ChecklistInputType.Number maps to Decimal, not Number, so a checklist number converts
+        /// ChecklistInputType.NUMERIC maps to Decimal, not Number, so a checklist number converts
         /// back and forth as Decimal.
         /// </summary>
         public static InputTypeEnum ToInputTypeEnum(this ChecklistInputType checklistInputType) => checklistInputType switch
         {
-            ChecklistInputType.Text => InputTypeEnum.Text,
-            ChecklistInputType.Picture => InputTypeEnum.Image,
-            ChecklistInputType.File => InputTypeEnum.File,
-            ChecklistInputType.Number => InputTypeEnum.Decimal,
-            ChecklistInputType.YesNo => InputTypeEnum.Bool,
-            ChecklistInputType.Header => InputTypeEnum.Header,
-            ChecklistInputType.HeaderAll => InputTypeEnum.HeaderAll,
-            ChecklistInputType.RowTemplate => InputTypeEnum.RowTemplate,
+            ChecklistInputType.TEXT => InputTypeEnum.TEXT,
+            ChecklistInputType.ATTACHMENT => InputTypeEnum.IMAGE,
+            ChecklistInputType.NUMERIC => InputTypeEnum.Decimal,
+            ChecklistInputType.CHECKBOX => InputTypeEnum.BOOLEAN,
             _ => throw new ArgumentOutOfRangeException(nameof(checklistInputType), checklistInputType, null)
         };
 
         /// <summary>
-        /// Number and Decimal both become Number. DateTime and Guid have no checklist kind and
+        /// NUMERIC and Decimal both become NUMERIC. DateTime, Guid and the header kinds have no checklist kind and
         /// throw NoCorrespondingEnumValueException; only unlisted values throw
         /// ArgumentOutOfRangeException.
         /// </summary>
         public static ChecklistInputType ToChecklistInputType(this InputTypeEnum inputTypeEnum) => inputTypeEnum switch
         {
-            InputTypeEnum.Text => ChecklistInputType.Text,
-            InputTypeEnum.Number => ChecklistInputType.Number,
-            InputTypeEnum.DateTime => throw new NoCorrespondingEnumValueException(nameof(inputTypeEnum), inputTypeEnum),
-            InputTypeEnum.Bool => ChecklistInputType.YesNo,
-            InputTypeEnum.Image => ChecklistInputType.Picture,
-            InputTypeEnum.Decimal => ChecklistInputType.Number,
+            InputTypeEnum.TEXT => ChecklistInputType.TEXT,
+            InputTypeEnum.NUMERIC => ChecklistInputType.NUMERIC,
+            InputTypeEnum.DATE => throw new NoCorrespondingEnumValueException(nameof(inputTypeEnum), inputTypeEnum),
+            InputTypeEnum.BOOLEAN => ChecklistInputType.CHECKBOX,
+            InputTypeEnum.IMAGE => ChecklistInputType.ATTACHMENT,
+            InputTypeEnum.Decimal => ChecklistInputType.NUMERIC,
             InputTypeEnum.Guid => throw new NoCorrespondingEnumValueException(nameof(inputTypeEnum), inputTypeEnum),
-            InputTypeEnum.File => ChecklistInputType.File,
-            InputTypeEnum.Header => ChecklistInputType.Header,
-            InputTypeEnum.HeaderAll => ChecklistInputType.HeaderAll,
-            InputTypeEnum.RowTemplate => ChecklistInputType.RowTemplate,
+            InputTypeEnum.File => ChecklistInputType.ATTACHMENT,
+            InputTypeEnum.Header => throw new NoCorrespondingEnumValueException(nameof(inputTypeEnum), inputTypeEnum),
+            InputTypeEnum.HeaderAll => throw new NoCorrespondingEnumValueException(nameof(inputTypeEnum), inputTypeEnum),
+            InputTypeEnum.RowTemplate => throw new NoCorrespondingEnumValueException(nameof(inputTypeEnum), inputTypeEnum),
             _ => throw new ArgumentOutOfRangeException(nameof(inputTypeEnum), inputTypeEnum, null)
         };
 
         /// <summary>
-        /// Unlike the checklist path, Number stays Number here, and DateTime and Guid are kept.
+        /// Unlike the checklist path, NUMERIC stays NUMERIC here; an attachment field becomes IMAGE.
         /// </summary>
         public static InputTypeEnum ToInputTypeEnum(this CustomFieldTypeMo customFieldTypeMo) => customFieldTypeMo switch
         {
-            CustomFieldTypeMo.Text => InputTypeEnum.Text,
-            CustomFieldTypeMo.Number => InputTypeEnum.Number,
-            CustomFieldTypeMo.DateTime => InputTypeEnum.DateTime,
-            CustomFieldTypeMo.Checkbox => InputTypeEnum.Bool,
-            CustomFieldTypeMo.Picture => InputTypeEnum.Image,
-            CustomFieldTypeMo.Decimal => InputTypeEnum.Decimal,
-            CustomFieldTypeMo.Guid => InputTypeEnum.Guid,
-            CustomFieldTypeMo.File => InputTypeEnum.File,
-            CustomFieldTypeMo.Header => InputTypeEnum.Header,
-            CustomFieldTypeMo.HeaderAll => InputTypeEnum.HeaderAll,
-            CustomFieldTypeMo.RowTemplate => InputTypeEnum.RowTemplate,
+            CustomFieldTypeMo.TEXT => InputTypeEnum.TEXT,
+            CustomFieldTypeMo.NUMERIC => InputTypeEnum.NUMERIC,
+            CustomFieldTypeMo.DATE => InputTypeEnum.DATE,
+            CustomFieldTypeMo.BOOLEAN => InputTypeEnum.BOOLEAN,
+            CustomFieldTypeMo.ATTACHMENT => InputTypeEnum.IMAGE,
             _ => throw new ArgumentOutOfRangeException(nameof(customFieldTypeMo), customFieldTypeMo, null)
         };
     }

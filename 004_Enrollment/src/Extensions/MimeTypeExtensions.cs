@@ -20,13 +20,13 @@ namespace Enrollment.Extensions
             // Only "JPG" is accepted, so "JPEG" throws.
             return extension switch
             {
-                "DOC" => AttachmentMimeType.Doc,
-                "DOCX" => AttachmentMimeType.Docx,
-                "JPG" => AttachmentMimeType.Jpeg,
-                "PDF" => AttachmentMimeType.Pdf,
-                "PNG" => AttachmentMimeType.Png,
-                "XLS" => AttachmentMimeType.Xls,
-                "XLSX" => AttachmentMimeType.Xlsx,
+                "DOC" => AttachmentMimeType.DOC,
+                "DOCX" => AttachmentMimeType.DOCX,
+                "JPG" => AttachmentMimeType.JPG,
+                "PDF" => AttachmentMimeType.PDF,
+                "PNG" => AttachmentMimeType.PNG,
+                "XLS" => AttachmentMimeType.XLS,
+                "XLSX" => AttachmentMimeType.XLSX,
                 _ => throw new ArgumentOutOfRangeException("Extension " + extension + " is not a known extension")
             };
         }
@@ -40,13 +40,13 @@ namespace Enrollment.Extensions
             var dot = prefixDot ? "." : "";
             return dot + type switch
             {
-                AttachmentMimeType.Jpeg => "jpg",
-                AttachmentMimeType.Png => "png",
-                AttachmentMimeType.Pdf => "pdf",
-                AttachmentMimeType.Doc => "doc",
-                AttachmentMimeType.Docx => "docx",
-                AttachmentMimeType.Xls => "xls",
-                AttachmentMimeType.Xlsx => "xlsx",
+                AttachmentMimeType.JPG => "jpg",
+                AttachmentMimeType.PNG => "png",
+                AttachmentMimeType.PDF => "pdf",
+                AttachmentMimeType.DOC => "doc",
+                AttachmentMimeType.DOCX => "docx",
+                AttachmentMimeType.XLS => "xls",
+                AttachmentMimeType.XLSX => "xlsx",
                 _ => throw new ArgumentOutOfRangeException(nameof(type), type, null)
             };
         }

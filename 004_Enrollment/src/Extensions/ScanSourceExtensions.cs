@@ -11,11 +11,11 @@ namespace Enrollment.Extensions
         /// </summary>
         public static AssetInfoScanType ToAssetInfoScanType(this ScanSource scanSource) => scanSource switch
         {
-            ScanSource.InventoryScan => AssetInfoScanType.Inventory,
-            ScanSource.ManualEntryDialog => AssetInfoScanType.Unknown,
-            ScanSource.MainMenuScan => AssetInfoScanType.Unknown,
-            ScanSource.InventoryScanReverse => AssetInfoScanType.Permission,
-            _ => AssetInfoScanType.Unknown
+            ScanSource.InventoryScan => AssetInfoScanType.QR,
+            ScanSource.ManualEntryDialog => AssetInfoScanType.QR,
+            ScanSource.MainMenuScan => AssetInfoScanType.QR,
+            ScanSource.InventoryScanReverse => AssetInfoScanType.QR,
+            _ => AssetInfoScanType.QR
         };
     }
 }

@@ -7,11 +7,11 @@ namespace Enrollment.Extensions
         public static LinkTargetType ToLinkTargetType(this TagInfoResponse tagInfoResponse)
         {
             // Unit wins when both Unit and Consumable are set.
-            if (tagInfoResponse.Unit != null) return LinkTargetType.UnitMo;
+            if (tagInfoResponse.Unit != null) return LinkTargetType.ASSET;
             
             return tagInfoResponse.Consumable != null
-                ? LinkTargetType.ContainerMo
-                : LinkTargetType.Unknown;
+                ? LinkTargetType.CONSUMABLE
+                : LinkTargetType.SKU;
         }
 
         public static bool IsNotActive(this TagInfoResponse tagInfoResponse)

@@ -5,7 +5,6 @@ using Enrollment.ViewModels.Popups;
 using DorvoRix.Enums;
 using DorvoRix.Models;
 using DorvoRix.Resources;
-using DorvoRix.Services.Branding;
 using DorvoRix.Services.DevicePermission;
 using DorvoRix.Services.Logging;
 using DorvoRix.Services.Login;
@@ -138,7 +137,7 @@ namespace Enrollment.ViewModels
             LvOptions.Username.Value = LvOptions.Username?.Value?.Trim();
             // Microsoft and Google skip form validation because username and password are not used
             // on those paths.
-            if (type == LoginType.Microsoft || type == LoginType.Google || lvOptions.ValidateForm())
+            if (type == LoginType.MICROSOFT || type == LoginType.GOOGLE || lvOptions.ValidateForm())
             {
                 IsBusy = true;
 
@@ -158,9 +157,9 @@ namespace Enrollment.ViewModels
                     await ContinueLogCheckMultiUser(loginOptions, loginSuccessfull);
 
                 }
-                else if (type == LoginType.Microsoft || type == LoginType.Google)
+                else if (type == LoginType.MICROSOFT || type == LoginType.GOOGLE)
                 {
-                    var loginResult = type == LoginType.Microsoft
+                    var loginResult = type == LoginType.MICROSOFT
                         ? await loginService.CreateMicrosoftToken()
                         : await loginService.CreateGoogleToken();
                     // Checks both the error flag and an empty identity token; a result without

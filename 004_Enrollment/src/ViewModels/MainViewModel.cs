@@ -301,7 +301,7 @@ namespace Enrollment.ViewModels
                     // Link types not listed here are ignored without any message.
                     switch (scanResult.TagInfoResponse.LinkedItemType)
                     {
-                        case LinkType.Unit:
+                        case LinkType.ASSET:
                             // Handed to CheckScanBehaviour. If true is passed, the unit's last
                             // site is set to the current site before the asset details open.
                             Action<bool> action = async (ChangeLocation) =>
@@ -320,12 +320,12 @@ namespace Enrollment.ViewModels
 
                             break;
 
-                        case LinkType.Consumable:
+                        case LinkType.CONSUMABLE:
                             await this.navigation.NavigateToAsync<DetailsConsumableInfoViewModel>(true, scanResult);
 
                             break;
 
-                        case LinkType.Sku:
+                        case LinkType.SKU:
                             // The SKU is mapped to a model before navigation, and the page opens
                             // in edit mode with the scan attached.
                             var sku = this.mapper.MapThis<StockKeepingUnitMo>(scanResult.TagInfoResponse.Sku);
@@ -339,7 +339,7 @@ namespace Enrollment.ViewModels
 
                             break;
 
-                        case LinkType.Tag:
+                        case LinkType.NONE:
                             await this.navigation.NavigateToAsync<DetailsTagInfoViewModel>(true, scanResult);
 
                             break;
@@ -426,7 +426,7 @@ namespace Enrollment.ViewModels
                                     // Only the first three results are fetched, so at most three
                                     // sites can be suggested.
                                     request.PageSize = 3;
-                                    request.SortOrder = SortOrder.Descending;
+                                    request.SortOrder = SortOrder.DISTANCE;
 
                                     var (response, costStockLocations) = await this.bralaVo.PostCostStockLocationsSearch(request);
                                     if (response.Success)

@@ -58,7 +58,7 @@ namespace Enrollment.ViewModels
         public SetAssetBatteryViewModel SetAssetBattery => App.ServiceProvider?.GetService<SetAssetBatteryViewModel>();
         public DetailsSkuViewModel DetailsSku => App.ServiceProvider?.GetService<DetailsSkuViewModel>();
         public SetConsumablesAtLocationViewModel SetConsumablesAtLocation => App.ServiceProvider?.GetService<SetConsumablesAtLocationViewModel>();
-        public TagDetectedViewModel TagDetected => App.ServiceProvider?.GetService<TagDetectedViewModel>();
+        public TagDetectionViewModel TagDetected => App.ServiceProvider?.GetService<TagDetectionViewModel>();
         public LogoutConfirmViewModel LogoutConfirm => App.ServiceProvider?.GetService<LogoutConfirmViewModel>();
         public ScanNfcViewModel ScanNfc => App.ServiceProvider?.GetService<ScanNfcViewModel>();
         public ScanNfcFailedViewModel ScanNfcFailed => App.ServiceProvider?.GetService<ScanNfcFailedViewModel>();

@@ -16,6 +16,19 @@ namespace DorvoRix.Enums
         DATE,
         UNIT,
         PERSON,
-        LOCATION
+        LOCATION,
+        IMAGE,
+        VIDEOS,
+        Decimal,
+        Guid,
+        File,
+        Header,
+        HeaderAll,
+        RowTemplate,
+        Fence,
+        USER,
+        OBSERVER,
+        PROJECT,
+        PROCEDURE
     }
 }

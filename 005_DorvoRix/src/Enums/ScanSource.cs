@@ -8,6 +8,16 @@ namespace DorvoRix.Enums
         QR,
         BARCODE,
         NFC,
-        BLE
+        BLE,
+        Rfid,
+        Camera,
+        File,
+        Webview,
+        PhysicalKeyboard,
+        External,
+        InventoryScan,
+        InventoryScanReverse,
+        MainMenuScan,
+        ManualEntryDialog
     }
 }

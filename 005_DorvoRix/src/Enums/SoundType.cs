@@ -8,6 +8,7 @@ namespace DorvoRix.Enums
     {
         Scan,
         GoodScan,
-        BadScan
+        BadScan,
+        Error
     }
 }

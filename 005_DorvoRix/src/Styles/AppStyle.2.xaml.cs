@@ -4,7 +4,6 @@ using Xamarin.Forms.Xaml;
 
 namespace DorvoRix.Styles
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class AppStyle : ResourceDictionary
     {
         public ImageSource ImageInitial

@@ -1,5 +1,3 @@
-using DorvoRix.Models.Entities;
-using DorvoRix.Resources.Constants;
 using DorvoRix.ViewModels;
 using DorvoRix.ViewModels.Base;
 using DorvoRix.Views.Base;

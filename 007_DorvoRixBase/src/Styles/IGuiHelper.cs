@@ -1,4 +1,4 @@
-namespace DorvoRix.Base.Styles
+namespace DorvoRix.Styles
 {
     /// <summary>
     /// Platform projects implement this so shared code can reach screen metrics and files without

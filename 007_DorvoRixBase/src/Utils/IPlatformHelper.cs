@@ -1,7 +1,7 @@
 using System.Threading.Tasks;
 using Xamarin.Essentials;
 
-namespace DorvoRix.Base.Utils
+namespace DorvoRix.Utils
 {
     public interface IPlatformHelper
     {

@@ -1,4 +1,4 @@
-namespace DorvoRix.Base.Views
+namespace DorvoRix.Views.Base
 {
     /// <summary>
     /// Enum values start at zero, so Horizontal is the default orientation.

@@ -20,6 +20,7 @@ namespace DorvoRix.BralaVo.Contracts
         UNCERTAIN,
         REJECTED,
         NOT_FOUND,
+        IGNORE,
     }
 
 }

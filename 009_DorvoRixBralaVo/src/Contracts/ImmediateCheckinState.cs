@@ -19,6 +19,9 @@ namespace DorvoRix.BralaVo.Contracts
         PENDING,
         ERROR,
         ALREADY_CHECKED_IN,
+        IGNORE,
+        UPDATED,
+        NOT_ALLOWED,
     }
 
 }

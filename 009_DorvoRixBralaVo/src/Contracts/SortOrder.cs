@@ -20,6 +20,7 @@ namespace DorvoRix.BralaVo.Contracts
         BEST_MATCH,
         NEWEST_FIRST,
         OLDEST_FIRST,
+        UNDEFINED,
     }
 
 }

@@ -17,9 +17,9 @@ namespace Time.Converters
             {
                 switch (state)
                 {
-                    case CheckinState.Accepted:
+                    case CheckinState.SUBMITTED:
                         return GetStatusColor("PrimaryText");
-                    case CheckinState.Rejected:
+                    case CheckinState.REJECTED:
                         return GetStatusColor("BadText");
                     default:
                         return null;

@@ -19,15 +19,15 @@ namespace Time.Converters
             {
                 switch (state)
                 {
-                    case CheckinState.Pending:
+                    case CheckinState.PENDING:
                         return Strings.checkinPending;
-                    case CheckinState.Accepted:
+                    case CheckinState.SUBMITTED:
                         return Strings.checkinSubmitted;
-                    case CheckinState.Uncertain:
+                    case CheckinState.UNCERTAIN:
                         return Strings.checkinUncertain;
-                    case CheckinState.Rejected:
+                    case CheckinState.REJECTED:
                         return Strings.checkinRejected;
-                    case CheckinState.NotFound:
+                    case CheckinState.NOT_FOUND:
                         return Strings.checkinNotFound;
                     default:
                         // Catches states not listed here, and the fallback below also covers null

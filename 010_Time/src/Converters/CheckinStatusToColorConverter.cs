@@ -19,11 +19,11 @@ namespace Time.Converters
             {
                 switch (state)
                 {
-                    case CheckinState.Accepted:
+                    case CheckinState.SUBMITTED:
                         return GetStatusColor("GoodText");
-                    case CheckinState.Rejected:
+                    case CheckinState.REJECTED:
                         return GetStatusColor("BadText");
-                    case CheckinState.Pending:
+                    case CheckinState.PENDING:
                         return GetStatusColor("PrimaryText");
                     default:
                         return GetStatusColor("PrimaryText");

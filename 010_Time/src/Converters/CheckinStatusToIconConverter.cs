@@ -18,11 +18,11 @@ namespace Time.Converters
             {
                 switch (state)
                 {
-                    case CheckinState.Accepted:
+                    case CheckinState.SUBMITTED:
                         return "\uf00c";
-                    case CheckinState.Rejected:
+                    case CheckinState.REJECTED:
                         return "\uf06a";
-                    case CheckinState.Pending:
+                    case CheckinState.PENDING:
                         return "\uf017";
                     default:
                         return "\uf059";

@@ -60,7 +60,7 @@ namespace Time.Helpers
         /// </summary>
         /// <param name="startTime"></param>
         /// <returns></returns>
-        public static string FormatDate(DateTime startTime)
+        public static string FormatDate(this DateTime startTime)
         {
             return startTime.ToString(GetDatePatternWithoutWeekday(CultureInfo.CurrentCulture));
         }

@@ -191,9 +191,9 @@ namespace Time.ViewModels
                     DarkTheme = currentTheme == OSAppTheme.Dark ? true : false;
                 }
 
-                // NONE means a person is signed in; any other view shows the vehicle instead.
+                // PERSONAL means a person is signed in; any other view shows the vehicle instead.
                 // VehicleCategory is not cleared for a person.
-                if (session.Login.AppView == ApplicationView.NONE)
+                if (session.Login.AppView == TimeAppView.PERSONAL)
                 {
                     IsVehicle = false;
                     Name = session.Login.RelatedPersonName;

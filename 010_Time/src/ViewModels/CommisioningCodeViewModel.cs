@@ -7,11 +7,11 @@ using System.Windows.Input;
 using Microsoft.Extensions.DependencyInjection;
 using MvvmHelpers;
 using Rg.Plugins.Popup.Services;
-using DorvoRix.Base.Services.DevicePermission;
-using DorvoRix.Base.Services.Internet;
-using DorvoRix.Base.Services.Logging;
-using DorvoRix.Base.Services.Scanning;
-using DorvoRix.Base.Utils;
+using DorvoRix.Services.DevicePermission;
+using DorvoRix.Services.Internet;
+using DorvoRix.Services.Logging;
+using DorvoRix.Services.Scanning;
+using DorvoRix.Utils;
 using DorvoRix.BralaVo;
 using DorvoRix.BralaVo.Contracts;
 using Time.Database.Daos;
@@ -30,7 +30,7 @@ using Permissions = Xamarin.Essentials.Permissions;
 
 namespace Time.ViewModels
 {
-    public class CommisioningCodeViewModel : BaseViewModel, DorvoRix.Base.Interfaces.IPageAppearing
+    public class CommisioningCodeViewModel : BaseViewModel, DorvoRix.Interfaces.IPageAppearing
     {
         private readonly ISessionService session;
         private readonly IBralaVoService gateway;
@@ -98,7 +98,7 @@ namespace Time.ViewModels
             pagedRequestService = App.ServiceProvider.GetRequiredService<IPagedRequestService<EntitySearchRequest>>();
             loginDao = new LoginDao();
             accountTimeIdentificationDao = new TimeIdentificationDao();
-            AppIcon = ImageSource.FromResource("DorvoRix.Base.Resources.logo_draveren.png", typeof(DorvoRix.Base.CustomComponents.Login.LoginWithOpenId).GetTypeInfo().Assembly);
+            AppIcon = ImageSource.FromResource("DorvoRix.Base.Resources.logo_draveren.png", typeof(DorvoRix.CustomComponents.Login.LoginWithOpenId).GetTypeInfo().Assembly);
         }
 
         /// <summary>
@@ -384,7 +384,7 @@ namespace Time.ViewModels
 
                 IsBusy = false;
             }
-            else if (!App.ServiceProvider.GetRequiredService<INoInternetService>().HasInternet)
+            else if (!await App.ServiceProvider.GetRequiredService<INoInternetService>().HasInternet(false))
             {
                 Action retryAction = async () => { await Login(code); };
                 await PopupNavigation.Instance.PushAsync(new NoInternetView(retryAction));

@@ -6,13 +6,13 @@ using System.Windows.Input;
 using IdentityModel.OidcClient;
 using Microsoft.Extensions.DependencyInjection;
 using Rg.Plugins.Popup.Services;
-using DorvoRix.Base.Interfaces;
-using DorvoRix.Base.Models;
-using DorvoRix.Base.Resources;
-using DorvoRix.Base.Services.Login;
-using DorvoRix.Base.Services.Logging;
-using DorvoRix.Base.Utils;
-using DorvoRix.Base.Validations;
+using DorvoRix.Interfaces;
+using DorvoRix.Models;
+using DorvoRix.Resources;
+using DorvoRix.Services.Login;
+using DorvoRix.Services.Logging;
+using DorvoRix.Utils;
+using DorvoRix.Validations;
 using DorvoRix.BralaVo;
 using DorvoRix.BralaVo.Contracts;
 using Time.Database.Daos;
@@ -23,6 +23,7 @@ using Time.Services.Session;
 using Time.Utils;
 using Time.Views.Login;
 using Time.Views.Popups;
+using Time.Views.PersonSection;
 using Xamarin.Essentials;
 using Xamarin.Forms;
 using MvvmHelpers;
@@ -323,7 +324,7 @@ namespace Time.ViewModels
                     UserId = gatewayLogin.UserId,
                     RelatedPerson = personSummaryMo.Id,
                     RelatedPersonName = personSummaryMo.Description,
-                    NeverDriver = personSummaryMo?.NeverDriver?.HasValue == true ? personSummaryMo.NeverDriver.Value : false,
+                    NeverDriver = personSummaryMo?.NeverDriver.HasValue == true ? personSummaryMo.NeverDriver.Value : false,
                     LoggedIn = true,
                     AppView = TimeAppView.PERSONAL,
                     RelatedPersonAvatarByteArr = arrAvatar
@@ -336,7 +337,7 @@ namespace Time.ViewModels
                 login.RelatedPerson = personSummaryMo.Id;
                 login.UserId = gatewayLogin.UserId;
                 login.RelatedPersonName = personSummaryMo.Description;
-                login.NeverDriver = personSummaryMo?.NeverDriver?.HasValue == true ? personSummaryMo.NeverDriver.Value : false;
+                login.NeverDriver = personSummaryMo?.NeverDriver.HasValue == true ? personSummaryMo.NeverDriver.Value : false;
                 login.LoggedIn = true;
                 await loginDoa.Update(login);
             }
@@ -374,7 +375,7 @@ namespace Time.ViewModels
             {
                 // The check-in permission is stored in the session before the config is loaded. It
                 // is kept even if the config request fails.
-                session.CheckinPermission = HasPermission(permissions.Permissions, PermissionType.CAN_CHECK_IN_OUT_ALL_QRCODES);
+                session.CheckinPermission = HasPermission(permissions.Permissions, PermissionType.CHECKIN_ADD);
 
                 var TimeConfigService = App.ServiceProvider.GetRequiredService<ITimeConfigService>();
                 var (timeConfigRes, exportConfig) = await gateway.GetTimeConfig();
@@ -509,7 +510,7 @@ namespace Time.ViewModels
             var batchRequest = new EntityAvatarBatchRequest
             {
                 EntityType = type,
-                Format = AvatarFormatMo.Base64,
+                Format = AvatarFormatMo.LARGE,
                 EntityIds = new List<long> { id }
             };
 

@@ -3,14 +3,8 @@ using Xamarin.Forms.Xaml;
 
 namespace Eco.Styles.Themes
 {
-    [XamlCompilation (XamlCompilationOptions.Compile)]
     public partial class ZalnovelTheme : ResourceDictionary
     {
-        public ZalnovelTheme ()
-        {
-            InitializeComponent ();
-        }
-
         private View LoadPageBorderTemplate ()
         {
             var layout = new AbsoluteLayout ();

@@ -10,6 +10,10 @@ namespace Eco.Styles.Themes
     {
         private sealed partial class br
         {
+            internal object[] parentValues;
+
+            internal ZalnovelTheme root;
+
             /// <summary>
             /// Builds the frame for a templated page: border strips on an AbsoluteLayout, with a
             /// padded grid holding the subtitle and page content added over them.

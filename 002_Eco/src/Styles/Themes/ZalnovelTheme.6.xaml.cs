@@ -3,17 +3,8 @@ using Xamarin.Forms.Xaml;
 
 namespace Eco.Styles.Themes
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class ZalnovelTheme : ResourceDictionary
     {
-        /// <summary>
-        /// The resource lookups below need the XAML keys that this call loads.
-        /// </summary>
-        public ZalnovelTheme()
-        {
-            InitializeComponent();
-        }
-
         private View CreateBorderedPageContent()
         {
             var pageFrame = new AbsoluteLayout();

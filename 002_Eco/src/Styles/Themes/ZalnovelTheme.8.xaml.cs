@@ -7,6 +7,8 @@ namespace Eco.Styles.Themes
     {
         private sealed partial class BorderedPageTemplate
         {
+            internal object[] parentValues;
+
             /// <summary>
             /// Builds the page frame: four side strips, a bottom strip, then a padded grid that
             /// holds the page content.

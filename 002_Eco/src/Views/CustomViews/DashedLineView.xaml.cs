@@ -6,6 +6,12 @@ namespace Eco.Views.CustomViews
 {
     public partial class DashedLineView : ContentView
     {
+        public DashedLineView()
+        {
+            InitializeComponent();
+        }
+
+        public Color LineColor { get; set; }
         public float DashSize { get; set; }
         public float WhiteSize { get; set; }
         public float Phase { get; set; }

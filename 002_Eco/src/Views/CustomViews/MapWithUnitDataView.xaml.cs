@@ -6,6 +6,7 @@ using Eco.Resources;
 using Xamarin.Forms;
 using Xamarin.Forms.Maps;
 using Xamarin.Forms.Xaml;
+using ViolationType = Eco.Models.ViolationTypeEnum;
 
 namespace Eco.Views.CustomViews
 {

@@ -4,7 +4,6 @@ using Xamarin.Forms.Xaml;
 
 namespace Eco.Views.Popups
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class MoreInfoPopup : PopupPage
     {
         public MoreInfoPopup()

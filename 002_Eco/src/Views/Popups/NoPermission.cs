@@ -1,4 +1,4 @@
-using DorvoRix.Base.Resources;
+using DorvoRix.Resources;
 
 namespace Eco.Views.Popups {
     /// <summary>

@@ -3,7 +3,6 @@ using Xamarin.Forms.Xaml;
 
 namespace Eco.Views.Templates
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class MovingTemplate : ViewCell
     {
     }

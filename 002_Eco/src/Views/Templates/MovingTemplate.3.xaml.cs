@@ -2,13 +2,10 @@ using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
 namespace Eco.Views.Templates {
-	[XamlCompilation(XamlCompilationOptions.Compile)]
 	public partial class MovingTemplate : ViewCell {
-		public MovingTemplate () {
-			InitializeComponent ();
-		}
-
 		private sealed partial class k {
+			internal object[] parentValues;
+
 			internal object LoadDataTemplate () {
 				var root = new StackLayout {
 					Orientation = StackOrientation.Horizontal,

@@ -11,6 +11,7 @@ namespace Eco.Views.Templates
         public MovingTemplate()
         {
             InitializeComponent();
+            BindableLayout.SetItemTemplate(IdleMomentsList, new DataTemplate(() => new k().LoadDataTemplate()));
         }
 
         /// <summary>

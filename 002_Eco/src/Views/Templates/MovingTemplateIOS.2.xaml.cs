@@ -1,4 +1,3 @@
-using DorvoRix.Base.Models.Activity;
 using Xamarin.Forms;
 
 namespace Eco.Views.Templates

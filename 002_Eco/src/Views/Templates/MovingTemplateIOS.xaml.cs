@@ -10,6 +10,7 @@ namespace Eco.Views.Templates
         public MovingTemplateIOS()
         {
             InitializeComponent();
+            BindableLayout.SetItemTemplate(IdleMomentsList, new DataTemplate(ApartOfMeal));
         }      
 
         /// <summary>

@@ -16,11 +16,11 @@ namespace Eco.Views.Templates
         /// </summary>
         protected override DataTemplate OnSelectTemplate(object item, BindableObject container)
         {
-            if (((MomentData)item).Type == UnitMomentType.Moving)
+            if (((MomentData)item).Type == UnitMomentType.DRIVING)
             {
                 return MovingTemplate;
             }
-            else if (((MomentData)item).Type == UnitMomentType.Idling)
+            else if (((MomentData)item).Type == UnitMomentType.IDLING)
             {
                 return IdlingTemplate;
             }

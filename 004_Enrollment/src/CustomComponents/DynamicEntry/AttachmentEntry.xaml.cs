@@ -1,9 +1,5 @@
 using System;
 using System.Threading.Tasks;
-using Enrollment.Auxiliary;
-using Enrollment.CustomComponents.Popup;
-using Enrollment.Hardware.Picture.Arnova;
-using Enrollment.ViewModels.Withings;
 using Microcharts;
 using Microsoft.Extensions.DependencyInjection;
 using DorvoRix.CustomComponents;
@@ -19,7 +15,6 @@ using Xamarin.Forms.Xaml;
 namespace Enrollment.CustomComponents.DynamicEntry
 {
     [XamlCompilation(XamlCompilationOptions.Compile)]
-    [XamlFilePath("CustomComponents/DynamicEntry/AttachmentEntry.xaml")]
     public partial class AttachmentEntry
     {
         public static readonly BindableProperty ValueProperty = BindableProperty.Create("Value", typeof(object), typeof(DynamicEntry), null, BindingMode.OneWay);

@@ -107,8 +107,8 @@ namespace Enrollment.CustomComponents.DynamicEntry
             {
                 await MainThread.InvokeOnMainThreadAsync(async () =>
                     await navigationService.ShowPopupAsync<DialogViewModel>(
-                        new WarningDialogConfigModel(Strings.errorMessage, alertTitle: Strings.alertError,
-                            duration: 2000)));
+                        new WarningDialogConfigModel(Strings.errorMessage, title: Strings.alertError,
+                            closeDialogAfter: 2000)));
             }
         }
 
@@ -160,8 +160,8 @@ namespace Enrollment.CustomComponents.DynamicEntry
             {
                 await Device.InvokeOnMainThreadAsync(async () =>
                     await navigationService.ShowPopupAsync<DialogViewModel>(
-                        new WarningDialogConfigModel(Strings.fileSizeExeeded, alertTitle: Strings.alertError,
-                            duration: 2000)));
+                        new WarningDialogConfigModel(Strings.fileSizeExeeded, title: Strings.alertError,
+                            closeDialogAfter: 2000)));
                 return;
             }
 
@@ -206,8 +206,8 @@ namespace Enrollment.CustomComponents.DynamicEntry
                 {
                     await MainThread.InvokeOnMainThreadAsync(async () =>
                         await navigationService.ShowPopupAsync<DialogViewModel>(
-                            new WarningDialogConfigModel(Strings.errorMessage, alertTitle: Strings.alertError,
-                                duration: 2000)));
+                            new WarningDialogConfigModel(Strings.errorMessage, title: Strings.alertError,
+                                closeDialogAfter: 2000)));
                 }
             }
         }

@@ -72,7 +72,7 @@ namespace Enrollment.CustomComponents.DynamicEntry
                 var _checkBoxEditable = checkBoxEditable;
 
                 guidList.Select((guid, index) => new AttachmentEntry(in _id,
-                                                                     InputTypeEnum.Attachment,
+                                                                     InputTypeEnum.ATTACHMENT,
                                                                      "",
                                                                      in _required,
                                                                      in _editable,
@@ -91,7 +91,7 @@ namespace Enrollment.CustomComponents.DynamicEntry
             if (guidList != null && guidList.Count > 0)
             {
                 guidList.Select((guid, index) => new AttachmentEntry(Id,
-                                                                     InputTypeEnum.Attachment,
+                                                                     InputTypeEnum.ATTACHMENT,
                                                                      "",
                                                                      Required,
                                                                      Editable,

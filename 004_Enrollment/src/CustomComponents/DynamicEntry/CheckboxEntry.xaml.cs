@@ -1,5 +1,4 @@
 using System.Diagnostics.CodeAnalysis;
-using DorvoRix.Controls;
 using DorvoRix.Enums;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;

@@ -35,14 +35,14 @@ namespace Enrollment.CustomComponents.DynamicEntry
                             config.Editable,
                             config.CheckBoxEditable,defaultValue);
                     }
-                case InputTypeEnum.LIST:
+                case InputTypeEnum.SELECT:
                     return new SelectEntry(config.Id, config.Type, config.Title, config.Required,
                         config.Editable, config.Options, config.DefaultValue,
                         config.CheckBoxEditable);
-                case InputTypeEnum.STRING:
+                case InputTypeEnum.TEXT:
                     return new TextEntry(config.Id, config.Type, config.Title, config.Required,
                         config.Editable, config.CheckBoxEditable, config.DefaultValue);
-                case InputTypeEnum.NUMBER:
+                case InputTypeEnum.NUMERIC:
                     return new NumericEntry(config.Id, config.Type, config.Title, config.Required,
                         config.Editable, config.CheckBoxEditable, config.DefaultValue);
                 case InputTypeEnum.DATE:
@@ -77,7 +77,7 @@ namespace Enrollment.CustomComponents.DynamicEntry
                 case InputTypeEnum.PROCEDURE:
                     // Callers must expect null for this type, because no control is built for it.
                     return null;
-                case InputTypeEnum.MULTIPLE_LIST:
+                case InputTypeEnum.MULTI_SELECT:
                     return new MultiSelectEntry(config.Id, config.Type, config.Title, config.Required, config.Editable,
                         config.Options, config.CheckBoxEditable, config.DefaultValue);
                 case InputTypeEnum.IMAGE:

@@ -1,9 +1,5 @@
-using Enrollment.CustomComponents.Dialogs;
-using Enrollment.CustomComponents.Dialogs.NumericEntryDialog;
 using Enrollment.Models;
-using Enrollment.Resx;
 using DorvoRix;
-using DorvoRix.Core;
 using DorvoRix.Enums;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;

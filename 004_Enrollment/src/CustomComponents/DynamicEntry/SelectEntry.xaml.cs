@@ -1,4 +1,3 @@
-using AssetManager.Commons.Services;
 using AssetManager.CustomComponents.DynamicEntry;
 using Enrollment.Models;
 using Microsoft.Extensions.DependencyInjection;

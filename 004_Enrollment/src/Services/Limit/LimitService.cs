@@ -29,17 +29,17 @@ namespace Enrollment.Services.Limit
         {
             switch (reason)
             {
-                case LinkFailureReason.SoftRestriction:
+                case LinkFailureReason.SOFT_LIMIT_REACHED:
                     await this.navigationService.ShowPopupAsync<DialogViewModel>(new ConfirmDialogConfigModel(overrideSoftLimitAction, Strings.limitErrorSoft,
                     async () => {
                         await this.navigationService.ClosePopupsAsync();
                     },Strings.limitErrorTitle));
                     break;
 
-                case LinkFailureReason.HardRestriction:
+                case LinkFailureReason.HARD_LIMIT_REACHED:
                     await ShowWarningPopup(Strings.limitErrorTitle, Strings.limitErrorHard);
                     break;
-                case LinkFailureReason.ConfigurationRestriction:
+                case LinkFailureReason.NOT_ALLOWED:
                     await ShowWarningPopup(Strings.limitErrorTitle, Strings.limitNotAllowed);
                     break;
                 default:

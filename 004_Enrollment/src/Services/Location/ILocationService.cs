@@ -1,7 +1,6 @@
 using Enrollment.Models;
 using DorvoRix.Models;
 using DorvoRix.Services;
-using DorvoRix.Services.Settings;
 using System.Threading.Tasks;
 using Xamarin.Essentials;
 

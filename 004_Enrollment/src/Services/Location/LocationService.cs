@@ -207,7 +207,7 @@ namespace Enrollment.Services.Location
             }
             else
             {
-                bralaVoService.SetCurrentLocation();
+                bralaVoService.SetCurrentLocation(null);
             }
         }
 

@@ -14,5 +14,7 @@ namespace Enrollment.Services.Permission
             List<PermissionType> permissions);
         bool HasPermission(
             PermissionType permissionType);
+        bool Link { get; }
+        bool Unlink { get; }
     }
 }

@@ -46,12 +46,12 @@ namespace Enrollment.Services.Permission
             return permissions != null && permissions.Contains(permissionType);
         }
 
-        public bool Link => HasPermission(PermissionType.AsaLink);
-        public bool Unlink => HasPermission(PermissionType.AsaUnlink);
-        public bool AssetCreate => HasPermission(PermissionType.AsaAssetCreate);
-        public bool AssetEdit => HasPermission(PermissionType.AsaAssetEdit);
-        public bool TagCreate => HasPermission(PermissionType.AsaAssetTagCreate);
-        public bool TagDelete => HasPermission(PermissionType.AsaAssetTagDelete);
-        public bool ConsumableView => HasPermission(PermissionType.AsaAssetConsumablesView);
+        public bool Link => HasPermission(PermissionType.APP_ASSET_LINK);
+        public bool Unlink => HasPermission(PermissionType.APP_ASSET_UNLINK);
+        public bool AssetCreate => HasPermission(PermissionType.APP_ASSET_ASSET_CREATE);
+        public bool AssetEdit => HasPermission(PermissionType.APP_ASSET_ASSET_EDIT);
+        public bool TagCreate => HasPermission(PermissionType.APP_ASSET_TAG_CREATE);
+        public bool TagDelete => HasPermission(PermissionType.APP_ASSET_TAG_DELETE);
+        public bool ConsumableView => HasPermission(PermissionType.CONSUMABLE_VIEW);
     }
 }

@@ -19,7 +19,7 @@ namespace Enrollment.Utils.Mapping
             to.TagInfoResponse = new TagInfoResponse()
             { 
                 Consumable = from,
-                LinkedItemType = LinkType.Consumable,
+                LinkedItemType = LinkType.CONSUMABLE,
                 Linked = from.Code != null
             };
             

@@ -30,11 +30,11 @@ namespace Enrollment.Utils.Mapping
         {
             return from switch
             {
-                ScanSource.Rfid => AssetInfoScanType.Rfid,
-                ScanSource.Nfc => AssetInfoScanType.Rfid,
-                ScanSource.BarCode => AssetInfoScanType.BarCode,
-                ScanSource.Qr => AssetInfoScanType.QRCode,
-                _ => AssetInfoScanType.Rfid
+                ScanSource.Rfid => AssetInfoScanType.NFC,
+                ScanSource.NFC => AssetInfoScanType.NFC,
+                ScanSource.BARCODE => AssetInfoScanType.QR,
+                ScanSource.QR => AssetInfoScanType.QR,
+                _ => AssetInfoScanType.NFC
             };
         }
     }

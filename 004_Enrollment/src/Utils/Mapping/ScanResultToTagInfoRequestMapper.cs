@@ -34,13 +34,13 @@ namespace Enrollment.Utils.Mapping
 			{
 				case ScanSource.PhysicalKeyboard:
 				case ScanSource.Webview:
-					return AssetInfoScanType.Scan;
+					return AssetInfoScanType.QR;
 				case ScanSource.Camera:
-					return AssetInfoScanType.Camera;
+					return AssetInfoScanType.QR;
 				case ScanSource.File:
-					return AssetInfoScanType.QRCode;
+					return AssetInfoScanType.QR;
 				default:
-					return AssetInfoScanType.Scan;
+					return AssetInfoScanType.QR;
 			}
 		}
 	}

@@ -57,8 +57,8 @@ public LocationScanBaseViewModel(
             // removed in OnAppearing and OnDisappearing.
             nfcScanResultHandler = async (s, e) => await HandleInternalScanningAsync(s, e);
 
-            goodAudioPlayer = SoundHelper.GetAudioPlayer(SoundType.Good);
-            badAudioPlayer = SoundHelper.GetAudioPlayer(SoundType.Bad);
+            goodAudioPlayer = SoundHelper.GetAudioPlayer(SoundType.GoodScan);
+            badAudioPlayer = SoundHelper.GetAudioPlayer(SoundType.BadScan);
         }
 
         public override void OnAppearing()

@@ -54,7 +54,7 @@ namespace Enrollment.ViewModels.Base
             // indicator follows it.
             filterNameOnly = locationService.UserPreference.FilterNameOnly;
             IsSearchFilterActive = filterNameOnly;
-            Sort = SortOrder.DescriptionAsc;
+            Sort = SortOrder.ALPHABETICAL;
             Items = new ObservableCollection<ExtendedAssetSearchResult>();
             SearchHistory = new ObservableCollection<string>();
         }
@@ -106,11 +106,11 @@ namespace Enrollment.ViewModels.Base
             if (!string.IsNullOrEmpty(searchString))
             {
                 Query = searchString;
-                Sort = SortOrder.MatchScore;
+                Sort = SortOrder.BEST_MATCH;
             }
             else
             {
-                Sort = SortOrder.DescriptionAsc;
+                Sort = SortOrder.ALPHABETICAL;
             }
 
 
@@ -195,7 +195,7 @@ namespace Enrollment.ViewModels.Base
             {
 
                 Loading = true;
-                Sort = SortOrder.DescriptionAsc;
+                Sort = SortOrder.ALPHABETICAL;
                 var request = pagedRequestService.SetInitialRequest(new AssetSearchRequest
                 {
                     EntityTypeId = assetSearchResult.Id,

@@ -48,8 +48,8 @@ namespace Enrollment.ViewModels.Base
             this.bralaVo = bralaVo;
             this.mapper = mapper;
             this.noInternetService = noInternetService;
-            goodAudioPlayer = SoundHelper.GetAudioPlayer(SoundType.Good);
-            badAudioPlayer = SoundHelper.GetAudioPlayer(SoundType.Bad);
+            goodAudioPlayer = SoundHelper.GetAudioPlayer(SoundType.GoodScan);
+            badAudioPlayer = SoundHelper.GetAudioPlayer(SoundType.BadScan);
 
             // Both handlers wrap the same method; they are kept in fields so the exact same
             // delegate instances can later be removed from the events.
@@ -125,7 +125,7 @@ namespace Enrollment.ViewModels.Base
             {
                 var tagInfo = mapper.MapThis(scanResult).To<TagInfoRequest>();
 
-                if (scanResult.Source == ScanSource.Qr)
+                if (scanResult.Source == ScanSource.QR)
                 {
                     // QR codes are upper-cased before lookup so that case differences in the
                     // printed code resolve to the same tag.
@@ -148,7 +148,7 @@ namespace Enrollment.ViewModels.Base
                 {
                     // A 404 covers two cases, told apart by the reason phrase: no permission, or
                     // no such tag.
-                    if (response.ReasonPhrase.Matches(ReasonPhrase.NoPermission))
+                    if (response.ReasonPhrase.Matches(ReasonPhrase.ERROR_INSUFFICIENT_ENTITY_ACCESS))
                         tagScanResult.NoPermission = true;
                     else
                         tagScanResult.NotFound = true;
@@ -159,7 +159,7 @@ namespace Enrollment.ViewModels.Base
                 {
                     // For a 400, only a body that contains the NoLocation marker sets a flag; any
                     // other 400 just plays the bad sound.
-                    if(response.Content.Contains(ReasonPhrase.NoLocation.ToString()))
+                    if(response.Content.Contains(ReasonPhrase.ERROR_LOCATION_REQUIRED.ToString()))
                         tagScanResult.NoLocation = true;
                     
                     badAudioPlayer.Play();

@@ -167,7 +167,7 @@ public class BleUpdateConfigViewModel : BaseViewModel
             // starts.
             if (this.configUpdateModel.PredefinedConfig)
             {
-                var instructionsResponse = await this.bralaVoService.GetActivationInstructions(TagType.Ble);
+                var instructionsResponse = await this.bralaVoService.GetActivationInstructions(TagType.A_TRACK);
                 if(instructionsResponse.Item1.Success)
                     this.InstructionLink = instructionsResponse.Item2;
                 var predefined = new BleConfig()
@@ -582,13 +582,13 @@ public class BleUpdateConfigViewModel : BaseViewModel
                     if(config.Crc.HasValue)
                         MessagingCenter.Send(this, "ConfigUpdate", config);
                     await this.navigation.GoBack();
-                }, duration: 2000));
+                }, closeDialogAfter: 2000));
             }
             else
             {
                 await MainThread.InvokeOnMainThreadAsync(async () =>
                 {
-                    await this.navigation.ShowPopupAsync<DialogViewModel>(new WarningDialogConfigModel(Strings.errorMessage, null, Strings.alertError, haveCancel: true, duration: 2000));
+                    await this.navigation.ShowPopupAsync<DialogViewModel>(new WarningDialogConfigModel(Strings.errorMessage, null, Strings.alertError, closeOnYes: true, closeDialogAfter: 2000));
                 });
             }
         }

@@ -151,7 +151,7 @@ namespace Enrollment.ViewModels.DetailsAsset
                 return;
             }
             var (draverenResponse, avatarData) = await bralaVoService.GetAvatar(
-                avatarId.Value, AvatarFormatMo.ENTITY.ToString());
+                avatarId.Value, AvatarFormatMo.LARGE.ToString());
             if (draverenResponse.Success)
             {
                 if (avatarData?.Data != null)
@@ -197,7 +197,7 @@ namespace Enrollment.ViewModels.DetailsAsset
 
             // NFC tags, and any tag scanned over Bluetooth, go to the NFC update page; everything
             // else goes to the Bluetooth update page.
-            if (scanResult.TagInfoResponse.TagType.Equals(TagType.NFC) || scanResult.Source == ScanSource.BT)
+            if (scanResult.TagInfoResponse.TagType.Equals(TagType.A_TAG) || scanResult.Source == ScanSource.BLE)
             {
                 await navigationService.NavigateToAsync<UpdateNfcConfigViewModel>(true, data);
                 // Unsubscribing first keeps repeated taps from stacking handlers; the handler also
@@ -336,7 +336,7 @@ namespace Enrollment.ViewModels.DetailsAsset
             else if (TagInfoResponse?.Unit?.Identifiers != null && TagInfoResponse?.Unit?.Identifiers?.Count > 0)
             {
                 var codeIdentifier = TagInfoResponse.Unit.Identifiers
-                    .FirstOrDefault(i => IdentifierType.SERIAL.Equals(i.Type) || IdentifierType.IMEI.Equals(i.Type));
+                    .FirstOrDefault(i => IdentifierType.CODE.Equals(i.Type) || IdentifierType.CODE.Equals(i.Type));
                 if (codeIdentifier != null)
                 {
                     Tag.TagName = codeIdentifier.Value;
@@ -369,7 +369,7 @@ namespace Enrollment.ViewModels.DetailsAsset
             Tag.CanUpdateConfig = (TagInfoResponse?.CanUpdateConfig ?? false) 
                 && !(TagInfoResponse?.Activatable ?? false)
                 && !isUpdateConfigAvaliable && TagInfoResponse.TargetConfigurationCrc == null;
-            Tag.CanSetBattery = TagType.GPRS.Equals(TagInfoResponse?.TagType);
+            Tag.CanSetBattery = TagType.A_TRACK.Equals(TagInfoResponse?.TagType);
             Tag.CurrentBattery = TagInfoResponse?.CurrentBattery;
             Tag.CurrentConfiguration = TagInfoResponse?.CurrentConfiguration;
             // The prompt is held back while a battery-capable tag has no battery, matching the
@@ -377,12 +377,12 @@ namespace Enrollment.ViewModels.DetailsAsset
             if (!Tag.CanSetBattery || !String.IsNullOrEmpty(Tag.CurrentBattery))
             {
                 // On iOS, the prompt appears only for NFC tags with an external reader connected.
-                if ((isNotIOS || externalReaderService.IsConnectedToReader && TagType.NFC.Equals(TagInfoResponse?.TagType))
+                if ((isNotIOS || externalReaderService.IsConnectedToReader && TagType.A_TAG.Equals(TagInfoResponse?.TagType))
                     && (isUpdateConfigAvaliable || isUpdateFirmwareAvaliable))
                 {
                     // A GPRS tag with neither a target nor a current configuration CRC is not
                     // prompted.
-                    if (!TagType.GPRS.Equals(TagInfoResponse?.TagType)
+                    if (!TagType.A_TRACK.Equals(TagInfoResponse?.TagType)
                         || TagInfoResponse.TargetConfigurationCrc != null || TagInfoResponse.CurrentConfigurationCrc != null)
                     {
                         await this.navigationService.ShowPopupAsync<DialogViewModel>(new ConfirmDialogConfigModel(ForceConfigUpdate, Strings.confirmForceUpdateConfig, null, Strings.confirmation));

@@ -324,7 +324,7 @@ namespace Enrollment.ViewModels.DetailsAsset
             // avoids adding a duplicate when the model is set again.
             if (configUpdateModel.PredefinedConfig)
             {
-                var (response, instructions) = await gatewayService.GetActivationInstructions(TagType.NFC);
+                var (response, instructions) = await gatewayService.GetActivationInstructions(TagType.A_TAG);
                 if (response.Success)
                 {
                     InstructionLink = instructions;
@@ -614,7 +614,7 @@ namespace Enrollment.ViewModels.DetailsAsset
                 
                 Log("resultTask status = "+resultTask.Status);
 
-                if (resultTask != null && TaskStatus.RanToCompletion.Equals(resultTask.Status) && resultTask.IsCompleted)
+                if (resultTask != null && System.Threading.Tasks.TaskStatus.RanToCompletion.Equals(resultTask.Status) && resultTask.IsCompleted)
                 {
                     Log("resultTask Result = "+resultTask.Result);
                     if (resultTask.Result == NfcWriteResponse.AlreadyInstalled)

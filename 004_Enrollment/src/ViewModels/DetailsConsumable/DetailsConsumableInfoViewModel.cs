@@ -11,15 +11,12 @@ using DorvoRix.BralaVo;
 using System.Collections.Generic;
 using Enrollment.Utils;
 using Enrollment.Resources;
-using DorvoRix.Services.Interfaces;
 using DorvoRix.Services.Navigation;
 using DorvoRix.BralaVo.Contracts;
 using System.Threading.Tasks;
 using Enrollment.ViewModels.SearchEntity;
 using DorvoRix.ViewModels.PopUps;
-using Enrollment.Services.DataStore;
 using DorvoRix.Interfaces;
-using DorvoRix.Services.DataStore;
 using Enrollment.ViewModels.TagDetail;
 using Xamarin.Essentials;
 using DorvoRix.Styles;
@@ -160,7 +157,7 @@ namespace Enrollment.ViewModels.DetailsConsumable
         {
             if (tagInfo.Consumable?.AvatarLarge is null)
                 return;
-            (BralaVoResponse response, AvatarMo avatarMo) = await bralaVoService.GetAvatar(tagInfo.Consumable.AvatarLarge.Value, AvatarFormatMo.Large.ToString());
+            (BralaVoResponse response, AvatarMo avatarMo) = await bralaVoService.GetAvatar(tagInfo.Consumable.AvatarLarge.Value, AvatarFormatMo.LARGE.ToString());
             // On a failed response or empty data, the placeholder stays.
             if (response.Success)
                 if (avatarMo?.Data != null)
@@ -202,7 +199,7 @@ namespace Enrollment.ViewModels.DetailsConsumable
         private async Task EditSku(DetailsSkuModel sku)
         {
             // A null unit means "add": the details page gets Add mode and a blank unit.
-            var flow = sku != null ? PageFlow.Edit : PageFlow.Add;
+            var flow = sku != null ? PageFlow.EDIT : PageFlow.ADD;
             await RunIsBusyTaskAsync.Execute(async () =>
             {
                 await navigationService.NavigateToAsync<DetailsSkuViewModel>(true, new SkuDetailsData()

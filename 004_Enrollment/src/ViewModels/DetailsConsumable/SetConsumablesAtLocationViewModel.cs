@@ -107,8 +107,8 @@ namespace Enrollment.ViewModels.DetailsConsumable
             this.locationService = locationService;
             this.mapper = mapper;
 
-            goodAudioPlayer = SoundHelper.GetAudioPlayer(SoundType.SCAN_GOOD);
-            badAudioPlayer = SoundHelper.GetAudioPlayer(SoundType.SCAN_BAD);
+            goodAudioPlayer = SoundHelper.GetAudioPlayer(SoundType.GoodScan);
+            badAudioPlayer = SoundHelper.GetAudioPlayer(SoundType.BadScan);
 
             qrScanResultHandler = async (s, e) => await HandleScan(e);
             nfcScanResultHandler = async (s, e) => await HandleScan(e);
@@ -246,7 +246,7 @@ namespace Enrollment.ViewModels.DetailsConsumable
             {
                 badAudioPlayer.Play();
 
-                await navigationService.ShowPopupAsync<DialogViewModel>(new WarningDialogConfigModel(Strings.skuNotFound, null, Strings.alertError, false, dialogDismissAfterMs: 2000));
+                await navigationService.ShowPopupAsync<DialogViewModel>(new WarningDialogConfigModel(Strings.skuNotFound, null, Strings.alertError, false, closeDialogAfter: 2000));
             }
         }
 
@@ -284,7 +284,7 @@ namespace Enrollment.ViewModels.DetailsConsumable
             {
                 await MainThread.InvokeOnMainThreadAsync(async () =>
                 {
-                    await navigationService.ShowPopupAsync<DialogViewModel>(new WarningDialogConfigModel(Strings.errorMessage, null, Strings.alertError, true, dialogDismissAfterMs: 2000));
+                    await navigationService.ShowPopupAsync<DialogViewModel>(new WarningDialogConfigModel(Strings.errorMessage, null, Strings.alertError, true, closeDialogAfter: 2000));
                 });
             }
         }

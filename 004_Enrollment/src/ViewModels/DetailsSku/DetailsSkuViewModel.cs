@@ -330,22 +330,22 @@ public class DetailsSkuViewModel : TagScanBaseViewModel
 
             switch (error)
             {
-                case StockKeepingUnitValidationError.QrCodeNotUnique:
+                case StockKeepingUnitValidationError.QR_CODE_NOT_UNIQUE:
                     await ShowError(AppResources.Strings.qrCodeNotUnique);
                     break;
-                case StockKeepingUnitValidationError.DescriptionRequired:
+                case StockKeepingUnitValidationError.DESCRIPTION_REQUIRED:
                     await ShowError(AppResources.Strings.descriptionRequired);
                     break;
-                case StockKeepingUnitValidationError.DescriptionNotUnique:
+                case StockKeepingUnitValidationError.DESCRIPTION_NOT_UNIQUE:
                     await ShowError(AppResources.Strings.descriptionNotUnique);
                     break;
-                case StockKeepingUnitValidationError.InvalidEnityType:
+                case StockKeepingUnitValidationError.INVALID_ENTITY_TYPE:
                     await ShowError(AppResources.Strings.invalidEntityType);
                     break;
-                case StockKeepingUnitValidationError.InvalidConsumable:
+                case StockKeepingUnitValidationError.INVALID_CONSUMABLE:
                     await ShowError(AppResources.Strings.invalidConsumable);
                     break;
-                case StockKeepingUnitValidationError.InvalidCustomer:
+                case StockKeepingUnitValidationError.INVALID_CUSTOMER:
                     await ShowError(AppResources.Strings.invalidCustomer);
                     break;
                 // Enum values without a message of their own, including numeric strings that

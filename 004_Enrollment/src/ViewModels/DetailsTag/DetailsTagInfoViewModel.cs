@@ -177,7 +177,7 @@ namespace Enrollment.ViewModels.DetailsTag
 
             // Either the tag type or the way it was scanned routes to the NFC writer. An NFC-read
             // BLE tag also goes this way.
-            if (scanResult.TagInfoResponse.TagType.Equals(TagType.NFC) || scanResult.Source == ScanSource.nfc)
+            if (scanResult.TagInfoResponse.TagType.Equals(TagType.A_TAG) || scanResult.Source == ScanSource.NFC)
             {
                 await navigationService.NavigateToAsync<ViewModels.DetailsAsset.UpdateNfcConfigViewModel>(true, config);
                 // Unsubscribing first keeps one handler only, even if this flow is started more
@@ -311,10 +311,10 @@ namespace Enrollment.ViewModels.DetailsTag
             // the forced update covers it.
             Tag.ActivateButtonVisible = (nfc || externalReaderService.IsConnectedToReader) && TagInfoResponse != null && !TagInfoResponse.Active && TagInfoResponse.Activatable && !isConfigOutOfDate && !TagInfoResponse.TargetConfigurationCrc.HasValue;
             Tag.DeactivateButtonVisible = false;
-            Tag.ConsumableInfoVisible = TagInfoResponse != null && ((Tag.IsLinked && TagInfoResponse.LinkedItemType == LinkType.Asset) || Tag.IsUnlinkedConsumable);
+            Tag.ConsumableInfoVisible = TagInfoResponse != null && ((Tag.IsLinked && TagInfoResponse.LinkedItemType == LinkType.ASSET) || Tag.IsUnlinkedConsumable);
             Tag.LinkEntityVisible = TagInfoResponse != null && !TagInfoResponse.CanUpdateConfig && !Tag.IsLinked && !TagInfoResponse.Activatable && !Tag.IsUnlinkedConsumable;
             Tag.LinkConsumableVisible = isLocationAvailable && Tag.LinkEntityVisible;
-            Tag.MoreInfoVisible = TagInfoResponse != null && Tag.IsLinked && !(TagInfoResponse.LinkedItemType == LinkType.Asset);
+            Tag.MoreInfoVisible = TagInfoResponse != null && Tag.IsLinked && !(TagInfoResponse.LinkedItemType == LinkType.ASSET);
             // Activatable tags use Activate instead of Update, so update is hidden for them.
             Tag.CanUpdateConfig = (TagInfoResponse?.CanUpdateConfig ?? false) && !(TagInfoResponse?.Activatable ?? false);
             Tag.CurrentBattery = TagInfoResponse?.CurrentBattery;
@@ -331,7 +331,7 @@ namespace Enrollment.ViewModels.DetailsTag
 
             // For BLE tags the battery must be set before update or link becomes available.
             // Updating from the phone also needs NFC, so it is off on iOS.
-            if (TagType.BLE.Equals(TagInfoResponse?.TagType))
+            if (TagType.A_TRACK.Equals(TagInfoResponse?.TagType))
             {
                 Tag.CanSetBattery = true;
                 Tag.CanUpdateConfig = (TagInfoResponse?.CanUpdateConfig ?? false) &&
@@ -353,7 +353,7 @@ namespace Enrollment.ViewModels.DetailsTag
                     }
                 }
             }
-            else if (TagType.NFC.Equals(TagInfoResponse?.TagType))
+            else if (TagType.A_TAG.Equals(TagInfoResponse?.TagType))
             {
                 Tag.CanSetBattery = false;
                 Tag.CanUpdateConfig = false;
@@ -391,11 +391,11 @@ namespace Enrollment.ViewModels.DetailsTag
             // neither CRC known is excluded. Because this runs after every update, the prompt
             // returns until the tag matches.
             if ((!Tag.CanSetBattery || !string.IsNullOrEmpty(Tag.CurrentBattery)) &&
-                (nfc || (externalReaderService.IsConnectedToReader && TagInfoResponse?.TagType == TagType.NFC)) &&
+                (nfc || (externalReaderService.IsConnectedToReader && TagInfoResponse?.TagType == TagType.A_TAG)) &&
                 (isConfigOutOfDate || isFirmwareOutOfDate) &&
-                (TagInfoResponse?.TagType != TagType.BLE || TagInfoResponse.TargetConfigurationCrc != null || TagInfoResponse.CurrentConfigurationCrc != null))
+                (TagInfoResponse?.TagType != TagType.A_TRACK || TagInfoResponse.TargetConfigurationCrc != null || TagInfoResponse.CurrentConfigurationCrc != null))
             {
-                _ = await navigationService.ShowPopupAsync<DlgModel>(new ConfirmDialogConfigModel(async () => await UpdateConfig(true), Resources.Strings.confirmForceUpdateConfig, null, Resources.Strings.confirmation));
+                await navigationService.ShowPopupAsync<DlgModel>(new ConfirmDialogConfigModel(async () => await UpdateConfig(true), Resources.Strings.confirmForceUpdateConfig, null, Resources.Strings.confirmation));
             }
         }
 

@@ -137,7 +137,7 @@ namespace Enrollment.ViewModels.Licenses
 				{
 					await this.navigationService.ShowPopupAsync<DialogViewModel>(
 						new WarningDialogConfigModel(Strings.errorMessage,
-							null, Strings.alertError, autoClose: true, closeDelay: 2000));
+							null, Strings.alertError, closeOnYes: true, closeDialogAfter: 2000));
 				});
 			}
 		}

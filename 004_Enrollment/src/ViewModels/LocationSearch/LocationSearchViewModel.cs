@@ -81,9 +81,9 @@ namespace Enrollment.ViewModels.LocationSearch
 
 		private List<SortOrderOption> sortOrderOptions = new List<SortOrderOption>
         {
-		    new SortOrderOption{Name=Strings.ascending, Value=SortOrder.Alphabetical},
-		    new SortOrderOption{Name=Strings.descending, Value=SortOrder.AlphabeticalReverse},
-            new SortOrderOption{Name=Strings.distance, Value=SortOrder.Distance}
+		    new SortOrderOption{Name=Strings.ascending, Value=SortOrder.ALPHABETICAL},
+		    new SortOrderOption{Name=Strings.descending, Value=SortOrder.ALPHABETICAL_REVERSE},
+            new SortOrderOption{Name=Strings.distance, Value=SortOrder.DISTANCE}
         };
 
 		public List<SortOrderOption> SortOrderOptions
@@ -183,7 +183,7 @@ namespace Enrollment.ViewModels.LocationSearch
 			// search results.
 			if (SetAsCurrentLocation && string.IsNullOrEmpty(SearchValue)) this.Locations.Add(LocationModel.None());
 			var request = new CostStockLocationSearchRequest();
-			request.SortOrder = SortOrder.Alphabetical;
+			request.SortOrder = SortOrder.ALPHABETICAL;
 			return request;
 		}
 
@@ -205,7 +205,7 @@ namespace Enrollment.ViewModels.LocationSearch
 		{
 			var request = ResetForScan();
 			request.SearchValue = SearchValue;
-			request.SortOrder = SortOrder.BestMatch;
+			request.SortOrder = SortOrder.BEST_MATCH;
 
 			pagedRequestService.SetInitialRequest(request);
 			await LoadNextResults(request);
@@ -217,9 +217,9 @@ namespace Enrollment.ViewModels.LocationSearch
 			IsLoadingLocations = true;
 
 			var request = ResetForScan();
-			request.SortOrder = this.SelectedSortOrder != null ? this.SelectedSortOrder.Value : SortOrder.Alphabetical;
+			request.SortOrder = this.SelectedSortOrder != null ? this.SelectedSortOrder.Value : SortOrder.ALPHABETICAL;
 
-			if (request.SortOrder == SortOrder.Distance)
+			if (request.SortOrder == SortOrder.DISTANCE)
 			{
 				var result = await this.devicePermissionService.CheckPermissionGranted(
 					new Permissions.LocationWhenInUse());
@@ -270,7 +270,7 @@ namespace Enrollment.ViewModels.LocationSearch
 			else
 			{
 				await navigation.RemoveBackStackAsync();
-				await navigation.NavigateToAsync<MainViewModel>(keepCurrentPage: false);
+				await navigation.NavigateToAsync<MainViewModel>(keepLastFromBackStack: false);
 			}
 		}
 
@@ -296,12 +296,12 @@ namespace Enrollment.ViewModels.LocationSearch
 		{
 			if (!String.IsNullOrEmpty(SearchValue))
 			{
-				request.SortOrder = SortOrder.BestMatch;
+				request.SortOrder = SortOrder.BEST_MATCH;
 				request.SearchValue = SearchValue;
             }
-			else if (SortOrder.Distance.Equals(selectedSortOrder.Value))
+			else if (SortOrder.DISTANCE.Equals(selectedSortOrder.Value))
 			{
-				request.SortOrder = SortOrder.Distance;
+				request.SortOrder = SortOrder.DISTANCE;
 				var location = await locationService.GetGpsLocationAsync();
 				if (location != null)
 					request.Coordinate = new Coordinate { Longitude = location.Longitude, Latitude = location.Latitude };
@@ -350,7 +350,7 @@ namespace Enrollment.ViewModels.LocationSearch
 					{
 						await this.navigationService.ShowPopupAsync<DialogViewModel>(
 							new WarningDialogConfigModel(Strings.errorMessage,
-								null, Strings.alertError, autoClose: true, closeDelay: 2000));
+								null, Strings.alertError, closeOnYes: true, closeDialogAfter: 2000));
 					});
 				}
             }
@@ -390,7 +390,7 @@ namespace Enrollment.ViewModels.LocationSearch
 				{
 					await this.navigation.ShowPopupAsync<DialogViewModel>(
 						new WarningDialogConfigModel(Strings.unknownLocation,
-							null, Strings.alertError, autoClose: true, closeDelay: 2000));
+							null, Strings.alertError, closeOnYes: true, closeDialogAfter: 2000));
 				});
 			}
 		}

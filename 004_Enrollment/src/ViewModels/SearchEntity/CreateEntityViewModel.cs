@@ -182,7 +182,7 @@ namespace Enrollment.ViewModels.SearchEntity
            
             // Attachment entries upload their files before the field values are gathered below, so
             // those values can refer to the stored attachments.
-            await Task.WhenAll(CustomFieldsView.Children.Where(c => c is AttachmentEntry).Select(c => ((AttachmentEntry)c).Save(AttachmentGroup.CustomField)));
+            await Task.WhenAll(CustomFieldsView.Children.Where(c => c is AttachmentEntry).Select(c => ((AttachmentEntry)c).Save(AttachmentGroup.CUSTOM_FIELD)));
 
             var customFieldSaveMos = CustomFieldsView.Children
                 .Where(c => c is DynamicEntry)
@@ -190,11 +190,11 @@ namespace Enrollment.ViewModels.SearchEntity
 
             // Only Asset and Consumable link types save anything. Any other type makes the save
             // end without a request or a message.
-            if (EntityType.LinkType.Equals(LinkType.Asset))
+            if (EntityType.LinkType.Equals(LinkType.ASSET))
             {
                 await SaveAsset(customFieldSaveMos.ToList());
             }
-            else if (EntityType.LinkType.Equals(LinkType.Consumable))
+            else if (EntityType.LinkType.Equals(LinkType.CONSUMABLE))
             {
                 await SaveConsumable(customFieldSaveMos.ToList());
             }
@@ -276,7 +276,7 @@ namespace Enrollment.ViewModels.SearchEntity
         {
                 UnitCreateRequest request = new UnitCreateRequest
                 {
-                    Category = UnitCategory.Asset,
+                    Category = UnitCategory.ASSET,
                     Name = Name.Value,
                     EntityType = EntityType?.Id,
                     CustomFields = customFieldSaveMos
@@ -314,7 +314,7 @@ namespace Enrollment.ViewModels.SearchEntity
                         var (linkInfoResponse, unitLinkInfo) = await bralaVoService.GetUnitLinkInfo(uploadedUnit.Value);
                         if (linkInfoResponse.Success)
                         {
-                            await navigationService.ShowPopupAsync<DialogViewModel>(new SuccessDialogConfigModel(Resources.Strings.alertSucces, async () => await navigationService.NavigateToAsync<EntityInfoViewModel>(animated: true,
+                            await navigationService.ShowPopupAsync<DialogViewModel>(new SuccessDialogConfigModel(Resources.Strings.alertSucces, async () => await navigationService.NavigateToAsync<EntityInfoViewModel>(keepLastFromBackStack: true,
                                 new EntityInfoDataModel { Unit = unitLinkInfo, Avatar = avatar.Source })));
                         }
                         else
@@ -339,7 +339,7 @@ namespace Enrollment.ViewModels.SearchEntity
             {
                 // The first identifier of type Mac or Devuid is used. With no identifiers, or none
                 // of those types, this gives null.
-                return unitLinkInfo.Identifiers.FirstOrDefault(i => IdentifierType.Mac.Equals(i.Type) || IdentifierType.Devuid.Equals(i.Type))?.Value;
+                return unitLinkInfo.Identifiers.FirstOrDefault(i => IdentifierType.LINKED_TAG_DEV_EUI.Equals(i.Type) || IdentifierType.LINKED_TAG_DEV_EUI.Equals(i.Type))?.Value;
             }
             else
             {
@@ -416,7 +416,7 @@ namespace Enrollment.ViewModels.SearchEntity
                         TagInfoResponse = new TagInfoResponse
                         {
                             Consumable = consumable,
-                            LinkedItemType = LinkType.Consumable,
+                            LinkedItemType = LinkType.CONSUMABLE,
                             Linked = false
                         }
                     };
@@ -428,7 +428,7 @@ namespace Enrollment.ViewModels.SearchEntity
                     }
                     else
                     {
-                        await navigationService.ShowPopupAsync<DialogViewModel>(new SuccessDialogConfigModel(Resources.Strings.alertSucces, async () => await navigationService.NavigateToAsync<DetailsConsumable.DetailsConsumableInfoViewModel>(animated: false, tagInfo)));
+                        await navigationService.ShowPopupAsync<DialogViewModel>(new SuccessDialogConfigModel(Resources.Strings.alertSucces, async () => await navigationService.NavigateToAsync<DetailsConsumable.DetailsConsumableInfoViewModel>(keepLastFromBackStack: false, tagInfo)));
                     }
 
                 }
@@ -453,9 +453,9 @@ namespace Enrollment.ViewModels.SearchEntity
             // path passes null, so it goes straight to the link request.
             if (tagInfo != null && tagInfo.TagInfoResponse != null)
             {
-                if (TagType.Sensor.Equals(tagInfo.TagInfoResponse.TagType))
+                if (TagType.A_TAG.Equals(tagInfo.TagInfoResponse.TagType))
                 {
-                    if (LinkTargetType.Asset.Equals(tagLinkRequest.TargetType))
+                    if (LinkTargetType.ASSET.Equals(tagLinkRequest.TargetType))
                     {
                         if (tagInfo.TagInfoResponse.Activatable && !tagInfo.TagInfoResponse.Active)
                         {
@@ -466,7 +466,7 @@ namespace Enrollment.ViewModels.SearchEntity
                             return;
                         }
                     }
-                    else if (LinkTargetType.Consumable.Equals(tagLinkRequest.TargetType))
+                    else if (LinkTargetType.CONSUMABLE.Equals(tagLinkRequest.TargetType))
                     {
                         await navigationService.ShowPopupAsync<DialogViewModel>(new WarningDialogConfigModel(
                             Resources.Strings.errorLinkATagToConsumable,
@@ -475,9 +475,9 @@ namespace Enrollment.ViewModels.SearchEntity
                         return;
                     }
                 }
-                else if (TagType.Device.Equals(tagInfo.TagInfoResponse.TagType))
+                else if (TagType.A_TRACK.Equals(tagInfo.TagInfoResponse.TagType))
                 {
-                    if (LinkTargetType.Asset.Equals(tagLinkRequest.TargetType))
+                    if (LinkTargetType.ASSET.Equals(tagLinkRequest.TargetType))
                     {
                         if (tagInfo.TagInfoResponse.IsNotActive())
                         {
@@ -488,7 +488,7 @@ namespace Enrollment.ViewModels.SearchEntity
                             return;
                         }
                     }
-                    else if (LinkTargetType.Consumable.Equals(tagLinkRequest.TargetType))
+                    else if (LinkTargetType.CONSUMABLE.Equals(tagLinkRequest.TargetType))
                     {
                         await navigationService.ShowPopupAsync<DialogViewModel>(new WarningDialogConfigModel(
                             Resources.Strings.errorLinkATrackToConsumable,
@@ -506,7 +506,7 @@ namespace Enrollment.ViewModels.SearchEntity
             {
                 if (tagLinkResponse.Success)
                 {
-                    if (LinkTargetType.Asset.Equals(tagLinkRequest.TargetType))
+                    if (LinkTargetType.ASSET.Equals(tagLinkRequest.TargetType))
                     {
                         var (unitResponse, unit) = await bralaVoService.GetUnitLinkInfo(tagLinkRequest.TargetId);
                         if (unitResponse.Success)
@@ -516,11 +516,11 @@ namespace Enrollment.ViewModels.SearchEntity
                                 TagInfoResponse = new TagInfoResponse
                                 {
                                     Unit = unit,
-                                    LinkedItemType = unit.Linked ? LinkType.Asset : LinkType.Unknown,
+                                    LinkedItemType = unit.Linked ? LinkType.ASSET : LinkType.NONE,
                                     Linked = unit.Linked,
-                                    Activatable = TagType.Sensor.Equals(unit.TagType),
-                                    Active = TagType.Sensor.Equals(unit.TagType) && !string.IsNullOrEmpty(unit.CurrentConfiguration),
-                                    CanUpdateConfig = TagType.Device.Equals(unit.TagType) && (unit.TagConfigUpdateAvailable ?? false),
+                                    Activatable = TagType.A_TAG.Equals(unit.TagType),
+                                    Active = TagType.A_TAG.Equals(unit.TagType) && !string.IsNullOrEmpty(unit.CurrentConfiguration),
+                                    CanUpdateConfig = TagType.A_TRACK.Equals(unit.TagType) && (unit.TagConfigUpdateAvailable ?? false),
                                     CurrentBattery = unit.CurrentBattery,
                                     CurrentConfiguration = unit.CurrentConfiguration,
                                     TagId = unit.TagId,
@@ -533,7 +533,7 @@ namespace Enrollment.ViewModels.SearchEntity
                                     TargetFirmwareDescription = unit.TargetFirmwareDescription,
                                     TargetFirmwareVersion = unit.TargetFirmwareVersion
                                 },
-                                Value = unit.TagId != null ? GetDevuid(unit) : unit.Identifiers.FirstOrDefault(i => IdentifierType.AssetId.Equals(i.Type))?.Value
+                                Value = unit.TagId != null ? GetDevuid(unit) : unit.Identifiers.FirstOrDefault(i => IdentifierType.CODE.Equals(i.Type))?.Value
                             };
 
                             await navigationService.ShowPopupAsync<DialogViewModel>(new SuccessDialogConfigModel(Resources.Strings.alertSucces,
@@ -544,11 +544,11 @@ namespace Enrollment.ViewModels.SearchEntity
                                     // the pages this flow opened.
                                     await navigationService.RemoveLastFromBackStackAsync();
                                     await navigationService.RemoveLastFromBackStackAsync();
-                                    await navigationService.NavigateToAsync<DetailsAsset.DetailsAssetInfoViewModel>(animated: false, parameter: assetInfo);
+                                    await navigationService.NavigateToAsync<DetailsAsset.DetailsAssetInfoViewModel>(keepLastFromBackStack: false, parameter: assetInfo);
                                 }));
                         }
                     }
-                    else if (LinkTargetType.Consumable.Equals(tagLinkRequest.TargetType))
+                    else if (LinkTargetType.CONSUMABLE.Equals(tagLinkRequest.TargetType))
                     {
                         // This flag is set on the same TagScanResult that is then passed to the
                         // details page, so that page shows the consumable as linked.
@@ -558,7 +558,7 @@ namespace Enrollment.ViewModels.SearchEntity
                             {
                                 await navigationService.RemoveLastFromBackStackAsync();
                                 await navigationService.RemoveLastFromBackStackAsync();
-                                await navigationService.NavigateToAsync<DetailsConsumable.DetailsConsumableInfoViewModel>(animated: false, parameter: tagInfo);
+                                await navigationService.NavigateToAsync<DetailsConsumable.DetailsConsumableInfoViewModel>(keepLastFromBackStack: false, parameter: tagInfo);
                             }));
                     }
                 }

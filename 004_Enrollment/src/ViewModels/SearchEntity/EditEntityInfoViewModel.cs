@@ -16,7 +16,6 @@ using DorvoRix.Services.Navigation;
 using DorvoRix.Styles;
 using DorvoRix.BralaVo;
 using DorvoRix.BralaVo.Contracts;
-using DorvoRix.BralaVo.Contracts.Lookup;
 using DorvoRix.ViewModels.PopUps;
 using Xamarin.Forms;
 using Xamarin.Forms.Internals;

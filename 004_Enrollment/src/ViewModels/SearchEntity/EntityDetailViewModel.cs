@@ -6,7 +6,6 @@ using Enrollment.Extensions;
 using Enrollment.Models;
 using Enrollment.Resources;
 using Enrollment.Services.Limit;
-using Enrollment.Utils.IxdalinIdentify;
 using Enrollment.ViewModels.Base;
 using Enrollment.ViewModels.DetailsAsset;
 using Enrollment.ViewModels.DetailsConsumable;
@@ -16,10 +15,8 @@ using Enrollment.Views.DetailsConsumable;
 using DorvoRix.Models;
 using DorvoRix.Services.DevicePermission;
 using DorvoRix.Services.Internet;
-using DorvoRix.Services.LocalStorage;
 using DorvoRix.Services.Logging;
 using DorvoRix.Services.Navigation;
-using DorvoRix.Services.PleaseWait;
 using DorvoRix.Services.Resource;
 using DorvoRix.Services.Scanning;
 using DorvoRix.Services.Scanning.ACR;
@@ -148,7 +145,7 @@ namespace Enrollment.ViewModels.SearchEntity
             if (id == null)
                 return;
 
-            var (request, avatar) = await gatewayService.GetAvatar(id.Value, AvatarFormatMo.Medium.ToString());
+            var (request, avatar) = await gatewayService.GetAvatar(id.Value, AvatarFormatMo.MEDIUM.ToString());
 
             if (!request.Success)
                 return;
@@ -240,11 +237,11 @@ namespace Enrollment.ViewModels.SearchEntity
                 {
                     ScanType = mapper.MapThis<ScanResult>(scanResult).To<AssetInfoRequest>().ScanType,
                     ScanValue = scanResult.Value,
-                    TargetType = Unit != null ? LinkTargetType.Unit : LinkTargetType.Consumable,
+                    TargetType = Unit != null ? LinkTargetType.ASSET : LinkTargetType.CONSUMABLE,
                     TargetId = Unit?.Id ?? Consumable.Id,
                     IdentifierType = scanResult.IsIxdalin
-                        ? TagIdentifierType.IXDALIN_ENCODED
-                        : TagIdentifierType.TAG
+                        ? TagIdentifierType.IXDALIN
+                        : TagIdentifierType.DRAVEREN
                 };
 
                 await TryLink(scanResult, tagLinkRequest);
@@ -265,7 +262,7 @@ namespace Enrollment.ViewModels.SearchEntity
             if (scanResult != null && scanResult.TagInfoResponse != null)
             {
                 //When tag is RFID
-                if (TagType.RFID.Equals(scanResult.TagInfoResponse.TagType))
+                if (TagType.A_TAG.Equals(scanResult.TagInfoResponse.TagType))
                 {
                     //The scanned reactivated tag will be linked to a unit
                     if (this.Unit != null)
@@ -296,7 +293,7 @@ namespace Enrollment.ViewModels.SearchEntity
                     }
                 }
                 //When tag is Track
-                else if (TagType.TRACK.Equals(scanResult.TagInfoResponse.TagType))
+                else if (TagType.A_TRACK.Equals(scanResult.TagInfoResponse.TagType))
                 {
                     //The scanned lock will be linked to a unit
                     if (this.Unit != null)
@@ -344,7 +341,7 @@ namespace Enrollment.ViewModels.SearchEntity
                     if (this.Unit != null)
                     {
                         //Fix for BOschtag with this prefix
-                        if(TagType.RFID.Equals(scanResult.TagInfoResponse.TagType) && scanResult.TagInfoResponse.TagIdentifier != null && scanResult.TagInfoResponse.TagIdentifier.StartsWith("C6C4"))
+                        if(TagType.A_TAG.Equals(scanResult.TagInfoResponse.TagType) && scanResult.TagInfoResponse.TagIdentifier != null && scanResult.TagInfoResponse.TagIdentifier.StartsWith("C6C4"))
                         {
                             // An RFID identifier starting with "C6C4" gets a "7C" prefix before it
                             // is handed to the asset detail screen, so "C6C4AB" becomes
@@ -354,7 +351,7 @@ namespace Enrollment.ViewModels.SearchEntity
                         }
                         Unit.Code = scanResult.Value;
                         scanResult.TagInfoResponse.Unit = Unit;
-                        scanResult.TagInfoResponse.LinkedItemType = LinkType.Unit;
+                        scanResult.TagInfoResponse.LinkedItemType = LinkType.ASSET;
                         await navigationService.ShowPopupAsync<DialogViewModel>(new SuccessDialogConfigModel(
                             message: Strings.alertSucces,
                             okCallback: async () =>
@@ -370,7 +367,7 @@ namespace Enrollment.ViewModels.SearchEntity
                     {
                         Consumable.Code = scanResult.Value;
                         scanResult.TagInfoResponse.Consumable = Consumable;
-                        scanResult.TagInfoResponse.LinkedItemType = LinkType.Consumable;
+                        scanResult.TagInfoResponse.LinkedItemType = LinkType.CONSUMABLE;
                         await navigationService.ShowPopupAsync<DialogViewModel>(new SuccessDialogConfigModel(
                             message: Strings.alertSucces,
                             okCallback: async () =>

@@ -3,7 +3,6 @@ using System.Linq;
 using System.Threading.Tasks;
 using System.Windows.Input;
 using Enrollment.Extensions;
-using Enrollment.Utils.IxdalinIdentify;
 using Enrollment.Utils.Comparer;
 using Microsoft.Extensions.DependencyInjection;
 using MvvmHelpers;
@@ -101,9 +100,9 @@ namespace Enrollment.ViewModels.SearchEntity
                 {
                     // Only the first identifier of IXDALIN type is decoded, into a bare tool number
                     // and a serial number.
-                    if (EntityInfo.Unit.Identifiers.Any(id => IdentifierType.IXDALIN.Equals(id.Type)))
+                    if (EntityInfo.Unit.Identifiers.Any(id => IdentifierType.LINKED_IXDALIN_IDENTIFIER.Equals(id.Type)))
                     {
-                        var identifier = EntityInfo.Unit.Identifiers.First(id => IdentifierType.IXDALIN.Equals(id.Type));
+                        var identifier = EntityInfo.Unit.Identifiers.First(id => IdentifierType.LINKED_IXDALIN_IDENTIFIER.Equals(id.Type));
                         if (!String.IsNullOrEmpty(identifier?.Value))
                         {
                             var ixdalin = new DorvoRix.Utils.Ixdalin.Ixdalin(identifier.Value);

@@ -21,7 +21,6 @@ using Xamarin.Forms;
 using System.Threading.Tasks;
 using System.Windows.Input;
 using Enrollment.Extensions;
-using Enrollment.ViewModels.History;
 using Enrollment.Utils;
 using ICommand = System.Windows.Input.ICommand;
 
@@ -87,7 +86,7 @@ namespace Enrollment.ViewModels.SearchEntity
         private async Task SearchTag(string tagNumber)
         {
             (BralaVoResponse response, TagInfoResponse responseData) = 
-                await gateway.PostTagInfo(new TagInfoRequest { Code = tagNumber, ScanType = AssetInfoScanType.EnterCode});
+                await gateway.PostTagInfo(new TagInfoRequest { Code = tagNumber, ScanType = AssetInfoScanType.QR});
             if (response.Success)
             {
                 TagScanResult scanResult = new TagScanResult
@@ -101,7 +100,7 @@ namespace Enrollment.ViewModels.SearchEntity
             else
             {
                 await navigation.ShowPopupAsync<DialogViewModel>(new WarningDialogConfigModel(Resources.Strings.errorMessage, null,
-                    Resources.Strings.alertError, closeOnYes: true, durationInMiliseconds: 2000));
+                    Resources.Strings.alertError, closeOnYes: true, closeDialogAfter: 2000));
             }
         }
 
@@ -115,7 +114,7 @@ namespace Enrollment.ViewModels.SearchEntity
                     var scanFound = scanResult.TagInfoResponse;
                     switch (scanFound.LinkedItemType)
                     {
-                        case LinkType.Unit:
+                        case LinkType.ASSET:
                             // Runs after CheckScanBehaviour decides. True moves the unit's last
                             // cost/stock location to the device's current location before the
                             // details page opens.
@@ -134,10 +133,10 @@ namespace Enrollment.ViewModels.SearchEntity
 
                             await CheckScanBehaviour(scanResult.TagInfoResponse.Unit, changeLocation, scanResult.ShowError, scanResult.ErrorOptionTransfer);
                             break;
-                        case LinkType.Consumable:
+                        case LinkType.CONSUMABLE:
                             await navigation.NavigateToAsync<DetailsConsumableInfoViewModel>(true, scanResult);
                             break;
-                        case LinkType.Sku:
+                        case LinkType.SKU:
                             await navigation.NavigateToAsync<DetailsSkuViewModel>(true,
                                 new SkuDetailsData
                                 {
@@ -148,7 +147,7 @@ namespace Enrollment.ViewModels.SearchEntity
                                 });
                             
                             break;
-                        case LinkType.Unknown:
+                        case LinkType.NONE:
                             await navigation.NavigateToAsync<DetailsTagInfoViewModel>(true, scanResult);
                             break;
                     }
@@ -158,9 +157,9 @@ namespace Enrollment.ViewModels.SearchEntity
                     
                     TagLinkRequest tagLinkRequest = new TagLinkRequest
                     {
-                        ScanType = AssetInfoScanType.EnterCode,
+                        ScanType = AssetInfoScanType.QR,
                         ScanValue = scanResult.Value,
-                        TargetType = LinkEntity.Asset != null ? LinkTargetType.Unit : LinkTargetType.Consumable,
+                        TargetType = LinkEntity.Asset != null ? LinkTargetType.ASSET : LinkTargetType.CONSUMABLE,
                         TargetId = LinkEntity.Asset?.Id ?? LinkEntity.Consumable.Id
                     };
 
@@ -187,14 +186,14 @@ namespace Enrollment.ViewModels.SearchEntity
                 // Deactivated RFID tags are checked only when linking to an asset, and only for
                 // tags that are activatable yet inactive. Linking any RFID tag to a consumable is
                 // refused outright.
-                if (TagType.Rfid.Equals(entityFound.TagType))
+                if (TagType.A_TAG.Equals(entityFound.TagType))
                 {
                     if (LinkEntity.Asset != null)
                     {
                         if (entityFound.Activatable && !entityFound.Active)
                         {
                             await navigationService.ShowPopupAsync<DialogViewModel>(new WarningDialogConfigModel(Strings.errorLinkDeactivatedTag, null,
-                                Strings.alertError, closeOnYes: true, durationInMiliseconds: 2000));
+                                Strings.alertError, closeOnYes: true, closeDialogAfter: 2000));
                             
                             return;
                         }
@@ -202,19 +201,19 @@ namespace Enrollment.ViewModels.SearchEntity
                     else if (LinkEntity.Consumable != null)
                     {
                         await navigationService.ShowPopupAsync<DialogViewModel>(new WarningDialogConfigModel(Strings.errorLinkATagToConsumable, null,
-                            Strings.alertError, closeOnYes: true, durationInMiliseconds: 2000));
+                            Strings.alertError, closeOnYes: true, closeDialogAfter: 2000));
                         
                         return;
                     }
                 }
-                else if (TagType.Track.Equals(entityFound.TagType))
+                else if (TagType.A_TRACK.Equals(entityFound.TagType))
                 {
                     if (LinkEntity.Asset != null)
                     {
                         if (entityFound.IsNotActive())
                             {
                                 await navigationService.ShowPopupAsync<DialogViewModel>(new WarningDialogConfigModel(Strings.errorLinkDeactivatedTrack, null,
-                                    Strings.alertError, closeOnYes: true, durationInMiliseconds: 2000));
+                                    Strings.alertError, closeOnYes: true, closeDialogAfter: 2000));
                                 
                                 return;
                             }
@@ -222,7 +221,7 @@ namespace Enrollment.ViewModels.SearchEntity
                     else if (LinkEntity.Consumable != null)
                     {
                         await navigationService.ShowPopupAsync<DialogViewModel>(new WarningDialogConfigModel(Strings.errorLinkATrackToConsumable, null,
-                            Strings.alertError, closeOnYes: true, durationInMiliseconds: 2000));
+                            Strings.alertError, closeOnYes: true, closeDialogAfter: 2000));
                         
                         return;
                     }
@@ -247,7 +246,7 @@ namespace Enrollment.ViewModels.SearchEntity
                     {
                         //iDTags start with "7C" but there are some them that were enrolled with 
                         //reversed uid without the "7C" byte. To find them we can search with "7C" added.
-                        if (TagType.Rfid.Equals(scanResult.TagInfoResponse.TagType)
+                        if (TagType.A_TAG.Equals(scanResult.TagInfoResponse.TagType)
                             && scanResult.TagInfoResponse.TagIdentifier != null
                             && scanResult.TagInfoResponse.TagIdentifier.StartsWith("C6C4"))
                                 {
@@ -262,7 +261,7 @@ namespace Enrollment.ViewModels.SearchEntity
                         // changes too.
                         LinkEntity.Asset.Code = scanResult.Value;
                         scanResult.TagInfoResponse.Unit = LinkEntity.Asset;
-                        scanResult.TagInfoResponse.LinkedItemType = LinkType.Unit;
+                        scanResult.TagInfoResponse.LinkedItemType = LinkType.ASSET;
                         // Removes the previous detail pages from the back stack, so going back
                         // from the freshly linked entity does not land on the stale, unlinked
                         // view.
@@ -275,7 +274,7 @@ namespace Enrollment.ViewModels.SearchEntity
                         
                         LinkEntity.Consumable.Code = scanResult.Value;
                         scanResult.TagInfoResponse.Consumable = LinkEntity.Consumable;
-                        scanResult.TagInfoResponse.LinkedItemType = LinkType.Consumable;
+                        scanResult.TagInfoResponse.LinkedItemType = LinkType.CONSUMABLE;
                         await navigation.RemoveLastFromBackStackAsync(typeof(EntityDetailViewModel));
                         await navigation.RemoveLastFromBackStackAsync(typeof(DetailsAssetInfoViewModel));
                         await navigation.NavigateToAsync<DetailsConsumableInfoViewModel>(false, scanResult);
@@ -294,7 +293,7 @@ namespace Enrollment.ViewModels.SearchEntity
             else
             {
                 await navigation.ShowPopupAsync<DialogViewModel>(new WarningDialogConfigModel(Resources.Strings.errorMessage, null,
-                    Resources.Strings.alertError, closeOnYes: true, durationInMiliseconds: 2000));
+                    Resources.Strings.alertError, closeOnYes: true, closeDialogAfter: 2000));
             }
         }
 
@@ -312,7 +311,7 @@ namespace Enrollment.ViewModels.SearchEntity
                 {
                     await Device.InvokeOnMainThreadAsync(async() => {
                         await navigation.ShowPopupAsync<DialogViewModel>(new WarningDialogConfigModel(Resources.Strings.scanNotFound, null,
-                            Resources.Strings.alertError, closeOnYes: true, durationInMiliseconds: 2000)); 
+                            Resources.Strings.alertError, closeOnYes: true, closeDialogAfter: 2000)); 
                         });
                 }
                 else if (scanResult.NoLocation)
@@ -320,7 +319,7 @@ namespace Enrollment.ViewModels.SearchEntity
                     await Device.InvokeOnMainThreadAsync(async() => {
                             await navigation.ShowPopupAsync<DialogViewModel>(new WarningDialogConfigModel(Resources.Strings.scanNoLocation, null,
                                 Resources.Strings.alertError, closeOnYes: true,
-                                durationInMiliseconds: 2000)); 
+                                closeDialogAfter: 2000)); 
                         });
                 }
                 else if (scanResult.NoPermission)
@@ -328,7 +327,7 @@ namespace Enrollment.ViewModels.SearchEntity
                     await Device.InvokeOnMainThreadAsync(async() => {
                         await navigation.ShowPopupAsync<DialogViewModel>(
                             new WarningDialogConfigModel(Resources.Strings.scanNoPermission, null,
-                                Resources.Strings.alertError, closeOnYes: true, durationInMiliseconds: 2000));
+                                Resources.Strings.alertError, closeOnYes: true, closeDialogAfter: 2000));
                             });
                 }
                 else
@@ -341,7 +340,7 @@ namespace Enrollment.ViewModels.SearchEntity
                 await Device.InvokeOnMainThreadAsync(async() => {
                     await navigation.ShowPopupAsync<DialogViewModel>(
                         new WarningDialogConfigModel(Resources.Strings.scanFailed, null,
-                            Resources.Strings.alertError, closeOnYes: true, durationInMiliseconds: 2000));
+                            Resources.Strings.alertError, closeOnYes: true, closeDialogAfter: 2000));
                 });
             }
         }

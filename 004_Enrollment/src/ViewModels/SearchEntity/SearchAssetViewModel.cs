@@ -24,6 +24,7 @@ using DorvoRix.Utils;
 using DorvoRix.ViewModels.PopUps;
 using Xamarin.Essentials;
 using Xamarin.Forms;
+using Xamarin.Forms.Internals;
 using AssetSearchResult = DorvoRix.BralaVo.Contracts.AssetSearchResult;
 
 namespace Enrollment.ViewModels.SearchEntity
@@ -81,7 +82,7 @@ namespace Enrollment.ViewModels.SearchEntity
             // History is kept per user. With no stored username, the empty string is used as the
             // key.
             var username = Preferences.Get("username", string.Empty);
-            searchHistoryService.GetSearchHistory(username, SearchHistoryType.Assets).ForEach(SearchHistory.Add);
+            searchHistoryService.GetSearchHistory(username, SearchHistoryType.Asset).ForEach(SearchHistory.Add);
             this.mapper = mapper;
             this.limitService = limitService;
             this.userPermissionService = userPermissionService;
@@ -121,11 +122,11 @@ namespace Enrollment.ViewModels.SearchEntity
                                 TagInfoResponse = new TagInfoResponse()
                                 {
                                     Unit = unitLinkInfo,
-                                    LinkedItemType = unitLinkInfo.Linked ? LinkType.Unit : LinkType.Unlinked,
+                                    LinkedItemType = unitLinkInfo.Linked ? LinkType.ASSET : LinkType.NONE,
                                     Linked = unitLinkInfo.Linked,
-                                    Activatable = TagType.Sml.Equals(unitLinkInfo.TagType),
-                                    Active = TagType.Sml.Equals(unitLinkInfo.TagType) && !string.IsNullOrEmpty(unitLinkInfo.CurrentConfiguration),
-                                    CanUpdateConfig = TagType.Sny.Equals(unitLinkInfo.TagType) && unitLinkInfo.TagConfigUpdateAvailable == true,
+                                    Activatable = TagType.A_TAG.Equals(unitLinkInfo.TagType),
+                                    Active = TagType.A_TAG.Equals(unitLinkInfo.TagType) && !string.IsNullOrEmpty(unitLinkInfo.CurrentConfiguration),
+                                    CanUpdateConfig = TagType.A_TRACK.Equals(unitLinkInfo.TagType) && unitLinkInfo.TagConfigUpdateAvailable == true,
                                     CurrentBattery = unitLinkInfo.CurrentBattery,
                                     CurrentConfiguration = unitLinkInfo.CurrentConfiguration,
                                     TagId = unitLinkInfo.TagId,
@@ -138,7 +139,7 @@ namespace Enrollment.ViewModels.SearchEntity
                                     TargetFirmwareDescription = unitLinkInfo.TargetFirmwareDescription,
                                     TargetFirmwareVersion = unitLinkInfo.TargetFirmwareVersion
                                 },
-                                Value = unitLinkInfo.TagId.HasValue ? GetDevuid(unitLinkInfo) : unitLinkInfo.Identifiers.FirstOrDefault(i => IdentifierType.MaterialNumber.Equals(i.Type))?.Value
+                                Value = unitLinkInfo.TagId.HasValue ? GetDevuid(unitLinkInfo) : unitLinkInfo.Identifiers.FirstOrDefault(i => IdentifierType.CODE.Equals(i.Type))?.Value
                             };
 
                             // The Value shown is the tag's Devuid/Chip identifier when a tag id
@@ -159,9 +160,9 @@ namespace Enrollment.ViewModels.SearchEntity
                         {
                             ScanType = mapper.MapThis<ScanResult>(AssetSearchEntity.TagScanResult).To<AssetInfoRequest>().ScanType,
                             ScanValue = AssetSearchEntity.TagScanResult.Value,
-                            TargetType = LinkTargetType.Unit,
+                            TargetType = LinkTargetType.ASSET,
                             TargetId = unitId,
-                            IdentifierType = AssetSearchEntity.TagScanResult.IsIxdalin ? TagIdentifierType.Devuid : TagIdentifierType.Chip
+                            IdentifierType = AssetSearchEntity.TagScanResult.IsIxdalin ? TagIdentifierType.IXDALIN : TagIdentifierType.DRAVEREN
                         };
 
                         await TryLink(unitId, tagLinkRequest);
@@ -189,7 +190,7 @@ namespace Enrollment.ViewModels.SearchEntity
         /// </summary>
         private string GetDevuid(UnitLinkInfo unitLinkInfo)
         {
-            return unitLinkInfo?.Identifiers != null && unitLinkInfo.Identifiers.Count > 0 ? unitLinkInfo.Identifiers.FirstOrDefault(i => IdentifierType.Devuid.Equals(i.Type) || IdentifierType.Chip.Equals(i.Type))?.Value : null;
+            return unitLinkInfo?.Identifiers != null && unitLinkInfo.Identifiers.Count > 0 ? unitLinkInfo.Identifiers.FirstOrDefault(i => IdentifierType.LINKED_TAG_DEV_EUI.Equals(i.Type) || IdentifierType.LINKED_TAG_DEV_EUI.Equals(i.Type))?.Value : null;
         }
 
         /// <summary>
@@ -203,7 +204,7 @@ namespace Enrollment.ViewModels.SearchEntity
             // request is posted with no checks.
             if (AssetSearchEntity.TagScanResult != null && AssetSearchEntity.TagScanResult.TagInfoResponse != null)
             {
-                if (TagType.Sml.Equals(AssetSearchEntity.TagScanResult.TagInfoResponse.TagType))
+                if (TagType.A_TAG.Equals(AssetSearchEntity.TagScanResult.TagInfoResponse.TagType))
                 {
                     // An Sml tag is refused only when it is activatable but not active. A
                     // non-activatable Sml tag passes through.
@@ -214,7 +215,7 @@ namespace Enrollment.ViewModels.SearchEntity
                         return;
                     }
                 }
-                else if (TagType.Sny.Equals(AssetSearchEntity.TagScanResult.TagInfoResponse.TagType) && AssetSearchEntity.TagScanResult.TagInfoResponse.IsNotActive())
+                else if (TagType.A_TRACK.Equals(AssetSearchEntity.TagScanResult.TagInfoResponse.TagType) && AssetSearchEntity.TagScanResult.TagInfoResponse.IsNotActive())
                 {
                     await navigationService.ShowPopupAsync<DialogViewModel>(new WarningDialogConfigModel(Strings.errorLinkDeactivatedTrack, null, Strings.alertError, true));
 
@@ -250,7 +251,7 @@ namespace Enrollment.ViewModels.SearchEntity
 
                     AssetSearchEntity.TagScanResult.TagInfoResponse.Linked = true;
                     AssetSearchEntity.TagScanResult.TagInfoResponse.Unit = unitMo;
-                    AssetSearchEntity.TagScanResult.TagInfoResponse.LinkedItemType = LinkType.Unit;
+                    AssetSearchEntity.TagScanResult.TagInfoResponse.LinkedItemType = LinkType.ASSET;
 
                     // Only after the user confirms: the tag detail page is dropped from the back
                     // stack so Back does not return to the now-stale unlinked view. Then the asset
@@ -290,14 +291,14 @@ namespace Enrollment.ViewModels.SearchEntity
         protected override void UpdateSearchHistory(string query)
         {
             var username = Preferences.Get("username", string.Empty);
-            searchHistoryService.AddToSearchHistory(username, SearchHistoryType.Assets, query);
+            searchHistoryService.AddToSearchHistory(username, SearchHistoryType.Asset, query);
             // The list is cleared and reloaded from the service rather than having the query
             // appended, so the service's ordering and de-duplication show as they are stored.
             SearchHistory.Clear();
-            searchHistoryService.GetSearchHistory(username, SearchHistoryType.Assets).ForEach(SearchHistory.Add);
+            searchHistoryService.GetSearchHistory(username, SearchHistoryType.Asset).ForEach(SearchHistory.Add);
         }
 
-        protected override async Task<(BralaVoResponse Response, PagedResponse<AssetSearchResult> PagedResponse)> PostToGatewayService(AssetSearchRequest searchRequest)
+        protected override async Task<(BralaVoResponse response, PagedResponse<AssetSearchResult> assets)> PostToGatewayService(AssetSearchRequest searchRequest)
         {
             // Applied to every page request, so the unlinked-only filter can't drift between
             // pages.
@@ -324,11 +325,11 @@ namespace Enrollment.ViewModels.SearchEntity
                 List<CustomFieldMo> customfields;
                 if (SelectedType.Id == null)
                 {
-                    (response, customfields) = await gatewayService.GetCustomFields("UNITS", canBeCreated: true);
+                    (response, customfields) = await gatewayService.GetCustomFields("UNITS", null, noEntityTypeOnly: true);
                 }
                 else
                 {
-                    (response, customfields) = await gatewayService.GetCustomFields("UNITS", SelectedType.Id);
+                    (response, customfields) = await gatewayService.GetCustomFields("UNITS", SelectedType.Id, null);
                 }
 
                 if (response.Success)
@@ -350,7 +351,7 @@ namespace Enrollment.ViewModels.SearchEntity
                     return;
                 }
 
-                SelectedType.LinkType = LinkType.Unit;
+                SelectedType.LinkType = LinkType.ASSET;
                 // Only in link mode is a request prepared for the create screen. TargetId stays
                 // unset because the unit does not exist yet.
                 if (AssetSearchEntity.Behaviour.Equals(SearchBehaviour.TryLink))
@@ -359,8 +360,8 @@ namespace Enrollment.ViewModels.SearchEntity
                     {
                         ScanType = mapper.MapThis<ScanResult>(AssetSearchEntity.TagScanResult).To<AssetInfoRequest>().ScanType,
                         ScanValue = AssetSearchEntity.TagScanResult.Value,
-                        TargetType = LinkTargetType.Unit,
-                        IdentifierType = AssetSearchEntity.TagScanResult.IsIxdalin ? TagIdentifierType.Devuid : TagIdentifierType.Chip,
+                        TargetType = LinkTargetType.ASSET,
+                        IdentifierType = AssetSearchEntity.TagScanResult.IsIxdalin ? TagIdentifierType.IXDALIN : TagIdentifierType.DRAVEREN,
                     };
                 }
                 await navigationService.NavigateToAsync<CreateEntityViewModel>(true, SelectedType);

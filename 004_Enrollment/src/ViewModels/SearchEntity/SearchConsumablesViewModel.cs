@@ -21,6 +21,7 @@ using DorvoRix.Utils;
 using DorvoRix.ViewModels.PopUps;
 using Xamarin.Essentials;
 using Xamarin.Forms;
+using Xamarin.Forms.Internals;
 using AssetSearchResult = DorvoRix.BralaVo.Contracts.AssetSearchResult;
 
 namespace Enrollment.ViewModels.SearchEntity
@@ -66,7 +67,7 @@ namespace Enrollment.ViewModels.SearchEntity
             var username = Preferences.Get("username", string.Empty);
             this.mapper = mapper;
             this.limitService = limitService;
-            searchHistoryService.GetSearchHistory(username, SearchHistoryType.Consumables).ForEach(SearchHistory.Add);
+            searchHistoryService.GetSearchHistory(username, SearchHistoryType.Consumable).ForEach(SearchHistory.Add);
         }
 
         protected override async Task HandleUnitClicked(long itemId)
@@ -96,7 +97,7 @@ namespace Enrollment.ViewModels.SearchEntity
                         {
                             ScanType = mapper.MapThis<ScanResult>(AssetSearchEntity.TagScanResult).To<AssetInfoRequest>().ScanType,
                             ScanValue = AssetSearchEntity.TagScanResult.Value,
-                            TargetType = LinkTargetType.Consumable,
+                            TargetType = LinkTargetType.CONSUMABLE,
                             TargetId = itemId,
                         };
 
@@ -125,12 +126,12 @@ namespace Enrollment.ViewModels.SearchEntity
             {
                 // Sml and Sny tags can never be linked to a consumable, whatever their state. Only
                 // scans without known tag info, or with another tag type, reach the gateway.
-                if (TagType.Sml.Equals(AssetSearchEntity.TagScanResult.TagInfoResponse.TagType))
+                if (TagType.A_TAG.Equals(AssetSearchEntity.TagScanResult.TagInfoResponse.TagType))
                 {
                     await navigationService.ShowPopupAsync<DialogViewModel>(new WarningDialogConfigModel(Strings.errorLinkATagToConsumable, null, Strings.alertError, true));
                     return;
                 }
-                else if (TagType.Sny.Equals(AssetSearchEntity.TagScanResult.TagInfoResponse.TagType))
+                else if (TagType.A_TRACK.Equals(AssetSearchEntity.TagScanResult.TagInfoResponse.TagType))
                 {
                     await navigationService.ShowPopupAsync<DialogViewModel>(new WarningDialogConfigModel(Strings.errorLinkATrackToConsumable, null, Strings.alertError, true));
                     return;
@@ -157,7 +158,7 @@ namespace Enrollment.ViewModels.SearchEntity
                     // No refetch is done, unlike for assets: the consumable loaded when the result
                     // was clicked is stored as the linked item.
                     AssetSearchEntity.TagScanResult.TagInfoResponse.Consumable = consumableMo;
-                    AssetSearchEntity.TagScanResult.TagInfoResponse.LinkedItemType = LinkType.Consumable;
+                    AssetSearchEntity.TagScanResult.TagInfoResponse.LinkedItemType = LinkType.CONSUMABLE;
 
                     // After confirmation, the stale tag detail page is removed and the consumable
                     // detail replaces the current page.
@@ -187,13 +188,13 @@ namespace Enrollment.ViewModels.SearchEntity
         protected override void UpdateSearchHistory(string query)
         {
             var username = Preferences.Get("username", string.Empty);
-            searchHistoryService.AddToSearchHistory(username, SearchHistoryType.Consumables, query);
+            searchHistoryService.AddToSearchHistory(username, SearchHistoryType.Consumable, query);
             // Reloaded from the service, not appended, so the list matches what is stored.
             SearchHistory.Clear();
-            searchHistoryService.GetSearchHistory(username, SearchHistoryType.Consumables).ForEach(SearchHistory.Add);
+            searchHistoryService.GetSearchHistory(username, SearchHistoryType.Consumable).ForEach(SearchHistory.Add);
         }
 
-        protected override async Task<(BralaVoResponse Response, PagedResponse<AssetSearchResult> PagedResponse)> PostToGatewayService(AssetSearchRequest searchRequest)
+        protected override async Task<(BralaVoResponse response, PagedResponse<AssetSearchResult> assets)> PostToGatewayService(AssetSearchRequest searchRequest)
         {
             // Set on every page request so all pages use the same filter.
             searchRequest.OnlyUnlinked = AssetSearchEntity.ShowUnlinkedOnly;
@@ -232,7 +233,7 @@ namespace Enrollment.ViewModels.SearchEntity
                 List<CustomFieldMo> customfields;
                 if (SelectedType.Id == null)
                 {
-                    (response, customfields) = await gatewayService.GetCustomFields("CONSUMABLES", canBeCreated: true);
+                    (response, customfields) = await gatewayService.GetCustomFields("CONSUMABLES", null, noEntityTypeOnly: true);
                 }
                 else
                 {
@@ -257,7 +258,7 @@ namespace Enrollment.ViewModels.SearchEntity
                     return;
                 }
 
-                SelectedType.LinkType = LinkType.Consumable;
+                SelectedType.LinkType = LinkType.CONSUMABLE;
                 // In link mode a request without TargetId and without IdentifierType is handed to
                 // the create screen.
                 if (AssetSearchEntity.Behaviour.Equals(SearchBehaviour.TryLink))
@@ -266,7 +267,7 @@ namespace Enrollment.ViewModels.SearchEntity
                     {
                         ScanType = mapper.MapThis<ScanResult>(AssetSearchEntity.TagScanResult).To<AssetInfoRequest>().ScanType,
                         ScanValue = AssetSearchEntity.TagScanResult.Value,
-                        TargetType = LinkTargetType.Consumable,
+                        TargetType = LinkTargetType.CONSUMABLE,
                     };
                 }
 

@@ -9,8 +9,8 @@ using Plugin.BLE.Abstractions.Contracts;
 using Plugin.SimpleAudioPlayer;
 using Rg.Plugins.Popup.Services;
 using DorvoRix.Enums;
-using DorvoRix.Extensions;
 using DorvoRix.Interfaces;
+using DorvoRix.Models;
 using DorvoRix.Services.DevicePermission;
 using DorvoRix.Services.Internet;
 using DorvoRix.Services.Navigation;
@@ -90,8 +90,8 @@ namespace Enrollment.ViewModels.Shared
             this.locationService = locationService;
             FoundScanResults = new List<BleScanResult>();
             ShowResults = new System.Collections.ObjectModel.ObservableCollection<BleScanResult>();
-            goodAudioPlayer = SoundHelper.GetAudioPlayer(SoundType.Valid);
-            badAudioPlayer = SoundHelper.GetAudioPlayer(SoundType.Invalid);
+            goodAudioPlayer = SoundHelper.GetAudioPlayer(SoundType.GoodScan);
+            badAudioPlayer = SoundHelper.GetAudioPlayer(SoundType.BadScan);
 
             // The scan starts without waiting, so construction returns at once and any failure in
             // the task is not observed here.
@@ -262,7 +262,7 @@ namespace Enrollment.ViewModels.Shared
             if (scanResult != null && !string.IsNullOrEmpty(scanResult.Value))
             {
                 var scanTagRequest = mapper.MapThis(scanResult).To<TagInfoRequest>();
-                if (scanResult.Source == ScanSource.Barcode)
+                if (scanResult.Source == ScanSource.BARCODE)
                     scanTagRequest.Code = scanTagRequest.Code.ToUpperInvariant();
 
                 (var response, var tagInfoResponse) = await gatewayService.PostTagInfo(scanTagRequest);
@@ -282,7 +282,7 @@ namespace Enrollment.ViewModels.Shared
                     {
                         // A 404 is split into a no-permission case and a not-found case by its
                         // reason phrase.
-                        if (response.ReasonPhrase.Matches(ReasonPhrase.TagInfo_NoPermission))
+                        if (response.ReasonPhrase.Matches(ReasonPhrase.ERROR_INSUFFICIENT_ENTITY_ACCESS))
                         {
                             tagScanResult.NoPermission = true;
                         }
@@ -294,7 +294,7 @@ namespace Enrollment.ViewModels.Shared
                     if (System.Net.HttpStatusCode.BadRequest.Equals(response.StatusCode))
                     {
                         // A 400 is tested against the body content rather than the reason phrase.
-                        if (response.Content.Contains(ReasonPhrase.TagInfo_NoLocation.ToString()))
+                        if (response.Content.Contains(ReasonPhrase.ERROR_LOCATION_REQUIRED.ToString()))
                         {
                             tagScanResult.NoLocation = true;
                         }
@@ -312,7 +312,7 @@ namespace Enrollment.ViewModels.Shared
                 // any error flag is checked.
                 if (scanResult.IsIxdalin && (scanResult.TagInfoResponse == null || !scanResult.TagInfoResponse.Linked))
                 {
-                    await navigationService.NavigateToAsync<ViewModels.DetailsTag.DetailsTagInfoViewModel>(withNavbar: true, data: scanResult);
+                    await navigationService.NavigateToAsync<ViewModels.DetailsTag.DetailsTagInfoViewModel>(keepLastFromBackStack: true, parameter: scanResult);
                 }
                 else if (scanResult.NotFound)
                 {
@@ -339,7 +339,7 @@ namespace Enrollment.ViewModels.Shared
                 {
                     switch (scanResult.TagInfoResponse.LinkedItemType)
                     {
-                        case LinkType.Asset:
+                        case LinkType.ASSET:
                             // If the user chooses to change location, the unit's stock location is
                             // set to the current one before its details page opens.
                             Action<bool> continueAction = async (ChangeLocation) =>
@@ -349,19 +349,19 @@ namespace Enrollment.ViewModels.Shared
                                     scanResult.TagInfoResponse.Unit.LastCostStockLocation = locationService.CurrentLocation.Id;
                                     scanResult.TagInfoResponse.Unit.LastCostStockLocationDescription = locationService.CurrentLocation.Description;
                                 }
-                                await navigationService.NavigateToAsync<ViewModels.DetailsAsset.DetailsAssetInfoViewModel>(withNavbar: true, data: scanResult);
+                                await navigationService.NavigateToAsync<ViewModels.DetailsAsset.DetailsAssetInfoViewModel>(keepLastFromBackStack: true, parameter: scanResult);
                             };
 
                             await CheckScanBehaviour(scanResult.TagInfoResponse.Unit, continueAction, scanResult.ShowError, scanResult.ErrorOptionTransfer);
                             break;
-                        case LinkType.Consumable:
-                            await navigationService.NavigateToAsync<ViewModels.DetailsConsumable.DetailsConsumableInfoViewModel>(withNavbar: true, data: scanResult);
+                        case LinkType.CONSUMABLE:
+                            await navigationService.NavigateToAsync<ViewModels.DetailsConsumable.DetailsConsumableInfoViewModel>(keepLastFromBackStack: true, parameter: scanResult);
                             break;
-                        case LinkType.Sku:
-                            await navigationService.NavigateToAsync<ViewModels.DetailsSku.DetailsSkuViewModel>(withNavbar: true, data: new SkuDetailsData { ConsumableResult = scanResult, PageFlow = PageFlow.EDIT, Sku = mapper.MapThis(scanResult.TagInfoResponse.Sku).To<DetailsSkuModel>() });
+                        case LinkType.SKU:
+                            await navigationService.NavigateToAsync<ViewModels.DetailsSku.DetailsSkuViewModel>(keepLastFromBackStack: true, parameter: new SkuDetailsData { ConsumableResult = scanResult, PageFlow = PageFlow.EDIT, Sku = mapper.MapThis(scanResult.TagInfoResponse.Sku).To<DetailsSkuModel>() });
                             break;
-                        case LinkType.Untyped:
-                            await navigationService.NavigateToAsync<ViewModels.DetailsTag.DetailsTagInfoViewModel>(withNavbar: true, data: scanResult);
+                        case LinkType.NONE:
+                            await navigationService.NavigateToAsync<ViewModels.DetailsTag.DetailsTagInfoViewModel>(keepLastFromBackStack: true, parameter: scanResult);
                             break;
                     }
                 }

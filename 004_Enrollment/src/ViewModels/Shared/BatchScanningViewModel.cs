@@ -1,4 +1,3 @@
-using Enrollment.Interfaces;
 using Enrollment.ViewModels.DetailsConsumable;
 using MvvmHelpers;
 using DorvoRix.Interfaces;

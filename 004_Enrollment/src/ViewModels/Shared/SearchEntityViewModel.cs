@@ -115,7 +115,7 @@ namespace Enrollment.ViewModels.Shared
             // response.Success without a null check.
             switch (EntitySearchModel.InputType)
             {
-                case InputTypeEnum.Unit:
+                case InputTypeEnum.UNIT:
                     PagedResponse<UnitEntitySummaryMo> unitResponse;
                     (response, unitResponse) = await gatewayService.PostUnitsSearch(request);
                     if (unitResponse != null)
@@ -135,7 +135,7 @@ namespace Enrollment.ViewModels.Shared
                         unitResponse.Elements?.Select(item => mapper.MapThis(item).To<EntitySummaryMo>()).ToList().ForEach(x => pagedResponse.Elements.Add(x));
                     }
                     break;
-                case InputTypeEnum.Person:
+                case InputTypeEnum.PERSON:
                     PagedResponse<PersonSummaryMo> personResponse;
                     (response, personResponse) = await gatewayService.PostPersonsSearch(request);
                     if (personResponse != null)

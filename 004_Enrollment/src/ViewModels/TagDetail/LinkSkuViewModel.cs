@@ -82,8 +82,8 @@ namespace Enrollment.ViewModels.TagDetail
             // that the unsubscribe calls could never match.
             onScan = async (s, e) => await HandleScanningAsync(s, e);
 
-            badAudioPlayer = SoundHelper.GetAudioPlayer(SoundType.BAD);
-            goodAudioPlayer = SoundHelper.GetAudioPlayer(SoundType.GOOD);
+            badAudioPlayer = SoundHelper.GetAudioPlayer(SoundType.BadScan);
+            goodAudioPlayer = SoundHelper.GetAudioPlayer(SoundType.GoodScan);
         }
 
         public override void OnAppearing()
@@ -123,7 +123,7 @@ namespace Enrollment.ViewModels.TagDetail
                 goodAudioPlayer.Play();
                 // TagScanResult must already be set, because its Value is read here without a null
                 // check.
-                await navigation.NavigateToAsync<DetailsSku.DetailsSkuViewModel>(inputData: new SkuDetailsData
+                await navigation.NavigateToAsync<DetailsSku.DetailsSkuViewModel>(keepLastFromBackStack: true, parameter: new SkuDetailsData
                 {
                     PageFlow = PageFlow.ADD,
                     ConsumableResult = scanResult,
@@ -149,7 +149,7 @@ namespace Enrollment.ViewModels.TagDetail
             await RunIsBusyTaskAsync.Execute(async () =>
             {
                 await navigation.NavigateToAsync<SearchAssetManualViewModel>(
-                     inputData: new LinkEntityConfig
+                     keepLastFromBackStack: true, parameter: new LinkEntityConfig
                      {
                          Behaviour = SearchBehaviour.MessagingCenter,
                      }
@@ -171,7 +171,7 @@ namespace Enrollment.ViewModels.TagDetail
             await RunIsBusyTaskAsync.Execute(async () =>
             {
                 await navigation.NavigateToAsync<SearchConsumablesViewModel>(
-                     inputData: new AssetSearchEntity
+                     keepLastFromBackStack: true, parameter: new AssetSearchEntity
                      {
                          Behaviour = SearchBehaviour.MessagingCenter,
                      }

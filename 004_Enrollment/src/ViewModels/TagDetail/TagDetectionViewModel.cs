@@ -119,9 +119,9 @@ namespace Enrollment.ViewModels.TagDetail
                 {
                     var request = new TagLinkRequest
                     {
-                        ScanType = AssetInfoScanType.Code,
+                        ScanType = AssetInfoScanType.QR,
                         ScanValue = scanResult.Value,
-                        TargetType = LinkTargetType.Consumable,
+                        TargetType = LinkTargetType.CONSUMABLE,
                         TargetId = Consumable.Id,
                     };
 
@@ -154,7 +154,7 @@ namespace Enrollment.ViewModels.TagDetail
             {
                 // RFID tags and UHF tags cannot be linked to a consumable. Each has its own
                 // message, and no request is sent for either.
-                if (TagType.RFID.Equals(scanResult.TagInfoResponse.TagType))
+                if (TagType.A_TAG.Equals(scanResult.TagInfoResponse.TagType))
                 {
                     await navigationService.ShowPopupAsync<DialogViewModel>(
                             new WarningDialogConfigModel(
@@ -168,7 +168,7 @@ namespace Enrollment.ViewModels.TagDetail
                     return;
                 }
 
-                if (TagType.UHF.Equals(scanResult.TagInfoResponse.TagType))
+                if (TagType.A_TRACK.Equals(scanResult.TagInfoResponse.TagType))
                 {
                     await navigationService.ShowPopupAsync<DialogViewModel>(
                             new WarningDialogConfigModel(
@@ -204,7 +204,7 @@ namespace Enrollment.ViewModels.TagDetail
 
                     scanResult.TagInfoResponse.Linked = true;
                     scanResult.TagInfoResponse.Consumable = Consumable;
-                    scanResult.TagInfoResponse.LinkedItemType = LinkType.Consumable;
+                    scanResult.TagInfoResponse.LinkedItemType = LinkType.CONSUMABLE;
 
                     await navigation.NavigateToAsync<DetailsConsumableInfoViewModel>(false, scanResult);
                 }
@@ -237,7 +237,7 @@ namespace Enrollment.ViewModels.TagDetail
             await RunIsBusyTaskAsync.Execute(async () =>
             {
                 await navigation.NavigateToAsync<SearchAssetManualViewModel>(
-                     inputData: new LinkEntityConfig
+                     keepLastFromBackStack: true, parameter: new LinkEntityConfig
                      {
                          Behaviour = SearchBehaviour.TryLink,
                          Consumable = Consumable

@@ -170,7 +170,7 @@ namespace Enrollment.ViewModels.TagDetail
                 // The local tag info is updated to match the unlink, so the screens shown next
                 // display it as free.
                 TagScanResult.TagInfoResponse.Linked = false;
-                TagScanResult.TagInfoResponse.LinkedItemType = LinkType.None;
+                TagScanResult.TagInfoResponse.LinkedItemType = LinkType.NONE;
 
                 // A code is cleared only when it equals the scanned value. Each target is checked
                 // separately and null-guarded, so codes that do not match are left unchanged.

@@ -12,6 +12,8 @@ namespace Enrollment.Views.DetailsConsumable
 {
     public partial class DetailsConsumableInfoView : CustomContentPage
     {
+        private DetailsConsumableInfoView TagDetail;
+
         private void InitializeComponent()
         {
             TagDetail = this;
@@ -160,7 +162,7 @@ namespace Enrollment.Views.DetailsConsumable
             };
             Grid.SetRow(editStockButton, 0);
             Grid.SetColumn(editStockButton, 3);
-            editStockButton.SetValue(Layout.PaddingProperty, new Thickness(0d));
+            editStockButton.SetValue(Xamarin.Forms.Layout.PaddingProperty, new Thickness(0d));
             editStockButton.SetBinding(SvgButton.CommandProperty, new Binding("EditConsumableStockCommand"));
             editStockButton.SetValue(SvgButton.IconProperty, "edit.svg");
             editStockButton.SetValue(SvgButton.IconSizeProperty, 15);
@@ -309,9 +311,7 @@ namespace Enrollment.Views.DetailsConsumable
             };
             skuList.SetBinding(IsVisibleProperty, new Binding("HasSkus"));
             skuList.SetBinding(BindableLayout.ItemsSourceProperty, new Binding("SkuCollection"));
-            var skuTemplateLoader = new SkuItemTemplate { root = this };
-            var skuTemplate = new DataTemplate(skuTemplateLoader.LoadDataTemplate);
-            skuTemplateLoader.parentValues = new object[] { skuTemplate, skuList, content, scrollView, this };
+            var skuTemplate = SkuItemTemplate;
             BindableLayout.SetItemTemplate(skuList, skuTemplate);
             content.Children.Add(skuList);
 

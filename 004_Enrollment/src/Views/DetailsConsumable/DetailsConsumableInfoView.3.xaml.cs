@@ -5,13 +5,8 @@ using Xamarin.Forms.Xaml;
 
 namespace Enrollment.Views.DetailsConsumable
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class DetailsConsumableInfoView : CustomContentPage
     {
-        public DetailsConsumableInfoView()
-        {
-        }
-
         /// <summary>
         /// Each read returns a new DataTemplate, and the template calls CreateSkuItem once for
         /// every row it builds, so rows never share views.
@@ -67,7 +62,7 @@ namespace Enrollment.Views.DetailsConsumable
                 VerticalOptions = LayoutOptions.Center
             };
             editButton.SetValue(SvgButton.IconSizeProperty, 15);
-            editButton.SetValue(Layout.PaddingProperty, new Thickness(0));
+            editButton.SetValue(Xamarin.Forms.Layout.PaddingProperty, new Thickness(0));
             // A row's binding context is its own consumable, so the command is looked up on the
             // page's BindingContext by using the page itself as the binding source.
             editButton.SetBinding(SvgButton.CommandProperty, new Binding("BindingContext.EditSKuCommand", source: this));
@@ -78,7 +73,7 @@ namespace Enrollment.Views.DetailsConsumable
             grid.Children.Add(editButton, 2, 0);
 
             var deleteButton = new SvgButton();
-            deleteButton.SetValue(Layout.PaddingProperty, new Thickness(0));
+            deleteButton.SetValue(Xamarin.Forms.Layout.PaddingProperty, new Thickness(0));
             deleteButton.SetBinding(SvgButton.CommandProperty, new Binding("BindingContext.DeleteSKuCommand", source: this));
             // The delete command gets the same row consumable as the edit command.
             deleteButton.SetBinding(SvgButton.CommandParameterProperty, new Binding("."));

@@ -1,4 +1,3 @@
-using Enrollment.ViewModels.ConsumableDetail;
 using Enrollment.ViewModels.DetailsSku;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;

@@ -7,7 +7,6 @@ using Rg.Plugins.Popup.Pages;
 
 namespace Enrollment.Views.Popups
 {
-    [XamlFilePath("Views/Popups/CloserLocationPopupView.xaml")]
     [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class CloserLocationPopupView : PopupPage
     {

@@ -1,9 +1,5 @@
 using Enrollment.ViewModels.SearchEntity;
-using Enrollment.Views.EditInfo;
 using DorvoRix.Exceptions;
-using DorvoRix.Helpers;
-using DorvoRix.Models.Config;
-using DorvoRix.Services.Config;
 using DorvoRix.Views.Base;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;

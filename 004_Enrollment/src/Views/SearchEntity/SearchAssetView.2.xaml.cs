@@ -1,6 +1,7 @@
 using Enrollment.ViewModels.SearchEntity;
 using DorvoRix.ViewModels.Base;
 using DorvoRix.Views.Base;
+using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
 namespace Enrollment.Views.SearchEntity
@@ -8,7 +9,11 @@ namespace Enrollment.Views.SearchEntity
     [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class SearchAssetView : HomeButtonContentPage
     {
-        public SearchAssetView(ViewModelBase vm) : base(vm)
+        private SearchAssetView SearchAssetContentPage;
+
+        private ListView SearchResults;
+
+        public SearchAssetView(MvvmHelpers.BaseViewModel vm)
         {
             InitializeComponent();
             // Set after InitializeComponent so the XAML bindings resolve against the passed view
@@ -22,6 +27,21 @@ namespace Enrollment.Views.SearchEntity
         public SearchAssetView()
         {
             InitializeComponent();
+        }
+
+        /// <summary>
+        /// Loads one row of the result list: the cell the page's LoadDataTemplate makes.
+        /// </summary>
+        private sealed class SearchResultItemTemplate
+        {
+            internal object[] parentValues;
+
+            internal SearchAssetView root;
+
+            internal object LoadDataTemplate()
+            {
+                return root.LoadDataTemplate().CreateContent();
+            }
         }
     }
 }

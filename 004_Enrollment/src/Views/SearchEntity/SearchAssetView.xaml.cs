@@ -13,6 +13,12 @@ namespace Enrollment.Views.SearchEntity
         private void InitializeComponent()
         {
             SearchAssetContentPage = this;
+            // The row template looks the page up by this name (FindByName), as x:Name would register it.
+            if (Xamarin.Forms.Internals.NameScope.GetNameScope(this) == null)
+            {
+                Xamarin.Forms.Internals.NameScope.SetNameScope(this, new Xamarin.Forms.Internals.NameScope());
+            }
+            Xamarin.Forms.Internals.NameScope.GetNameScope(this).RegisterName("SearchAssetContentPage", SearchAssetContentPage);
 
             Title = Translate("searchAssetTitle");
             SetBinding(NavigationContext.ParamProperty, new Binding("AssetSearchEntity"));

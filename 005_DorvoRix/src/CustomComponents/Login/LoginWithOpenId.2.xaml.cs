@@ -3,7 +3,6 @@ using Xamarin.Forms.Xaml;
 
 namespace DorvoRix.CustomComponents.Login
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class LoginWithOpenId : ContentView
     {
         /// <summary>

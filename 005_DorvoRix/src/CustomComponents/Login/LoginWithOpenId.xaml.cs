@@ -5,9 +5,7 @@ using MvvmHelpers.Commands;
 using Newtonsoft.Json;
 using Realms.Sync.Exceptions;
 using Rg.Plugins.Popup.Extensions;
-using DorvoRix.CustomComponents.Forms;
 using DorvoRix.Services;
-using DorvoRix.Services.Cache;
 using DorvoRix.Services.Login;
 using Xamarin.Essentials;
 using Xamarin.Essentials.Implementation;
@@ -52,5 +50,41 @@ namespace DorvoRix.CustomComponents.Login
         /// </summary>
         public static readonly BindableProperty IsBusyProperty =
             BindableProperty.Create(nameof(IsBusy), typeof(bool), typeof(LoginWithOpenId), false);
+
+        public ICommand LoginCommand
+        {
+            get => (ICommand)GetValue(LoginCommandProperty);
+            set => SetValue(LoginCommandProperty, value);
+        }
+
+        public ICommand ResetPasswordCommand
+        {
+            get => (ICommand)GetValue(ResetPasswordCommandProperty);
+            set => SetValue(ResetPasswordCommandProperty, value);
+        }
+
+        public ICommand ContinueCommand
+        {
+            get => (ICommand)GetValue(ContinueCommandProperty);
+            set => SetValue(ContinueCommandProperty, value);
+        }
+
+        public ICommand EnvironmentChangeCommand
+        {
+            get => (ICommand)GetValue(EnvironmentChangeCommandProperty);
+            set => SetValue(EnvironmentChangeCommandProperty, value);
+        }
+
+        public LoginViewOptions Options
+        {
+            get => (LoginViewOptions)GetValue(OptionsProperty);
+            set => SetValue(OptionsProperty, value);
+        }
+
+        public bool IsBusy
+        {
+            get => (bool)GetValue(IsBusyProperty);
+            set => SetValue(IsBusyProperty, value);
+        }
     }
 }

@@ -13,5 +13,7 @@ namespace DorvoRix.Services.DevicePermission
     Task<Dictionary<BasePermission, PermissionStatus>> RequestPermissions(params BasePermission[] permissionsToCheck);
 
     Task<bool> CheckPermissionGranted(BasePermission permission);
+
+    Task<bool> CheckPermissionGranted<TPermission>() where TPermission : BasePermission, new();
   }
 }

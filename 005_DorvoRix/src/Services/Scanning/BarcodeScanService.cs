@@ -34,5 +34,16 @@ namespace DorvoRix.Services.Scanning
 
             return scanResult;
         }
+
+        public async Task<Result> Scan(bool useDefaultOverlay, string topText, string bottomText)
+        {
+            MobileBarcodeScanner scanner = new MobileBarcodeScanner();
+
+            scanner.UseCustomOverlay = !useDefaultOverlay;
+            scanner.TopText = topText;
+            scanner.BottomText = bottomText ?? resourceService.GetTranslation("SC_ViewFinder");
+
+            return await scanner.Scan();
+        }
     }
 }

@@ -1,4 +1,4 @@
-namespace DorvoRix.Base.Validations.Base
+namespace DorvoRix.Validations.Base
 {
     public interface IValidationRule<T>
     {

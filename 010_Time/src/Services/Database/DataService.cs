@@ -4,7 +4,6 @@ using System.Threading.Tasks;
 using Microsoft.Extensions.DependencyInjection;
 using Time.Database.Daos;
 using Time.Database.Tables;
-using Time.DependencyInjectionHelpers;
 using Time.Models;
 using Time.Services.Session;
 using Time.Utils;

@@ -1,8 +1,8 @@
 using System;
 using System.Threading.Tasks;
 using Microsoft.Extensions.DependencyInjection;
-using DorvoRix.Base.Services.DevicePermission;
-using DorvoRix.Base.Services.Logging;
+using DorvoRix.Services.DevicePermission;
+using DorvoRix.Services.Logging;
 using Xamarin.Essentials;
 
 namespace Time.Services.Location

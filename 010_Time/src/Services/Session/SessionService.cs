@@ -4,7 +4,6 @@ using System.Collections.ObjectModel;
 using System.Threading.Tasks;
 using Time.Database.Daos;
 using Time.Database.Tables;
-using Time.DependencyInjectionHelpers;
 using Time.Models;
 using Xamarin.Essentials;
 using Xamarin.Forms;

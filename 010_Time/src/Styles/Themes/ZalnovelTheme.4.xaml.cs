@@ -5,14 +5,8 @@ using Xamarin.Forms.Xaml;
 
 namespace Time.Styles.Themes
 {
-	[XamlCompilation(XamlCompilationOptions.Compile)]
 	public partial class ZalnovelTheme : ResourceDictionary
 	{
-		public ZalnovelTheme ()
-		{
-			InitializeComponent ();
-		}
-
 		private View CreatePageBorderLayout ()
 		{
 			var layout = new AbsoluteLayout ();

@@ -13,10 +13,6 @@ namespace Time.Styles.Themes
 {
     public partial class ZalnovelTheme : ResourceDictionary
     {
-        public ZalnovelTheme() {
-            LoadViewFactory();
-        }
-
         /// <summary>
         /// A new ContentPresenter is built for each use of the template.
         /// </summary>

@@ -3,14 +3,8 @@ using Xamarin.Forms.Xaml;
 
 namespace Time.Styles.Themes
 {
-	[XamlCompilation(XamlCompilationOptions.Compile)]
 	public partial class ZalnovelTheme : ResourceDictionary
     {
-		public ZalnovelTheme()
-		{
-			InitializeComponent();
-		}
-
 		private object LoadSecondaryContentTemplate()
 		{
 			var presenter = new ContentPresenter

@@ -8,7 +8,7 @@ namespace Time.ViewModels.Base
     /// Shared base for pages that listen for NFC badges; the listener lives only while the page is
     /// shown.
     /// </summary>
-    public class ScanBaseViewModel : MvvmHelpers.BaseViewModel, DorvoRix.Base.Interfaces.IPageAppearing
+    public class ScanBaseViewModel : MvvmHelpers.BaseViewModel, DorvoRix.Interfaces.IPageAppearing
     {
         private readonly INfcService nfcService;
 
@@ -47,6 +47,19 @@ namespace Time.ViewModels.Base
         public virtual void OnDisappearing()
         {
             nfcService.StopNFCListener();
+        }
+
+        /// <summary>
+        /// The page's step control, handed over by the page when its binding context is set.
+        /// </summary>
+        public View StepControl { get; set; }
+
+        /// <summary>
+        /// Called by the page right after it handed over its controls; a view model that needs
+        /// them overrides this.
+        /// </summary>
+        public virtual void OnBindingContextChanged()
+        {
         }
 
         /// <summary>

@@ -1,7 +1,7 @@
 using Microsoft.Extensions.DependencyInjection;
 using MvvmHelpers;
-using DorvoRix.Base.Interfaces;
-using DorvoRix.Base.Utils;
+using DorvoRix.Interfaces;
+using DorvoRix.Utils;
 using DorvoRix.BralaVo;
 using DorvoRix.BralaVo.Contracts;
 using System;

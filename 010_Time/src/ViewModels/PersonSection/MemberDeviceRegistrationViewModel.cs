@@ -17,11 +17,11 @@ using Time.Views.Popups;
 using Xamarin.Essentials;
 using Xamarin.Forms;
 using Xamarin.Forms.Internals;
-using DorvoRix.Base.Interfaces;
-using DorvoRix.Base.Services.Logging;
+using DorvoRix.Interfaces;
+using DorvoRix.Services.Logging;
 using DorvoRix.BralaVo;
 using DorvoRix.BralaVo.Contracts;
-using DorvoRix.Base.Utils;
+using DorvoRix.Utils;
 using System.Linq;
 using Time.Helpers;
 
@@ -50,9 +50,9 @@ namespace Time.ViewModels.PersonSection
         /// </summary>
         static readonly List<CheckinState> unresolvedStates = new List<CheckinState>
         {
-            CheckinState.Read,
-            CheckinState.Present,
-            CheckinState.New,
+            CheckinState.PENDING,
+            CheckinState.UNCERTAIN,
+            CheckinState.UNKWOWN,
         };
 
         string person;
@@ -133,7 +133,7 @@ namespace Time.ViewModels.PersonSection
             Person = SelectedPerson.Name;
             // Deleting is offered only in the CLOCK view and editing driver status only in the
             // VEHICLE view, both only when choosing a person from a list is allowed.
-            CanDelete = session.Login.AppView == TimeAppView.CLOCK && timeConfigService.AllowChoosePersonFromList;
+            CanDelete = session.Login.AppView == TimeAppView.TIMECLOCK && timeConfigService.AllowChoosePersonFromList;
             CanEditDriverStatus = session.Login.AppView == TimeAppView.VEHICLE && timeConfigService.AllowChoosePersonFromList;
         }
 
@@ -249,7 +249,7 @@ namespace Time.ViewModels.PersonSection
         {
             await LoadData();
 
-            int mode = session.Login.AppView != TimeAppView.CLOCK ? 0 : 1;
+            int mode = session.Login.AppView != TimeAppView.TIMECLOCK ? 0 : 1;
             PersonView = mode == 1 ? true : false;
 
             if (PersonView == false)
@@ -290,7 +290,7 @@ namespace Time.ViewModels.PersonSection
             DriverDao driverDao = new DriverDao();
             // The local list is read before the call so the stored driver flags can be rewritten
             // once the server accepts the change.
-            var drivers = await driverDao.SelectDrivers(session.Login.RelatedUnit.Value, onlyNewOrSubscribed: true);
+            var drivers = await driverDao.SelectDrivers(session.Login.RelatedUnit.Value, filter: true);
 
             if (drivers is not null)
             {
@@ -344,7 +344,7 @@ namespace Time.ViewModels.PersonSection
                     // If the server reports a driver without a badge, every local driver flag is
                     // cleared and the page stays open.
                     if (checkinResult.response?.Content != null 
-                        && checkinResult.response.Content.Contains(ReasonPhrase.UNIT_PERSON_DRIVER_WITHOUT_BADGE.ToString()))
+                        && checkinResult.response.Content.Contains(ReasonPhrase.ERROR_PERSON_WITHOUT_STATUS.ToString()))
                     {
                         foreach (var driver in drivers)
                         {
@@ -366,7 +366,7 @@ namespace Time.ViewModels.PersonSection
                     }
                     else if (TimeAppView.VEHICLE.Equals(session.Login.AppView) 
                         && checkinResult.response?.Content != null 
-                        && checkinResult.response.Content.Contains(ReasonPhrase.WRONG_UNIT_ASSOCIATION.ToString()))
+                        && checkinResult.response.Content.Contains(ReasonPhrase.WRONG_ASSOCIATION.ToString()))
                     {
                         logService.LogError(new Exception("Wrong unit association"), new Dictionary<string, string>() {
                             { "VALUE", session.Login.RelatedUnit.ToString() }

@@ -7,16 +7,16 @@ using System.Threading.Tasks;
 using System.Windows.Input;
 using Xamarin.Forms;
 using Xamarin.Forms.Internals;
-using DorvoRix.Base.Utils;
+using DorvoRix.Utils;
 using System.Threading;
 using Time.Views.Popups;
 using Time.ViewModels.Base;
 using System.Collections.Generic;
-using DorvoRix.Base.Services.Internet;
-using DorvoRix.Base.Services.Logging;
+using DorvoRix.Services.Internet;
+using DorvoRix.Services.Logging;
 using System.Collections.ObjectModel;
-using DorvoRix.Base.Services.Scanning;
-using DorvoRix.Base.Services.DevicePermission;
+using DorvoRix.Services.Scanning;
+using DorvoRix.Services.DevicePermission;
 using DorvoRix.BralaVo;
 using DorvoRix.BralaVo.Contracts;
 
@@ -589,8 +589,8 @@ namespace Time.ViewModels.PersonSection
             var request = new EntityAvatarBatchRequest
             {
                 EntityIds = new List<long> { id },
-                EntityType = GroupType.Person,
-                Format = AvatarFormatMo.Thumbnail
+                EntityType = GroupType.PERSON,
+                Format = AvatarFormatMo.SMALL
             };
 
             var response = await gateway.PostEntityAvatarsBatch(request);
@@ -687,7 +687,7 @@ namespace Time.ViewModels.PersonSection
                     LoginDao loginDao = new LoginDao();
                     await loginDao.Update(session.Login);
                 }
-                else if (!App.ServiceProvider.GetRequiredService<INoInternetService>().HasInternet)
+                else if (!await App.ServiceProvider.GetRequiredService<INoInternetService>().HasInternet(false))
                 {
                     Action retry = async () => await OnScanVehicle();
                     await Rg.Plugins.Popup.Services.PopupNavigation.Instance.PushAsync(new NoInternetView(retry));
@@ -1047,7 +1047,7 @@ namespace Time.ViewModels.PersonSection
                     {
                         // Failures are told apart by the reason phrase in the response body. A
                         // security failure means no person is linked to this login.
-                        if (currentState.Item1?.Content != null && currentState.Item1.Content.Contains(ReasonPhrase.EntitySecurity.ToString()))
+                        if (currentState.Item1?.Content != null && currentState.Item1.Content.Contains(ReasonPhrase.ERROR_INSUFFICIENT_ENTITY_ACCESS.ToString()))
                         {
                             Action retry = null;
                             retry = async () =>
@@ -1058,7 +1058,7 @@ namespace Time.ViewModels.PersonSection
 
                             await Rg.Plugins.Popup.Services.PopupNavigation.Instance.PushAsync(new NoPersonLinked(retry));
                         }
-                        else if (currentState.Item1?.Content != null && currentState.Item1.Content.Contains(ReasonPhrase.CANNOT_RELATE_PERSON_TO_BADGE.ToString()))
+                        else if (currentState.Item1?.Content != null && currentState.Item1.Content.Contains(ReasonPhrase.ERROR_UNKNOWN_PERSON.ToString()))
                         {
                             if (LoginValueType.USERNAME.Equals(session.Login.ValueType))
                             {

@@ -1,9 +1,9 @@
 using Microsoft.Extensions.DependencyInjection;
 using MvvmHelpers;
 using Rg.Plugins.Popup.Services;
-using DorvoRix.Base.Interfaces;
-using DorvoRix.Base.Services.Logging;
-using DorvoRix.Base.Utils;
+using DorvoRix.Interfaces;
+using DorvoRix.Services.Logging;
+using DorvoRix.Utils;
 using DorvoRix.BralaVo;
 using DorvoRix.BralaVo.Contracts;
 using System;
@@ -18,12 +18,13 @@ using Time.Database.Tables;
 using Time.Helpers;
 using Time.Models;
 using Time.Resources;
-using Time.ServiceInterfaces;
 using Time.Services.Configuration;
 using Time.Services.Location;
 using Time.Services.Session;
 using Time.Utils;
 using Time.Views.Popups;
+using Time.Views.StatusSelection;
+using Time.Views.VehicleSection;
 using Xamarin.Essentials;
 using Xamarin.Forms;
 using Xamarin.Forms.Internals;
@@ -34,9 +35,9 @@ namespace Time.ViewModels.PersonSection
     {
         private static readonly List<CheckinState> unresolvedStates = new List<CheckinState>
         {
-            CheckinState.UNKNOWN,
-            CheckinState.NOT_DONE,
-            CheckinState.NOT_DONE_NO_TIMEOUT
+            CheckinState.UNKWOWN,
+            CheckinState.PENDING,
+            CheckinState.UNCERTAIN
         };
 
         private readonly ISessionService session;
@@ -791,7 +792,7 @@ namespace Time.ViewModels.PersonSection
                     // Server errors are recognised by the reason name inside the response content.
                     // When another user took the driver role, local driver flags are cleared and
                     // no new driver is set.
-                    if (driverResult.Item1?.Content != null && driverResult.Item1.Content.Contains(ReasonPhrase.DriverTakenByAnotherUser.ToString()))
+                    if (driverResult.Item1?.Content != null && driverResult.Item1.Content.Contains(ReasonPhrase.ERROR_PERSON_WITHOUT_STATUS.ToString()))
                     {
                         foreach (var driver in drivers)
                         {
@@ -810,7 +811,7 @@ namespace Time.ViewModels.PersonSection
 
                         session.SelectedPersons.Clear();
                     }
-                    else if (TimeAppView.VEHICLE.Equals(session.Login.AppView) && driverResult.Item1?.Content != null && driverResult.Item1.Content.Contains(ReasonPhrase.ExistingUnitAssociatedUnauthorized.ToString()))
+                    else if (TimeAppView.VEHICLE.Equals(session.Login.AppView) && driverResult.Item1?.Content != null && driverResult.Item1.Content.Contains(ReasonPhrase.WRONG_ASSOCIATION.ToString()))
                     {
                         logService.LogError(new Exception("Wrong unit association"), new Dictionary<string, string> { { "VALUE", session.Login.RelatedUnit.ToString() } });
                         await Shell.Current.Navigation.PopToRootAsync();

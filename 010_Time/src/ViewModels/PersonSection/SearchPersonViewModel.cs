@@ -1,16 +1,14 @@
 using Microsoft.Extensions.DependencyInjection;
 using MvvmHelpers;
 using DorvoRix.Base;
-using DorvoRix.Base.Services.DevicePermission;
-using DorvoRix.Base.Services.Location;
-using DorvoRix.Base.Services.Logging;
-using DorvoRix.Base.Services.Scanning;
+using DorvoRix.Services.DevicePermission;
+using DorvoRix.Services.Logging;
+using DorvoRix.Services.Scanning;
 using DorvoRix.BralaVo;
 using DorvoRix.BralaVo.Contracts;
-using Time.Controls;
 using Time.Converters;
 using Time.Models;
-using Time.CustomAttributes.Authentication;
+using static Time.Models.RouteParameter;
 using Time.Database.Daos;
 using Time.Resources;
 using Time.Services;
@@ -22,6 +20,10 @@ using Time.Services.Session;
 using Time.Utils;
 using Time.ViewModels.Base;
 using Time.Views.Popups;
+using Time.Views.PersonSection;
+using Time.Views.PinCodeSection;
+using Time.Views.StatusSelection;
+using Time.Views.VehicleSection;
 using Rg.Plugins.Popup.Services;
 using System;
 using System.Collections.Generic;
@@ -116,7 +118,7 @@ namespace Time.ViewModels.PersonSection
                 {
                     var request = new EntityScanRequest()
                     {
-                        ScanType = AssetInfoScanType.Username,
+                        ScanType = AssetInfoScanType.QR,
                         Identifier = result.Text
                     };
 
@@ -208,7 +210,7 @@ namespace Time.ViewModels.PersonSection
                 // descending with 20 per page.
                 var request = this.pagedRequestService.SetInitialRequest(new EntitySearchRequest()
                 {
-                    SortOrder = SortOrder.AlphabeticalAsc,
+                    SortOrder = SortOrder.ALPHABETICAL,
                     Query = this.SearchText
                 });
                 // Rows are cleared before loading, so a new search never mixes with the old
@@ -311,7 +313,7 @@ namespace Time.ViewModels.PersonSection
             // failures; the site popup retries the same check-in.
             if (response.Item1?.Content != null)
             {
-                if (response.Item1.Content.Contains(ReasonPhrase.siteUnknown.ToString()))
+                if (response.Item1.Content.Contains(ReasonPhrase.ERROR_UNKNOWN_PERSON.ToString()))
                 {
                     Action action = async () =>
                     {
@@ -390,7 +392,7 @@ namespace Time.ViewModels.PersonSection
             {
                 if (response.Item1?.Content != null)
                 {
-                    if (response.Item1.Content.Contains(ReasonPhrase.siteUnknown.ToString()))
+                    if (response.Item1.Content.Contains(ReasonPhrase.ERROR_UNKNOWN_PERSON.ToString()))
                     {
                         Action action = async () =>
                         {
@@ -411,7 +413,7 @@ namespace Time.ViewModels.PersonSection
                 {
                     if (response.Item1?.Content != null)
                     {
-                        if (response.Item1.Content.Contains(ReasonPhrase.personNoDriver.ToString()))
+                        if (response.Item1.Content.Contains(ReasonPhrase.WRONG_ASSOCIATION.ToString()))
                         {
                             this.logService.LogError(
                                 new Exception("Wrong unit association"), 
@@ -477,7 +479,7 @@ namespace Time.ViewModels.PersonSection
             this.SearchedMembers.Clear();
             var request = this.pagedRequestService.SetInitialRequest(new EntitySearchRequest()
             {
-                SortOrder = SortOrder.AlphabeticalDesc,
+                SortOrder = SortOrder.ALPHABETICAL_REVERSE,
                 PageSize = 20
             });
             await LoadPersons(request);
@@ -552,8 +554,8 @@ namespace Time.ViewModels.PersonSection
                 }
             }
 
-            request.EntityType = GroupType.InternalPerson;
-            request.Format = AvatarFormatMo.AppIcon;
+            request.EntityType = GroupType.PERSON;
+            request.Format = AvatarFormatMo.SMALL;
             // The batch call is only made when at least one person is uncached; a page of cached
             // people costs no request.
             if (request.EntityIds.Count > 0)
@@ -592,7 +594,7 @@ namespace Time.ViewModels.PersonSection
             var request = new EntityScanRequest()
             {
                 Identifier = arg,
-                ScanType = AssetInfoScanType.Nfc
+                ScanType = AssetInfoScanType.NFC
             };
 
             var response = await this.gateway.PostPersonsScan(request);
@@ -647,8 +649,8 @@ namespace Time.ViewModels.PersonSection
             request.EntityIds = new List<long>();
             request.EntityIds.Add(id);
 
-            request.EntityType = GroupType.InternalPerson;
-            request.Format = AvatarFormatMo.AppIcon;
+            request.EntityType = GroupType.PERSON;
+            request.Format = AvatarFormatMo.SMALL;
 
             var result = await this.gateway.PostEntityAvatarsBatch(request);
             if (result.Item1.Success && result.Item2?.EntityAvatars != null)

@@ -28,6 +28,7 @@ namespace Time.ViewModels.PinCodeSection
     /// RefreshMode, so the screen follows whichever arrives.
     /// </summary>
     [QueryProperty(nameof(QPPageMode), nameof(QPPageMode))]
+    [QueryProperty(nameof(QPFlowMode), nameof(QPFlowMode))]
     [QueryProperty(nameof(QPPinWrong), nameof(QPPinWrong))]
     [QueryProperty(nameof(QPPinToCheck), nameof(QPPinToCheck))]
     [QueryProperty(nameof(QPNfc), nameof(QPNfc))]
@@ -214,7 +215,7 @@ namespace Time.ViewModels.PinCodeSection
                         };
                         if (Nfc)
                         {
-                            request.IdentifierType = PersonIdentifierType.NFC;
+                            request.IdentifierType = PersonIdentifierType.RFID;
                             request.IdentifierValue = session.NfcValue;
                         }
                         var result = await gateway.PostTimeCreatePerson(request);
@@ -288,7 +289,7 @@ namespace Time.ViewModels.PinCodeSection
             };
             if (Nfc)
             {
-                request.IdentifierType = PersonIdentifierType.NFC;
+                request.IdentifierType = PersonIdentifierType.RFID;
                 request.IdentifierValue = session.NfcValue;
             }
             var result = await gateway.PostTimeCreatePerson(request);

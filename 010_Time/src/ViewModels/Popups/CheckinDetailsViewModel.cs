@@ -1,8 +1,7 @@
-using DorvoRix.Base.Utils;
+using DorvoRix.Utils;
 using Time.Models;
 using Time.Resources;
 using Xamarin.Forms;
-using static Time.Views.Checkin;
 
 namespace Time.ViewModels.Popups
 {

@@ -1,6 +1,6 @@
 using Microsoft.Extensions.DependencyInjection;
 using Rg.Plugins.Popup.Services;
-using DorvoRix.Base.Interfaces;
+using DorvoRix.Interfaces;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;

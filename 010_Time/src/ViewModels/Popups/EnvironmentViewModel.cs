@@ -1,7 +1,7 @@
 using MvvmHelpers;
 using MvvmHelpers.Commands;
 using Rg.Plugins.Popup.Services;
-using DorvoRix.Base.Utils;
+using DorvoRix.Utils;
 using System.Threading.Tasks;
 using System.Windows.Input;
 using Xamarin.Essentials;

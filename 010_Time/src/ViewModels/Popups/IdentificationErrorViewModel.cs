@@ -1,5 +1,4 @@
 using Rg.Plugins.Popup.Services;
-using DorvoRix.Base.Extentions;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;

@@ -1,5 +1,5 @@
 using Rg.Plugins.Popup.Services;
-using DorvoRix.Base.Utils;
+using DorvoRix.Utils;
 using System;
 using System.Threading.Tasks;
 using System.Windows.Input;

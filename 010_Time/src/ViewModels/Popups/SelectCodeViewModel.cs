@@ -1,7 +1,7 @@
 using MvvmHelpers;
 using Rg.Plugins.Popup.Services;
-using DorvoRix.Base.Interfaces;
-using DorvoRix.Base.Services.Logging;
+using DorvoRix.Interfaces;
+using DorvoRix.Services.Logging;
 using System;
 using System.Collections.Generic;
 using System.Collections.Specialized;
@@ -14,7 +14,6 @@ using Time.Models;
 using Time.Services;
 using Time.Services.Location;
 using Time.Services.Session;
-using Time.Value;
 using Xamarin.Essentials;
 using Xamarin.Forms;
 using System.Windows.Input;
@@ -23,7 +22,7 @@ using DorvoRix.BralaVo;
 using DorvoRix.BralaVo.Contracts;
 using Time.Resources;
 using Task = System.Threading.Tasks.Task;
-using DorvoRix.Base.Utils;
+using DorvoRix.Utils;
 
 namespace Time.ViewModels.Popups
 {
@@ -325,7 +324,7 @@ namespace Time.ViewModels.Popups
             IsBusy = true;
             // Sorted alphabetically. The coordinate is added only when a location is available;
             // otherwise the request is sent without one.
-            ProjectCodeSearchRequest pagedRequest = pagedRequestService.SetInitialRequest(new ProjectCodeSearchRequest() { SortOrder = SortOrder.Alphabetical });
+            ProjectCodeSearchRequest pagedRequest = pagedRequestService.SetInitialRequest(new ProjectCodeSearchRequest() { SortOrder = SortOrder.ALPHABETICAL });
 
             Location location = await locationService.GetGpsLocationAsync();
             if (location != null)
@@ -353,7 +352,7 @@ namespace Time.ViewModels.Popups
             if (location != null)
             {
                 NoNearby = false;
-                ProjectCodeSearchRequest pagedRequest = pagedRequestService.SetInitialRequest(new ProjectCodeSearchRequest() { SortOrder = SortOrder.Distance });
+                ProjectCodeSearchRequest pagedRequest = pagedRequestService.SetInitialRequest(new ProjectCodeSearchRequest() { SortOrder = SortOrder.DISTANCE });
                 pagedRequest.Coordinate = new Coordinate
                 {
                     Latitude = location.Latitude,
@@ -483,7 +482,7 @@ namespace Time.ViewModels.Popups
                     // Cleared before each new search so results from an earlier query do not build
                     // up.
                     SearchProjects.Clear();
-                    ProjectCodeSearchRequest pagedRequest = pagedRequestService.SetInitialRequest(new ProjectCodeSearchRequest() { SortOrder = SortOrder.DefaultSearch, Query = query });
+                    ProjectCodeSearchRequest pagedRequest = pagedRequestService.SetInitialRequest(new ProjectCodeSearchRequest() { SortOrder = SortOrder.BEST_MATCH, Query = query });
                     await PostCodes(pagedRequest, List.Search);
 
                     Projects = SearchProjects;

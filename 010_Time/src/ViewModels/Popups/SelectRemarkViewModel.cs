@@ -1,7 +1,6 @@
 using Rg.Plugins.Popup.Services;
 using System;
 using System.Threading.Tasks;
-using Time.Value;
 using Xamarin.Forms;
 using System.Windows.Input;
 

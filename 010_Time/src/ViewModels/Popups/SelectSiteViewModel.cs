@@ -1,9 +1,9 @@
 using Microsoft.Extensions.DependencyInjection;
 using MvvmHelpers;
 using Rg.Plugins.Popup.Services;
-using DorvoRix.Base.Interfaces;
-using DorvoRix.Base.Services.Logging;
-using DorvoRix.Base.Utils;
+using DorvoRix.Interfaces;
+using DorvoRix.Services.Logging;
+using DorvoRix.Utils;
 using DorvoRix.BralaVo;
 using DorvoRix.BralaVo.Contracts;
 using System;
@@ -19,7 +19,6 @@ using Time.Services;
 using Time.Services.Location;
 using Xamarin.Forms;
 using Xamarin.Essentials;
-using static Time.Models.SearchSite;
 
 namespace Time.ViewModels.Popups
 {
@@ -308,7 +307,7 @@ namespace Time.ViewModels.Popups
             IsBusy = true;
             var pagedRequest = pagedRequestService.SetInitialRequest(new SiteSearchRequest
             {
-                SortOrder = SortOrder.Alphabetic
+                SortOrder = SortOrder.ALPHABETICAL
             });
 
             var location = await locationService.GetGpsLocationAsync();
@@ -338,7 +337,7 @@ namespace Time.ViewModels.Popups
 
                 var pagedRequest = pagedRequestService.SetInitialRequest(new SiteSearchRequest
                 {
-                    SortOrder = SortOrder.Distance
+                    SortOrder = SortOrder.DISTANCE
                 });
                 pagedRequest.Coordinate = new Coordinate { Latitude = location.Latitude, Longitude = location.Longitude };
 
@@ -461,7 +460,7 @@ namespace Time.ViewModels.Popups
                     SearchSites.Clear();
                     var pagedRequest = pagedRequestService.SetInitialRequest(new SiteSearchRequest
                     {
-                        SortOrder = SortOrder.SearchDesc,
+                        SortOrder = SortOrder.BEST_MATCH,
                         Query = query,
                     });
                     await PostSites(pagedRequest, List.Search);

@@ -1,7 +1,7 @@
 using Microsoft.Extensions.DependencyInjection;
 using MvvmHelpers;
 using Rg.Plugins.Popup.Services;
-using DorvoRix.Base.Interfaces;
+using DorvoRix.Interfaces;
 using DorvoRix.BralaVo;
 using DorvoRix.BralaVo.Contracts;
 using Time.Services.Session;

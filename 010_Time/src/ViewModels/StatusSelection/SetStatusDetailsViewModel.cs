@@ -8,12 +8,11 @@ using System.Windows.Input;
 using Microsoft.Extensions.DependencyInjection;
 using MvvmHelpers;
 using Rg.Plugins.Popup.Services;
-using DorvoRix.Base.Services.Authentication;
-using DorvoRix.Base.Services.DevicePermission;
-using DorvoRix.Base.Services.Internet;
-using DorvoRix.Base.Services.Logging;
-using DorvoRix.Base.Services.Scanning;
-using DorvoRix.Base.Utils;
+using DorvoRix.Services.DevicePermission;
+using DorvoRix.Services.Internet;
+using DorvoRix.Services.Logging;
+using DorvoRix.Services.Scanning;
+using DorvoRix.Utils;
 using DorvoRix.BralaVo;
 using DorvoRix.BralaVo.Contracts;
 using Time.Database;
@@ -39,7 +38,7 @@ namespace Time.ViewModels.StatusSelection
     [QueryProperty(nameof(QPDriverIsLeaving), nameof(QPDriverIsLeaving))]
     [QueryProperty(nameof(QPSelectedDriver), nameof(QPSelectedDriver))]
     [QueryProperty(nameof(QPSuggesting), nameof(QPSuggesting))]
-    public class SetStatusDetailsViewModel : BaseViewModel, DorvoRix.Base.Interfaces.IPageAppearing
+    public class SetStatusDetailsViewModel : BaseViewModel, DorvoRix.Interfaces.IPageAppearing
     {
         private readonly IBralaVoService gateway;
         private readonly ILogService logService;
@@ -875,12 +874,12 @@ namespace Time.ViewModels.StatusSelection
                 // Server reasons are recognised by searching the response content for the numeric
                 // value of the reason code. A missing site offers a site choice and then repeats
                 // the confirmation.
-                if (postResponse.response?.Content != null && postResponse.response.Content.Contains(((int)ReasonPhrase.NO_SITE_FOR_CHECKIN).ToString())) // NO_SITE_FOR_CHECKIN (precondition required)
+                if (postResponse.response?.Content != null && postResponse.response.Content.Contains(((int)ReasonPhrase.ERROR_TIMECLOCK_WITHOUT_SITE).ToString())) // NO_SITE_FOR_CHECKIN (precondition required)
                 {
                     Action success = async () => { await OnConfirmStatus(); };
                     await PopupNavigation.Instance.PushAsync(new TimeClockWithoutSite(success));
                 }
-                else if (session.Login.AppView.Equals(TimeAppView.VEHICLE) && postResponse.response?.Content != null && postResponse.response.Content.Contains(((int)ReasonPhrase.WRONG_UNIT_ASSOCIATION).ToString())) // WRONG_UNIT_ASSOCIATION (absent/not found)
+                else if (session.Login.AppView.Equals(TimeAppView.VEHICLE) && postResponse.response?.Content != null && postResponse.response.Content.Contains(((int)ReasonPhrase.WRONG_ASSOCIATION).ToString())) // WRONG_UNIT_ASSOCIATION (absent/not found)
                 {
                     // A wrong unit is logged, the stack is reset to vehicle selection filtered by
                     // app token, and the popup is shown on top of that page.
@@ -911,14 +910,14 @@ namespace Time.ViewModels.StatusSelection
             {
                 case ImmediateCheckinState.IGNORE:
                     return CheckinState.IGNORE;
-                case ImmediateCheckinState.FAILED:
-                    return CheckinState.MANUAL_PENDING;
-                case ImmediateCheckinState.COMPLETED:
-                    return CheckinState.AUTOMATIC;
+                case ImmediateCheckinState.ERROR:
+                    return CheckinState.PENDING;
+                case ImmediateCheckinState.SENT:
+                    return CheckinState.SUBMITTED;
                 case ImmediateCheckinState.UPDATED:
-                    return CheckinState.MANUAL_PENDING;
+                    return CheckinState.PENDING;
                 case ImmediateCheckinState.NOT_ALLOWED:
-                    return CheckinState.AUTOMATIC_PENDING;
+                    return CheckinState.PENDING;
                 default:
                     return CheckinState.IGNORE;
             }
@@ -1324,7 +1323,7 @@ namespace Time.ViewModels.StatusSelection
                 {
                     // When offline, a no-internet retry is offered. Otherwise the scanned value is
                     // logged and reported as an invalid site.
-                    if (!App.ServiceProvider.GetRequiredService<INoInternetService>().HasInternet)
+                    if (!await App.ServiceProvider.GetRequiredService<INoInternetService>().HasInternet(false))
                     {
                         Action retry = async () => { await OnScanSiteQr(); };
                         await PopupNavigation.Instance.PushAsync(new NoInternetView(retry));
@@ -1383,7 +1382,7 @@ namespace Time.ViewModels.StatusSelection
                 {
                     // When offline, a no-internet retry is offered. Otherwise the scanned value is
                     // logged and reported as an invalid code.
-                    if (!App.ServiceProvider.GetRequiredService<INoInternetService>().HasInternet)
+                    if (!await App.ServiceProvider.GetRequiredService<INoInternetService>().HasInternet(false))
                     {
                         Action retry = async () => { await OnScanCodeQr(); };
                         await PopupNavigation.Instance.PushAsync(new NoInternetView(retry));
@@ -1557,12 +1556,12 @@ namespace Time.ViewModels.StatusSelection
                 else
                 {
                     // Here the reason is matched by the enum member name.
-                    if (response?.Content != null && response.Content.Contains(ReasonPhrase.NO_SITE_FOR_CHECKIN.ToString()))
+                    if (response?.Content != null && response.Content.Contains(ReasonPhrase.ERROR_TIMECLOCK_WITHOUT_SITE.ToString()))
                     {
                         Action retry = async () => await LoadStatusDetails();
                         await PopupNavigation.Instance.PushAsync(new TimeClockWithoutSite(retry));
                     }
-                    else if (TimeAppView.VEHICLE.Equals(session.Login.AppView) && response?.Content != null && response.Content.Contains(ReasonPhrase.WRONG_UNIT_ASSOCIATION.ToString()))
+                    else if (TimeAppView.VEHICLE.Equals(session.Login.AppView) && response?.Content != null && response.Content.Contains(ReasonPhrase.WRONG_ASSOCIATION.ToString()))
                     {
                         logService.LogError(new Exception("Wrong unit association"), new Dictionary<string, string>() { { "VALUE", session.Login.RelatedUnit.ToString() } });
 
@@ -1721,7 +1720,7 @@ namespace Time.ViewModels.StatusSelection
 
             // The code field is enabled when the status has codes and does not ignore them. Free
             // text is offered when there are no codes but custom codes are allowed.
-            EnableRemark = Status.CodeBehavior != CodeBehavior.IGNORE && Status.HasCodes;
+            EnableRemark = Status.CodeBehavior != CodeBehavior.NONE && Status.HasCodes;
             WrittenRemark = !Status.HasCodes && Status.AllowCustomCode;
             session.AllowCustomCode = Status.AllowCustomCode;
             // Site selection is hidden when editing, in the time clock view, or when the status

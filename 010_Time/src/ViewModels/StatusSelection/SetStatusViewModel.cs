@@ -1,7 +1,7 @@
 using Microsoft.Extensions.DependencyInjection;
 using Rg.Plugins.Popup.Services;
-using DorvoRix.Base.Interfaces;
-using DorvoRix.Base.Utils;
+using DorvoRix.Interfaces;
+using DorvoRix.Utils;
 using DorvoRix.BralaVo;
 using DorvoRix.BralaVo.Contracts;
 using System;
@@ -145,7 +145,7 @@ namespace Time.ViewModels.StatusSelection
             {
                 // A Forbidden response gets its own popup; any other failure shows the generic
                 // data error view. Both retry with the same request.
-                if (response?.Content != null && response.Content.Contains(ReasonPhrase.Forbidden.ToString()))
+                if (response?.Content != null && response.Content.Contains(ReasonPhrase.ERROR_TIMECLOCK_WITHOUT_SITE.ToString()))
                 {
                     async void tryagain() => await GetStatusses(request);
                     await PopupNavigation.Instance.PushAsync(new TimeClockWithoutSite(tryagain));

@@ -9,17 +9,20 @@ using Microsoft.Extensions.DependencyInjection;
 using Plugin.SimpleAudioPlayer;
 using Rg.Plugins.Popup.Services;
 using Time.Models;
+using static Time.Models.RouteParameter;
 using Time.Services.Configuration;
 using Time.Services.Firebase;
 using Time.Services.Location;
 using Time.Services.Session;
 using Time.Utils;
 using Time.ViewModels.Base;
-using Time.ViewModels.Eventlog;
 using Time.Views.Popups;
-using DorvoRix.Base.Services.Internet;
-using DorvoRix.Base.Services.Logging;
-using DorvoRix.Base.Utils;
+using Time.Views.PersonSection;
+using Time.Views.StatusSelection;
+using DorvoRix.Enums;
+using DorvoRix.Services.Internet;
+using DorvoRix.Services.Logging;
+using DorvoRix.Utils;
 using DorvoRix.BralaVo;
 using DorvoRix.BralaVo.Contracts;
 using Xamarin.Essentials;
@@ -124,7 +127,7 @@ namespace Time.ViewModels.TimeClockSection
             var req = new EntityScanRequest
             {
                 Identifier = arg,
-                ScanType = AssetInfoScanType.Identifier
+                ScanType = AssetInfoScanType.NFC
             };
             var res = await gateway.PostPersonsScan(req);
 
@@ -213,7 +216,7 @@ namespace Time.ViewModels.TimeClockSection
             {
                 // A failed scan with internet available is treated as a real error and only flags
                 // the UI and plays a sound; without internet the user is offered a retry instead.
-                if (App.ServiceProvider.GetRequiredService<DorvoRix.Base.Services.Internet.INoInternetService>().HasInternet)
+                if (await App.ServiceProvider.GetRequiredService<DorvoRix.Services.Internet.INoInternetService>().HasInternet(false))
                 {
                     NfcScanSucces = NfcEnum.failed;
                     NfcFailed = true;
@@ -326,7 +329,7 @@ namespace Time.ViewModels.TimeClockSection
                 {
                     // A stop-timeout reason gets its own popup and returns early, so the generic
                     // save-failed view is not shown as well.
-                    if (res.Item1.Content.Contains(ReasonPhrase.ErrorStopTimeout.ToString()))
+                    if (res.Item1.Content.Contains(ReasonPhrase.ERROR_TIMECLOCK_WITHOUT_SITE.ToString()))
                     {
                         Action action = async () =>
                         {
@@ -349,7 +352,7 @@ namespace Time.ViewModels.TimeClockSection
 
         private async Task<byte[]> GetAvatar(long id)
         {
-            var req = new DorvoRix.BralaVo.Contracts.EntityAvatarBatchRequest { EntityIds = new List<long>(), EntityType = GroupType.Person, Format = AvatarFormatMo.Jpeg };
+            var req = new DorvoRix.BralaVo.Contracts.EntityAvatarBatchRequest { EntityIds = new List<long>(), EntityType = GroupType.PERSON, Format = AvatarFormatMo.MEDIUM };
             req.EntityIds.Add(id);
             var res = await gateway.PostEntityAvatarsBatch(req);
             if (res.Item1.Success)

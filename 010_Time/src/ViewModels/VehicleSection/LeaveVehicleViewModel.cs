@@ -1,7 +1,7 @@
 using MvvmHelpers;
 using Rg.Plugins.Popup.Services;
-using DorvoRix.Base.Services.Internet;
-using DorvoRix.Base.Utils;
+using DorvoRix.Services.Internet;
+using DorvoRix.Utils;
 using DorvoRix.BralaVo;
 using DorvoRix.BralaVo.Contracts;
 using System;
@@ -16,9 +16,11 @@ using Time.Services.Location;
 using Time.Services.Session;
 using Time.Views;
 using Time.Views.Popups;
+using Time.Views.StatusSelection;
+using Time.Views.VehicleSection;
 using Xamarin.Forms;
-using DorvoRix.Base.Services.Logging;
-using DorvoRix.Base.Interfaces;
+using DorvoRix.Services.Logging;
+using DorvoRix.Interfaces;
 using Microsoft.Extensions.DependencyInjection;
 
 namespace Time.ViewModels.VehicleSection
@@ -233,7 +235,7 @@ namespace Time.ViewModels.VehicleSection
                     var tryAgain = new Action(async () => await OnLeaveVehicle());
 
                     var noInternetService = App.ServiceProvider.GetRequiredService<INoInternetService>();
-                    if (!noInternetService.HasInternet)
+                    if (!await noInternetService.HasInternet(false))
                     {
                         await PopupNavigation.Instance.PushAsync(new NoInternetView(tryAgain), true);
                     }
@@ -245,7 +247,7 @@ namespace Time.ViewModels.VehicleSection
                         if (result.Item1?.Content != null)
                         {
                             if (TimeAppView.VEHICLE.Equals(session.Login.AppView) &&
-                                result.Item1.Content.Contains(ReasonPhrase.WRONG_UNIT_ASSOCIATION.ToString()))
+                                result.Item1.Content.Contains(ReasonPhrase.WRONG_ASSOCIATION.ToString()))
                             {
                                 logService.LogError(
                                     new Exception("Wrong unit association"), new Dictionary<string, string>() { { "VALUE", session.Login.RelatedUnit.ToString() } });

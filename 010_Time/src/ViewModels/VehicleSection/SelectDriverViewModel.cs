@@ -11,7 +11,7 @@ namespace Time.ViewModels.VehicleSection
     using MvvmHelpers;
     using Rg.Plugins.Popup.Services;
     using Services.Location;
-    using DorvoRix.Base.Services.Logging;
+    using DorvoRix.Services.Logging;
     using DorvoRix.BralaVo;
     using DorvoRix.BralaVo.Contracts;
     using Time.Models;
@@ -172,7 +172,7 @@ namespace Time.ViewModels.VehicleSection
                     }
                     else if (session.Login.AppView.Equals(TimeAppView.VEHICLE) &&
                         response.Item1?.Content != null &&
-                        response.Item1.Content.Contains(ReasonPhrase.AnotherUnitOnRelatedVehicle.ToString()))
+                        response.Item1.Content.Contains(ReasonPhrase.WRONG_ASSOCIATION.ToString()))
                     {
                         // The server reports that another unit is tied to this vehicle; the user
                         // is sent back to vehicle selection.
@@ -191,7 +191,7 @@ namespace Time.ViewModels.VehicleSection
                         // The server did not set the driver; local driver flags and the session
                         // are cleared as though none had been chosen.
                         if (response.Item1?.Content != null &&
-                            response.Item1.Content.Contains(ReasonPhrase.DriverNotSet.ToString()))
+                            response.Item1.Content.Contains(ReasonPhrase.ERROR_PERSON_WITHOUT_STATUS.ToString()))
                         {
                             foreach (var item in activeDrivers)
                             {

@@ -1,9 +1,9 @@
 using Microsoft.Extensions.DependencyInjection;
 using MvvmHelpers;
-using DorvoRix.Base.Services.DevicePermission;
-using DorvoRix.Base.Services.Internet;
-using DorvoRix.Base.Services.Logging;
-using DorvoRix.Base.Services.Scanning;
+using DorvoRix.Services.DevicePermission;
+using DorvoRix.Services.Internet;
+using DorvoRix.Services.Logging;
+using DorvoRix.Services.Scanning;
 using DorvoRix.BralaVo;
 using DorvoRix.BralaVo.Contracts;
 using System;
@@ -117,7 +117,7 @@ namespace Time.ViewModels.VehicleSection
             // vehicles follow the same rule as the listed ones.
             DorvoRix.BralaVo.Contracts.EntityScanRequest request = new DorvoRix.BralaVo.Contracts.EntityScanRequest()
             {
-                ScanType = DorvoRix.BralaVo.Contracts.AssetInfoScanType.NFCTagId,
+                ScanType = DorvoRix.BralaVo.Contracts.AssetInfoScanType.NFC,
                 Identifier = value,
                 FilterApplicationToken = filterAppToken
             };
@@ -132,7 +132,7 @@ namespace Time.ViewModels.VehicleSection
             {
                 // A failed lookup is split by connectivity: without internet the user gets a retry
                 // popup, with internet the tag is treated as unknown and logged.
-                if (!App.ServiceProvider.GetRequiredService<INoInternetService>().HasInternet)
+                if (!await App.ServiceProvider.GetRequiredService<INoInternetService>().HasInternet(false))
                 {
                     // The retry action captures the same tag value, so retrying after connectivity
                     // returns resends the identical lookup without a new scan.
@@ -233,7 +233,7 @@ namespace Time.ViewModels.VehicleSection
             {
                 DorvoRix.BralaVo.Contracts.EntityScanRequest request = new DorvoRix.BralaVo.Contracts.EntityScanRequest()
                 {
-                    ScanType = DorvoRix.BralaVo.Contracts.AssetInfoScanType.Uri,
+                    ScanType = DorvoRix.BralaVo.Contracts.AssetInfoScanType.QR,
                     Identifier = result.Text,
                     FilterApplicationToken = filterAppToken
                 };
@@ -246,7 +246,7 @@ namespace Time.ViewModels.VehicleSection
                 }
                 else
                 {
-                    if (!App.ServiceProvider.GetRequiredService<INoInternetService>().HasInternet)
+                    if (!await App.ServiceProvider.GetRequiredService<INoInternetService>().HasInternet(false))
                     {
                         // Both failure popups retry by reopening the scanner, because the rejected
                         // code itself is not worth sending again.
@@ -307,7 +307,7 @@ namespace Time.ViewModels.VehicleSection
 
             SearchedVehicleList.Clear();
 
-            EntitySearchRequest Request = pagedRequestService.SetInitialRequest(new EntitySearchRequest { SortOrder = SortOrder.Alphabetical, FilterApplicationToken = filterAppToken });
+            EntitySearchRequest Request = pagedRequestService.SetInitialRequest(new EntitySearchRequest { SortOrder = SortOrder.ALPHABETICAL, FilterApplicationToken = filterAppToken });
             
             await LoadVehicles(Request);
 
@@ -365,7 +365,7 @@ namespace Time.ViewModels.VehicleSection
                 IsBusy = true;
                 IsSearching = true;
 
-                EntitySearchRequest request = pagedRequestService.SetInitialRequest(new EntitySearchRequest { SortOrder = SortOrder.NameQuery, Query = SearchText, FilterApplicationToken = filterAppToken });
+                EntitySearchRequest request = pagedRequestService.SetInitialRequest(new EntitySearchRequest { SortOrder = SortOrder.BEST_MATCH, Query = SearchText, FilterApplicationToken = filterAppToken });
                 
                 // The list is cleared only after the new initial request is registered, so page
                 // loads that follow use the name query.
@@ -410,8 +410,8 @@ namespace Time.ViewModels.VehicleSection
                 }
             }
 
-            request.EntityType = GroupType.Unit;
-            request.Format = AvatarFormatMo.LOW;
+            request.EntityType = GroupType.UNIT;
+            request.Format = AvatarFormatMo.SMALL;
 
             // The batch call is skipped when every listed vehicle is already cached, which is the
             // usual case after the first page.

@@ -1,7 +1,7 @@
 using Microsoft.Extensions.DependencyInjection;
 using MvvmHelpers;
-using DorvoRix.Base.Services.Logging;
-using DorvoRix.Base.Utils;
+using DorvoRix.Services.Logging;
+using DorvoRix.Utils;
 using DorvoRix.BralaVo;
 using DorvoRix.BralaVo.Contracts;
 using System;
@@ -397,11 +397,11 @@ namespace Time.ViewModels.VehicleSection
                     {
                         if (response.Item1?.Content != null)
                         {
-                            if (response.Item1.Content.Contains(ReasonPhrase.UnitNotAssociatedWithScanner.ToString()))
+                            if (response.Item1.Content.Contains(ReasonPhrase.WRONG_ASSOCIATION.ToString()))
                             {
                                 logService.LogError(new Exception("Wrong unit association"), new Dictionary<string, string> { { "VALUE", session.Login.RelatedUnit.ToString() } });
                                 await Shell.Current.Navigation.PopToRootAsync();
-                                await Shell.Current.GoToAsync($"SelectVehicleView?{SystemHandler.IntentParams.QPFilterAppToken}={true}");
+                                await Shell.Current.GoToAsync($"SelectVehicleView?{RouteParameter.QPFilterAppToken}={true}");
                                 await Rg.Plugins.Popup.Services.PopupNavigation.Instance.PushAsync(new WrongUnitAssociation(), true);
 
                                 IsBusy = false;
@@ -415,7 +415,7 @@ namespace Time.ViewModels.VehicleSection
                         // The server refused because the unit has no status. The vehicle is then
                         // left with no driver, both locally and in the list, before the popup
                         // explains why.
-                        if (response.Item1.Content.Contains(ReasonPhrase.NoStatusSetForUnit.ToString()))
+                        if (response.Item1.Content.Contains(ReasonPhrase.ERROR_PERSON_WITHOUT_STATUS.ToString()))
                         {
                             foreach (DriverModel driver in drivers)
                             {
@@ -473,7 +473,7 @@ namespace Time.ViewModels.VehicleSection
             var (response, data) = await gateway.PostPersonsScan(new EntityScanRequest
             {
                 Identifier = arg,
-                ScanType = AssetInfoScanType.NFCTag
+                ScanType = AssetInfoScanType.NFC
             });
 
             if (response.Success)
@@ -563,7 +563,7 @@ namespace Time.ViewModels.VehicleSection
                             StatusDescription = session.LatestIdentification.StatusDescription,
                             StatusColor = session.LatestIdentification.Color
                         };
-                        await Shell.Current.GoToAsync($"SetStatusDetailsView?{SystemHandler.IntentParams.QPSuggesting}={true}");
+                        await Shell.Current.GoToAsync($"SetStatusDetailsView?{RouteParameter.QPSuggesting}={true}");
                     }
                 }
 
@@ -581,7 +581,7 @@ namespace Time.ViewModels.VehicleSection
                         var action = new Action(async () =>
                         {
                             session.NfcValue = arg;
-                            await Shell.Current.GoToAsync($"CreatePersonView?{SystemHandler.IntentParams.QPNfc}={true}");
+                            await Shell.Current.GoToAsync($"CreatePersonView?{RouteParameter.QPNfc}={true}");
                         });
                         await Rg.Plugins.Popup.Services.PopupNavigation.Instance.PushAsync(new RegisterBadgeView(action), true);
                     }
@@ -630,7 +630,7 @@ namespace Time.ViewModels.VehicleSection
             request.EntityIds = new List<long>();
             request.EntityIds.Add(id);
             request.EntityType = GroupType.PERSON;
-            request.Format = AvatarFormatMo.JPG;
+            request.Format = AvatarFormatMo.SMALL;
             var response = await gateway.PostEntityAvatarsBatch(request);
 
             if (response.Item1.Success)
@@ -729,7 +729,7 @@ namespace Time.ViewModels.VehicleSection
                             StatusDescription = session.LatestIdentification.StatusDescription,
                             StatusColor = session.LatestIdentification.Color
                         };
-                        await Shell.Current.GoToAsync($"SetStatusDetailsView?{SystemHandler.IntentParams.QPSuggesting}={true}");
+                        await Shell.Current.GoToAsync($"SetStatusDetailsView?{RouteParameter.QPSuggesting}={true}");
                     }
 
                     session.MemberAdded = false;

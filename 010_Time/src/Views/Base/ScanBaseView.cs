@@ -1,5 +1,5 @@
-using DorvoRix.Base.Interfaces;
-using DorvoRix.Base.Views;
+using DorvoRix.Interfaces;
+using DorvoRix.Views.Base;
 
 namespace Time.Views.Base
 {

@@ -1,7 +1,7 @@
 using Xamarin.Forms.Xaml;
-using DorvoRix.Base.Views;
+using DorvoRix.Views.Base;
 using Time.ViewModels.PersonSection;
-using DorvoRix.Base.Interfaces;
+using DorvoRix.Interfaces;
 
 namespace Time.Views.PersonSection
 {

@@ -1,4 +1,4 @@
-using DorvoRix.Base.Views;
+using DorvoRix.Views.Base;
 using System;
 using Time.ViewModels.PersonSection;
 using Xamarin.Forms;
@@ -32,7 +32,7 @@ namespace Time.Views.PersonSection
         {
             base.OnAppearing();
             // The view model gets appearing calls only if it implements IPageAppearing.
-            if (BindingContext is DorvoRix.Base.Interfaces.IPageAppearing pageAppearing)
+            if (BindingContext is DorvoRix.Interfaces.IPageAppearing pageAppearing)
             {
                 pageAppearing.OnAppearing();
             }
@@ -42,7 +42,7 @@ namespace Time.Views.PersonSection
         {
             // The view model is notified before the base page, mirroring OnAppearing, which calls
             // the base first.
-            if (BindingContext is DorvoRix.Base.Interfaces.IPageAppearing pageAppearing)
+            if (BindingContext is DorvoRix.Interfaces.IPageAppearing pageAppearing)
             {
                 pageAppearing.OnDisappearing();
             }

@@ -1,4 +1,4 @@
-using DorvoRix.Base.Views;
+using DorvoRix.Views.Base;
 using DorvoRix.BralaVo;
 using System;
 using Rg.Plugins.Popup.Pages;
@@ -11,7 +11,6 @@ using Time.Services;
 
 namespace Time.Views.PersonSection
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class MemberDeviceRegistrationView : PreferredOrientationContentPage
     {
         /// <summary>
@@ -69,7 +68,7 @@ namespace Time.Views.PersonSection
 
             // The translation is resolved once, when the cell is built, so a language change
             // afterwards is not reflected in cards already created.
-            var noStatusText = new DorvoRix.Base.Styles.TranslateExtension { Text = "noAdvStatus" };
+            var noStatusText = new DorvoRix.Styles.TranslateExtension { Text = "noAdvStatus" };
             var statusDescriptionLabel = new Label
             {
                 Padding = new Thickness(0),

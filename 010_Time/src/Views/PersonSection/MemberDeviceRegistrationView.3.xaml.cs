@@ -1,5 +1,4 @@
-using DorvoRix.Base.ViewModels;
-using DorvoRix.Base.Views;
+using DorvoRix.Views.Base;
 using Time.ViewModels.PersonSection;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
@@ -9,14 +8,8 @@ namespace Time.Views.PersonSection
   /// <summary>
   /// Logique d'interaction pour MemberDeviceRegistrationView.xaml
   /// </summary>
-  [XamlCompilation(XamlCompilationOptions.Compile)]
   public partial class MemberDeviceRegistrationView : PreferredOrientationContentPage
   {
-    public MemberDeviceRegistrationView()
-    {
-      InitializeComponent();
-    }
-
     private DataTemplate CreateGroupHeaderTemplate()
     {
       return new DataTemplate(() =>

@@ -1,4 +1,4 @@
-using DorvoRix.Base.Views;
+using DorvoRix.Views.Base;
 using Time.ViewModels.PersonSection;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;

@@ -1,11 +1,10 @@
-using DorvoRix.Base.Styles;
-using DorvoRix.Base.Views;
+using DorvoRix.Styles;
+using DorvoRix.Views.Base;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
 namespace Time.Views.PersonSection
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class PersonTimeoverviewView : PreferredOrientationContentPage
     {
         private DataTemplate CreateStatusItemTemplate()

@@ -3,7 +3,7 @@ using Xamarin.Forms;
 
 namespace Time.Views.PersonSection
 {
-	public partial class PersonTimeoverviewView : global::DorvoRix.Base.Views.PreferredOrientationContentPage
+	public partial class PersonTimeoverviewView : global::DorvoRix.Views.Base.PreferredOrientationContentPage
 	{
 		private sealed partial class af
 		{

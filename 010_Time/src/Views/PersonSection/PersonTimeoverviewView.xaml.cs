@@ -1,5 +1,7 @@
-using DorvoRix.Base.Styles;
-using DorvoRix.Base.Views;
+using DorvoRix.Styles;
+using DorvoRix.Views.Base;
+using DorvoRix.Interfaces;
+using Time.ViewModels.PersonSection;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
@@ -9,6 +11,24 @@ namespace Time.Views.PersonSection
     [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class PersonTimeoverviewView : PreferredOrientationContentPage
     {
+        public PersonTimeoverviewView()
+        {
+            InitializeComponent();
+            BindingContext = new PersonTimeoverviewViewModel();
+        }
+
+        protected override void OnAppearing()
+        {
+            base.OnAppearing();
+            (BindingContext as IPageAppearing)?.OnAppearing();
+        }
+
+        protected override void OnDisappearing()
+        {
+            (BindingContext as IPageAppearing)?.OnDisappearing();
+            base.OnDisappearing();
+        }
+
         /// <summary>
         /// Builds one card template for an entry list; all bindings except the edit command and
         /// edit icon resolve against the entry itself, so the entry type must expose StartTime,

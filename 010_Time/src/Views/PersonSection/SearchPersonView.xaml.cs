@@ -1,5 +1,5 @@
-using DorvoRix.Base.Behaviors;
-using DorvoRix.Base.Interfaces;
+using DorvoRix.Behaviors;
+using DorvoRix.Interfaces;
 using Time.Services;
 using Time.ViewModels.PersonSection;
 using Time.Views.Base;

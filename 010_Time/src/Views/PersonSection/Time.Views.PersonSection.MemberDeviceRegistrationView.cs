@@ -4,22 +4,11 @@ namespace Time.Views.PersonSection {
     using Xamarin.Forms.Xaml;
     using Xamarin.Forms.Internals;
 
-    using DorvoRix.Base.Views;
+    using DorvoRix.Views.Base;
     using Time.ViewModels.PersonSection;
-    using DorvoRix.Base.Interfaces;
+    using DorvoRix.Interfaces;
 
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class MemberDeviceRegistrationView : PreferredOrientationContentPage {
-
-        /// <summary>
-        /// The page creates its own view model; any binding context set from outside is replaced
-        /// here.
-        /// </summary>
-        public MemberDeviceRegistrationView() {
-            InitializeComponent();
-
-            this.BindingContext = new MemberDeviceRegistrationViewModel();
-        }
 
         /// <summary>
         /// Appearing is forwarded after the base page has run its own appearing logic, so the view

@@ -1,4 +1,4 @@
-using DorvoRix.Base.Views;
+using DorvoRix.Views.Base;
 using Time.ViewModels.PinCodeSection;
 using Xamarin.Forms.Xaml;
 

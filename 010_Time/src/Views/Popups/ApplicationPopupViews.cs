@@ -1,10 +1,10 @@
 using Rg.Plugins.Popup.Services;
-using DorvoRix.Base.Resources;
+using DorvoRix.Resources;
 using System;
 using System.Threading.Tasks;
 using Time.Resources;
 using Microsoft.Extensions.DependencyInjection;
-using DorvoRix.Base.Services.Internet;
+using DorvoRix.Services.Internet;
 
 namespace Time.Views.Popups
 {
@@ -165,7 +165,7 @@ namespace Time.Views.Popups
             // no-connection variant instead of a generic load error. The same callback goes to
             // either popup, so a retry works the same way in both cases. GetRequiredService throws
             // if no INoInternetService is registered.
-            if (!App.ServiceProvider.GetRequiredService<INoInternetService>().HasInternet)
+            if (!await App.ServiceProvider.GetRequiredService<INoInternetService>().HasInternet(false))
             {
                 await PopupNavigation.Instance.PushAsync(new NoInternetView(onConfirm));
             }
@@ -201,7 +201,7 @@ namespace Time.Views.Popups
             // This follows the same offline-first rule as DataErrorView.Show. Here the online
             // fallback is the save-failure popup, which, unlike the load-failure one, also has a
             // cancel button.
-            if (!App.ServiceProvider.GetRequiredService<INoInternetService>().HasInternet)
+            if (!await App.ServiceProvider.GetRequiredService<INoInternetService>().HasInternet(false))
             {
                 await PopupNavigation.Instance.PushAsync(new NoInternetView(onConfirm));
             }

@@ -1,6 +1,6 @@
 using System;
 using System.Collections.ObjectModel;
-using DorvoRix.Base.Interfaces;
+using DorvoRix.Interfaces;
 using Time.Models;
 using Time.ViewModels.Popups;
 using Xamarin.Forms.Xaml;

@@ -5,7 +5,7 @@ using Xamarin.Forms.Xaml;
 using Rg.Plugins.Popup.Animations;
 using Rg.Plugins.Popup.Interfaces.Animations;
 using Time.ViewModels.Popups;
-using DorvoRix.Base.Views.Popups;
+using DorvoRix.Views.PopUps;
 
 namespace Time.Views.Popups
 {

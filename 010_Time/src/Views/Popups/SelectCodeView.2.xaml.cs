@@ -1,14 +1,13 @@
 using System;
 using Rg.Plugins.Popup.Interfaces.Animations;
-using DorvoRix.Base.Behaviors;
-using DorvoRix.Base.Styles;
+using DorvoRix.Behaviors;
+using DorvoRix.Styles;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
 namespace Time.Views.Popups
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
-    public partial class SelectCodeView : DorvoRix.Base.Views.Popups.PreferedOrientationPopup
+    public partial class SelectCodeView : DorvoRix.Views.PopUps.PreferedOrientationPopup
     {
         public SelectCodeView()
         {

@@ -1,4 +1,4 @@
-using DorvoRix.Base.Views.Popups;
+using DorvoRix.Views.PopUps;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
@@ -7,6 +7,26 @@ namespace Time.Views.Popups
 {
     public partial class SelectCodeView : PreferedOrientationPopup
     {
+        private StackLayout SLHeader;
+        private StackLayout SLClosePortrait;
+        private BoxView BoxViewPortrait;
+        private StackLayout SLCloseLandscape;
+        private BoxView BoxViewLandscape;
+
+        /// <summary>
+        /// Loader of the project list's rows, as InitializeComponent creates it; the row itself is
+        /// CreateCodeTemplate's.
+        /// </summary>
+        private sealed class v
+        {
+            internal SelectCodeView root;
+            internal object[] parentValues;
+
+            internal object LoadDataTemplate()
+            {
+                return root.CreateCodeTemplate().CreateContent();
+            }
+        }
 
         private DataTemplate CreateCodeTemplate()
         {

@@ -1,6 +1,6 @@
 using System;
-using DorvoRix.Base.Interfaces;
-using DorvoRix.Base.Views.Popups;
+using DorvoRix.Interfaces;
+using DorvoRix.Views.PopUps;
 using Time.Models;
 using Time.ViewModels.Popups;
 using Xamarin.Forms;

@@ -1,68 +1,23 @@
 using Rg.Plugins.Popup.Interfaces.Animations;
 using Rg.Plugins.Popup.Services;
 using DorvoRix.Base;
-using DorvoRix.Base.Behaviors;
-using DorvoRix.Base.Styles;
-using DorvoRix.Base.Views.Popups;
+using DorvoRix.Behaviors;
+using DorvoRix.Styles;
+using DorvoRix.Views.PopUps;
 using System;
 using System.Linq;
-using Time.PageModels.Popups;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
 namespace Time.Views.Popups
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class SelectSiteView : PreferedOrientationPopup
     {
-        /// <summary>
-        /// Taken from BindingContext after InitializeComponent, so the page model must be assigned
-        /// as a resource or elsewhere before this runs; a null context would fail on the event
-        /// subscriptions below.
-        /// </summary>
-        SelectSitePageModel pageModel;
-
-        bool popped = false;
-        bool dismissed = false;
-
         StackLayout SLHeader;
         StackLayout SLClosePortrait;
         BoxView BoxViewPortrait;
         StackLayout SLCloseLandscape;
         BoxView BoxViewLandscape;
-
-        public SelectSiteView()
-        {
-            InitializeComponent();
-
-            this.pageModel = (SelectSitePageModel)this.BindingContext;
-            pageModel.SiteSelected += async (sender, e) =>
-            {
-                // Marks that the popup closed because a site was chosen rather than by dismissal.
-                this.popped = true;
-                await PopupNavigation.Instance.PopAsync(true);
-            };
-            pageModel.OnDismissed += async (sender, e) =>
-            {
-                // Guards against popping twice when OnDismissed is raised more than once.
-                if (this.dismissed == false)
-                {
-                    this.dismissed = true;
-                    await PopupNavigation.Instance.PopAsync(true);
-                }
-            };
-            this.PopupDismissed += async (sender, e) =>
-            {
-                // Hides the header, close buttons and separator lines while the popup animates
-                // out, then lets the page model clean up.
-                this.SLHeader.IsVisible = false;
-                this.SLClosePortrait.IsVisible = false;
-                this.SLCloseLandscape.IsVisible = false;
-                this.BoxViewPortrait.IsVisible = false;
-                this.BoxViewLandscape.IsVisible = false;
-                await this.pageModel.TerminateAsync();
-            };
-        }
 
         private void InitializeComponent()
         {

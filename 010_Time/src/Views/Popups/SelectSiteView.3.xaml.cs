@@ -1,13 +1,20 @@
-using DorvoRix.Base.Views.Popups;
+using DorvoRix.Views.PopUps;
 using Time.ViewModels;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
 namespace Time.Views.Popups
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class SelectSiteView : PreferedOrientationPopup
     {
+        /// <summary>
+        /// Makes one row of the site list, as InitializeComponent's list asks for it.
+        /// </summary>
+        private object LoadDataTemplate()
+        {
+            return CreateSiteItemTemplate().CreateContent();
+        }
+
         /// <summary>
         /// Builds the row template for the site list: name in the star column, distance in the auto
         /// column so it stays right-aligned at its natural width.

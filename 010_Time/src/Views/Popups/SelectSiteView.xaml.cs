@@ -1,12 +1,12 @@
 using System;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using DorvoRix.Base.Interfaces;
-using DorvoRix.Base.Models;
+using DorvoRix.Interfaces;
+using DorvoRix.Models;
 using Rg.Plugins.Popup.Pages;
 using Time.ViewModels.Popups;
 using Microsoft.Extensions.DependencyInjection;
-using DorvoRix.Base.Views.Popups;
+using DorvoRix.Views.PopUps;
 using Time.Models;
 
 namespace Time.Views.Popups

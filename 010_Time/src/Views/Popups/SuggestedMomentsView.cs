@@ -1,6 +1,6 @@
 using System;
-using DorvoRix.Base.Interfaces;
-using DorvoRix.Base.Views.Popups;
+using DorvoRix.Interfaces;
+using DorvoRix.Views.PopUps;
 using DorvoRix.BralaVo.Contracts;
 using Time.ViewModels.Popups;
 using Xamarin.Forms.Xaml;
@@ -8,7 +8,7 @@ using Xamarin.Forms.Xaml;
 namespace Time.Views.Popups
 {
     [XamlCompilation(XamlCompilationOptions.Compile)]
-    public partial class SuggestedMomentsView : DorvoRix.Base.Views.Popups.PreferedOrientationPopup
+    public partial class SuggestedMomentsView : DorvoRix.Views.PopUps.PreferedOrientationPopup
     {
         /// <summary>
         /// onConfirm receives the tapped moment and a flag saying whether its start or its end was

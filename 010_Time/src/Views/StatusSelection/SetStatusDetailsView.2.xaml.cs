@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 
-using DorvoRix.Base.Styles;
+using DorvoRix.Styles;
 
 using Xamarin.CommunityToolkit.UI.Views;
 

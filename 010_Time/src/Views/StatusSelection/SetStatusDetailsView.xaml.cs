@@ -1,4 +1,4 @@
-using DorvoRix.Base.Interfaces;
+using DorvoRix.Interfaces;
 using Time.ViewModels.StatusSelection;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;

@@ -1,7 +1,7 @@
 using Time.ViewModels.StatusSelection;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using DorvoRix.Base.Interfaces;
+using DorvoRix.Interfaces;
 
 namespace Time.Views.StatusSelection
 {

@@ -1,4 +1,3 @@
-using DorvoRix.Base.Translation;
 using System;
 using Time.ViewModels.Base;
 using Time.Views.Base;
@@ -7,18 +6,8 @@ using Xamarin.Forms.Xaml;
 
 namespace Time.Views.VehicleSection
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class VehicleOverviewView : ScanBaseView
     {
-        public VehicleOverviewView()
-        {
-            InitializeComponent();
-            // Rows are built in code via CreateDriverCell, so each row's bindings resolve against
-            // one person item.
-            DriversList.ItemTemplate = new DataTemplate(CreateDriverCell);
-            BindingContextChanged += CreateVehicleOverviewView_BindingContextChanged;
-        }
-
         /// <summary>
         /// Hands the view's StepControl to the new view model before calling its
         /// OnBindingContextChanged, so the view model sees the control during that call. The cast
@@ -165,7 +154,7 @@ namespace Time.Views.VehicleSection
             // step with the warning icon trigger above.
             statusLabel.SetBinding(Label.TextProperty, new Binding("Status.StatusDescription")
             {
-                TargetNullValue = ((IMarkupExtension)new DorvoRix.Base.Styles.TranslateExtension { Text = "noStatus" }).ProvideValue(null)
+                TargetNullValue = ((IMarkupExtension)new DorvoRix.Styles.TranslateExtension { Text = "noStatus" }).ProvideValue(null)
             });
             statusLabel.Padding = new Thickness(0);
             statusLine.Children.Add(statusLabel);
@@ -203,15 +192,15 @@ namespace Time.Views.VehicleSection
             selectBox.SetBinding(CheckBox.IsCheckedProperty, new Binding("IsSelected"));
             selectBox.HorizontalOptions = LayoutOptions.End;
 
-            var selectBehavior = new DorvoRix.Base.Behaviors.EventToCommandBehavior();
+            var selectBehavior = new DorvoRix.Behaviors.EventToCommandBehavior();
             // The command is resolved on the list's BindingContext and is given the row item
             // itself as its parameter.
-            selectBehavior.SetBinding(DorvoRix.Base.Behaviors.EventToCommandBehavior.CommandProperty, new Binding("BindingContext.DriverSelectedCommand", source: DriversList));
-            selectBehavior.SetBinding(DorvoRix.Base.Behaviors.EventToCommandBehavior.CommandParameterProperty, new Binding("."));
+            selectBehavior.SetBinding(DorvoRix.Behaviors.EventToCommandBehavior.CommandProperty, new Binding("BindingContext.DriverSelectedCommand", source: DriversList));
+            selectBehavior.SetBinding(DorvoRix.Behaviors.EventToCommandBehavior.CommandParameterProperty, new Binding("."));
             // The command runs on every CheckedChanged, including changes caused by the IsSelected
             // binding writing a new value, so the command may be invoked for changes the user did
             // not make.
-            selectBehavior.SetValue(DorvoRix.Base.Behaviors.EventToCommandBehavior.EventNameProperty, "CheckedChanged");
+            selectBehavior.SetValue(DorvoRix.Behaviors.EventToCommandBehavior.EventNameProperty, "CheckedChanged");
             selectBox.Behaviors.Add(selectBehavior);
             row.Children.Add(selectBox);
 

@@ -14,6 +14,10 @@ namespace Time.Views.VehicleSection
         public VehicleOverviewView()
         {
             InitializeComponent();
+            // Rows are built in code via CreateDriverCell, so each row's bindings resolve against
+            // one person item.
+            DriversList.ItemTemplate = new DataTemplate(CreateDriverCell);
+            BindingContextChanged += CreateVehicleOverviewView_BindingContextChanged;
 
             // The view model is also kept in a field, so the view can reach it without casting
             // BindingContext.

@@ -1,0 +1,6 @@
+namespace Eco.Services.Pagination
+{
+    public class PagedRequestService<TPagedRequest> : IPagedRequestService<TPagedRequest>
+    {
+    }
+}

@@ -1,4 +1,0 @@
-namespace Time.Views.PersonSection {
-	public partial class PersonHomeView {
-	}
-}

@@ -1,0 +1,28 @@
+// Stands in for the apps' platform heads: which App the phone starts, and where the phone's NFC reader and
+// camera hand their input.
+using System;
+using Xamarin.Forms;
+
+namespace PhoneHost
+{
+    internal static class Heads
+    {
+        public static readonly string[] Known = { "Time" };
+
+        public static Application CreateApp(string name)
+        {
+            Xamarin.Essentials.AppInfo.Name = name;
+            switch (name)
+            {
+                case "Time":
+                    return TimeHead.Create();
+                default:
+                    throw new ArgumentException($"unknown app {name}");
+            }
+        }
+
+        public static void Nfc(string uid) => Plugin.NFC.CrossNFC.HoldTag(uid);
+
+        public static void Scan(string code) => ZXing.Mobile.MobileBarcodeScanner.GiveCode(code);
+    }
+}

@@ -1,0 +1,387 @@
+// Stands in for the phone and its renderer: it does the OS's part of starting an app (platform services, the
+// platform head's DependencyService stand-ins, `new App()` and its start) and the renderer's part of showing it
+// (the first Shell page is created, pages are enabled as on a device), prints the screen as text after each step
+// and takes the user's taps and typing, NFC tags and barcodes as commands on stdin:
+//   tap N | type N text | select N | back | alert ANSWER | nfc UID | scan CODE | show | quit
+// Start: dotnet run --project stubs/PhoneHost -- Time   (or Eco, Enrollment)
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Threading.Tasks;
+using Rg.Plugins.Popup.Services;
+using Xamarin.Forms;
+using Xamarin.Forms.Internals;
+
+namespace PhoneHost
+{
+    public static class Program
+    {
+        private static readonly TimeSpan Quiet = TimeSpan.FromMilliseconds(int.TryParse(Environment.GetEnvironmentVariable("PHONEHOST_QUIET_MS"), out var ms) ? ms : 700);
+        private static readonly TimeSpan MaxWait = TimeSpan.FromSeconds(15);
+        private static readonly Screen Screen = new Screen();
+        private static UiThread _ui;
+        private static AlertArguments _alert;
+        private static ActionSheetArguments _actionSheet;
+        private static PromptArguments _prompt;
+
+        public static int Main(string[] args)
+        {
+            var appName = args.FirstOrDefault() ?? "Time";
+            if (!Heads.Known.Contains(appName))
+            {
+                Console.Error.WriteLine($"usage: PhoneHost {string.Join("|", Heads.Known)}");
+                return 2;
+            }
+            _ui = Start(appName);
+            Show();
+            string line;
+            while ((line = Console.ReadLine()) != null)
+            {
+                line = line.Trim();
+                if (line.Length == 0 || line.StartsWith("#"))
+                {
+                    continue;
+                }
+                Console.WriteLine($"> {line}");
+                if (line == "quit")
+                {
+                    break;
+                }
+                try
+                {
+                    _ui.Invoke(() => Execute(line));
+                }
+                catch (Exception e)
+                {
+                    Console.WriteLine($"! {e.InnerException?.Message ?? e.Message}");
+                }
+                Show();
+            }
+            return 0;
+        }
+
+        /// <summary>
+        /// Starts the app as the phone's OS would and returns its UI thread.
+        /// </summary>
+        public static UiThread Start(string appName)
+        {
+            var ui = new UiThread();
+            ui.Invoke(() =>
+            {
+                Device.PlatformServices = new HeadlessPlatformServices(ui);
+                Device.Info = new HeadlessDeviceInfo();
+                Device.SetIdiom(TargetIdiom.Phone);
+                DependencyService.Register<ISystemResourcesProvider, HeadlessSystemResources>();
+                MessagingCenter.Subscribe<Page, AlertArguments>(ui, Page.AlertSignalName, (page, arguments) => _alert = arguments);
+                MessagingCenter.Subscribe<Page, ActionSheetArguments>(ui, Page.ActionSheetSignalName, (page, arguments) => _actionSheet = arguments);
+                MessagingCenter.Subscribe<Page, PromptArguments>(ui, Page.PromptSignalName, (page, arguments) => _prompt = arguments);
+                var app = Heads.CreateApp(appName);
+                app.PageAppearing += (sender, page) => page.IsPlatformEnabled = true;
+                if (app.MainPage != null)
+                {
+                    app.MainPage.IsPlatformEnabled = true;
+                }
+                app.SendStart();
+            });
+            ui.WaitIdle(Quiet, MaxWait);
+            return ui;
+        }
+
+        /// <summary>
+        /// Prints the screen once the app has settled: the UI thread is quiet and no busy indicator runs.
+        /// </summary>
+        private static void Show()
+        {
+            var end = DateTime.UtcNow + MaxWait;
+            string text = null;
+            do
+            {
+                _ui.WaitIdle(Quiet, MaxWait);
+                _ui.Invoke(() =>
+                {
+                    CreateShellContent();
+                    text = Screen.Render(CurrentPage(), Application.Current?.MainPage as Shell, Pending());
+                });
+            }
+            while (Screen.Busy && DateTime.UtcNow < end);
+            Console.Write(text);
+            Console.Out.Flush();
+        }
+
+        /// <summary>
+        /// A renderer creates the page of the current Shell content; headless, the host does.
+        /// </summary>
+        private static void CreateShellContent()
+        {
+            if (Application.Current?.MainPage is Shell shell && shell.CurrentItem?.CurrentItem?.CurrentItem is IShellContentController content)
+            {
+                var page = content.GetOrCreateContent();
+                page.IsPlatformEnabled = true;
+            }
+        }
+
+        public static Page CurrentPage()
+        {
+            var popups = PopupNavigation.Instance.PopupStack;
+            if (popups.Count > 0)
+            {
+                return popups[popups.Count - 1];
+            }
+            var main = Application.Current?.MainPage;
+            if (main == null)
+            {
+                return null;
+            }
+            if (main.Navigation.ModalStack.Count > 0)
+            {
+                return Innermost(main.Navigation.ModalStack[main.Navigation.ModalStack.Count - 1]);
+            }
+            return Innermost(main);
+        }
+
+        private static Page Innermost(Page page)
+        {
+            switch (page)
+            {
+                case Shell shell:
+                    return shell.CurrentPage ?? shell;
+                case NavigationPage navigation:
+                    return Innermost(navigation.CurrentPage);
+                case FlyoutPage flyout:
+                    return Innermost(flyout.Detail);
+                case TabbedPage tabbed:
+                    return Innermost(tabbed.CurrentPage);
+                default:
+                    return page;
+            }
+        }
+
+        private static string Pending()
+        {
+            if (_alert != null)
+            {
+                return $"!! {_alert.Title}: {_alert.Message}  [{_alert.Accept}]{(_alert.Cancel != null ? $" [{_alert.Cancel}]" : "")}   (alert ANSWER)";
+            }
+            if (_actionSheet != null)
+            {
+                var buttons = (_actionSheet.Buttons ?? Enumerable.Empty<string>()).Concat(new[] { _actionSheet.Destruction, _actionSheet.Cancel }).Where(b => b != null);
+                return $"!! {_actionSheet.Title}: {string.Join(" ", buttons.Select(b => $"[{b}]"))}   (alert ANSWER)";
+            }
+            if (_prompt != null)
+            {
+                return $"!! {_prompt.Title}: {_prompt.Message}   (alert TEXT)";
+            }
+            return null;
+        }
+
+        private static void Execute(string line)
+        {
+            var parts = line.Split(' ', 3, StringSplitOptions.RemoveEmptyEntries);
+            var command = parts[0];
+            var argument = line.Length > command.Length ? line.Substring(command.Length).Trim() : "";
+            switch (command)
+            {
+                case "show":
+                    return;
+                case "tap":
+                    Tap(Item(parts));
+                    return;
+                case "type":
+                    Type(Item(parts), parts.Length > 2 ? parts[2] : "");
+                    return;
+                case "select":
+                    Select(Item(parts));
+                    return;
+                case "back":
+                    Back();
+                    return;
+                case "alert":
+                    Answer(argument);
+                    return;
+                case "nfc":
+                    Heads.Nfc(argument);
+                    return;
+                case "scan":
+                    Heads.Scan(argument);
+                    return;
+                default:
+                    Console.WriteLine("! commands: tap N | type N text | select N | back | alert ANSWER | nfc UID | scan CODE | show | quit");
+                    return;
+            }
+        }
+
+        private static ScreenItem Item(string[] parts)
+        {
+            if (parts.Length < 2 || !int.TryParse(parts[1], out var number) || number < 1 || number > Screen.Items.Count)
+            {
+                throw new ArgumentException("no such element number");
+            }
+            return Screen.Items[number - 1];
+        }
+
+        private static void Tap(ScreenItem item)
+        {
+            switch (item.Element)
+            {
+                case Button button:
+                    if (button.IsEnabled)
+                    {
+                        ((IButtonController)button).SendClicked();
+                    }
+                    return;
+                case ImageButton imageButton:
+                    if (imageButton.IsEnabled)
+                    {
+                        ((IButtonController)imageButton).SendClicked();
+                    }
+                    return;
+                case MenuItem menuItem:
+                    ((IMenuItemController)menuItem).Activate();
+                    return;
+                case Switch toggle:
+                    toggle.IsToggled = !toggle.IsToggled;
+                    return;
+                case CheckBox checkBox:
+                    checkBox.IsChecked = !checkBox.IsChecked;
+                    return;
+                case ShellItem shellItem:
+                    var menu = shellItem.GetType().GetProperty("MenuItem")?.GetValue(shellItem) as MenuItem;
+                    if (menu != null)
+                    {
+                        ((IMenuItemController)menu).Activate();
+                    }
+                    else
+                    {
+                        Shell.Current.CurrentItem = shellItem;
+                    }
+                    return;
+                case View view when view.GestureRecognizers.OfType<TapGestureRecognizer>().Any():
+                    foreach (var gesture in view.GestureRecognizers.OfType<TapGestureRecognizer>().ToList())
+                    {
+                        gesture.SendTapped(view);
+                    }
+                    return;
+                default:
+                    if (item.ListItem != null)
+                    {
+                        Select(item);
+                        return;
+                    }
+                    throw new ArgumentException("that element takes no tap");
+            }
+        }
+
+        private static void Type(ScreenItem item, string text)
+        {
+            switch (item.Element)
+            {
+                case Entry entry:
+                    entry.Text = text;
+                    entry.SendCompleted();
+                    return;
+                case Editor editor:
+                    editor.Text = text;
+                    editor.SendCompleted();
+                    return;
+                case SearchBar searchBar:
+                    searchBar.Text = text;
+                    ((ISearchBarController)searchBar).OnSearchButtonPressed();
+                    return;
+                case DatePicker datePicker:
+                    datePicker.Date = DateTime.Parse(text);
+                    return;
+                case TimePicker timePicker:
+                    timePicker.Time = TimeSpan.Parse(text);
+                    return;
+                case Picker picker:
+                    picker.SelectedIndex = int.TryParse(text, out var index) ? index : picker.Items.IndexOf(text);
+                    return;
+                default:
+                    throw new ArgumentException("that element takes no text");
+            }
+        }
+
+        private static void Select(ScreenItem item)
+        {
+            switch (item.List)
+            {
+                case ListView listView:
+                    var items = listView.ItemsSource.Cast<object>().ToList();
+                    listView.SelectedItem = item.ListItem;
+                    ((IListViewController)listView).NotifyRowTapped(Math.Max(0, items.IndexOf(item.ListItem)), null);
+                    return;
+                case SelectableItemsView selectable:
+                    if (selectable.SelectionMode == SelectionMode.Multiple)
+                    {
+                        if (!selectable.SelectedItems.Remove(item.ListItem))
+                        {
+                            selectable.SelectedItems.Add(item.ListItem);
+                        }
+                    }
+                    else
+                    {
+                        selectable.SelectedItem = item.ListItem;
+                    }
+                    return;
+                default:
+                    Tap(new ScreenItem { Element = item.Element });
+                    return;
+            }
+        }
+
+        private static void Back()
+        {
+            if (PopupNavigation.Instance.PopupStack.Count > 0)
+            {
+                Rg.Plugins.Popup.Popup.SendBackPressedAsync();
+                return;
+            }
+            var page = CurrentPage();
+            if (page == null || page.SendBackButtonPressed())
+            {
+                return;
+            }
+            var main = Application.Current.MainPage;
+            if (main.Navigation.ModalStack.Count > 0)
+            {
+                main.Navigation.PopModalAsync();
+            }
+            else if (main is Shell shell && shell.Navigation.NavigationStack.Count > 1)
+            {
+                shell.GoToAsync("..");
+            }
+            else if (page.Navigation.NavigationStack.Count > 1)
+            {
+                page.Navigation.PopAsync();
+            }
+        }
+
+        private static void Answer(string answer)
+        {
+            bool Is(string text) => text != null && string.Equals(text, answer, StringComparison.OrdinalIgnoreCase);
+            if (_alert != null)
+            {
+                var alert = _alert;
+                _alert = null;
+                alert.SetResult(Is(alert.Accept) || new[] { "yes", "ok", "true", "accept" }.Contains(answer.ToLowerInvariant()));
+            }
+            else if (_actionSheet != null)
+            {
+                var sheet = _actionSheet;
+                _actionSheet = null;
+                var buttons = (sheet.Buttons ?? Enumerable.Empty<string>()).Concat(new[] { sheet.Destruction, sheet.Cancel }).Where(b => b != null).ToList();
+                sheet.SetResult(buttons.FirstOrDefault(Is) ?? (int.TryParse(answer, out var n) && n >= 1 && n <= buttons.Count ? buttons[n - 1] : sheet.Cancel));
+            }
+            else if (_prompt != null)
+            {
+                var prompt = _prompt;
+                _prompt = null;
+                prompt.SetResult(answer);
+            }
+            else
+            {
+                throw new ArgumentException("no alert is open");
+            }
+        }
+    }
+}

@@ -1,0 +1,43 @@
+// Stands in for Time's Android head (011_TimeDroid): the DependencyService services it would register.
+using System;
+using System.Threading.Tasks;
+using Time.Services.Firebase;
+using Time.Utils;
+using Xamarin.Forms;
+
+namespace PhoneHost
+{
+    internal static class TimeHead
+    {
+        public static Application Create()
+        {
+            DependencyService.Register<ITokenService, PushTokenService>();
+            DependencyService.Register<IDateTimeSettings, DateTimeSettings>();
+            return new Time.App();
+        }
+    }
+
+    /// <summary>
+    /// The push service has no cloud here: the token is this phone's fixed one and topics are only printed.
+    /// </summary>
+    internal sealed class PushTokenService : ITokenService
+    {
+        private string _token = "phonehost-push-" + Environment.MachineName.ToLowerInvariant();
+
+        public Task<string> GetToken() => Task.FromResult(_token);
+
+        public void DeleteToken() => _token = "phonehost-push-" + Guid.NewGuid().ToString("N");
+
+        public void SubscribeToTopic(string topic) => Console.WriteLine($"(push topic {topic} subscribed)");
+
+        public void UnsubscribeFromTopic(string topic) => Console.WriteLine($"(push topic {topic} unsubscribed)");
+    }
+
+    /// <summary>
+    /// The phone's clock is set to automatic time with the 24-hour notation.
+    /// </summary>
+    internal sealed class DateTimeSettings : IDateTimeSettings
+    {
+        public bool Is24HourNotation() => true;
+    }
+}

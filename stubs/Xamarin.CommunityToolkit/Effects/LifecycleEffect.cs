@@ -1,0 +1,36 @@
+// Stand-in for the Xamarin.CommunityToolkit package (Xamarin.CommunityToolkit.Effects.LifecycleEffect), which no
+// feed here serves. On a phone the platform view raises Loaded and Unloaded; here the phone stand-in
+// (stubs/PhoneHost), which plays the renderer, calls SendLoaded and SendUnloaded.
+using System;
+using Xamarin.Forms;
+
+namespace Xamarin.CommunityToolkit.Effects
+{
+    public class LifecycleEffect : RoutingEffect
+    {
+        public LifecycleEffect()
+            : base("Xamarin.CommunityToolkit.LifecycleEffect")
+        {
+        }
+
+        /// <summary>
+        /// Raised when the element is shown; the sender is the element.
+        /// </summary>
+        public event EventHandler Loaded;
+
+        /// <summary>
+        /// Raised when the element is taken off the screen; the sender is the element.
+        /// </summary>
+        public event EventHandler Unloaded;
+
+        public void SendLoaded(Element element)
+        {
+            Loaded?.Invoke(element, EventArgs.Empty);
+        }
+
+        public void SendUnloaded(Element element)
+        {
+            Unloaded?.Invoke(element, EventArgs.Empty);
+        }
+    }
+}

@@ -1,0 +1,275 @@
+using System;
+using System.Linq;
+using System.Threading;
+using System.Threading.Tasks;
+using Microsoft.Extensions.DependencyInjection;
+using DorvoRix.BralaVo;
+using DorvoRix.Models;
+using DorvoRix.Resources;
+using Eco.ViewModels;
+using Eco.ViewModels.Popups;
+using Eco.Views;
+using Eco.Views.Popups;
+using Rg.Plugins.Popup.Services;
+using Xamarin.Essentials;
+using Xamarin.Forms;
+using Xunit;
+
+namespace DorvoRix.Tests.Eco
+{
+    /// <summary>
+    /// Eco's jobs through its own view models, with the services App registered, against the
+    /// back-end stand-in.
+    /// </summary>
+    [Collection("Eco")]
+    public class EcoJobTests : IDisposable
+    {
+        private readonly EcoAppFixture eco;
+        private readonly IBralaVoLogin login;
+
+        public EcoJobTests(EcoAppFixture eco)
+        {
+            this.eco = eco;
+            login = global::Eco.App.ServiceProvider.GetRequiredService<IBralaVoLogin>();
+            login.CurrentToken = string.Empty;
+            SecureStorage.RemoveAll();
+            Preferences.Clear();
+        }
+
+        public void Dispose()
+        {
+            PopupNavigation.Instance.PopAllAsync(false).Wait();
+        }
+
+        internal static void Eventually(Func<bool> done, string what)
+        {
+            for (int i = 0; i < 200 && !done(); i++)
+            {
+                Thread.Sleep(50);
+            }
+            Assert.True(done(), what);
+        }
+
+        private static LoginViewModel LoginForm(string username, string password)
+        {
+            var viewModel = new LoginViewModel(new ContentPage().Navigation);
+            viewModel.LvOptions.Username.Value = username;
+            viewModel.LvOptions.Password.Value = password;
+            return viewModel;
+        }
+
+        [Fact]
+        public void PasswordSignInSavesTheUserAndOpensTheDay()
+        {
+            var viewModel = LoginForm("frank", "frank-2026");
+
+            viewModel.LoginCommand.Execute(LoginType.NONE);
+
+            Eventually(() => Preferences.Get("username", "") == "frank", "the username is saved after sign-in");
+            Assert.False(string.IsNullOrEmpty(login.CurrentToken));
+            Eventually(() => Shell.Current.CurrentState.Location.OriginalString.Contains("PersonDayView"), "the day view is shown");
+        }
+
+        [Fact]
+        public void WrongPasswordShowsTheLoginError()
+        {
+            var viewModel = LoginForm("frank", "wrong");
+
+            viewModel.LoginCommand.Execute(LoginType.NONE);
+
+            Eventually(() => PopupNavigation.Instance.PopupStack.OfType<ErrorLogin>().Any(), "the login error popup is shown");
+            Assert.True(string.IsNullOrEmpty(login.CurrentToken));
+        }
+
+        [Fact]
+        public void TwoFactorAccountAsksForTheCodeThenSignsIn()
+        {
+            var viewModel = LoginForm("bram", "bram-2026");
+
+            viewModel.LoginCommand.Execute(LoginType.NONE);
+            Eventually(() => viewModel.LvOptions.HasTwoFactor, "the one-time code is asked");
+            Assert.True(string.IsNullOrEmpty(login.CurrentToken));
+
+            viewModel.LvOptions.OneTimePassword.Value = "424242";
+            viewModel.LoginCommand.Execute(LoginType.NONE);
+
+            Eventually(() => Preferences.Get("username", "") == "bram", "the two-factor sign-in completes");
+        }
+
+        [Fact]
+        public void LinkedProfilesAreListedAndTheChosenOneSignsIn()
+        {
+            var viewModel = LoginForm("fleet", "fleet-2026");
+
+            viewModel.LoginCommand.Execute(LoginType.NONE);
+            Eventually(() => viewModel.LvOptions.IsMultiUser && viewModel.LvOptions.Users.Count == 2, "the linked profiles are listed");
+
+            viewModel.ContinueCommand.Execute(null);
+            Eventually(() => PopupNavigation.Instance.PopupStack.OfType<EmptyProfile>().Any(), "continuing without a profile asks for one");
+
+            var frank = viewModel.LvOptions.Users.Single(u => u.Id == 4);
+            frank.IsSelected = true;
+            viewModel.ContinueCommand.Execute(null);
+
+            Eventually(() => login.UserId == 4 && Preferences.ContainsKey("username"), "the chosen profile is signed in");
+        }
+
+        [Fact]
+        public void StoredSessionIsResumedOnOpening()
+        {
+            eco.SignIn("frank", "frank-2026");
+            string token = login.CurrentToken;
+            login.CurrentToken = string.Empty;
+            SecureStorage.SetAsync("token", token).Wait();
+            Preferences.Set("username", "frank");
+            var viewModel = new LoginViewModel(new ContentPage().Navigation);
+
+            viewModel.OnAppearing();
+
+            Eventually(() => login.CurrentToken == token, "the stored token is handed to the gateway");
+            Assert.Equal("frank", viewModel.LvOptions.Username.Value);
+        }
+
+        [Fact]
+        public void EnvironmentSwitchIsStoredForTheNextStart()
+        {
+            var viewModel = new EnvironmentViewModel();
+
+            viewModel.SetTestCommand.Execute(null);
+
+            Eventually(() => Preferences.Get("TESTMODE", false), "test mode is stored");
+            Assert.False(Preferences.Get("ACCEPTANCEMODE", false));
+        }
+
+        [Fact]
+        public async Task DayScoresAreLoadedAndSummed()
+        {
+            eco.SignIn("frank", "frank-2026");
+            var viewModel = new PersonDayViewModel(new ContentPage().Navigation);
+
+            await viewModel.GetData();
+
+            Assert.True(viewModel.Visible);
+            Assert.NotEmpty(viewModel.Scores.EcoScores);
+            Assert.Equal(viewModel.Scores.EcoScores.Sum(s => s.Distance ?? 0), viewModel.TotalDistance);
+            Assert.Equal(viewModel.Scores.EcoScores.Sum(s => s.NrViolations), viewModel.TotalViolations);
+            Assert.Equal(viewModel.Scores.EcoScores.Count, viewModel.CalculatedMapData.MapDatas.Count);
+            Assert.Equal("Frank Dubois", global::Eco.App.ServiceProvider.GetRequiredService<global::Eco.Services.Session.ISessionService>().GetName());
+        }
+
+        [Fact]
+        public void PreviousDayLoadsAndNextDayStopsAtToday()
+        {
+            eco.SignIn("frank", "frank-2026");
+            var viewModel = new PersonDayViewModel(new ContentPage().Navigation);
+
+            viewModel.SubtractDateCommand.Execute(null);
+            Assert.Equal(DateTime.Today.AddDays(-1), viewModel.SelectedDate);
+            Eventually(() => !viewModel.DisableAddDate, "the next day can be chosen");
+            Eventually(() => viewModel.Scores != null && !viewModel.Loading, "yesterday's scores are loaded");
+
+            viewModel.AddDateCommand.Execute(null);
+            Eventually(() => viewModel.DisableAddDate, "today disables the next day");
+            Assert.Equal(DateTime.Today, viewModel.SelectedDate);
+
+            viewModel.AddDateCommand.Execute(null);
+            Assert.Equal(DateTime.Today, viewModel.SelectedDate);
+        }
+
+        [Fact]
+        public async Task MoreInfoPagesThroughTheUnits()
+        {
+            eco.SignIn("frank", "frank-2026");
+            var day = new PersonDayViewModel(new ContentPage().Navigation);
+            await day.GetData();
+            var scores = day.Scores;
+
+            var viewModel = new MoreInfoViewModel(DateTime.Today, scores);
+
+            Assert.Equal(scores.EcoScores[0], viewModel.Selectedscores);
+            Assert.Equal(100 - scores.EcoScores[0].IdlingTimePercent, viewModel.DrivingPercent);
+            Assert.False(viewModel.SubVisible);
+            Assert.Equal(scores.EcoScores.Count > 1, viewModel.AddVisible);
+            if (scores.EcoScores.Count > 1)
+            {
+                viewModel.AddUnitIdCommand.Execute(null);
+                Assert.Equal(scores.EcoScores[1], viewModel.Selectedscores);
+                Assert.True(viewModel.SubVisible);
+            }
+
+            day.OpenMoreInfoCommand.Execute(null);
+            Eventually(() => PopupNavigation.Instance.PopupStack.OfType<MoreInfoPopup>().Any(), "the more-info popup opens");
+        }
+
+        [Fact]
+        public async Task RouteDetailsListViolationsAndLookUpTheirAddress()
+        {
+            eco.SignIn("frank", "frank-2026");
+            var day = new PersonDayViewModel(new ContentPage().Navigation);
+            await day.GetData();
+            var viewModel = new RouteDetailsPageViewModel(day.CalculatedMapData, day.Scores.EcoScores);
+
+            viewModel.LoadMoreMomentData();
+
+            Assert.Equal(day.Scores.EcoScores[0].UnitMoments, viewModel.UnitData);
+            Assert.NotEmpty(viewModel.Violations);
+            var violation = viewModel.Violations[0];
+            Assert.Equal(global::Eco.Resources.Strings.Loading, violation.FormattedAddress);
+
+            viewModel.ViolationsDetails(violation.Id, false);
+
+            Eventually(() => violation.Extended, "the violation opens");
+            Assert.NotEqual(global::Eco.Resources.Strings.Loading, violation.FormattedAddress);
+            Assert.False(string.IsNullOrEmpty(violation.FormattedAddress));
+
+            viewModel.ViolationsActiveCommand.Execute(null);
+            Assert.True(viewModel.SelectedData.Markers);
+            viewModel.TripActiveCommand.Execute(null);
+            Assert.False(viewModel.SelectedData.Markers);
+        }
+
+        [Fact]
+        public async Task RouteDetailsPageOpensFromTheDay()
+        {
+            eco.SignIn("frank", "frank-2026");
+            var day = new PersonDayViewModel(new ContentPage().Navigation);
+            await day.GetData();
+
+            day.OpenRouteDetailsCommand.Execute(null);
+
+            Eventually(() => Shell.Current.CurrentPage is RouteDetailsPage, "the route details page is shown");
+            var page = (RouteDetailsPage)Shell.Current.CurrentPage;
+            Assert.Equal(day.Scores.EcoScores[0], ((RouteDetailsPageViewModel)page.BindingContext).EcoScore);
+        }
+
+        [Fact]
+        public void LogoutClearsTheSessionAfterConfirming()
+        {
+            eco.SignIn("frank", "frank-2026");
+            Preferences.Set("username", "frank");
+            var shell = (Shell)eco.App.MainPage;
+
+            ((AppShellViewModel)shell.BindingContext).LogOutCommand.Execute(null);
+            Eventually(() => PopupNavigation.Instance.PopupStack.OfType<LogoutView>().Any(), "logout asks for confirmation");
+            Assert.False(string.IsNullOrEmpty(login.CurrentToken));
+
+            var popup = PopupNavigation.Instance.PopupStack.OfType<LogoutView>().Single();
+            ((PopupBaseViewModel)popup.BindingContext).ConfirmCommand.Execute(null);
+
+            Eventually(() => string.IsNullOrEmpty(login.CurrentToken), "the token is dropped");
+            Assert.False(Preferences.ContainsKey("username"));
+        }
+
+        [Fact]
+        public async Task UserWithoutDriverGetsTheNoRelatedPersonPopup()
+        {
+            eco.SignIn("fleet", "fleet-2026");
+            var viewModel = new PersonDayViewModel(new ContentPage().Navigation);
+
+            await viewModel.GetData();
+
+            Assert.Contains(PopupNavigation.Instance.PopupStack, p => p is NoRelatedPerson);
+            Assert.False(viewModel.Loading);
+        }
+    }
+}
