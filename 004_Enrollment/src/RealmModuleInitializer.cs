@@ -5,6 +5,7 @@ using Xamarin.Forms;
 
 internal class RealmModuleInitializer
 {
+    [System.Runtime.CompilerServices.ModuleInitializer]
     public static void Initialize()
     {
         // Registers these types in Realm's default schema; a persisted type left out of this list

@@ -89,7 +89,8 @@ namespace BralaVoServer
 
         /// <summary>
         /// One page of a filtered list, in the shape of the contract's PagedResponse (page size
-        /// 10 and page 0 when the request leaves them out).
+        /// 10 and page 0 when the request leaves them out). The apps number pages from 1 (their
+        /// PagedRequestService starts there), so pages 0 and 1 are both the first.
         /// </summary>
         public static PagedResponse<T> Page<T>(IEnumerable<T> items, PagedRequest request, string searchValue = null)
         {
@@ -113,7 +114,7 @@ namespace BralaVoServer
                 PageNumber = number,
                 TotalElements = all.Count,
                 TotalPages = (all.Count + size - 1) / size,
-                Elements = all.Skip(number * size).Take(size).ToList()
+                Elements = all.Skip(System.Math.Max(number - 1, 0) * size).Take(size).ToList()
             };
         }
 

@@ -7,7 +7,7 @@ namespace PhoneHost
 {
     internal static class Heads
     {
-        public static readonly string[] Known = { "Time" };
+        public static readonly string[] Known = { "Time", "Eco" };
 
         public static Application CreateApp(string name)
         {
@@ -15,7 +15,10 @@ namespace PhoneHost
             switch (name)
             {
                 case "Time":
-                    return TimeHead.Create();
+                    TimeHead.Register();
+                    return new Time.App();
+                case "Eco":
+                    return new Eco.App();
                 default:
                     throw new ArgumentException($"unknown app {name}");
             }

@@ -97,11 +97,20 @@ namespace PhoneHost
             do
             {
                 _ui.WaitIdle(Quiet, MaxWait);
-                _ui.Invoke(() =>
+                try
                 {
-                    CreateShellContent();
-                    text = Screen.Render(CurrentPage(), Application.Current?.MainPage as Shell, Pending());
-                });
+                    _ui.Invoke(() =>
+                    {
+                        CreateShellContent();
+                        text = Screen.Render(CurrentPage(), Application.Current?.MainPage as Shell, Pending());
+                    });
+                }
+                catch (Exception e)
+                {
+                    // On a phone the app would stop here; the host shows the fault and stays.
+                    text = $"! the app failed: {e.InnerException?.InnerException?.InnerException ?? e.InnerException ?? e}\n";
+                    break;
+                }
             }
             while (Screen.Busy && DateTime.UtcNow < end);
             Console.Write(text);

@@ -65,6 +65,10 @@ namespace PhoneHost
                 foreach (var item in shell.Items.Where(i => i.FlyoutItemIsVisible && i.IsVisible))
                 {
                     var menuItem = item.GetType().GetProperty("MenuItem")?.GetValue(item) as MenuItem;
+                    if (menuItem != null ? !Shell.GetFlyoutItemIsVisible(menuItem) : !item.Items.SelectMany(section => section.Items).Any(Shell.GetFlyoutItemIsVisible))
+                    {
+                        continue;
+                    }
                     Line(item, 2, menuItem != null ? $"[menu] {menuItem.Text}" : $"[menu] {item.Title}", true);
                 }
                 if (shell.FlyoutFooter is View footer)

@@ -7,13 +7,15 @@ using Xamarin.Forms;
 
 namespace PhoneHost
 {
-    internal static class TimeHead
+    public static class TimeHead
     {
-        public static Application Create()
+        /// <summary>
+        /// Registers what Time's Android head would before the app starts.
+        /// </summary>
+        public static void Register()
         {
             DependencyService.Register<ITokenService, PushTokenService>();
             DependencyService.Register<IDateTimeSettings, DateTimeSettings>();
-            return new Time.App();
         }
     }
 

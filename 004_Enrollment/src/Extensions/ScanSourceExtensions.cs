@@ -6,8 +6,8 @@ namespace Enrollment.Extensions
     public static class ScanSourceExtensions
     {
         /// <summary>
-        /// Only the two inventory sources get a specific kind; every other source maps to Unknown
-        /// rather than throwing.
+        /// The back end knows QR, NFC and BLE only; the inventory, manual and menu sources all map to
+        /// QR rather than throwing.
         /// </summary>
         public static AssetInfoScanType ToAssetInfoScanType(this ScanSource scanSource) => scanSource switch
         {

@@ -20,7 +20,7 @@ namespace DorvoRix.Behaviors
         public static readonly BindableProperty CommandParameterProperty =
             BindableProperty.Create(nameof(CommandParameter), typeof(object), typeof(EventToCommandBehavior), null);
 
-        public static readonly BindableProperty InputConverterProperty =
+        public static readonly BindableProperty ConverterProperty =
             BindableProperty.Create(nameof(Converter), typeof(IValueConverter), typeof(EventToCommandBehavior), null);
 
         private Delegate eventHandler;
@@ -45,8 +45,8 @@ namespace DorvoRix.Behaviors
 
         public IValueConverter Converter
         {
-            get => (IValueConverter)GetValue(InputConverterProperty);
-            set => SetValue(InputConverterProperty, value);
+            get => (IValueConverter)GetValue(ConverterProperty);
+            set => SetValue(ConverterProperty, value);
         }
 
         protected override void OnAttachedTo(View bindable)

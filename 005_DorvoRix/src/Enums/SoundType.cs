@@ -1,7 +1,7 @@
 namespace DorvoRix.Enums
 {
     /// <summary>
-    /// Values follow declaration order, Scan = 0 to BadScan = 2, so reordering members changes
+    /// Values follow declaration order, Scan = 0 to Error = 3, so reordering members changes
     /// them.
     /// </summary>
     public enum SoundType

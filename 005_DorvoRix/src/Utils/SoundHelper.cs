@@ -33,6 +33,8 @@ namespace DorvoRix.Utils
                     return "DorvoRix.Resources.Sounds.good_scan.mp3";
                 case SoundType.BadScan:
                     return "DorvoRix.Resources.Sounds.bad_scan.wav";
+                case SoundType.Error:
+                    return "DorvoRix.Resources.Sounds.error.mp3";
                 default:
                     return "";
             }

@@ -271,5 +271,105 @@ namespace DorvoRix.Tests.Eco
             Assert.Contains(PopupNavigation.Instance.PopupStack, p => p is NoRelatedPerson);
             Assert.False(viewModel.Loading);
         }
+
+        [Fact]
+        public void ResetPasswordOpensTheBackEndsLink()
+        {
+            var viewModel = new LoginViewModel(new ContentPage().Navigation);
+            var output = new System.IO.StringWriter();
+            var console = Console.Out;
+            Console.SetOut(output);
+            try
+            {
+                viewModel.ResetPasswordCommand.Execute(null);
+                Eventually(() => output.ToString().Contains("[launcher] open http"), "the reset-password page opens");
+            }
+            finally
+            {
+                Console.SetOut(console);
+            }
+            Assert.DoesNotContain(PopupNavigation.Instance.PopupStack, p => p is NotFound);
+        }
+
+        [Fact]
+        public void EnvironmentPopupOpensOnTheFifthTap()
+        {
+            var viewModel = new LoginViewModel(new ContentPage().Navigation);
+
+            for (int i = 0; i < 4; i++)
+            {
+                viewModel.EnvironmentChangeCommand.Execute(null);
+                Eventually(() => !viewModel.IsBusy, "the tap is handled");
+            }
+            Assert.DoesNotContain(PopupNavigation.Instance.PopupStack, p => p is EnvironmentView);
+
+            viewModel.EnvironmentChangeCommand.Execute(null);
+            Eventually(() => PopupNavigation.Instance.PopupStack.OfType<EnvironmentView>().Any(), "the environment popup opens");
+        }
+
+        [Fact]
+        public async Task FailedLoadOffersARetryThatLoadsTheDay()
+        {
+            var viewModel = new PersonDayViewModel(new ContentPage().Navigation);
+
+            await viewModel.GetData();
+
+            var popup = PopupNavigation.Instance.PopupStack.OfType<NoItemsLoaded>().Single();
+            Assert.Null(viewModel.Scores);
+
+            eco.SignIn("frank", "frank-2026");
+            ((PopupBaseViewModel)popup.BindingContext).ConfirmCommand.Execute(null);
+
+            Eventually(() => viewModel.Scores != null, "the retry loads the day");
+            Assert.DoesNotContain(PopupNavigation.Instance.PopupStack, p => p is NoItemsLoaded);
+        }
+
+        [Fact]
+        public async Task SwipingUpEnlargesTheListPanel()
+        {
+            eco.SignIn("frank", "frank-2026");
+            var day = new PersonDayViewModel(new ContentPage().Navigation);
+            await day.GetData();
+            RouteDetailsPage.MapDatas = day.CalculatedMapData;
+            RouteDetailsPage.EcoScores = day.Scores.EcoScores;
+            var page = new RouteDetailsPage();
+            var stack = page.FindByName<StackLayout>("Stack");
+            var swipe = stack.GestureRecognizers.OfType<SwipeGestureRecognizer>().First();
+
+            swipe.SendSwiped(stack, SwipeDirection.Up);
+            Assert.Equal(0, Grid.GetRow(stack));
+            Assert.Equal(2, Grid.GetRowSpan(stack));
+
+            swipe.SendSwiped(stack, SwipeDirection.Down);
+            Assert.Equal(1, Grid.GetRow(stack));
+            Assert.Equal(1, Grid.GetRowSpan(stack));
+        }
+
+        [Fact]
+        public void MicrosoftSignInThroughTheProviderStandIn()
+        {
+            Environment.SetEnvironmentVariable(DorvoRix.Services.Login.LoginService.ProviderAddressVariable, eco.BaseUrl + "oidc");
+            try
+            {
+                var viewModel = new LoginViewModel(new ContentPage().Navigation);
+
+                viewModel.LoginCommand.Execute(LoginType.MICROSOFT);
+                Eventually(() => WebAuthenticator.SignInUrl != null, "the provider's sign-in page opens");
+                Assert.Contains("/oidc/microsoft/authorize", WebAuthenticator.SignInUrl);
+
+                // The user picks frank on the provider's page, which redirects back to the app.
+                using (var browser = new System.Net.Http.HttpClient(new System.Net.Http.HttpClientHandler { AllowAutoRedirect = false }))
+                {
+                    var reply = browser.GetAsync(WebAuthenticator.SignInUrl + "&login_hint=frank%40dorvorix.test").Result;
+                    WebAuthenticator.GiveCallback(reply.Headers.Location.ToString());
+                }
+
+                Eventually(() => Preferences.ContainsKey("username") && !string.IsNullOrEmpty(login.CurrentToken), "the Microsoft account is signed in");
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable(DorvoRix.Services.Login.LoginService.ProviderAddressVariable, null);
+            }
+        }
     }
 }

@@ -17,9 +17,21 @@ namespace DorvoRix.Tests.Framework
         {
             IoCContainer.Container.InitializeWith(new ServiceCollection().BuildServiceProvider(),
                 new RealmConfiguration("search-history-" + Guid.NewGuid() + ".realm"));
+            // New records take the signed-in user from the device preferences.
+            var signedIn = Preferences.Get("username", (string)null);
             Preferences.Set("username", "anna");
-            var history = new SearchHistoryService(new RealmRepository());
+            try
+            {
+                Check(new SearchHistoryService(new RealmRepository()));
+            }
+            finally
+            {
+                Preferences.Set("username", signedIn);
+            }
+        }
 
+        private static void Check(SearchHistoryService history)
+        {
             Assert.Empty(history.GetSearchHistory("anna", SearchHistoryType.Asset));
 
             history.AddToSearchHistory("anna", SearchHistoryType.Asset, "drill");

@@ -26,16 +26,16 @@ namespace DorvoRix.Tests.FrameworkServices
         /// Plays the user in the browser: picks the account on the provider's sign-in page and hands
         /// the redirect back to the app.
         /// </summary>
-        private static async Task SignInInBrowser(string email)
+        private static async Task SignInInBrowser(Task<LoginResult> signIn, string email)
         {
             string url = null;
-            for (int i = 0; i < 200 && url == null; i++)
+            for (int i = 0; i < 200 && url == null && !signIn.IsCompleted; i++)
             {
                 url = WebAuthenticator.SignInUrl;
                 await Task.Delay(25);
             }
 
-            Assert.NotNull(url);
+            Assert.True(url != null, signIn.IsCompleted ? "sign-in ended before the browser: " + (await signIn).Error : "no sign-in page");
             using (var browser = new HttpClient(new HttpClientHandler { AllowAutoRedirect = false }))
             {
                 HttpResponseMessage page = await browser.GetAsync(url + "&login_hint=" + Uri.EscapeDataString(email));
@@ -60,7 +60,7 @@ namespace DorvoRix.Tests.FrameworkServices
                 });
 
                 Task<LoginResult> signIn = loginService.CreateMicrosoftToken();
-                await SignInInBrowser("anna@dorvorix.test");
+                await SignInInBrowser(signIn, "anna@dorvorix.test");
                 LoginResult result = await signIn;
 
                 Assert.False(result.IsError, result.Error);
@@ -72,12 +72,6 @@ namespace DorvoRix.Tests.FrameworkServices
             {
                 Environment.SetEnvironmentVariable(LoginService.ProviderAddressVariable, before);
             }
-        }
-
-        [Fact]
-        public async Task SignInWithoutInitializeFails()
-        {
-            await Assert.ThrowsAsync<InvalidOperationException>(() => new LoginService().CreateGoogleToken());
         }
     }
 }

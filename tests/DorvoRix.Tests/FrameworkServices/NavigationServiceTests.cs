@@ -157,6 +157,11 @@ namespace DorvoRix.Tests.FrameworkServices
             await navigation.GoBack();
             Assert.Same(first, root.CurrentPage);
 
+            // Leaving the root page for good makes the new page the root.
+            await navigation.NavigateToAsync<ACRScannerViewModel>(false);
+            Assert.NotSame(first, root.CurrentPage);
+            Assert.Single(root.Navigation.NavigationStack);
+
             Assert.Throws<InvalidOperationException>(() => navigation.CreatePage(typeof(Locator), null));
         }
     }

@@ -23,8 +23,8 @@ namespace Enrollment.Utils.Mapping
         }
 
         /// <summary>
-        /// NFC is sent as Rfid, and so is any source not listed, so new ScanSource values fall back
-        /// to Rfid.
+        /// NFC is sent as NFC, and so is any source not listed, so new ScanSource values fall back
+        /// to NFC; barcodes and QR codes go out as QR.
         /// </summary>
         public static AssetInfoScanType ScanSourceToAssetInfoScanTypeMapper(ScanSource from)
         {

@@ -25,8 +25,8 @@ namespace Enrollment.Utils.Mapping
 
 
 		/// <summary>
-		/// Keyboard, webview and any unlisted source go out as Scan; camera as Camera; a picked
-		/// file as QRCode.
+		/// Keyboard, webview, camera, a picked file and any unlisted source all go out as QR, the
+		/// code kind the back end knows for them.
 		/// </summary>
 		public static AssetInfoScanType ScanSourceToTagInfoScanTypeMapper(ScanSource from)
 		{

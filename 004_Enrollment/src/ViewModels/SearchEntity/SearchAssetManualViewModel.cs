@@ -80,7 +80,7 @@ namespace Enrollment.ViewModels.SearchEntity
         }
 
         /// <summary>
-        /// Looks up the typed code with ScanType EnterCode. Only a successful gateway response is
+        /// Looks up the typed code with ScanType QR (a typed code). Only a successful gateway response is
         /// processed; any failure shows a generic error that closes after 2000 ms.
         /// </summary>
         private async Task SearchTag(string tagNumber)

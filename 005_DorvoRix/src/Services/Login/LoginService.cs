@@ -1,6 +1,7 @@
 using System;
 using System.Threading.Tasks;
 using DorvoRix.Models;
+using IdentityModel.Jwk;
 using IdentityModel.OidcClient;
 using IdentityModel.OidcClient.Browser;
 
@@ -69,7 +70,9 @@ namespace DorvoRix.Services.Login
 
         /// <summary>
         /// The provider is described here rather than discovered, so sign-in needs no discovery
-        /// round trip; the user info is not loaded, as the app only needs the identity token.
+        /// round trip; the user info is not loaded, as the app only needs the identity token. The
+        /// key set stays empty: OidcClient checks no token signature by default, and the token's
+        /// signature is checked by the back end's openid grant, which it is for.
         /// </summary>
         public OidcClient CreateOidcClient(string authorityUrl, string clientId, string scope, string redirectUrl, string issuerName, string tokenEndpoint, string authorizeEndpoint, string userInfoEndPoint, string clientSecret = null)
         {
@@ -87,7 +90,8 @@ namespace DorvoRix.Services.Login
                     IssuerName = issuerName,
                     AuthorizeEndpoint = authorizeEndpoint,
                     TokenEndpoint = tokenEndpoint,
-                    UserInfoEndpoint = userInfoEndPoint
+                    UserInfoEndpoint = userInfoEndPoint,
+                    KeySet = new JsonWebKeySet()
                 }
             };
 

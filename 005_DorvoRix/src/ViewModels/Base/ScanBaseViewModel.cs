@@ -2,7 +2,6 @@ using System;
 using System.Threading.Tasks;
 using System.Windows.Input;
 using DorvoRix.Enums;
-using DorvoRix.Interfaces;
 using DorvoRix.Models;
 using DorvoRix.Services.DevicePermission;
 using DorvoRix.Services.Navigation;
@@ -21,7 +20,7 @@ namespace DorvoRix.ViewModels.Base
     /// hardware scanner raise QRScanEventHandler, the phone's NFC and the external reader raise
     /// NFCScanEventHandler. NFC is listened to only between OnAppearing and OnDisappearing.
     /// </summary>
-    public abstract class ScanBaseViewModel : BaseViewModel, IPageAppearing
+    public abstract class ScanBaseViewModel : BaseViewModel
     {
         protected readonly INavigationService navigationService;
         protected readonly IBarcodeScanService barcodeScanService;

@@ -1,0 +1,78 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Threading.Tasks;
+using DorvoRix.Tests.FrameworkServices;
+using Microsoft.AspNetCore.Builder;
+using Microsoft.Extensions.Configuration;
+using Xamarin.Forms;
+using Xunit;
+
+namespace DorvoRix.Tests
+{
+    /// <summary>
+    /// An app as the phone starts it, with BralaVoServer in the test process on a free loopback port.
+    /// App reads its back end from its embedded settings (127.0.0.1:5080), so the fixture runs App's own
+    /// service set-up again with those settings pointed at the test's server.
+    /// </summary>
+    public abstract class AppFixture<TApp> : IAsyncLifetime where TApp : Application, new()
+    {
+        public WebApplication Server { get; private set; }
+        public string BaseUrl { get; private set; }
+        public TApp App { get; private set; }
+
+        protected abstract string Name { get; }
+
+        /// <summary>
+        /// Registers what the app's platform head would.
+        /// </summary>
+        protected virtual void RegisterHead()
+        {
+        }
+
+        public async Task InitializeAsync()
+        {
+            Server = await BralaVoServer.Program.StartAsync("http://127.0.0.1:0");
+            BaseUrl = Server.Urls.First().TrimEnd('/') + "/";
+
+            string data = Path.Combine(Path.GetTempPath(), $"dorvorix-{Name.ToLowerInvariant()}-tests-" + Guid.NewGuid().ToString("N"));
+            Environment.SetEnvironmentVariable("DORVORIX_DATA", data);
+            Xamarin.Essentials.AppInfo.Name = Name;
+            TestPlatform.Init();
+            RegisterHead();
+
+            App = new TApp();
+            PointAt(BaseUrl);
+        }
+
+        public async Task DisposeAsync()
+        {
+            await Server.StopAsync();
+            await Server.DisposeAsync();
+        }
+
+        private void PointAt(string baseUrl)
+        {
+            IConfiguration configuration;
+            using (Stream stream = typeof(TApp).Assembly.GetManifestResourceStream($"{Name}.appsettings.json"))
+            {
+                configuration = new ConfigurationBuilder()
+                    .AddJsonStream(stream)
+                    .AddInMemoryCollection(new Dictionary<string, string>
+                    {
+                        ["BralaVoApi:BaseUrl"] = baseUrl,
+                        ["BralaVoApi:BaseUrlTest"] = baseUrl,
+                        ["BralaVoApi:BaseUrlAcceptance"] = baseUrl
+                    })
+                    .Build();
+            }
+
+            typeof(TApp).GetField("_configuration", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, configuration);
+            typeof(TApp).GetMethod("ConfigureServiceProvider", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(App, null);
+            typeof(TApp).GetMethod("ConfigureOpenIdConfigurations", BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, null);
+            typeof(TApp).GetMethod("ConfigureAppCenter", BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, null);
+        }
+    }
+}
