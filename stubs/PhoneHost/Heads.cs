@@ -7,11 +7,12 @@ namespace PhoneHost
 {
     internal static class Heads
     {
-        public static readonly string[] Known = { "Time", "Eco" };
+        public static readonly string[] Known = { "Time", "Eco", "Enrollment" };
 
         public static Application CreateApp(string name)
         {
             Xamarin.Essentials.AppInfo.Name = name;
+            PlatformHead.Register();
             switch (name)
             {
                 case "Time":
@@ -19,6 +20,9 @@ namespace PhoneHost
                     return new Time.App();
                 case "Eco":
                     return new Eco.App();
+                case "Enrollment":
+                    EnrollmentHead.Register();
+                    return new Enrollment.App();
                 default:
                     throw new ArgumentException($"unknown app {name}");
             }

@@ -2,7 +2,7 @@
 // platform head's DependencyService stand-ins, `new App()` and its start) and the renderer's part of showing it
 // (the first Shell page is created, pages are enabled as on a device), prints the screen as text after each step
 // and takes the user's taps and typing, NFC tags and barcodes as commands on stdin:
-//   tap N | type N text | select N | back | alert ANSWER | nfc UID | scan CODE | show | quit
+//   tap N | type N text | select N | back | alert ANSWER | nfc UID | scan CODE | gps LAT LON | show | quit
 // Start: dotnet run --project stubs/PhoneHost -- Time   (or Eco, Enrollment)
 using System;
 using System.Collections.Generic;
@@ -31,6 +31,11 @@ namespace PhoneHost
             {
                 Console.Error.WriteLine($"usage: PhoneHost {string.Join("|", Heads.Known)}");
                 return 2;
+            }
+            if (Environment.GetEnvironmentVariable("DORVORIX_OPENID") == null)
+            {
+                // The Microsoft and Google sign-in pages are served by the back end's stand-in.
+                Environment.SetEnvironmentVariable("DORVORIX_OPENID", "http://127.0.0.1:5080/oidc/");
             }
             _ui = Start(appName);
             Show();
@@ -180,6 +185,10 @@ namespace PhoneHost
             {
                 return $"!! {_prompt.Title}: {_prompt.Message}   (alert TEXT)";
             }
+            if (Xamarin.Essentials.WebAuthenticator.SignInUrl != null)
+            {
+                return "!! browser: the provider's sign-in page   (alert EMAIL signs in as that user, alert cancel closes it)";
+            }
             return null;
         }
 
@@ -213,8 +222,12 @@ namespace PhoneHost
                 case "scan":
                     Heads.Scan(argument);
                     return;
+                case "gps":
+                    // The phone's position from now on: gps LAT LON
+                    Xamarin.Essentials.Geolocation.SetPosition(double.Parse(parts[1], System.Globalization.CultureInfo.InvariantCulture), double.Parse(parts[2], System.Globalization.CultureInfo.InvariantCulture));
+                    return;
                 default:
-                    Console.WriteLine("! commands: tap N | type N text | select N | back | alert ANSWER | nfc UID | scan CODE | show | quit");
+                    Console.WriteLine("! commands: tap N | type N text | select N | back | alert ANSWER | nfc UID | scan CODE | gps LAT LON | show | quit");
                     return;
             }
         }
@@ -316,7 +329,7 @@ namespace PhoneHost
             {
                 case ListView listView:
                     var items = listView.ItemsSource.Cast<object>().ToList();
-                    listView.SelectedItem = item.ListItem;
+                    // As the renderer does: the row tap selects the item (one ItemSelected) and raises ItemTapped.
                     ((IListViewController)listView).NotifyRowTapped(Math.Max(0, items.IndexOf(item.ListItem)), null);
                     return;
                 case SelectableItemsView selectable:
@@ -365,6 +378,19 @@ namespace PhoneHost
             }
         }
 
+        /// <summary>
+        /// The browser signs in at the provider as the user with this e-mail and returns where the
+        /// provider sends it back to.
+        /// </summary>
+        private static string Browse(string signInUrl, string email)
+        {
+            using (var client = new System.Net.Http.HttpClient(new System.Net.Http.HttpClientHandler { AllowAutoRedirect = false }))
+            {
+                var response = client.GetAsync($"{signInUrl}&login_hint={Uri.EscapeDataString(email)}").GetAwaiter().GetResult();
+                return response.Headers.Location?.ToString();
+            }
+        }
+
         private static void Answer(string answer)
         {
             bool Is(string text) => text != null && string.Equals(text, answer, StringComparison.OrdinalIgnoreCase);
@@ -386,6 +412,10 @@ namespace PhoneHost
                 var prompt = _prompt;
                 _prompt = null;
                 prompt.SetResult(answer);
+            }
+            else if (Xamarin.Essentials.WebAuthenticator.SignInUrl is string signIn)
+            {
+                Xamarin.Essentials.WebAuthenticator.GiveCallback(Is("cancel") ? null : Browse(signIn, answer));
             }
             else
             {

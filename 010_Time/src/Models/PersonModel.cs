@@ -44,7 +44,7 @@ namespace Time.Models
             set => SetProperty(ref isSelected, value);
         }
 
-        private bool showCheckBox;
+        private bool showCheckBox = true;
         public bool ShowCheckBox
         {
             get => showCheckBox;

@@ -5,7 +5,6 @@ using System.Threading.Tasks;
 using Microsoft.Extensions.DependencyInjection;
 using DorvoRix.BralaVo;
 using DorvoRix.Models;
-using DorvoRix.Resources;
 using Eco.ViewModels;
 using Eco.ViewModels.Popups;
 using Eco.Views;

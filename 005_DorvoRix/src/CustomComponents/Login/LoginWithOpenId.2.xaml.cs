@@ -12,5 +12,16 @@ namespace DorvoRix.CustomComponents.Login
         {
             InitializeComponent();
         }
+
+        /// <summary>
+        /// The tapped linked user becomes the only selected one; ContinueCommand signs in as that user.
+        /// </summary>
+        private void OnUserTapped(object sender, ItemTappedEventArgs e)
+        {
+            foreach (var user in Options.Users)
+            {
+                user.IsSelected = user == e.Item;
+            }
+        }
     }
 }

@@ -405,7 +405,6 @@ namespace Time.ViewModels.Popups
         public async Task PostSites(SiteSearchRequest pagedRequest, List list)
         {
             var (result, data) = await gateway.PostSitesSearch(pagedRequest);
-            System.Console.WriteLine("DBG9 sites " + Newtonsoft.Json.JsonConvert.SerializeObject(pagedRequest) + Newtonsoft.Json.JsonConvert.SerializeObject(data));
             if (result.Success)
             {
 
