@@ -117,7 +117,7 @@ namespace PhoneHost
                     break;
                 }
             }
-            while (Screen.Busy && DateTime.UtcNow < end);
+            while ((Screen.Busy || Screen.Loaded) && DateTime.UtcNow < end);
             Console.Write(text);
             Console.Out.Flush();
         }
@@ -256,6 +256,9 @@ namespace PhoneHost
                     {
                         ((IButtonController)imageButton).SendClicked();
                     }
+                    return;
+                case Xamarin.Forms.Maps.Pin pin:
+                    pin.SendMarkerClick();
                     return;
                 case MenuItem menuItem:
                     ((IMenuItemController)menuItem).Activate();

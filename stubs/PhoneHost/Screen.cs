@@ -34,10 +34,18 @@ namespace PhoneHost
         /// </summary>
         public bool Busy { get; private set; }
 
+        /// <summary>
+        /// Whether the last screen raised a Loaded event, so that what it shows may change.
+        /// </summary>
+        public bool Loaded { get; private set; }
+
+        private readonly System.Runtime.CompilerServices.ConditionalWeakTable<Element, object> _loaded = new System.Runtime.CompilerServices.ConditionalWeakTable<Element, object>();
+
         public string Render(Page page, Shell shell, string alert)
         {
             _items.Clear();
             Busy = false;
+            Loaded = false;
             _out = new StringBuilder();
             if (alert != null)
             {
@@ -49,6 +57,8 @@ namespace PhoneHost
                 return _out.ToString();
             }
             page.IsPlatformEnabled = true;
+            // A Shell without its page yet is still starting.
+            Busy = page is Shell;
             Line(page, 0, $"== {Describe(page)} ==", false);
             foreach (var toolbarItem in page.ToolbarItems.Where(t => t.IsEnabled))
             {
@@ -108,6 +118,7 @@ namespace PhoneHost
             {
                 return;
             }
+            Load(element);
             var childDepth = depth;
             switch (element)
             {
@@ -162,7 +173,18 @@ namespace PhoneHost
             }
             switch (element)
             {
+                case Xamarin.Forms.Maps.Map map:
+                    Line(map, depth, "[map]", false);
+                    foreach (var pin in map.Pins)
+                    {
+                        Line(pin, depth + 1, $"[pin] {pin.Label}", true);
+                    }
+                    return;
                 case ListView listView:
+                    if (((IListViewController)listView).HeaderElement is View header)
+                    {
+                        Walk(header, depth);
+                    }
                     WalkItems(listView, listView.ItemsSource, listView.ItemTemplate, listView.IsGroupingEnabled, depth);
                     return;
                 case ItemsView itemsView:
@@ -172,6 +194,23 @@ namespace PhoneHost
             foreach (var child in Children(element))
             {
                 Walk(child, childDepth);
+            }
+        }
+
+        /// <summary>
+        /// A renderer raises an element's LifecycleEffect Loaded once, when it first shows the element.
+        /// </summary>
+        private void Load(Element element)
+        {
+            if (!(element is VisualElement visual) || _loaded.TryGetValue(element, out _))
+            {
+                return;
+            }
+            _loaded.Add(element, null);
+            foreach (var effect in visual.Effects.OfType<Xamarin.CommunityToolkit.Effects.LifecycleEffect>().ToList())
+            {
+                effect.SendLoaded(element);
+                Loaded = true;
             }
         }
 
