@@ -2,7 +2,7 @@ namespace Time
 {
     public class OauthSettings
     {
-        public const string GOOGLE_CALLBACK_URL = "com.googleusercontent.apps.YOUR_GOOGLE_CLIENT_ID";
+        public const string GOOGLE_CALLBACK_URL = "com.googleusercontent.apps.your-google-client-id";
         public const string GOOGLE_APPENDIX = "/oauth2redirect";
         public static readonly string GOOGLE_CLIENT_ID = "YOUR_GOOGLE_CLIENT_ID.apps.googleusercontent.com";
         /// <summary>

@@ -126,8 +126,35 @@ namespace BralaVoServer
         private static List<CustomFieldMo> Fields(Store store, string target, long? typeId, List<CustomFieldMo> values)
         {
             return Definitions(store, target, typeId)
-                .Select(d => Field(d, values?.FirstOrDefault(v => v.DefinitionId == d.DefinitionId)?.Value))
+                .Select(d => WithEntity(store, Field(d, values?.FirstOrDefault(v => v.DefinitionId == d.DefinitionId)?.Value)))
                 .ToList();
+        }
+
+        /// <summary>
+        /// An entity field (unit, person, location) stores the entity's id; it reads back as that
+        /// entity's id with its name as the value.
+        /// </summary>
+        private static CustomFieldMo WithEntity(Store store, CustomFieldMo field)
+        {
+            if (!long.TryParse(field.Value, out var id))
+            {
+                return field;
+            }
+
+            var name = field.FieldType switch
+            {
+                CustomFieldTypeMo.UNIT => store.Unit(id)?.Name,
+                CustomFieldTypeMo.PERSON => store.Data.Persons.FirstOrDefault(p => p.Id == id)?.Description,
+                CustomFieldTypeMo.LOCATION => store.Data.Sites.FirstOrDefault(s => s.Id == id)?.Description,
+                _ => null
+            };
+            if (name != null)
+            {
+                field.EntityId = id;
+                field.Value = name;
+            }
+
+            return field;
         }
 
         /// <summary>
@@ -387,7 +414,9 @@ namespace BralaVoServer
                 Id = i.Id,
                 Description = i.Name,
                 TypeDescription = Type(store, i.Type)?.Label,
-                LastCostStockLocation = i.Location
+                LastCostStockLocation = i.Location,
+                NrOpenDamages = target == Units ? store.Unit(i.Id)?.NrOpenDamages ?? 0 : 0,
+                NrOverdueEvents = target == Units ? store.Unit(i.Id)?.NrOverdueEvents ?? 0 : 0
             });
             results = request.SortOrder == SortOrder.ALPHABETICAL_REVERSE
                           ? results.OrderByDescending(r => r.Description, StringComparer.OrdinalIgnoreCase)
@@ -504,7 +533,7 @@ namespace BralaVoServer
             }
 
             if (!string.IsNullOrWhiteSpace(code) &&
-                (store.Data.Skus.Any(s => s.Id != skuId && SameCode(s.Code, code)) || store.Data.Tags.Any(t => t.Codes.Any(c => SameCode(c, code)))))
+                (store.Data.Skus.Any(s => s.Id != skuId && SameCode(s.Code, code)) || store.Data.Tags.Any(t => t.LinkedId != null && t.Codes.Any(c => SameCode(c, code)))))
             {
                 return StockKeepingUnitValidationError.QR_CODE_NOT_UNIQUE.ToString();
             }
@@ -843,6 +872,13 @@ namespace BralaVoServer
                         Cost = request.Cost
                     };
                     store.Data.Skus.Add(sku);
+                    // An unlinked tag that carries the code now stands for the SKU.
+                    foreach (var tag in store.Data.Tags.Where(t => t.LinkedId == null && sku.Code != null && t.Codes.Any(c => SameCode(c, sku.Code))))
+                    {
+                        tag.LinkedItemType = LinkType.SKU;
+                        tag.LinkedId = sku.Id;
+                    }
+
                     return Wire.Json(sku.Id);
                 }
             });
@@ -1016,7 +1052,8 @@ namespace BralaVoServer
                 var request = await Wire.Body<BatteryLinkRequest>(http);
                 lock (store)
                 {
-                    if (request == null || !(store.Data.BatteryTypes.Batteries ?? new List<BatteryMo>()).Any(b => b.Name == request.BatteryName))
+                    // No battery name takes the battery out.
+                    if (request == null || (request.BatteryName != null && !(store.Data.BatteryTypes.Batteries ?? new List<BatteryMo>()).Any(b => b.Name == request.BatteryName)))
                     {
                         return Wire.BadRequest("BATTERY_UNKNOWN");
                     }
@@ -1028,9 +1065,10 @@ namespace BralaVoServer
                         return Wire.NotFound();
                     }
 
-                    if (tag != null)
+                    // Given the asset only, its trackers get the battery.
+                    foreach (var powered in tag != null ? new[] { tag } : TagsOf(store, LinkType.ASSET, unit.Id).Where(t => t.TagType == TagType.A_TRACK).ToArray())
                     {
-                        tag.CurrentBattery = request.BatteryName;
+                        powered.CurrentBattery = request.BatteryName;
                     }
 
                     if (unit != null)
@@ -1238,7 +1276,8 @@ namespace BralaVoServer
 
                 lock (store)
                 {
-                    attachment.Id = Guid.NewGuid().ToString();
+                    // The app names a new attachment itself and saves that id in the field.
+                    attachment.Id = string.IsNullOrEmpty(attachment.Id) ? Guid.NewGuid().ToString() : attachment.Id;
                     attachment.Timestamp = DateTime.Now;
                     store.Attachments[attachment.Id] = attachment;
                     return Wire.Json(new UriMo { uri = TimeApi.Uri(context, "/app/common/attachments/" + attachment.Id) });

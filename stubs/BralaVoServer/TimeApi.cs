@@ -228,7 +228,7 @@ namespace BralaVoServer
             var allowed = TokenUnits(store, session);
             if (request.Unit != null && (store.Unit(request.Unit) == null || (allowed != null && !allowed.Contains(request.Unit.Value))))
             {
-                return Wire.NotFound("WRONG_UNIT_ASSOCIATION");
+                return Wire.NotFound("WRONG_ASSOCIATION");
             }
 
             var site = store.Site(request.Site);
@@ -258,6 +258,13 @@ namespace BralaVoServer
             var responses = new List<TimeIdentificationResponse>();
             foreach (var person in persons)
             {
+                if (status.OnlyPersons.Count > 0 && !status.OnlyPersons.Contains(person.Person.Value))
+                {
+                    // A status this person may not take: the others are registered, this one isn't.
+                    responses.Add(new TimeIdentificationResponse { Person = new PersonIdentificationMo { Person = person.Person, RoleType = person.RoleType } });
+                    continue;
+                }
+
                 var record = Record(store, request, person, status, timestamp);
                 store.Identifications.Add(record);
                 // Posting at a time clock doesn't put anyone in it; in a vehicle it does.
@@ -621,7 +628,7 @@ namespace BralaVoServer
                     var allowed = TokenUnits(store, Auth.Current(context));
                     if (allowed != null && !allowed.Contains(unit.Id))
                     {
-                        return Wire.BadRequest("UnitNotAssociatedWithScanner");
+                        return Wire.BadRequest("WRONG_ASSOCIATION");
                     }
 
                     if (!store.Crews.TryGetValue(unit.Id, out var crew))
@@ -638,7 +645,7 @@ namespace BralaVoServer
                             crew[member] = PersonRoleType.PASSENGER;
                         }
 
-                        return Wire.BadRequest("DriverNotSet");
+                        return Wire.Json(new TimeIdentificationMo { Unit = unit.Id });
                     }
 
                     var person = store.Person(request.Person.Person);
@@ -663,7 +670,7 @@ namespace BralaVoServer
                     var status = store.Status(current?.Status);
                     if (status == null)
                     {
-                        return Wire.BadRequest("NoStatusSetForUnit");
+                        return Wire.BadRequest("ERROR_PERSON_WITHOUT_STATUS");
                     }
 
                     SetCrew(store, unit.Id, person.Id, role);
@@ -693,7 +700,7 @@ namespace BralaVoServer
                     var allowed = TokenUnits(store, Auth.Current(context));
                     if (request.Unit != null && (store.Unit(request.Unit) == null || (allowed != null && !allowed.Contains(request.Unit.Value))))
                     {
-                        return Wire.NotFound("WRONG_UNIT_ASSOCIATION");
+                        return Wire.NotFound("WRONG_ASSOCIATION");
                     }
 
                     var responses = new List<TimeIdentificationResponse>();

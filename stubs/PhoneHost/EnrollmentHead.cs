@@ -23,8 +23,13 @@ namespace PhoneHost
         {
             DependencyService.Register<IFileHelper, FileHelper>();
             DependencyService.Register<INfcService, NfcTagService>();
-            DependencyService.Register<ICardInterfaceManager, NoCardReader>();
+            DependencyService.Register<ICardInterfaceManager, PairedCardReader>();
         }
+
+        /// <summary>
+        /// A card held to the paired external reader (host command `acr UID`).
+        /// </summary>
+        public static void HoldToReader(string uid) => ((PairedCardReader)DependencyService.Get<ICardInterfaceManager>()).Hold(uid);
     }
 
     /// <summary>
@@ -85,8 +90,7 @@ namespace PhoneHost
     }
 
     /// <summary>
-    /// A tag held to the phone. It has no memory the app can talk to: a transceive fails as with a tag
-    /// taken away.
+    /// A tag held to the phone (ISO-DEP); a transceive talks to its memory (ConfigTag).
     /// </summary>
     internal sealed class HeldTag : INfcTag
     {
@@ -101,9 +105,9 @@ namespace PhoneHost
 
         public string Uuid { get; set; }
 
-        public bool CanWriteConfig() => false;
+        public bool CanWriteConfig() => true;
 
-        public bool IsIsoDep() => false;
+        public bool IsIsoDep() => true;
 
         public bool IsConnected() => _connected;
 
@@ -119,14 +123,26 @@ namespace PhoneHost
             return true;
         }
 
-        public Task<byte[]> TransceiveAsync(byte[] payload) => throw new IOException("Tag was lost.");
+        public Task<byte[]> TransceiveAsync(byte[] payload) => Task.FromResult(ConfigTag.Of(Uuid).Transceive(payload));
     }
 
     /// <summary>
-    /// No external ACR reader is paired with the phone.
+    /// The external ACR1255U-J1 reader paired with the phone, as the Android head's card manager hands it
+    /// on: one reader is found; connecting reports connected, detected and authenticated; a card held to it
+    /// (`acr UID` at the host) is reported in the field, powered on gives its ATR (an ISO 14443-4 card),
+    /// and Get Data gives its UID. The reader's transparent session opens, and an exchanged APDU goes to
+    /// the card's memory (ConfigTag).
     /// </summary>
-    internal sealed class NoCardReader : ICardInterfaceManager
+    internal sealed class PairedCardReader : ICardInterfaceManager
     {
+        public const string ReaderName = "ACR1255U-J1-015243";
+        private const string CardAtr = "3B8180018080";
+        private const string Ok = "9000";
+        private const string SessionOk = "C0030090009000";
+
+        private bool connected;
+        private string card;
+
         public event EventHandler CardPutInField;
         public event EventHandler CardRemovedFromField;
         public event EventHandler<byte[]> CardApduResponse;
@@ -137,18 +153,84 @@ namespace PhoneHost
         public event EventHandler<ReaderDriverState> ReaderStatusChanged;
         public event EventHandler<(int deviceInfoId, string deviceInfo)> DeviceInfoAvailable;
 
-        public Task<List<string>> GetCardReaders() => Task.FromResult(new List<string>());
+        /// <summary>
+        /// Host hook: a card with this UID is held to the reader (the card held before is taken away).
+        /// </summary>
+        public void Hold(string uid)
+        {
+            if (!connected)
+            {
+                throw new InvalidOperationException("the external reader is not connected");
+            }
+            if (card != null)
+            {
+                card = null;
+                CardRemovedFromField?.Invoke(this, EventArgs.Empty);
+            }
+            card = uid.Replace(":", "").ToUpperInvariant();
+            CardPutInField?.Invoke(this, EventArgs.Empty);
+        }
 
-        public Task StartCardReaderAsync(string deviceId) => throw new InvalidOperationException($"no reader {deviceId}");
+        public Task<List<string>> GetCardReaders() => Task.FromResult(new List<string> { ReaderName });
+
+        public Task StartCardReaderAsync(string deviceId)
+        {
+            if (deviceId != ReaderName)
+            {
+                throw new InvalidOperationException($"no reader {deviceId}");
+            }
+            connected = true;
+            ReaderStatusChanged?.Invoke(this, ReaderDriverState.ReaderConnected);
+            ReaderStatusChanged?.Invoke(this, ReaderDriverState.ReaderDetected);
+            BatteryLevelChanged?.Invoke(this, 80);
+            ReaderStatusChanged?.Invoke(this, ReaderDriverState.ReaderAuthenticated);
+            return Task.CompletedTask;
+        }
 
         public void StopCardReaderAsync()
         {
         }
 
-        public Task<byte[]> TransmitAsync(byte[] inputData) => throw new InvalidOperationException("no reader connected");
+        public Task<byte[]> TransmitAsync(byte[] inputData)
+        {
+            if (!connected)
+            {
+                throw new InvalidOperationException("no reader connected");
+            }
+            var command = DorvoRix.Utils.Formatting.ByteArrayToHexString(inputData);
+            string response;
+            if (card == null)
+            {
+                response = "6A81";
+            }
+            else if (command == "FFCA000000")
+            {
+                response = card + Ok;
+            }
+            else if (command.StartsWith("FFC20001") && command.Substring(10).StartsWith("5F460440420F0095"))
+            {
+                // A transparent exchange: the APDU goes to the card's memory, its answer comes back
+                // in a 97 data object.
+                var answer = ConfigTag.Of(card).Transceive(DorvoRix.Utils.Formatting.HexStringToByteArray(command.Substring(28)));
+                response = "C00300" + Ok + "97" + (answer.Length + 3).ToString("X2") + "00" + DorvoRix.Utils.Formatting.ByteArrayToHexString(answer) + Ok + Ok;
+            }
+            else if (command.StartsWith("FFC200"))
+            {
+                response = SessionOk;
+            }
+            else
+            {
+                response = "6A81";
+            }
+            return Task.FromResult(DorvoRix.Utils.Formatting.HexStringToByteArray(response));
+        }
 
         public void PowerOnCard()
         {
+            if (card != null)
+            {
+                CardAtrResponse?.Invoke(this, CardAtr);
+            }
         }
 
         public void PowerOffCard()
@@ -165,12 +247,30 @@ namespace PhoneHost
 
         public void ReadAntennaFieldStatus()
         {
+            CardStatusChanged?.Invoke(this, card != null ? CardStatus.CardStatusPresent : CardStatus.CardStatusAbsent);
         }
 
-        public bool GetDeviceInfo(int infoId) => false;
+        public bool GetDeviceInfo(int infoId)
+        {
+            var info = infoId switch
+            {
+                10788 => "ACR1255U-J1",
+                10789 => "015243",
+                10790 => "1.03",
+                _ => null
+            };
+            if (info != null)
+            {
+                DeviceInfoAvailable?.Invoke(this, (infoId, info));
+            }
+            return info != null;
+        }
 
         public void DisconnectReader()
         {
+            connected = false;
+            card = null;
+            ReaderStatusChanged?.Invoke(this, ReaderDriverState.ReaderDisconnected);
         }
     }
 }

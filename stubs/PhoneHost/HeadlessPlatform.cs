@@ -187,7 +187,7 @@ namespace PhoneHost
     /// <summary>
     /// With the system ticker off, Xamarin.Forms finishes each animation at once.
     /// </summary>
-    internal sealed class HeadlessTicker : Ticker
+    public sealed class HeadlessTicker : Ticker
     {
         public override bool SystemEnabled => false;
 
@@ -200,7 +200,7 @@ namespace PhoneHost
         }
     }
 
-    internal sealed class HeadlessSystemResources : ISystemResourcesProvider
+    public sealed class HeadlessSystemResources : ISystemResourcesProvider
     {
         public IResourceDictionary GetSystemResources() => new ResourceDictionary();
     }

@@ -2,7 +2,7 @@
 // platform head's DependencyService stand-ins, `new App()` and its start) and the renderer's part of showing it
 // (the first Shell page is created, pages are enabled as on a device), prints the screen as text after each step
 // and takes the user's taps and typing, NFC tags and barcodes as commands on stdin:
-//   tap N | type N text | select N | back | alert ANSWER | nfc UID | scan CODE | gps LAT LON | show | quit
+//   tap N | type N text | select N | back | alert ANSWER | nfc UID | acr UID | scan CODE | ble ADDRESS NAME RSSI [HEX] | gps LAT LON | photo PATH | file PATH | show | quit
 // Start: dotnet run --project stubs/PhoneHost -- Time   (or Eco, Enrollment)
 using System;
 using System.Collections.Generic;
@@ -99,6 +99,7 @@ namespace PhoneHost
         {
             var end = DateTime.UtcNow + MaxWait;
             string text = null;
+            var appeared = false;
             do
             {
                 _ui.WaitIdle(Quiet, MaxWait);
@@ -107,6 +108,7 @@ namespace PhoneHost
                     _ui.Invoke(() =>
                     {
                         CreateShellContent();
+                        appeared = SendAppearance();
                         text = Screen.Render(CurrentPage(), Application.Current?.MainPage as Shell, Pending());
                     });
                 }
@@ -117,9 +119,29 @@ namespace PhoneHost
                     break;
                 }
             }
-            while ((Screen.Busy || Screen.Loaded) && DateTime.UtcNow < end);
+            while ((appeared || Screen.Busy || Screen.Loaded) && DateTime.UtcNow < end);
             Console.Write(text);
             Console.Out.Flush();
+        }
+
+        private static Page _shownPage;
+
+        /// <summary>
+        /// A renderer tells the page it brings on screen that it appears and the one it hides that it
+        /// disappears (popups tell their own). True when a page newly appeared.
+        /// </summary>
+        private static bool SendAppearance()
+        {
+            var main = Application.Current?.MainPage;
+            var page = main == null ? null : Innermost(main.Navigation.ModalStack.Count > 0 ? main.Navigation.ModalStack[main.Navigation.ModalStack.Count - 1] : main);
+            if (page == _shownPage)
+            {
+                return false;
+            }
+            _shownPage?.SendDisappearing();
+            _shownPage = page;
+            page?.SendAppearing();
+            return page != null;
         }
 
         /// <summary>
@@ -222,14 +244,41 @@ namespace PhoneHost
                 case "scan":
                     Heads.Scan(argument);
                     return;
+                case "photo":
+                    // The camera or gallery gives this picture: photo PATH
+                    Plugin.Media.CrossMedia.GiveFile(argument);
+                    return;
+                case "file":
+                    // The file picker gives this file: file PATH
+                    Plugin.FilePicker.CrossFilePicker.GiveFile(argument);
+                    return;
+                case "acr":
+                    EnrollmentHead.HoldToReader(argument);
+                    return;
+                case "ble":
+                    Ble(argument.Split(' ', StringSplitOptions.RemoveEmptyEntries));
+                    return;
                 case "gps":
                     // The phone's position from now on: gps LAT LON
                     Xamarin.Essentials.Geolocation.SetPosition(double.Parse(parts[1], System.Globalization.CultureInfo.InvariantCulture), double.Parse(parts[2], System.Globalization.CultureInfo.InvariantCulture));
                     return;
                 default:
-                    Console.WriteLine("! commands: tap N | type N text | select N | back | alert ANSWER | nfc UID | scan CODE | gps LAT LON | show | quit");
+                    Console.WriteLine("! commands: tap N | type N text | select N | back | alert ANSWER | nfc UID | acr UID | scan CODE | ble ADDRESS NAME RSSI [HEX] | gps LAT LON | photo PATH | file PATH | show | quit");
                     return;
             }
+        }
+
+        /// <summary>
+        /// A Bluetooth device comes in range: ble ADDRESS NAME RSSI [HEX], HEX being the manufacturer data it
+        /// advertises. Its id is made from the address as Android's Plugin.BLE makes it.
+        /// </summary>
+        private static void Ble(string[] words)
+        {
+            var address = words[0].Replace(":", "").PadLeft(12, '0');
+            var records = words.Length > 3
+                ? new[] { new Plugin.BLE.Abstractions.AdvertisementRecord(Plugin.BLE.Abstractions.AdvertisementRecordType.ManufacturerSpecificData, Convert.FromHexString(words[3])) }
+                : new Plugin.BLE.Abstractions.AdvertisementRecord[0];
+            Plugin.BLE.CrossBluetoothLE.AddDevice(Guid.Parse("00000000-0000-0000-0000-" + address), words[1], int.Parse(words[2]), records);
         }
 
         private static ScreenItem Item(string[] parts)
@@ -268,6 +317,9 @@ namespace PhoneHost
                     return;
                 case CheckBox checkBox:
                     checkBox.IsChecked = !checkBox.IsChecked;
+                    return;
+                case RadioButton radio:
+                    radio.IsChecked = true;
                     return;
                 case ShellItem shellItem:
                     var menu = shellItem.GetType().GetProperty("MenuItem")?.GetValue(shellItem) as MenuItem;

@@ -150,6 +150,9 @@ namespace PhoneHost
                 case CheckBox checkBox:
                     Line(checkBox, depth, $"[check] {(checkBox.IsChecked ? "x" : " ")}", true);
                     return;
+                case RadioButton radio:
+                    Line(radio, depth, $"[radio] {(radio.IsChecked ? "x" : " ")}", true);
+                    return;
                 case DatePicker datePicker:
                     Line(datePicker, depth, $"[date] {datePicker.Date:yyyy-MM-dd}", true);
                     return;
@@ -158,6 +161,10 @@ namespace PhoneHost
                     return;
                 case Picker picker:
                     Line(picker, depth, $"[picker] {picker.SelectedItem} of {string.Join(", ", picker.Items)}", true);
+                    return;
+                case Microcharts.Forms.ChartView chartView:
+                    var entries = chartView.Chart?.Entries ?? Enumerable.Empty<Microcharts.ChartEntry>();
+                    Line(chartView, depth, $"[{chartView.Chart?.GetType().Name ?? "chart"}] {string.Join(", ", entries.Select(e => $"{e.Label} {e.ValueLabel ?? e.Value.ToString()}"))}", false);
                     return;
                 case ActivityIndicator indicator:
                     if (indicator.IsRunning)
@@ -222,7 +229,7 @@ namespace PhoneHost
                     return page.Content != null ? new Element[] { page.Content } : Array.Empty<Element>();
                 case ScrollView scroll:
                     return scroll.Content != null ? new Element[] { scroll.Content } : Array.Empty<Element>();
-                case ContentView content:
+                case ContentView content when content.ControlTemplate == null:
                     return content.Content != null ? new Element[] { content.Content } : Array.Empty<Element>();
                 default:
                     return ((IElementController)element).LogicalChildren;

@@ -1,6 +1,6 @@
 // Stand-in for the Plugin.BLE package (CrossBluetoothLE and its adapter): there is no Bluetooth
 // radio here; a scan finds the devices the phone host adds with CrossBluetoothLE.AddDevice.
-// They advertise but offer no GATT services.
+// They advertise, and once connected offer the data transfer service of ConfigDevice.cs.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -55,7 +55,13 @@ namespace Plugin.BLE
                 Name = name;
                 Rssi = rssi;
                 Records = records ?? new AdvertisementRecord[0];
+                Memory.ManufacturerData = Records.Where(r => r.Type == AdvertisementRecordType.ManufacturerSpecificData).SelectMany(r => r.Data).ToArray();
+                // After a restart the device advertises its new manufacturer data.
+                Memory.Restarted += data => Records = Records.Where(r => r.Type != AdvertisementRecordType.ManufacturerSpecificData)
+                    .Append(new AdvertisementRecord(AdvertisementRecordType.ManufacturerSpecificData, data)).ToArray();
             }
+
+            public ConfigMemory Memory { get; } = new ConfigMemory();
 
             public Guid Id { get; }
 
@@ -63,7 +69,7 @@ namespace Plugin.BLE
 
             public int Rssi { get; }
 
-            public AdvertisementRecord[] Records { get; }
+            public AdvertisementRecord[] Records { get; private set; }
         }
 
         private class ScanAdapter : IAdapter
@@ -179,8 +185,11 @@ namespace Plugin.BLE
 
         private class Device : IDevice
         {
+            private readonly DataTransferService service;
+
             public Device(DeviceInRange device)
             {
+                service = new DataTransferService(device.Memory, () => State == DeviceState.Connected);
                 Id = device.Id;
                 Name = device.Name;
                 Rssi = device.Rssi;
@@ -198,11 +207,11 @@ namespace Plugin.BLE
             public IList<AdvertisementRecord> AdvertisementRecords { get; }
 
             /// <summary>
-            /// These devices offer no GATT services.
+            /// A connected device offers its data transfer service.
             /// </summary>
             public Task<IService> GetServiceAsync(Guid id, CancellationToken cancellationToken = default)
             {
-                return Task.FromResult<IService>(null);
+                return Task.FromResult<IService>(State == DeviceState.Connected && id == DataTransferService.ServiceId ? service : null);
             }
 
             public void Dispose()

@@ -30,7 +30,7 @@ namespace Xamarin.Essentials
             return InvokeOnMainThreadAsync<object>(() =>
             {
                 action();
-                return null;
+                return (object)null;
             });
         }
 

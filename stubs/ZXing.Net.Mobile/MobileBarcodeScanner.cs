@@ -11,6 +11,7 @@ namespace ZXing.Mobile
         private static readonly object gate = new object();
         private static readonly Queue<Result> given = new Queue<Result>();
         private static TaskCompletionSource<Result> waiting;
+        private static Action<Result> continuous;
 
         public string BottomText { get; set; }
 
@@ -19,22 +20,40 @@ namespace ZXing.Mobile
         public bool UseCustomOverlay { get; set; }
 
         /// <summary>
-        /// Host hook: the camera reads this code. It goes to the scan that is waiting, or to the
-        /// next one. A null text is the user closing the scanner: the scan gives null.
+        /// Host hook: the camera reads this code. It goes to a continuous scan, else to the scan
+        /// that is waiting, or to the next one. A null text is the user closing the scanner: the
+        /// scan gives null (a continuous scan ends).
         /// </summary>
         public static void GiveCode(string text, BarcodeFormat format = BarcodeFormat.QR_CODE)
         {
             var result = text == null ? null : new Result(text, null, null, format);
             TaskCompletionSource<Result> scan;
+            Action<Result> handler;
             lock (gate)
             {
-                scan = waiting;
-                waiting = null;
-                if (scan == null)
+                handler = continuous;
+                scan = handler == null ? waiting : null;
+                if (handler == null)
                 {
-                    given.Enqueue(result);
-                    return;
+                    waiting = null;
+                    if (scan == null)
+                    {
+                        given.Enqueue(result);
+                        return;
+                    }
                 }
+                else if (result == null)
+                {
+                    continuous = null;
+                }
+            }
+            if (handler != null)
+            {
+                if (result != null)
+                {
+                    handler(result);
+                }
+                return;
             }
             scan.TrySetResult(result);
         }
@@ -55,6 +74,33 @@ namespace ZXing.Mobile
                 Console.WriteLine($"[camera] scanning: {BottomText}");
                 return waiting.Task;
             }
+        }
+
+        /// <summary>
+        /// Opens the "camera" until Cancel; each code the host gives goes to the handler.
+        /// </summary>
+        public void ScanContinuously(Action<Result> scanHandler)
+        {
+            lock (gate)
+            {
+                continuous = scanHandler;
+                Console.WriteLine($"[camera] scanning continuously: {BottomText}");
+            }
+        }
+
+        /// <summary>
+        /// Closes the "camera": a waiting scan gives null and continuous scanning stops.
+        /// </summary>
+        public void Cancel()
+        {
+            TaskCompletionSource<Result> scan;
+            lock (gate)
+            {
+                continuous = null;
+                scan = waiting;
+                waiting = null;
+            }
+            scan?.TrySetResult(null);
         }
     }
 }

@@ -47,8 +47,16 @@ namespace DorvoRix.Tests
             PointAt(BaseUrl);
         }
 
+        /// <summary>
+        /// The phone leaves the app: what its pages left listening to the phone's devices stops.
+        /// </summary>
+        protected virtual void Leave()
+        {
+        }
+
         public async Task DisposeAsync()
         {
+            Leave();
             await Server.StopAsync();
             await Server.DisposeAsync();
         }

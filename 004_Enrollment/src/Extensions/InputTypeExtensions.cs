@@ -45,7 +45,8 @@ namespace Enrollment.Extensions
         };
 
         /// <summary>
-        /// Unlike the checklist path, NUMERIC stays NUMERIC here; an attachment field becomes IMAGE.
+        /// Unlike the checklist path, NUMERIC stays NUMERIC here; an attachment field becomes IMAGE and a
+        /// location field Fence, the kinds the entry factory and the entity search take.
         /// </summary>
         public static InputTypeEnum ToInputTypeEnum(this CustomFieldTypeMo customFieldTypeMo) => customFieldTypeMo switch
         {
@@ -54,6 +55,11 @@ namespace Enrollment.Extensions
             CustomFieldTypeMo.DATE => InputTypeEnum.DATE,
             CustomFieldTypeMo.BOOLEAN => InputTypeEnum.BOOLEAN,
             CustomFieldTypeMo.ATTACHMENT => InputTypeEnum.IMAGE,
+            CustomFieldTypeMo.SELECT => InputTypeEnum.SELECT,
+            CustomFieldTypeMo.MULTI_SELECT => InputTypeEnum.MULTI_SELECT,
+            CustomFieldTypeMo.UNIT => InputTypeEnum.UNIT,
+            CustomFieldTypeMo.PERSON => InputTypeEnum.PERSON,
+            CustomFieldTypeMo.LOCATION => InputTypeEnum.Fence,
             _ => throw new ArgumentOutOfRangeException(nameof(customFieldTypeMo), customFieldTypeMo, null)
         };
     }

@@ -18,7 +18,7 @@ namespace Enrollment.Models
 
         public bool Editable { get; set; } = true;
 
-        public bool CheckBoxEditable { get; set; } = true;
+        public bool CheckBoxEditable { get; set; }
 
         public object DefaultValue { get; set; }
 

@@ -12,8 +12,8 @@ namespace DorvoRix.Tests.FrameworkServices
 {
     /// <summary>
     /// The least of a phone platform Xamarin.Forms objects need in a test: main-thread work runs at
-    /// once, animations end at once, no system resources, and image paths as the Android head gives
-    /// them.
+    /// once (the phone host's UI thread would run it later), animations end at once, no system
+    /// resources, and the phone host's platform head.
     /// </summary>
     public static class TestPlatform
     {
@@ -30,8 +30,8 @@ namespace DorvoRix.Tests.FrameworkServices
                 }
 
                 Device.PlatformServices = new InlinePlatformServices();
-                DependencyService.Register<ISystemResourcesProvider, EmptySystemResources>();
-                DependencyService.Register<IGuiHelper, PathGuiHelper>();
+                DependencyService.Register<ISystemResourcesProvider, PhoneHost.HeadlessSystemResources>();
+                PhoneHost.PlatformHead.Register();
                 initialized = true;
             }
         }
@@ -46,7 +46,7 @@ namespace DorvoRix.Tests.FrameworkServices
 
             public void BeginInvokeOnMainThread(Action action) => action();
 
-            public Ticker CreateTicker() => new StoppedTicker();
+            public Ticker CreateTicker() => new PhoneHost.HeadlessTicker();
 
             public Assembly[] GetAssemblies() => AppDomain.CurrentDomain.GetAssemblies();
 
@@ -75,43 +75,6 @@ namespace DorvoRix.Tests.FrameworkServices
             public void StartTimer(TimeSpan interval, Func<bool> callback)
             {
             }
-        }
-
-        private sealed class StoppedTicker : Ticker
-        {
-            public override bool SystemEnabled => false;
-
-            protected override void EnableTimer()
-            {
-            }
-
-            protected override void DisableTimer()
-            {
-            }
-        }
-
-        private sealed class EmptySystemResources : ISystemResourcesProvider
-        {
-            public IResourceDictionary GetSystemResources() => new ResourceDictionary();
-        }
-
-        private sealed class PathGuiHelper : IGuiHelper
-        {
-            public float DpToPx(int dp) => dp;
-
-            public float PxToDp(int px) => px;
-
-            public string GetResourcesPath(string filename) => "DorvoRix.Resources.Images." + filename;
-
-            public string GetDownloadFolderPath() => Path.GetTempPath();
-
-            public void OpenFileWithDefaultApp(string filename, string contentType)
-            {
-            }
-
-            public int GetScreenWidth() => 1080;
-
-            public int GetScreenHeight() => 1920;
         }
     }
 }

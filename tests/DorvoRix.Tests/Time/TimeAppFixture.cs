@@ -1,4 +1,6 @@
+using Microsoft.Extensions.DependencyInjection;
 using Time;
+using Time.Services.Scanning;
 using Xunit;
 
 namespace DorvoRix.Tests.Time
@@ -12,6 +14,8 @@ namespace DorvoRix.Tests.Time
         protected override string Name => "Time";
 
         protected override void RegisterHead() => PhoneHost.TimeHead.Register();
+
+        protected override void Leave() => App.ServiceProvider.GetRequiredService<INfcService>().NFCScanAction = null;
     }
 
     [CollectionDefinition("Time", DisableParallelization = true)]

@@ -64,6 +64,9 @@ namespace Enrollment.CustomComponents.DynamicEntry
                 }
                 // USER, OBSERVER and PROJECT share one control, which tells them apart only by the
                 // Type passed in.
+                case InputTypeEnum.UNIT:
+                case InputTypeEnum.PERSON:
+                case InputTypeEnum.Fence:
                 case InputTypeEnum.USER:
                     return new EntityEntry(config.Id, config.Type, config.Title, config.Required, config.Editable,
                         config.CheckBoxEditable, config.DefaultValue, config.GroupRestriction);

@@ -30,6 +30,15 @@ namespace Enrollment.Views.SearchEntity
         }
 
         /// <summary>
+        /// The view model loads its first list when the page first appears.
+        /// </summary>
+        protected override void OnAppearing()
+        {
+            base.OnAppearing();
+            (BindingContext as SearchAssetViewModel)?.OnAppearing();
+        }
+
+        /// <summary>
         /// Loads one row of the result list: the cell the page's LoadDataTemplate makes.
         /// </summary>
         private sealed class SearchResultItemTemplate

@@ -13,5 +13,14 @@ namespace Enrollment.Views.SearchEntity
         {
             InitializeComponent();
         }
+
+        /// <summary>
+        /// The view model loads its first list when the page first appears.
+        /// </summary>
+        protected override void OnAppearing()
+        {
+            base.OnAppearing();
+            (BindingContext as Enrollment.ViewModels.SearchEntity.SearchConsumablesViewModel)?.OnAppearing();
+        }
     }
 }

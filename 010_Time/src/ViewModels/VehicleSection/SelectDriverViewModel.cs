@@ -137,7 +137,7 @@ namespace Time.ViewModels.VehicleSection
                                 await driverDao.Update(activeDriver);
                             }
 
-                            if (obj != null && activeDriver.Id.Value == obj.PersonId)
+                            if (obj != null && activeDriver.PersonId == obj.PersonId)
                             {
                                 activeDriver.IsDriver = true;
                                 await driverDao.Update(activeDriver);
