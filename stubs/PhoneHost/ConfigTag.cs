@@ -115,27 +115,12 @@ namespace PhoneHost
         {
             if (imageAddress == SettingsAddress && written.Length >= SettingsSize)
             {
-                Settings = Crc16(written.Take(SettingsSize));
+                Settings = Plugin.BLE.ConfigMemory.Crc16(written.Take(SettingsSize));
             }
             if (imageAddress != SettingsAddress || written.Length > SettingsSectionSize)
             {
                 Firmware = BitConverter.ToInt32(written, written.Length - 4);
             }
-        }
-
-        public static int Crc16(IEnumerable<byte> data)
-        {
-            int crc = 0xFFFF;
-            foreach (var b in data)
-            {
-                crc ^= b << 8;
-                for (int i = 0; i < 8; i++)
-                {
-                    crc = (crc & 0x8000) != 0 ? (crc << 1) ^ 0x1021 : crc << 1;
-                }
-                crc &= 0xFFFF;
-            }
-            return crc;
         }
     }
 }

@@ -2,7 +2,7 @@
 // platform head's DependencyService stand-ins, `new App()` and its start) and the renderer's part of showing it
 // (the first Shell page is created, pages are enabled as on a device), prints the screen as text after each step
 // and takes the user's taps and typing, NFC tags and barcodes as commands on stdin:
-//   tap N | type N text | select N | back | alert ANSWER | nfc UID | acr UID | scan CODE | ble ADDRESS NAME RSSI [HEX] | gps LAT LON | photo PATH | file PATH | show | quit
+//   tap N | type N text | select N | back | alert ANSWER | nfc UID | acr UID | scan CODE | ble ADDRESS NAME RSSI [HEX] | gps LAT LON | network on|off | photo PATH | file PATH | show | quit
 // Start: dotnet run --project stubs/PhoneHost -- Time   (or Eco, Enrollment)
 using System;
 using System.Collections.Generic;
@@ -258,12 +258,16 @@ namespace PhoneHost
                 case "ble":
                     Ble(argument.Split(' ', StringSplitOptions.RemoveEmptyEntries));
                     return;
+                case "network":
+                    // The phone goes on or off line: network on|off
+                    Xamarin.Essentials.Connectivity.SetNetworkAccess(argument == "off" ? Xamarin.Essentials.NetworkAccess.None : Xamarin.Essentials.NetworkAccess.Internet);
+                    return;
                 case "gps":
                     // The phone's position from now on: gps LAT LON
                     Xamarin.Essentials.Geolocation.SetPosition(double.Parse(parts[1], System.Globalization.CultureInfo.InvariantCulture), double.Parse(parts[2], System.Globalization.CultureInfo.InvariantCulture));
                     return;
                 default:
-                    Console.WriteLine("! commands: tap N | type N text | select N | back | alert ANSWER | nfc UID | acr UID | scan CODE | ble ADDRESS NAME RSSI [HEX] | gps LAT LON | photo PATH | file PATH | show | quit");
+                    Console.WriteLine("! commands: tap N | type N text | select N | back | alert ANSWER | nfc UID | acr UID | scan CODE | ble ADDRESS NAME RSSI [HEX] | gps LAT LON | network on|off | photo PATH | file PATH | show | quit");
                     return;
             }
         }

@@ -1,4 +1,5 @@
-// Stand-in for the Xamarin.Essentials package (Connectivity): this machine is taken to be online.
+// Stand-in for the Xamarin.Essentials package (Connectivity): the phone is online until the phone host
+// takes it off line.
 using System;
 
 namespace Xamarin.Essentials
@@ -24,15 +25,19 @@ namespace Xamarin.Essentials
 
     public static class Connectivity
     {
-        public static NetworkAccess NetworkAccess => NetworkAccess.Internet;
+        private static NetworkAccess networkAccess = NetworkAccess.Internet;
+
+        public static NetworkAccess NetworkAccess => networkAccess;
+
+        public static event EventHandler<ConnectivityChangedEventArgs> ConnectivityChanged;
 
         /// <summary>
-        /// The network never changes here, so this is never raised.
+        /// Host hook: the phone goes on or off line.
         /// </summary>
-        public static event EventHandler<ConnectivityChangedEventArgs> ConnectivityChanged
+        public static void SetNetworkAccess(NetworkAccess access)
         {
-            add { }
-            remove { }
+            networkAccess = access;
+            ConnectivityChanged?.Invoke(null, new ConnectivityChangedEventArgs(access));
         }
     }
 }
