@@ -18,7 +18,16 @@ namespace DorvoRix.Views.Base
         protected override void OnSizeAllocated(double width, double height)
         {
             base.OnSizeAllocated(width, height);
+            ApplyOrientation(this, ref orientation, width, height, SetupPortraitLayout, SetupLandscapeLayout, OrientationChanged);
+        }
 
+        /// <summary>
+        /// Shared by pages and popups: a size wider than high is landscape, otherwise portrait; on a
+        /// change the matching layout is set up and the change is told.
+        /// </summary>
+        internal static void ApplyOrientation(object sender, ref PageOrientation? orientation, double width, double height,
+            Action setupPortraitLayout, Action setupLandscapeLayout, EventHandler<PageOrientationEventArgs> orientationChanged)
+        {
             if (width <= 0 || height <= 0)
             {
                 return;
@@ -33,14 +42,14 @@ namespace DorvoRix.Views.Base
             orientation = newOrientation;
             if (newOrientation == PageOrientation.Horizontal)
             {
-                SetupLandscapeLayout();
+                setupLandscapeLayout();
             }
             else
             {
-                SetupPortraitLayout();
+                setupPortraitLayout();
             }
 
-            OrientationChanged?.Invoke(this, new PageOrientationEventArgs(newOrientation));
+            orientationChanged?.Invoke(sender, new PageOrientationEventArgs(newOrientation));
         }
 
         protected virtual void SetupPortraitLayout()

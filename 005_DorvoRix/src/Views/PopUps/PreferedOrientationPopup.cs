@@ -20,29 +20,7 @@ namespace DorvoRix.Views.PopUps
         protected override void OnSizeAllocated(double width, double height)
         {
             base.OnSizeAllocated(width, height);
-
-            if (width <= 0 || height <= 0)
-            {
-                return;
-            }
-
-            var newOrientation = width > height ? PageOrientation.Horizontal : PageOrientation.Vertical;
-            if (orientation == newOrientation)
-            {
-                return;
-            }
-
-            orientation = newOrientation;
-            if (newOrientation == PageOrientation.Horizontal)
-            {
-                SetupLandscapeLayout();
-            }
-            else
-            {
-                SetupPortraitLayout();
-            }
-
-            OrientationChanged?.Invoke(this, new PageOrientationEventArgs(newOrientation));
+            PreferredOrientationContentPage.ApplyOrientation(this, ref orientation, width, height, SetupPortraitLayout, SetupLandscapeLayout, OrientationChanged);
         }
 
         protected virtual void SetupPortraitLayout()
