@@ -58,9 +58,14 @@ namespace DorvoRix.Tests.Enrollment
             update.StartCommand.Execute(null);
             Plugin.NFC.CrossNFC.HoldTag("04AA11BB22CC04");
             Steps.Eventually(() => update.Progress == 1, "the tag takes the configuration");
-            Plugin.NFC.CrossNFC.HoldTag("04AA11BB22CC04");
 
-            Steps.Eventually(() => ServedCrc("04AA11BB22CC04") == 4661, "the restarted tag runs it and the server is told");
+            // The user holds the restarted tag to the phone until the app, listening again, reads it.
+            Steps.Eventually(() =>
+            {
+                Plugin.NFC.CrossNFC.HoldTag("04AA11BB22CC04");
+                Thread.Sleep(500);
+                return ServedCrc("04AA11BB22CC04") == 4661;
+            }, "the restarted tag runs it and the server is told");
             update.OnDisappearing();
         }
 
