@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Concurrent;
 using System.IO;
 using System.Reflection;
 using System.Threading;
@@ -13,12 +14,24 @@ namespace DorvoRix.Tests.FrameworkServices
     /// <summary>
     /// The least of a phone platform Xamarin.Forms objects need in a test: main-thread work runs at
     /// once (the phone host's UI thread would run it later), animations end at once, no system
-    /// resources, and the phone host's platform head.
+    /// resources, and the phone host's platform head. Alerts and action sheets take the answers a test
+    /// queues in <see cref="Answers"/>; with none queued they are cancelled and their text is kept in
+    /// <see cref="Unanswered"/>, so a test that meets one fails with its text instead of waiting for good.
     /// </summary>
     public static class TestPlatform
     {
         private static readonly object gate = new object();
         private static bool initialized;
+
+        /// <summary>
+        /// Answers for the next alerts or action sheets, in order: an alert's or sheet's button text.
+        /// </summary>
+        public static readonly ConcurrentQueue<string> Answers = new ConcurrentQueue<string>();
+
+        /// <summary>
+        /// The text of each alert or action sheet that no queued answer met.
+        /// </summary>
+        public static readonly ConcurrentQueue<string> Unanswered = new ConcurrentQueue<string>();
 
         public static void Init()
         {
@@ -32,8 +45,18 @@ namespace DorvoRix.Tests.FrameworkServices
                 Device.PlatformServices = new InlinePlatformServices();
                 DependencyService.Register<ISystemResourcesProvider, PhoneHost.HeadlessSystemResources>();
                 PhoneHost.PlatformHead.Register();
+                MessagingCenter.Subscribe<Page, AlertArguments>(gate, Page.AlertSignalName, (page, alert) =>
+                    alert.SetResult(Answers.TryDequeue(out string answer) ? answer == alert.Accept : Cancel($"{alert.Title}: {alert.Message}", false)));
+                MessagingCenter.Subscribe<Page, ActionSheetArguments>(gate, Page.ActionSheetSignalName, (page, sheet) =>
+                    sheet.SetResult(Answers.TryDequeue(out string answer) ? answer : Cancel(sheet.Title, sheet.Cancel)));
                 initialized = true;
             }
+        }
+
+        private static T Cancel<T>(string text, T answer)
+        {
+            Unanswered.Enqueue(text);
+            return answer;
         }
 
         private sealed class InlinePlatformServices : IPlatformServices
