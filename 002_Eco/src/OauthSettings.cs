@@ -6,7 +6,7 @@ namespace Eco
     /// </summary>
     public class OauthSettings
     {
-        public const string GOOGLE_CALLBACK_URL = "com.googleusercontent.apps.YOUR_GOOGLE_CLIENT_ID";
+        public const string GOOGLE_CALLBACK_URL = "com.googleusercontent.apps.your-google-client-id";
         public const string GOOGLE_APPENDIX = "/oauth2redirect";
         public static readonly string GOOGLE_CLIENT_ID = "YOUR_GOOGLE_CLIENT_ID.apps.googleusercontent.com";
         public static readonly string GOOGLE_REDIRECT_URL = GOOGLE_CALLBACK_URL + ":" + GOOGLE_APPENDIX;

@@ -215,8 +215,9 @@ namespace BralaVoServer
             }
 
             var speed = Runs(points, p => p.MaxSpeed > 0 && p.Speed > p.MaxSpeed);
-            var accel = Runs(points, p => p.AccelerationX > GForceModerate);
-            var decel = Runs(points, p => p.AccelerationX < -GForceModerate);
+            // As the app reads it: a negative longitudinal g is accelerating, a positive one braking.
+            var accel = Runs(points, p => p.AccelerationX < -GForceModerate);
+            var decel = Runs(points, p => p.AccelerationX > GForceModerate);
             var left = Runs(points, p => p.AccelerationY < -GForceModerate);
             var right = Runs(points, p => p.AccelerationY > GForceModerate);
             var idlePercent = duration == 0 ? 0 : (int)Math.Round(100.0 * idle / duration);

@@ -224,6 +224,7 @@ namespace Eco.ViewModels
             if (!loginSuccessfull)
             {
                 LvOptions.Error = AppLang.SC_errorLogin;
+                IsBusy = false;
 
                 return;
             }

@@ -170,10 +170,12 @@ namespace Eco.ViewModels
 
 		private async Task OnSelectedDate(DateTime date)
 		{
-			// Today disables the forward button; DateTitle is only rewritten for other days, so
-			// returning to today keeps the last formatted title.
+			// Today disables the forward button and shows the today title; other days show their date.
 			if (date == DateTime.Today)
+			{
 				DisableAddDate = true;
+				DateTitle = Resources.Strings.today;
+			}
 			else
 			{
 				DisableAddDate = false;

@@ -183,6 +183,8 @@ namespace Eco.ViewModels
                 unitId += 1;
                 EcoScore = EcoScoresList[unitId];
                 SelectedData = MapData.MapDatas[unitId];
+                if (ViolationsActive)
+                    OnViolationsActive(null);
                 UnitData = EcoScore.UnitMoments;
                 // This must run after unitId changes, since it reads the unit at that index.
                 getViolations();
@@ -209,6 +211,8 @@ namespace Eco.ViewModels
                 unitId -= 1;
                 EcoScore = EcoScoresList[unitId];
                 SelectedData = MapData.MapDatas[unitId];
+                if (ViolationsActive)
+                    OnViolationsActive(null);
                 UnitData = EcoScore.UnitMoments;
                 getViolations();
                 
@@ -227,7 +231,7 @@ namespace Eco.ViewModels
         /// <summary>
         /// Builds the violation list from the current unit's non-green items. Each rebuild gives
         /// every item a new Guid, so ids taken from an earlier list no longer match. Each rebuild
-        /// also resets the address to Loading, so the lookup runs again. The items are changed in
+        /// also resets the address to Loading and closes the item, so the lookup runs again. The items are changed in
         /// place inside MapData. A new collection is assigned so the view sees one replacement
         /// rather than many adds.
         /// </summary>
@@ -241,6 +245,7 @@ namespace Eco.ViewModels
                     {
                         item.Id = Guid.NewGuid().ToString();
                         item.FormattedAddress = Resources.Strings.Loading;
+                        item.Extended = false;
                         observable.Add(item);
                     }
                 }

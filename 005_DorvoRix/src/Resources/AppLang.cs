@@ -86,6 +86,28 @@ namespace DorvoRix.Resources
         }
 
         /// <summary>
+        /// Looks up a localized string similar to Please enter your password..
+        /// </summary>
+        public static string SC_emptyPassword
+        {
+            get
+            {
+                return ResourceManager.GetString("SC_emptyPassword", resourceCulture);
+            }
+        }
+
+        /// <summary>
+        /// Looks up a localized string similar to Please enter your username..
+        /// </summary>
+        public static string SC_emptyUsername
+        {
+            get
+            {
+                return ResourceManager.GetString("SC_emptyUsername", resourceCulture);
+            }
+        }
+
+        /// <summary>
         /// Looks up a localized string similar to Your account has no profile for this app. Please contact your administrator..
         /// </summary>
         public static string SC_errorEmptyProfile

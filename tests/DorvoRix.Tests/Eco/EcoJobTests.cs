@@ -1,18 +1,21 @@
 using System;
 using System.Linq;
-using System.Threading;
 using System.Threading.Tasks;
 using Microsoft.Extensions.DependencyInjection;
 using DorvoRix.BralaVo;
+using DorvoRix.Resources;
 using DorvoRix.Models;
+using Eco.Models;
 using Eco.ViewModels;
 using Eco.ViewModels.Popups;
 using Eco.Views;
+using Eco.Views.CustomViews;
 using Eco.Views.Popups;
 using Rg.Plugins.Popup.Services;
 using Xamarin.Essentials;
 using Xamarin.Forms;
 using Xunit;
+using static DorvoRix.Tests.Waits;
 
 namespace DorvoRix.Tests.Eco
 {
@@ -40,15 +43,6 @@ namespace DorvoRix.Tests.Eco
             PopupNavigation.Instance.PopAllAsync(false).Wait();
         }
 
-        internal static void Eventually(Func<bool> done, string what)
-        {
-            for (int i = 0; i < 200 && !done(); i++)
-            {
-                Thread.Sleep(50);
-            }
-            Assert.True(done(), what);
-        }
-
         private static LoginViewModel LoginForm(string username, string password)
         {
             var viewModel = new LoginViewModel(new ContentPage().Navigation);
@@ -70,10 +64,17 @@ namespace DorvoRix.Tests.Eco
         }
 
         [Fact]
-        public void WrongPasswordShowsTheLoginError()
+        public void EmptyFieldsAndAWrongPasswordShowTheirErrors()
         {
-            var viewModel = LoginForm("frank", "wrong");
+            var viewModel = LoginForm("", "");
 
+            viewModel.LoginCommand.Execute(LoginType.NONE);
+            Eventually(() => !viewModel.LvOptions.Username.IsValid && !viewModel.LvOptions.Password.IsValid, "empty fields are refused");
+            Assert.Equal(AppLang.SC_emptyUsername, viewModel.LvOptions.Username.Errors.Single());
+            Assert.Equal(AppLang.SC_emptyPassword, viewModel.LvOptions.Password.Errors.Single());
+
+            viewModel.LvOptions.Username.Value = "frank";
+            viewModel.LvOptions.Password.Value = "wrong";
             viewModel.LoginCommand.Execute(LoginType.NONE);
 
             Eventually(() => PopupNavigation.Instance.PopupStack.OfType<ErrorLogin>().Any(), "the login error popup is shown");
@@ -88,6 +89,10 @@ namespace DorvoRix.Tests.Eco
             viewModel.LoginCommand.Execute(LoginType.NONE);
             Eventually(() => viewModel.LvOptions.HasTwoFactor, "the one-time code is asked");
             Assert.True(string.IsNullOrEmpty(login.CurrentToken));
+
+            viewModel.LvOptions.OneTimePassword.Value = "111111";
+            viewModel.LoginCommand.Execute(LoginType.NONE);
+            Eventually(() => viewModel.LvOptions.Error == AppLang.SC_errorLogin && !viewModel.IsBusy, "a wrong code shows the error and stops the spinner");
 
             viewModel.LvOptions.OneTimePassword.Value = "424242";
             viewModel.LoginCommand.Execute(LoginType.NONE);
@@ -153,6 +158,9 @@ namespace DorvoRix.Tests.Eco
             Assert.Equal(viewModel.Scores.EcoScores.Sum(s => s.Distance ?? 0), viewModel.TotalDistance);
             Assert.Equal(viewModel.Scores.EcoScores.Sum(s => s.NrViolations), viewModel.TotalViolations);
             Assert.Equal(viewModel.Scores.EcoScores.Count, viewModel.CalculatedMapData.MapDatas.Count);
+            // The back end counts harsh braking as the app draws it: a positive longitudinal g.
+            Assert.Equal(viewModel.Scores.EcoScores.Select(s => s.NrDecelViolations ?? 0),
+                viewModel.CalculatedMapData.MapDatas.Select(u => u.MapDatas.Count(m => m.ViolationType == ViolationTypeEnum.Braking)));
             Assert.Equal("Frank Dubois", global::Eco.App.ServiceProvider.GetRequiredService<global::Eco.Services.Session.ISessionService>().GetName());
         }
 
@@ -166,9 +174,10 @@ namespace DorvoRix.Tests.Eco
             Assert.Equal(DateTime.Today.AddDays(-1), viewModel.SelectedDate);
             Eventually(() => !viewModel.DisableAddDate, "the next day can be chosen");
             Eventually(() => viewModel.Scores != null && !viewModel.Loading, "yesterday's scores are loaded");
+            Assert.NotEqual(global::Eco.Resources.Strings.today, viewModel.DateTitle);
 
             viewModel.AddDateCommand.Execute(null);
-            Eventually(() => viewModel.DisableAddDate, "today disables the next day");
+            Eventually(() => viewModel.DisableAddDate && viewModel.DateTitle == global::Eco.Resources.Strings.today, "today disables the next day and is the title again");
             Assert.Equal(DateTime.Today, viewModel.SelectedDate);
 
             viewModel.AddDateCommand.Execute(null);
@@ -181,23 +190,25 @@ namespace DorvoRix.Tests.Eco
             eco.SignIn("frank", "frank-2026");
             var day = new PersonDayViewModel(new ContentPage().Navigation);
             await day.GetData();
-            var scores = day.Scores;
-
-            var viewModel = new MoreInfoViewModel(DateTime.Today, scores);
-
-            Assert.Equal(scores.EcoScores[0], viewModel.Selectedscores);
-            Assert.Equal(100 - scores.EcoScores[0].IdlingTimePercent, viewModel.DrivingPercent);
-            Assert.False(viewModel.SubVisible);
-            Assert.Equal(scores.EcoScores.Count > 1, viewModel.AddVisible);
-            if (scores.EcoScores.Count > 1)
-            {
-                viewModel.AddUnitIdCommand.Execute(null);
-                Assert.Equal(scores.EcoScores[1], viewModel.Selectedscores);
-                Assert.True(viewModel.SubVisible);
-            }
+            var scores = day.Scores.EcoScores;
 
             day.OpenMoreInfoCommand.Execute(null);
             Eventually(() => PopupNavigation.Instance.PopupStack.OfType<MoreInfoPopup>().Any(), "the more-info popup opens");
+            var popup = PopupNavigation.Instance.PopupStack.OfType<MoreInfoPopup>().Single();
+            var viewModel = (MoreInfoViewModel)popup.BindingContext;
+            var donut = popup.FindByName<CustomDonutChart>("Donut");
+
+            Assert.Equal(scores[0], viewModel.Selectedscores);
+            Assert.Equal(scores[0].IdlingTimePercent, donut.Progress);
+            Assert.False(viewModel.SubVisible);
+            Assert.True(viewModel.AddVisible);
+
+            viewModel.AddUnitIdCommand.Execute(null);
+
+            Assert.Equal(scores[1], viewModel.Selectedscores);
+            Assert.Equal(100 - scores[1].IdlingTimePercent, viewModel.DrivingPercent);
+            Assert.Equal(scores[1].IdlingTimePercent, donut.Progress);
+            Assert.True(viewModel.SubVisible);
         }
 
         [Fact]
@@ -223,6 +234,15 @@ namespace DorvoRix.Tests.Eco
 
             viewModel.ViolationsActiveCommand.Execute(null);
             Assert.True(viewModel.SelectedData.Markers);
+
+            // Paging keeps the violation pins; paging back closes the opened violation until it is looked up again.
+            viewModel.AddUnitIdCommand.Execute(null);
+            Assert.Equal(day.CalculatedMapData.MapDatas[1].UnitId, viewModel.SelectedData.UnitId);
+            Assert.True(viewModel.SelectedData.Markers);
+            viewModel.SubUnitIdCommand.Execute(null);
+            Assert.Same(violation, viewModel.Violations[0]);
+            Assert.False(violation.Extended);
+
             viewModel.TripActiveCommand.Execute(null);
             Assert.False(viewModel.SelectedData.Markers);
         }
@@ -344,26 +364,28 @@ namespace DorvoRix.Tests.Eco
             Assert.Equal(1, Grid.GetRowSpan(stack));
         }
 
-        [Fact]
-        public void MicrosoftSignInThroughTheProviderStandIn()
+        [Theory]
+        [InlineData(LoginType.MICROSOFT, "microsoft", "frank")]
+        [InlineData(LoginType.GOOGLE, "google", "anna")]
+        public void OpenIdSignInThroughTheProviderStandIn(LoginType type, string provider, string user)
         {
             Environment.SetEnvironmentVariable(DorvoRix.Services.Login.LoginService.ProviderAddressVariable, eco.BaseUrl + "oidc");
             try
             {
                 var viewModel = new LoginViewModel(new ContentPage().Navigation);
 
-                viewModel.LoginCommand.Execute(LoginType.MICROSOFT);
+                viewModel.LoginCommand.Execute(type);
                 Eventually(() => WebAuthenticator.SignInUrl != null, "the provider's sign-in page opens");
-                Assert.Contains("/oidc/microsoft/authorize", WebAuthenticator.SignInUrl);
+                Assert.Contains($"/oidc/{provider}/authorize", WebAuthenticator.SignInUrl);
 
-                // The user picks frank on the provider's page, which redirects back to the app.
+                // The user picks an account on the provider's page, which redirects back to the app.
                 using (var browser = new System.Net.Http.HttpClient(new System.Net.Http.HttpClientHandler { AllowAutoRedirect = false }))
                 {
-                    var reply = browser.GetAsync(WebAuthenticator.SignInUrl + "&login_hint=frank%40dorvorix.test").Result;
+                    var reply = browser.GetAsync(WebAuthenticator.SignInUrl + $"&login_hint={user}%40dorvorix.test").Result;
                     WebAuthenticator.GiveCallback(reply.Headers.Location.ToString());
                 }
 
-                Eventually(() => Preferences.ContainsKey("username") && !string.IsNullOrEmpty(login.CurrentToken), "the Microsoft account is signed in");
+                Eventually(() => Preferences.ContainsKey("username") && !string.IsNullOrEmpty(login.CurrentToken), $"the {provider} account is signed in");
             }
             finally
             {

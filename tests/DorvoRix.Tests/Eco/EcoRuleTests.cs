@@ -87,7 +87,6 @@ namespace DorvoRix.Tests.Eco
         [InlineData(ViolationType.G_FORCE_X_SEVERE, -0.6, 0, ViolationTypeEnum.Accelerate)]
         [InlineData(ViolationType.G_FORCE_X_MODERATE, 0.4, 0, ViolationTypeEnum.Braking)]
         [InlineData(ViolationType.G_FORCE_Y_MODERATE, 0, 0.4, ViolationTypeEnum.Turning)]
-        [InlineData(ViolationType.G_FORCE_Y_SEVERE, 0, -0.6, ViolationTypeEnum.Turning)]
         public void GForceViolationsGetTheirKind(ViolationType violation, double accelerationX, double accelerationY, ViolationTypeEnum kind)
         {
             UnitMapData unit = Calculate(

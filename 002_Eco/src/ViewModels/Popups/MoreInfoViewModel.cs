@@ -19,7 +19,7 @@ namespace Eco.ViewModels.Popups
         private DateTime date;
         public DateTime Date { get => date; set { SetProperty(ref date, value); } }
         private EcoScoresMo selectedscores;
-        public EcoScoresMo Selectedscores { get => selectedscores; set { SetProperty(ref selectedscores, value); } }
+        public EcoScoresMo Selectedscores { get => selectedscores; set { SetProperty(ref selectedscores, value); DrivingPercent = 100 - value.IdlingTimePercent ?? 0; } }
         private EcoScoresResponse score;
         public EcoScoresResponse Score { get => score; set { SetProperty(ref score, value); } }
         private int drivingPercent;
@@ -36,15 +36,9 @@ namespace Eco.ViewModels.Popups
             unitId = 0;
             Date = date;
             Score = scores;
-            // Score.EcoScores must be non-empty, or this indexing throws.
+            // Score.EcoScores must be non-empty, or this indexing throws. Selecting an entry sets
+            // the driving share, the complement of idling: 35 percent idling gives 65, no value 0.
             Selectedscores = Score.EcoScores[unitId];
-            // Driving share is the complement of idling: 35 percent idling gives 65. It stays 0
-            // when idling has no value. It is computed only here for the first entry, and paging
-            // does not change it.
-            if (selectedscores.IdlingTimePercent.HasValue)
-            {
-                DrivingPercent = 100 - selectedscores.IdlingTimePercent.Value;
-            }
             if (Score.EcoScores.Count == 1)
             {
                 AddVisible = false;

@@ -1,5 +1,6 @@
 using System.Collections.ObjectModel;
 using DorvoRix.Models;
+using DorvoRix.Resources;
 using DorvoRix.Validations;
 using MvvmHelpers;
 
@@ -13,8 +14,8 @@ namespace DorvoRix.Services.Login
     {
         public LoginViewOptions()
         {
-            Username.Validations.Add(new IsNotNullOrEmptyRule<string>());
-            Password.Validations.Add(new IsNotNullOrEmptyRule<string>());
+            Username.Validations.Add(new IsNotNullOrEmptyRule<string> { ValidationMessage = AppLang.SC_emptyUsername });
+            Password.Validations.Add(new IsNotNullOrEmptyRule<string> { ValidationMessage = AppLang.SC_emptyPassword });
         }
 
         public ValidatableObject<string> Username { get; } = new ValidatableObject<string>();
