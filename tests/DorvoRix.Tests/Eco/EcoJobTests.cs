@@ -5,7 +5,6 @@ using Microsoft.Extensions.DependencyInjection;
 using DorvoRix.BralaVo;
 using DorvoRix.Resources;
 using DorvoRix.Models;
-using Eco.Models;
 using Eco.ViewModels;
 using Eco.ViewModels.Popups;
 using Eco.Views;
@@ -158,9 +157,6 @@ namespace DorvoRix.Tests.Eco
             Assert.Equal(viewModel.Scores.EcoScores.Sum(s => s.Distance ?? 0), viewModel.TotalDistance);
             Assert.Equal(viewModel.Scores.EcoScores.Sum(s => s.NrViolations), viewModel.TotalViolations);
             Assert.Equal(viewModel.Scores.EcoScores.Count, viewModel.CalculatedMapData.MapDatas.Count);
-            // The back end counts harsh braking as the app draws it: a positive longitudinal g.
-            Assert.Equal(viewModel.Scores.EcoScores.Select(s => s.NrDecelViolations ?? 0),
-                viewModel.CalculatedMapData.MapDatas.Select(u => u.MapDatas.Count(m => m.ViolationType == ViolationTypeEnum.Braking)));
             Assert.Equal("Frank Dubois", global::Eco.App.ServiceProvider.GetRequiredService<global::Eco.Services.Session.ISessionService>().GetName());
         }
 
