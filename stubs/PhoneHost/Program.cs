@@ -2,7 +2,7 @@
 // platform head's DependencyService stand-ins, `new App()` and its start) and the renderer's part of showing it
 // (the first Shell page is created, pages are enabled as on a device), prints the screen as text after each step
 // and takes the user's taps and typing, NFC tags and barcodes as commands on stdin:
-//   tap N | type N text | select N | back | alert ANSWER | nfc UID | acr UID | scan CODE | ble ADDRESS NAME RSSI [HEX] | gps LAT LON | network on|off | photo PATH | file PATH | show | quit
+//   tap N | type N text | select N | back | outside | flyout | alert ANSWER | nfc UID | acr UID | scan CODE | keys TEXT | push KEY=VALUE... | ble ADDRESS NAME RSSI [HEX] | gps LAT LON | network on|off | photo PATH | file PATH | show | quit
 // Start: dotnet run --project stubs/PhoneHost -- Time   (or Eco, Enrollment)
 using System;
 using System.Collections.Generic;
@@ -37,6 +37,8 @@ namespace PhoneHost
                 // The Microsoft and Google sign-in pages are served by the back end's stand-in.
                 Environment.SetEnvironmentVariable("DORVORIX_OPENID", "http://127.0.0.1:5080/oidc/");
             }
+            // Every HttpClient handler of the process asks this proxy its way, so the phone's network state reaches them all.
+            System.Net.Http.HttpClient.DefaultProxy = new Network();
             _ui = Start(appName);
             Show();
             string line;
@@ -235,6 +237,20 @@ namespace PhoneHost
                 case "back":
                     Back();
                     return;
+                case "outside":
+                    // A tap on the background around the top popup.
+                    Rg.Plugins.Popup.Popup.SendBackgroundClickAsync();
+                    return;
+                case "flyout":
+                    // A swipe from the edge or the menu button opens the Shell's flyout.
+                    ((Shell)Application.Current.MainPage).FlyoutIsPresented = true;
+                    return;
+                case "keys":
+                    Keys(argument);
+                    return;
+                case "push":
+                    TimeHead.Push(argument.Split(' ', StringSplitOptions.RemoveEmptyEntries).Select(pair => pair.Split('=', 2)).ToDictionary(pair => pair[0], pair => pair.Length > 1 ? pair[1] : ""));
+                    return;
                 case "alert":
                     Answer(argument);
                     return;
@@ -267,7 +283,7 @@ namespace PhoneHost
                     Xamarin.Essentials.Geolocation.SetPosition(double.Parse(parts[1], System.Globalization.CultureInfo.InvariantCulture), double.Parse(parts[2], System.Globalization.CultureInfo.InvariantCulture));
                     return;
                 default:
-                    Console.WriteLine("! commands: tap N | type N text | select N | back | alert ANSWER | nfc UID | acr UID | scan CODE | ble ADDRESS NAME RSSI [HEX] | gps LAT LON | network on|off | photo PATH | file PATH | show | quit");
+                    Console.WriteLine("! commands: tap N | type N text | select N | back | outside | flyout | alert ANSWER | nfc UID | acr UID | scan CODE | keys TEXT | push KEY=VALUE... | ble ADDRESS NAME RSSI [HEX] | gps LAT LON | network on|off | photo PATH | file PATH | show | quit");
                     return;
             }
         }
@@ -283,6 +299,23 @@ namespace PhoneHost
                 ? new[] { new Plugin.BLE.Abstractions.AdvertisementRecord(Plugin.BLE.Abstractions.AdvertisementRecordType.ManufacturerSpecificData, Convert.FromHexString(words[3])) }
                 : new Plugin.BLE.Abstractions.AdvertisementRecord[0];
             Plugin.BLE.CrossBluetoothLE.AddDevice(Guid.Parse("00000000-0000-0000-0000-" + address), words[1], int.Parse(words[2]), records);
+        }
+
+        /// <summary>
+        /// A hardware scanner types the code and Enter; as the Android renderer does, each key goes up to
+        /// the shown page by its key name and character.
+        /// </summary>
+        private static void Keys(string text)
+        {
+            if (!(CurrentPage() is DorvoRix.Views.Base.CustomContentPage page))
+            {
+                throw new ArgumentException("the shown page takes no keys");
+            }
+            foreach (var c in text)
+            {
+                page.HandleKeyUp(char.IsDigit(c) ? "Num" + c : char.ToUpperInvariant(c).ToString(), c);
+            }
+            page.HandleKeyUp("Enter", '\n');
         }
 
         private static ScreenItem Item(string[] parts)
@@ -322,11 +355,15 @@ namespace PhoneHost
                 case CheckBox checkBox:
                     checkBox.IsChecked = !checkBox.IsChecked;
                     return;
+                case SearchBar searchBar:
+                    Focus(searchBar);
+                    return;
                 case RadioButton radio:
                     radio.IsChecked = true;
                     return;
                 case ShellItem shellItem:
                     var menu = shellItem.GetType().GetProperty("MenuItem")?.GetValue(shellItem) as MenuItem;
+                    Shell.Current.FlyoutIsPresented = false;
                     if (menu != null)
                     {
                         ((IMenuItemController)menu).Activate();
@@ -365,8 +402,11 @@ namespace PhoneHost
                     editor.SendCompleted();
                     return;
                 case SearchBar searchBar:
+                    // Tapped, typed into and searched; then, as the renderer does, it gives up its focus.
+                    Focus(searchBar);
                     searchBar.Text = text;
                     ((ISearchBarController)searchBar).OnSearchButtonPressed();
+                    searchBar.Unfocus();
                     return;
                 case DatePicker datePicker:
                     datePicker.Date = DateTime.Parse(text);
@@ -380,6 +420,23 @@ namespace PhoneHost
                 default:
                     throw new ArgumentException("that element takes no text");
             }
+        }
+
+        /// <summary>
+        /// A tap gives the element focus; as a renderer, the host then answers its focus requests.
+        /// </summary>
+        private static void Focus(VisualElement element)
+        {
+            var controller = (IVisualElementController)element;
+            controller.FocusChangeRequested -= FocusChangeRequested;
+            controller.FocusChangeRequested += FocusChangeRequested;
+            controller.SetValueFromRenderer(VisualElement.IsFocusedPropertyKey, true);
+        }
+
+        private static void FocusChangeRequested(object sender, VisualElement.FocusRequestArgs args)
+        {
+            ((IVisualElementController)sender).SetValueFromRenderer(VisualElement.IsFocusedPropertyKey, args.Focus);
+            args.Result = true;
         }
 
         private static void Select(ScreenItem item)
@@ -448,6 +505,19 @@ namespace PhoneHost
                 var response = client.GetAsync($"{signInUrl}&login_hint={Uri.EscapeDataString(email)}").GetAwaiter().GetResult();
                 return response.Headers.Location?.ToString();
             }
+        }
+
+        /// <summary>
+        /// The phone's network: on line, requests go straight to the host; off line (`network off`), every
+        /// request, on a new or an open connection, is sent to a port where nothing listens and fails.
+        /// </summary>
+        private sealed class Network : System.Net.IWebProxy
+        {
+            public System.Net.ICredentials Credentials { get; set; }
+
+            public Uri GetProxy(Uri destination) => new Uri("http://127.0.0.1:9/");
+
+            public bool IsBypassed(Uri host) => Xamarin.Essentials.Connectivity.NetworkAccess != Xamarin.Essentials.NetworkAccess.None;
         }
 
         private static void Answer(string answer)

@@ -67,7 +67,7 @@ namespace PhoneHost
             Walk(page, 1);
             if (shell != null && shell.FlyoutBehavior == FlyoutBehavior.Flyout && Shell.GetFlyoutBehavior(page) != FlyoutBehavior.Disabled && !(page is Rg.Plugins.Popup.Pages.PopupPage))
             {
-                _out.AppendLine("  -- menu --");
+                _out.AppendLine(shell.FlyoutIsPresented ? "  -- menu (open) --" : "  -- menu --");
                 if (shell.FlyoutHeader is View header)
                 {
                     Walk(header, 2);
@@ -160,11 +160,18 @@ namespace PhoneHost
                     Line(timePicker, depth, $"[time] {timePicker.Time:hh\\:mm}", true);
                     return;
                 case Picker picker:
-                    Line(picker, depth, $"[picker] {picker.SelectedItem} of {string.Join(", ", picker.Items)}", true);
+                    Line(picker, depth, $"[picker] {(picker.SelectedIndex >= 0 ? picker.Items[picker.SelectedIndex] : "")} of {string.Join(", ", picker.Items)}", true);
                     return;
                 case Microcharts.Forms.ChartView chartView:
                     var entries = chartView.Chart?.Entries ?? Enumerable.Empty<Microcharts.ChartEntry>();
                     Line(chartView, depth, $"[{chartView.Chart?.GetType().Name ?? "chart"}] {string.Join(", ", entries.Select(e => $"{e.Label} {e.ValueLabel ?? e.Value.ToString()}"))}", false);
+                    return;
+                case Xamarin.Forms.Controls.CircularProgressBar progressBar:
+                    Line(progressBar, depth, $"[progress] {progressBar.Progress}%", false);
+                    return;
+                case SkiaSharp.Views.Forms.SKCanvasView canvas:
+                    // Nothing is drawn here: the values the view paints from stand for the drawing.
+                    Line(canvas, depth, $"[drawing] {Drawn(canvas.Parent)}", false);
                     return;
                 case ActivityIndicator indicator:
                     if (indicator.IsRunning)
@@ -302,6 +309,18 @@ namespace PhoneHost
             }
             _realised[(list, item)] = view;
             return view;
+        }
+
+        /// <summary>
+        /// The bindable values the view declares, an object's by its properties.
+        /// </summary>
+        private static string Drawn(Element view)
+        {
+            var values = view.GetType().GetFields(System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.DeclaredOnly)
+                .Where(field => field.GetValue(null) is BindableProperty)
+                .Select(field => (Name: field.Name.Replace("Property", ""), Value: view.GetValue((BindableProperty)field.GetValue(null))))
+                .SelectMany(p => p.Value == null || p.Value is IConvertible ? new[] { $"{p.Name} {p.Value}" } : p.Value.GetType().GetProperties().Select(q => $"{q.Name} {q.GetValue(p.Value)}"));
+            return string.Join(", ", values);
         }
 
         private static string Field(string placeholder, string text)

@@ -1,6 +1,8 @@
 // Stands in for Time's Android head (011_TimeDroid): the DependencyService services it would register.
 using System;
+using System.Collections.Generic;
 using System.Threading.Tasks;
+using Microsoft.Extensions.DependencyInjection;
 using Time.Services.Firebase;
 using Time.Utils;
 using Xamarin.Forms;
@@ -16,6 +18,18 @@ namespace PhoneHost
         {
             DependencyService.Register<ITokenService, PushTokenService>();
             DependencyService.Register<IDateTimeSettings, DateTimeSettings>();
+        }
+
+        /// <summary>
+        /// A push message arrives (host command `push KEY=VALUE ...`). As the head's messaging service does,
+        /// one whose data holds firstName and lastName tells the app that check-ins changed.
+        /// </summary>
+        public static void Push(IDictionary<string, string> data)
+        {
+            if (data.ContainsKey("firstName") && data.ContainsKey("lastName"))
+            {
+                Time.App.ServiceProvider?.GetRequiredService<ICloudMessageService>().InvokeUpdate();
+            }
         }
     }
 
