@@ -1,8 +1,11 @@
-// Stand-in for the Realm package (Realms.Realm, RealmConfiguration, Transaction): an in-memory
-// store per database path that does the real Add/All/Find/Write/Remove work.
+// Stand-in for the Realm package (Realms.Realm, RealmConfiguration, Transaction): a store per database
+// path that does the real Add/All/Find/Remove work and keeps what is committed in its file, as a phone
+// keeps the realm with the app's data (FileSystem.AppDataDirectory).
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
+using System.Text.Json;
 using System.Threading;
 
 namespace Realms
@@ -30,26 +33,65 @@ namespace Realms
     }
 
     /// <summary>
-    /// The objects of one database path; writes to it are taken one at a time.
+    /// The objects of one database file, read from it when first opened; writes to it are taken one at a time.
     /// </summary>
     internal class RealmStore
     {
         private static readonly Dictionary<string, RealmStore> stores = new Dictionary<string, RealmStore>();
 
         private readonly Dictionary<Type, List<RealmObject>> objects = new Dictionary<Type, List<RealmObject>>();
+        private readonly string file;
+
+        private RealmStore(string file)
+        {
+            this.file = file;
+            if (!File.Exists(file))
+            {
+                return;
+            }
+            foreach (var stored in JsonSerializer.Deserialize<Dictionary<string, JsonElement[]>>(File.ReadAllText(file)))
+            {
+                var type = Type.GetType(stored.Key, true);
+                foreach (var element in stored.Value)
+                {
+                    var obj = (RealmObject)element.Deserialize(type);
+                    obj.Store = this;
+                    ListOf(type).Add(obj);
+                }
+            }
+        }
 
         public SemaphoreSlim WriteLock { get; } = new SemaphoreSlim(1, 1);
 
         public static RealmStore For(string path)
         {
+            path = Path.Combine(Xamarin.Essentials.FileSystem.AppDataDirectory, path);
             lock (stores)
             {
                 if (!stores.TryGetValue(path, out var store))
                 {
-                    store = new RealmStore();
+                    store = new RealmStore(path);
                     stores[path] = store;
                 }
                 return store;
+            }
+        }
+
+        /// <summary>
+        /// Writes every stored object to the file, each type under its name.
+        /// </summary>
+        public void Save()
+        {
+            lock (objects)
+            {
+                var all = objects.ToDictionary(pair => $"{pair.Key.FullName}, {pair.Key.Assembly.GetName().Name}", pair =>
+                {
+                    lock (pair.Value)
+                    {
+                        return pair.Value.Cast<object>().ToList();
+                    }
+                });
+                File.WriteAllText(file, JsonSerializer.Serialize(all));
             }
         }
 
@@ -72,14 +114,6 @@ namespace Realms
             lock (list)
             {
                 return list.Cast<T>().ToList();
-            }
-        }
-
-        public List<Type> Types()
-        {
-            lock (objects)
-            {
-                return objects.Keys.ToList();
             }
         }
 
@@ -108,16 +142,9 @@ namespace Realms
 
         public bool IsClosed { get; private set; }
 
-        public bool IsInTransaction => transaction != null;
-
         public static Realm GetInstance(RealmConfigurationBase config = null)
         {
             return new Realm(config ?? RealmConfiguration.DefaultConfiguration);
-        }
-
-        public static Realm GetInstance(string databasePath)
-        {
-            return GetInstance(new RealmConfiguration(databasePath));
         }
 
         public IQueryable<T> All<T>()
@@ -223,34 +250,6 @@ namespace Realms
             }
         }
 
-        public void RemoveAll()
-        {
-            ThrowIfNotWriting();
-            foreach (var type in store.Types())
-            {
-                var list = store.ListOf(type);
-                lock (list)
-                {
-                    foreach (var obj in list.ToList())
-                    {
-                        RemoveFrom(list, obj);
-                    }
-                }
-            }
-        }
-
-        /// <summary>
-        /// Runs the action in a write transaction; an exception undoes its adds and removes.
-        /// </summary>
-        public void Write(Action action)
-        {
-            using (var write = BeginWrite())
-            {
-                action();
-                write.Commit();
-            }
-        }
-
         public Transaction BeginWrite()
         {
             ThrowIfClosed();
@@ -273,10 +272,14 @@ namespace Realms
             IsClosed = true;
         }
 
-        internal void EndTransaction(Transaction ended)
+        internal void EndTransaction(Transaction ended, bool committed)
         {
             if (transaction == ended)
             {
+                if (committed)
+                {
+                    store.Save();
+                }
                 transaction = null;
                 store.WriteLock.Release();
             }
@@ -325,8 +328,8 @@ namespace Realms
     }
 
     /// <summary>
-    /// A write transaction: Commit keeps its changes; Dispose without Commit undoes its adds and
-    /// removes.
+    /// A write transaction: Commit keeps its changes and writes the realm's file; Dispose without Commit
+    /// undoes its adds and removes.
     /// </summary>
     public class Transaction : IDisposable
     {
@@ -342,7 +345,7 @@ namespace Realms
         public void Commit()
         {
             Undo.Clear();
-            End();
+            End(true);
         }
 
         public void Rollback()
@@ -351,7 +354,7 @@ namespace Realms
             {
                 Undo.Pop()();
             }
-            End();
+            End(false);
         }
 
         public void Dispose()
@@ -362,9 +365,9 @@ namespace Realms
             }
         }
 
-        private void End()
+        private void End(bool committed)
         {
-            realm?.EndTransaction(this);
+            realm?.EndTransaction(this, committed);
             realm = null;
         }
     }

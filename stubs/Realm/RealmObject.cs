@@ -1,5 +1,5 @@
-// Stand-in for the Realm package (Realms.RealmObject, PrimaryKeyAttribute): objects live in an
-// in-memory store, one per database path, for as long as the process runs.
+// Stand-in for the Realm package (Realms.RealmObject, PrimaryKeyAttribute): objects live in a store, one
+// per database file.
 using System;
 using System.Linq;
 using System.Reflection;
@@ -19,8 +19,6 @@ namespace Realms
         /// True while the object is stored in a realm (added and not removed).
         /// </summary>
         public bool IsManaged => Store != null;
-
-        public bool IsValid => Store == null || Store.Contains(this);
 
         internal RealmObject CopyUnmanaged()
         {

@@ -10,7 +10,7 @@ namespace Realms.Schema
         private static readonly List<Type> defaultTypes = new List<Type>();
 
         /// <summary>
-        /// The model types the default schema holds; the in-memory store takes any RealmObject,
+        /// The model types the default schema holds; the store takes any RealmObject,
         /// so the list is only kept.
         /// </summary>
         public static void AddDefaultTypes(IEnumerable<Type> types)
