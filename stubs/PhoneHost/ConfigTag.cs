@@ -8,9 +8,8 @@
 //   0x08 write end   -> 0x09 []
 // A write that was begun and not ended is resumed: a new begin answers 0x03 [6 (already in progress),
 // 0, 0, relative address (4 bytes, high byte first), last packet number].
-// After the end, the tag runs what it got: an image at the settings address holds the settings (the
-// first 1276 bytes), whose CRC-16/CCITT (0x1021, start 0xFFFF) the tag reports as its settings; an
-// image longer than the settings section ends with the firmware version (4 bytes, low byte first).
+// After the end, the tag runs what it got as a tracker does (Plugin.BLE's ConfigMemory.Run) and reports
+// the CRC of its settings and its firmware version.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -19,17 +18,13 @@ namespace PhoneHost
 {
     public sealed class ConfigTag
     {
-        public const int SettingsAddress = 0x3F000;
-        public const int SettingsSize = 1276;
-        public const int SettingsSectionSize = 2048;
-
         private static readonly Dictionary<string, ConfigTag> Tags = new Dictionary<string, ConfigTag>(StringComparer.OrdinalIgnoreCase);
 
-        private readonly List<byte> bigData = new List<byte>();
-        private byte[] image;
-        private int address;
-        private int received;
-        private int lastPacket;
+        private readonly List<byte> _bigData = new List<byte>();
+        private byte[] _image;
+        private int _address;
+        private int _received;
+        private int _lastPacket;
 
         public int Settings { get; private set; }
 
@@ -64,11 +59,11 @@ namespace PhoneHost
                 {
                     if (message[1] > 0)
                     {
-                        bigData.AddRange(message.Skip(2).Take(message[1]));
+                        _bigData.AddRange(message.Skip(2).Take(message[1]));
                         return new byte[] { 0x30, 0 };
                     }
-                    message = bigData.ToArray();
-                    bigData.Clear();
+                    message = _bigData.ToArray();
+                    _bigData.Clear();
                 }
                 return Answer(message[0], message.Skip(2).Take(message[1]).ToArray());
             }
@@ -81,30 +76,30 @@ namespace PhoneHost
                 case 0x31:
                     return new byte[] { 0x32, 4, (byte)Firmware, (byte)(Firmware >> 8), (byte)Settings, (byte)(Settings >> 8) };
                 case 0x02:
-                    if (image != null)
+                    if (_image != null)
                     {
-                        return new byte[] { 0x03, 8, 6, 0, 0, (byte)(received >> 24), (byte)(received >> 16), (byte)(received >> 8), (byte)received, (byte)lastPacket };
+                        return new byte[] { 0x03, 8, 6, 0, 0, (byte)(_received >> 24), (byte)(_received >> 16), (byte)(_received >> 8), (byte)_received, (byte)_lastPacket };
                     }
-                    address = BitConverter.ToInt32(payload, 0);
-                    image = new byte[BitConverter.ToInt32(payload, 4)];
-                    received = 0;
-                    lastPacket = 0xFF;
+                    _address = BitConverter.ToInt32(payload, 0);
+                    _image = new byte[BitConverter.ToInt32(payload, 4)];
+                    _received = 0;
+                    _lastPacket = 0xFF;
                     return new byte[] { 0x03, 1, 0 };
                 case 0x04:
-                    if (image == null || received + payload.Length - 1 > image.Length)
+                    if (_image == null || _received + payload.Length - 1 > _image.Length)
                     {
-                        return new byte[] { 0x05, 1, image == null ? (byte)3 : (byte)4 };
+                        return new byte[] { 0x05, 1, _image == null ? (byte)3 : (byte)4 };
                     }
-                    Array.Copy(payload, 1, image, received, payload.Length - 1);
-                    received += payload.Length - 1;
-                    lastPacket = payload[0];
+                    Array.Copy(payload, 1, _image, _received, payload.Length - 1);
+                    _received += payload.Length - 1;
+                    _lastPacket = payload[0];
                     return new byte[] { 0x05, 1, 0 };
                 case 0x08:
-                    if (image != null && received == image.Length)
+                    if (_image != null && _received == _image.Length)
                     {
-                        Run(address, image);
+                        Run(_address, _image);
                     }
-                    image = null;
+                    _image = null;
                     return new byte[] { 0x09, 0 };
                 default:
                     return new byte[] { 0xFF, 0 };
@@ -113,14 +108,9 @@ namespace PhoneHost
 
         private void Run(int imageAddress, byte[] written)
         {
-            if (imageAddress == SettingsAddress && written.Length >= SettingsSize)
-            {
-                Settings = Plugin.BLE.ConfigMemory.Crc16(written.Take(SettingsSize));
-            }
-            if (imageAddress != SettingsAddress || written.Length > SettingsSectionSize)
-            {
-                Firmware = BitConverter.ToInt32(written, written.Length - 4);
-            }
+            var (settings, firmware) = Plugin.BLE.ConfigMemory.Run(imageAddress, written);
+            Settings = settings ?? Settings;
+            Firmware = firmware ?? Firmware;
         }
     }
 }

@@ -140,8 +140,8 @@ namespace PhoneHost
         private const string Ok = "9000";
         private const string SessionOk = "C0030090009000";
 
-        private bool connected;
-        private string card;
+        private bool _connected;
+        private string _card;
 
         public event EventHandler CardPutInField;
         public event EventHandler CardRemovedFromField;
@@ -158,16 +158,16 @@ namespace PhoneHost
         /// </summary>
         public void Hold(string uid)
         {
-            if (!connected)
+            if (!_connected)
             {
                 throw new InvalidOperationException("the external reader is not connected");
             }
-            if (card != null)
+            if (_card != null)
             {
-                card = null;
+                _card = null;
                 CardRemovedFromField?.Invoke(this, EventArgs.Empty);
             }
-            card = uid.Replace(":", "").ToUpperInvariant();
+            _card = uid.Replace(":", "").ToUpperInvariant();
             CardPutInField?.Invoke(this, EventArgs.Empty);
         }
 
@@ -179,7 +179,7 @@ namespace PhoneHost
             {
                 throw new InvalidOperationException($"no reader {deviceId}");
             }
-            connected = true;
+            _connected = true;
             ReaderStatusChanged?.Invoke(this, ReaderDriverState.ReaderConnected);
             ReaderStatusChanged?.Invoke(this, ReaderDriverState.ReaderDetected);
             BatteryLevelChanged?.Invoke(this, 80);
@@ -193,25 +193,25 @@ namespace PhoneHost
 
         public Task<byte[]> TransmitAsync(byte[] inputData)
         {
-            if (!connected)
+            if (!_connected)
             {
                 throw new InvalidOperationException("no reader connected");
             }
             var command = DorvoRix.Utils.Formatting.ByteArrayToHexString(inputData);
             string response;
-            if (card == null)
+            if (_card == null)
             {
                 response = "6A81";
             }
             else if (command == "FFCA000000")
             {
-                response = card + Ok;
+                response = _card + Ok;
             }
             else if (command.StartsWith("FFC20001") && command.Substring(10).StartsWith("5F460440420F0095"))
             {
                 // A transparent exchange: the APDU goes to the card's memory, its answer comes back
                 // in a 97 data object.
-                var answer = ConfigTag.Of(card).Transceive(DorvoRix.Utils.Formatting.HexStringToByteArray(command.Substring(28)));
+                var answer = ConfigTag.Of(_card).Transceive(DorvoRix.Utils.Formatting.HexStringToByteArray(command.Substring(28)));
                 response = "C00300" + Ok + "97" + (answer.Length + 3).ToString("X2") + "00" + DorvoRix.Utils.Formatting.ByteArrayToHexString(answer) + Ok + Ok;
             }
             else if (command.StartsWith("FFC200"))
@@ -227,7 +227,7 @@ namespace PhoneHost
 
         public void PowerOnCard()
         {
-            if (card != null)
+            if (_card != null)
             {
                 CardAtrResponse?.Invoke(this, CardAtr);
             }
@@ -247,7 +247,7 @@ namespace PhoneHost
 
         public void ReadAntennaFieldStatus()
         {
-            CardStatusChanged?.Invoke(this, card != null ? CardStatus.CardStatusPresent : CardStatus.CardStatusAbsent);
+            CardStatusChanged?.Invoke(this, _card != null ? CardStatus.CardStatusPresent : CardStatus.CardStatusAbsent);
         }
 
         public bool GetDeviceInfo(int infoId)
@@ -268,8 +268,8 @@ namespace PhoneHost
 
         public void DisconnectReader()
         {
-            connected = false;
-            card = null;
+            _connected = false;
+            _card = null;
             ReaderStatusChanged?.Invoke(this, ReaderDriverState.ReaderDisconnected);
         }
     }

@@ -207,10 +207,12 @@ namespace PhoneHost
 
     internal sealed class HeadlessDeviceInfo : DeviceInfo
     {
-        public override Size PixelScreenSize => new Size(1080, 1920);
+        private static readonly Xamarin.Essentials.DisplayInfo Display = Xamarin.Essentials.DeviceDisplay.MainDisplayInfo;
 
-        public override Size ScaledScreenSize => new Size(360, 640);
+        public override Size PixelScreenSize => new Size(Display.Width, Display.Height);
 
-        public override double ScalingFactor => 3;
+        public override Size ScaledScreenSize => new Size(Display.Width / Display.Density, Display.Height / Display.Density);
+
+        public override double ScalingFactor => Display.Density;
     }
 }

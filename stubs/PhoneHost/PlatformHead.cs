@@ -16,11 +16,11 @@ namespace PhoneHost
 
     internal sealed class GuiHelper : IGuiHelper
     {
-        private const float Density = 3;
+        private static readonly Xamarin.Essentials.DisplayInfo Display = Xamarin.Essentials.DeviceDisplay.MainDisplayInfo;
 
-        public float DpToPx(int dp) => dp * Density;
+        public float DpToPx(int dp) => dp * (float)Display.Density;
 
-        public float PxToDp(int px) => px / Density;
+        public float PxToDp(int px) => px / (float)Display.Density;
 
         public string GetResourcesPath(string filename) => "DorvoRix.Resources.Images." + filename;
 
@@ -28,8 +28,8 @@ namespace PhoneHost
 
         public void OpenFileWithDefaultApp(string filename, string contentType) => System.Console.WriteLine($"(opens {filename} as {contentType})");
 
-        public int GetScreenWidth() => 1080;
+        public int GetScreenWidth() => (int)Display.Width;
 
-        public int GetScreenHeight() => 1920;
+        public int GetScreenHeight() => (int)Display.Height;
     }
 }

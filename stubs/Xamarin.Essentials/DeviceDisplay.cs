@@ -19,6 +19,6 @@ namespace Xamarin.Essentials
 
     public static class DeviceDisplay
     {
-        public static DisplayInfo MainDisplayInfo => new DisplayInfo(1080, 2340, 2.75);
+        public static DisplayInfo MainDisplayInfo => new DisplayInfo(1080, 1920, 3);
     }
 }
