@@ -1,4 +1,5 @@
-// Stands in for Time's Android head (011_TimeDroid): the DependencyService services it would register.
+// Stands in for Time's Android head (011_TimeDroid): the DependencyService services it would register, and
+// its push messaging service.
 using System;
 using System.Collections.Generic;
 using System.Threading.Tasks;
