@@ -23,7 +23,7 @@ namespace PhoneHost
 
     public sealed class Screen
     {
-        private readonly Dictionary<(Element list, object item), View> _realised = new Dictionary<(Element, object), View>();
+        private readonly Dictionary<(Element list, object source, object item), View> _realised = new Dictionary<(Element, object, object), View>();
         private readonly List<ScreenItem> _items = new List<ScreenItem>();
         private StringBuilder _out;
 
@@ -264,7 +264,7 @@ namespace PhoneHost
             }
             foreach (var item in items)
             {
-                var view = Realise(list, item, template);
+                var view = Realise(list, source, item, template);
                 Line(list, depth, $"[item] {(view == null ? item?.ToString() : "")}", true, list, item);
                 if (view != null)
                 {
@@ -273,9 +273,12 @@ namespace PhoneHost
             }
         }
 
-        private View Realise(Element list, object item, DataTemplate template)
+        /// <summary>
+        /// The item's view, made once for each list and source as a renderer's cell is: a new source gets new cells.
+        /// </summary>
+        private View Realise(Element list, object source, object item, DataTemplate template)
         {
-            if (_realised.TryGetValue((list, item), out var cached))
+            if (_realised.TryGetValue((list, source, item), out var cached))
             {
                 return cached;
             }
@@ -307,7 +310,7 @@ namespace PhoneHost
                 view.BindingContext = item;
                 view.Parent = list;
             }
-            _realised[(list, item)] = view;
+            _realised[(list, source, item)] = view;
             return view;
         }
 
