@@ -10,11 +10,6 @@ namespace Plugin.BLE.Abstractions
 {
     public enum AdvertisementRecordType
     {
-        Flags = 0x01,
-        ShortLocalName = 0x08,
-        CompleteLocalName = 0x09,
-        TxPowerLevel = 0x0A,
-        ServiceData = 0x16,
         ManufacturerSpecificData = 0xFF
     }
 

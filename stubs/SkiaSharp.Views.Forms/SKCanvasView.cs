@@ -14,11 +14,6 @@ namespace SkiaSharp.Views.Forms
         public event EventHandler<SKPaintSurfaceEventArgs> PaintSurface;
 
         /// <summary>
-        /// The size of the surface in pixels, from the last paint.
-        /// </summary>
-        public SKSize CanvasSize { get; private set; }
-
-        /// <summary>
         /// Paints the view again. A view with no size yet (not laid out, no size requested) is not
         /// painted.
         /// </summary>
@@ -34,7 +29,6 @@ namespace SkiaSharp.Views.Forms
             var info = new SKImageInfo(width, height, SKImageInfo.PlatformColorType, SKAlphaType.Premul);
             using (var surface = SKSurface.Create(info))
             {
-                CanvasSize = new SKSize(width, height);
                 OnPaintSurface(new SKPaintSurfaceEventArgs(surface, info));
                 surface.Canvas.Flush();
             }

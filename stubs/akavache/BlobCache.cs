@@ -20,17 +20,7 @@ namespace Akavache
 
         IScheduler Scheduler { get; }
 
-        IObservable<Unit> Insert(string key, byte[] data);
-
-        IObservable<byte[]> Get(string key);
-
-        IObservable<IEnumerable<string>> GetAllKeys();
-
         IObservable<DateTimeOffset?> GetCreatedAt(string key);
-
-        IObservable<Unit> Flush();
-
-        IObservable<Unit> Invalidate(string key);
 
         IObservable<Unit> InvalidateAll();
     }

@@ -33,38 +33,9 @@ namespace Akavache.Sqlite3
 
         public IScheduler Scheduler { get; }
 
-        public IObservable<Unit> Insert(string key, byte[] data)
-        {
-            return Change(() => entries[key] = new Entry { Value = data, CreatedAt = DateTimeOffset.Now });
-        }
-
-        public IObservable<byte[]> Get(string key)
-        {
-            return Read(() => Find(key, null).Value);
-        }
-
-        public IObservable<IEnumerable<string>> GetAllKeys()
-        {
-            return Read<IEnumerable<string>>(() => entries.Keys.ToList());
-        }
-
         public IObservable<DateTimeOffset?> GetCreatedAt(string key)
         {
             return Read<DateTimeOffset?>(() => entries.TryGetValue(key, out var entry) ? entry.CreatedAt : null);
-        }
-
-        public IObservable<Unit> Flush()
-        {
-            return Read(() =>
-            {
-                Save();
-                return Unit.Default;
-            });
-        }
-
-        public IObservable<Unit> Invalidate(string key)
-        {
-            return Change(() => entries.Remove(key));
         }
 
         public IObservable<Unit> InvalidateAll()
@@ -135,7 +106,7 @@ namespace Akavache.Sqlite3
 
         private Entry Find(string key, string typeName)
         {
-            if (!entries.TryGetValue(key, out var entry) || (typeName != null && entry.TypeName != typeName))
+            if (!entries.TryGetValue(key, out var entry) || entry.TypeName != typeName)
             {
                 throw new KeyNotFoundException($"The given key '{key}' was not present in the cache.");
             }

@@ -1,6 +1,6 @@
 // Stand-in for the Xamarin.CommunityToolkit package (Xamarin.CommunityToolkit.Effects.LifecycleEffect), which no
-// feed here serves. On a phone the platform view raises Loaded and Unloaded; here the phone stand-in
-// (stubs/PhoneHost), which plays the renderer, calls SendLoaded and SendUnloaded.
+// feed here serves. On a phone the platform view raises Loaded; here the phone stand-in
+// (stubs/PhoneHost), which plays the renderer, calls SendLoaded.
 using System;
 using Xamarin.Forms;
 
@@ -18,19 +18,9 @@ namespace Xamarin.CommunityToolkit.Effects
         /// </summary>
         public event EventHandler Loaded;
 
-        /// <summary>
-        /// Raised when the element is taken off the screen; the sender is the element.
-        /// </summary>
-        public event EventHandler Unloaded;
-
         public void SendLoaded(Element element)
         {
             Loaded?.Invoke(element, EventArgs.Empty);
-        }
-
-        public void SendUnloaded(Element element)
-        {
-            Unloaded?.Invoke(element, EventArgs.Empty);
         }
     }
 }
