@@ -74,11 +74,6 @@ namespace Xamarin.Forms.Maps
         {
             return new Distance(kilometers * MetersPerKilometer);
         }
-
-        public static Distance FromMeters(double meters)
-        {
-            return new Distance(meters);
-        }
     }
 
     /// <summary>
@@ -92,8 +87,8 @@ namespace Xamarin.Forms.Maps
         public MapSpan(Position center, double latitudeDegrees, double longitudeDegrees)
         {
             Center = center;
-            LatitudeDegrees = Math.Min(Math.Max(latitudeDegrees, 8.993216059187306E-06d), 90d);
-            LongitudeDegrees = Math.Min(Math.Max(longitudeDegrees, 8.993216059187306E-06d), 180d);
+            LatitudeDegrees = latitudeDegrees;
+            LongitudeDegrees = longitudeDegrees;
         }
 
         public Position Center { get; }
@@ -101,19 +96,6 @@ namespace Xamarin.Forms.Maps
         public double LatitudeDegrees { get; }
 
         public double LongitudeDegrees { get; }
-
-        /// <summary>
-        /// Half the shorter side of the span.
-        /// </summary>
-        public Distance Radius
-        {
-            get
-            {
-                var latitudeKilometers = LatitudeDegrees * KilometersPerDegree;
-                var longitudeKilometers = LongitudeDegrees * KilometersPerDegree * Math.Cos(Center.Latitude * Math.PI / 180d);
-                return Distance.FromKilometers(Math.Min(latitudeKilometers, longitudeKilometers) / 2d);
-            }
-        }
 
         /// <summary>
         /// The span around center whose shorter side is twice radius: longitude degrees grow
