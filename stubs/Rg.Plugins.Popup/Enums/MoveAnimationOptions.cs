@@ -2,14 +2,11 @@
 namespace Rg.Plugins.Popup.Enums
 {
     /// <summary>
-    /// The side a popup's content comes in from or leaves to; Center means it does not move.
+    /// The side a popup's content comes in from or leaves to, as the XAML names them.
     /// </summary>
     public enum MoveAnimationOptions
     {
         Center,
-        Left,
-        Right,
-        Top,
         Bottom
     }
 }

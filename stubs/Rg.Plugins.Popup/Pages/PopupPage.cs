@@ -15,7 +15,7 @@ namespace Rg.Plugins.Popup.Pages
         public static readonly BindableProperty CloseWhenBackgroundIsClickedProperty = BindableProperty.Create(nameof(CloseWhenBackgroundIsClicked), typeof(bool), typeof(PopupPage), true);
 
         /// <summary>
-        /// The animation run when the popup is pushed and popped with animate set.
+        /// Set by the XAML; nothing is drawn here, so it is never run.
         /// </summary>
         public IPopupAnimation Animation
         {

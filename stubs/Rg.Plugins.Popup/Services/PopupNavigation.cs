@@ -11,86 +11,61 @@ namespace Rg.Plugins.Popup.Services
 {
     public static class PopupNavigation
     {
-        static readonly Lazy<IPopupNavigation> instance = new Lazy<IPopupNavigation>(() => new PopupNavigationImpl());
-
-        public static IPopupNavigation Instance => instance.Value;
+        public static IPopupNavigation Instance { get; } = new OpenPopups();
     }
 
     /// <summary>
-    /// Keeps the popups in push order. A pushed popup gets the application as parent (so the
-    /// app's resources reach it) and appears; a removed one disappears and is detached.
+    /// The open popups, oldest first. An opened popup hangs under the application, so the app's
+    /// resources reach it, and appears; a closed one disappears and is let go. Nothing is drawn
+    /// here, so animate changes nothing.
     /// </summary>
-    internal class PopupNavigationImpl : IPopupNavigation
+    internal class OpenPopups : IPopupNavigation
     {
-        readonly List<PopupPage> popupStack = new List<PopupPage>();
+        readonly List<PopupPage> open = new List<PopupPage>();
 
-        public IReadOnlyList<PopupPage> PopupStack => popupStack.ToList();
+        public IReadOnlyList<PopupPage> PopupStack => open.ToList();
 
-        public async Task PushAsync(PopupPage page, bool animate = true)
+        public Task PushAsync(PopupPage page, bool animate = true)
         {
-            if (page == null)
+            if (open.Contains(page))
             {
-                throw new ArgumentNullException(nameof(page));
+                throw new InvalidOperationException("This popup is open already.");
             }
 
-            if (popupStack.Contains(page))
-            {
-                throw new InvalidOperationException("The page has been pushed already. Pop or remove the page before pushing it again.");
-            }
-
-            var animation = animate ? page.Animation : null;
-            animation?.Preparing(page.Content, page);
-
-            popupStack.Add(page);
+            open.Add(page);
             page.Parent = Application.Current;
             page.SendAppearing();
-
-            if (animation != null)
-            {
-                await animation.Appearing(page.Content, page);
-            }
+            return Task.CompletedTask;
         }
 
         public Task PopAsync(bool animate = true)
         {
-            if (popupStack.Count == 0)
+            if (open.Count == 0)
             {
-                throw new IndexOutOfRangeException("No page in PopupStack");
+                throw new InvalidOperationException("No popup is open.");
             }
 
-            return RemovePageAsync(popupStack[popupStack.Count - 1], animate);
+            return RemovePageAsync(open[open.Count - 1]);
         }
 
         public async Task PopAllAsync(bool animate = true)
         {
-            while (popupStack.Count > 0)
+            while (open.Count > 0)
             {
-                await RemovePageAsync(popupStack[popupStack.Count - 1], animate);
+                await PopAsync();
             }
         }
 
-        public async Task RemovePageAsync(PopupPage page, bool animate = true)
+        public Task RemovePageAsync(PopupPage page, bool animate = true)
         {
-            if (page == null)
+            if (!open.Remove(page))
             {
-                throw new ArgumentNullException(nameof(page));
+                throw new InvalidOperationException("This popup is not open.");
             }
 
-            if (!popupStack.Contains(page))
-            {
-                throw new InvalidOperationException("The page has not been pushed yet or has been removed already.");
-            }
-
-            var animation = animate ? page.Animation : null;
-            if (animation != null)
-            {
-                await animation.Disappearing(page.Content, page);
-            }
-
-            popupStack.Remove(page);
             page.SendDisappearing();
-            animation?.Disposing(page.Content, page);
             page.Parent = null;
+            return Task.CompletedTask;
         }
     }
 }
