@@ -1,7 +1,7 @@
 // Part of the stand-in for the BralaVo back end: sign-in as DorvoRix.BralaVo's
 // AuthenticationService speaks it (POST oauth/token with the grants login, login+user_id,
 // application_token, openid and refresh_token; POST login-options), the calls around it
-// (user-selection, status, reset-password, application-token, permissions, related person) and
+// (user-selection, reset-password, application-token, permissions, related person) and
 // the guard that answers 401 to any other call without a valid, unexpired bearer token.
 using System;
 using System.Linq;
@@ -52,7 +52,7 @@ namespace BralaVoServer
         public static async Task Guard(Store store, HttpContext context, Func<Task> next)
         {
             var path = context.Request.Path.Value ?? "";
-            if (path == "/oauth/token" || path == "/login-options" || path == "/status" || path.StartsWith("/reset-password/") || path.StartsWith("/oidc/"))
+            if (path == "/oauth/token" || path == "/login-options" || path.StartsWith("/reset-password/") || path.StartsWith("/oidc/"))
             {
                 await next();
                 return;
@@ -176,20 +176,6 @@ namespace BralaVoServer
                 }
             });
 
-            app.MapGet("/status", () =>
-            {
-                lock (store)
-                {
-                    return Wire.Json(new Status
-                    {
-                        TotalMemory = GC.GetGCMemoryInfo().TotalAvailableMemoryBytes,
-                        FreeMemory = GC.GetGCMemoryInfo().TotalAvailableMemoryBytes - GC.GetTotalMemory(false),
-                        Uptime = (long)(DateTime.Now - store.Started).TotalMilliseconds,
-                        Sessions = store.Sessions.Values.Count(s => s.Expires > DateTime.UtcNow)
-                    });
-                }
-            });
-
             app.MapGet("/reset-password/{application}/{lang}", (HttpContext context, string application, string lang) =>
             {
                 var uri = $"{context.Request.Scheme}://{context.Request.Host}/reset-password-form?application={Uri.EscapeDataString(application)}&lang={Uri.EscapeDataString(lang)}";
@@ -309,21 +295,12 @@ namespace BralaVoServer
         }
 
         /// <summary>
-        /// An OpenID Connect id token from the sign-in provider (OpenId, this server's stand-in
-        /// for Google and Microsoft): its email, preferred_username or sub claim names the user.
+        /// The user of an id token that the sign-in provider (OpenId, this server's stand-in for
+        /// Google and Microsoft) gave out.
         /// </summary>
         private static SeedUser FindOpenIdUser(Store store, string idToken)
         {
-            var claims = OpenId.Verify(idToken);
-            if (claims == null)
-            {
-                return null;
-            }
-
-            var names = new[] { (string)claims["email"], (string)claims["preferred_username"], (string)claims["sub"] }
-                .Where(n => !string.IsNullOrEmpty(n)).ToList();
-            return store.Data.Users.FirstOrDefault(u => u.Active && names.Any(n =>
-                string.Equals(n, u.Email, StringComparison.OrdinalIgnoreCase) || string.Equals(n, u.Username, StringComparison.OrdinalIgnoreCase) || n == u.Id.ToString()));
+            return store.IdTokens.TryGetValue(idToken ?? "", out var user) && user.Active ? user : null;
         }
 
         public static string Digits(string code)

@@ -243,6 +243,10 @@ namespace BralaVoServer
         public readonly Dictionary<string, Session> Sessions = new Dictionary<string, Session>();
         public readonly Dictionary<string, Session> RefreshTokens = new Dictionary<string, Session>();
 
+        // The sign-in provider (OpenId): codes not yet traded for their id token, and whose each id token is.
+        public readonly Dictionary<string, string> OpenIdCodes = new Dictionary<string, string>();
+        public readonly Dictionary<string, SeedUser> IdTokens = new Dictionary<string, SeedUser>();
+
         // Time: identifications (one per person each), check-ins, and who sits in which unit.
         public readonly List<TimeIdentificationMo> Identifications = new List<TimeIdentificationMo>();
         public readonly List<StoredCheckin> Checkins = new List<StoredCheckin>();
