@@ -28,41 +28,30 @@ namespace Plugin.BLE.Abstractions
 
     public enum BluetoothState
     {
-        Unknown,
-        Unavailable,
-        Unauthorized,
         TurningOn,
-        On,
-        TurningOff,
-        Off
+        On
     }
 
     public enum DeviceState
     {
         Disconnected,
-        Connecting,
-        Connected,
-        Limited
+        Connected
     }
 
     public enum CharacteristicWriteType
     {
         Default,
-        WithResponse,
         WithoutResponse
     }
 
+    /// <summary>
+    /// How to connect; the stand-in's devices connect one way only, so nothing is kept.
+    /// </summary>
     public struct ConnectParameters
     {
         public ConnectParameters(bool autoConnect = false, bool forceBleTransport = false)
         {
-            AutoConnect = autoConnect;
-            ForceBleTransport = forceBleTransport;
         }
-
-        public bool AutoConnect { get; }
-
-        public bool ForceBleTransport { get; }
     }
 }
 
@@ -70,9 +59,6 @@ namespace Plugin.BLE.Abstractions.Contracts
 {
     public enum ScanMode
     {
-        Passive,
-        LowPower,
-        Balanced,
         LowLatency
     }
 
@@ -127,16 +113,12 @@ namespace Plugin.BLE.Abstractions.Contracts
 
     public interface IService : IDisposable
     {
-        Guid Id { get; }
-
         Task<ICharacteristic> GetCharacteristicAsync(Guid id);
     }
 
     public interface ICharacteristic
     {
         event EventHandler<CharacteristicUpdatedEventArgs> ValueUpdated;
-
-        Guid Id { get; }
 
         byte[] Value { get; }
 
@@ -163,17 +145,11 @@ namespace Plugin.BLE.Abstractions.EventArgs
         public IDevice Device { get; set; }
     }
 
+    /// <summary>
+    /// The stand-in's radio is always on, so it is never raised.
+    /// </summary>
     public class BluetoothStateChangedArgs : System.EventArgs
     {
-        public BluetoothStateChangedArgs(BluetoothState oldState, BluetoothState newState)
-        {
-            OldState = oldState;
-            NewState = newState;
-        }
-
-        public BluetoothState OldState { get; }
-
-        public BluetoothState NewState { get; }
     }
 
     public class CharacteristicUpdatedEventArgs : System.EventArgs
@@ -191,16 +167,10 @@ namespace Plugin.BLE.Abstractions.Exceptions
 {
     public class DeviceConnectionException : Exception
     {
-        public DeviceConnectionException(Guid deviceId, string deviceName, string message)
+        public DeviceConnectionException(string message)
             : base(message)
         {
-            DeviceId = deviceId;
-            DeviceName = deviceName;
         }
-
-        public Guid DeviceId { get; }
-
-        public string DeviceName { get; }
     }
 }
 

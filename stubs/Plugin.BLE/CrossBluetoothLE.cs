@@ -86,7 +86,7 @@ namespace Plugin.BLE
 
             public int ScanTimeout { get; set; } = 10000;
 
-            public ScanMode ScanMode { get; set; } = ScanMode.LowPower;
+            public ScanMode ScanMode { get; set; }
 
             public void Add(DeviceInRange device)
             {
@@ -155,7 +155,7 @@ namespace Plugin.BLE
                 }
                 if (!present || !(device is Device known))
                 {
-                    throw new DeviceConnectionException(device.Id, device.Name, "The device is not in range.");
+                    throw new DeviceConnectionException("The device is not in range.");
                 }
                 known.State = DeviceState.Connected;
                 return Task.CompletedTask;

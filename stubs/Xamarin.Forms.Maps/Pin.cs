@@ -8,9 +8,7 @@ namespace Xamarin.Forms.Maps
     public enum PinType
     {
         Generic,
-        Place,
-        SavedPin,
-        SearchResult
+        Place
     }
 
     public class PinClickedEventArgs : EventArgs
