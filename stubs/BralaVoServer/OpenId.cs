@@ -29,10 +29,10 @@ namespace BralaVoServer
                         return Wire.BadRequest("unknown_user");
                     }
 
-                    // OidcClient checks no signature; it reads the claims.
-                    var claims = JsonConvert.SerializeObject(new { sub = user.Id.ToString() });
-                    var idToken = WebEncoders.Base64UrlEncode(Encoding.UTF8.GetBytes("{\"alg\":\"none\"}")) + "." + WebEncoders.Base64UrlEncode(Encoding.UTF8.GetBytes(claims)) + ".";
+                    // OidcClient checks no signature; it reads the claims. The code as jti makes each id token new.
                     var code = Guid.NewGuid().ToString("N");
+                    var claims = JsonConvert.SerializeObject(new { sub = user.Id.ToString(), jti = code });
+                    var idToken = WebEncoders.Base64UrlEncode(Encoding.UTF8.GetBytes("{\"alg\":\"none\"}")) + "." + WebEncoders.Base64UrlEncode(Encoding.UTF8.GetBytes(claims)) + ".";
                     store.IdTokens[idToken] = user;
                     store.OpenIdCodes[code] = idToken;
                     return Results.Redirect($"{query["redirect_uri"]}?code={code}&state={Uri.EscapeDataString(query["state"].ToString())}");
