@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using System.Runtime.CompilerServices;
 using System.Threading.Tasks;
 using DorvoRix.Tests.FrameworkServices;
 using Microsoft.AspNetCore.Builder;
@@ -13,6 +14,36 @@ using Xunit;
 namespace DorvoRix.Tests
 {
     /// <summary>
+    /// The phone's data folder (DORVORIX_DATA) of the test run, for the tests that start no app; each app
+    /// fixture keeps its own under it. Removed when the run ends.
+    /// </summary>
+    public static class TestData
+    {
+        public static readonly string Root = Path.Combine(Path.GetTempPath(), "dorvorix-tests-" + Guid.NewGuid().ToString("N"));
+
+        [ModuleInitializer]
+        internal static void Init()
+        {
+            Environment.SetEnvironmentVariable("DORVORIX_DATA", Root);
+            AppDomain.CurrentDomain.ProcessExit += (sender, args) => Remove(Root);
+        }
+
+        /// <summary>
+        /// Removes a data folder; what an app still writes into it goes with the run's folder.
+        /// </summary>
+        public static void Remove(string folder)
+        {
+            try
+            {
+                Directory.Delete(folder, true);
+            }
+            catch (IOException)
+            {
+            }
+        }
+    }
+
+    /// <summary>
     /// An app as the phone starts it, with BralaVoServer in the test process on a free loopback port.
     /// App reads its back end from its embedded settings (127.0.0.1:5080), so the fixture runs App's own
     /// service set-up again with those settings pointed at the test's server.
@@ -22,6 +53,8 @@ namespace DorvoRix.Tests
         public WebApplication Server { get; private set; }
         public string BaseUrl { get; private set; }
         public TApp App { get; private set; }
+
+        private string data;
 
         protected abstract string Name { get; }
 
@@ -37,7 +70,7 @@ namespace DorvoRix.Tests
             Server = await BralaVoServer.Program.StartAsync("http://127.0.0.1:0");
             BaseUrl = Server.Urls.First().TrimEnd('/') + "/";
 
-            string data = Path.Combine(Path.GetTempPath(), $"dorvorix-{Name.ToLowerInvariant()}-tests-" + Guid.NewGuid().ToString("N"));
+            data = Path.Combine(TestData.Root, $"{Name.ToLowerInvariant()}-" + Guid.NewGuid().ToString("N"));
             Environment.SetEnvironmentVariable("DORVORIX_DATA", data);
             Xamarin.Essentials.AppInfo.Name = Name;
             TestPlatform.Init();
@@ -59,6 +92,7 @@ namespace DorvoRix.Tests
             Leave();
             await Server.StopAsync();
             await Server.DisposeAsync();
+            TestData.Remove(data);
         }
 
         private void PointAt(string baseUrl)

@@ -5,10 +5,11 @@ using System.IO;
 using System.Linq;
 using System.Net;
 using System.Net.Http;
-using System.Net.Sockets;
 using System.Text;
 using System.Threading;
 using System.Threading.Tasks;
+using Microsoft.AspNetCore.Builder;
+using Microsoft.AspNetCore.Http;
 using Microsoft.Extensions.DependencyInjection;
 using Microsoft.Extensions.Http;
 using DorvoRix.BralaVo;
@@ -49,7 +50,7 @@ namespace DorvoRix.Tests.BralaVo
         }
 
         [Fact]
-        public async Task LoginThenCall_SendsBearerAndLanguage_ButNotOnStatusAndResetPassword()
+        public async Task CallsAfterLoginSendBearerAndLanguageButNotStatusAndResetPassword()
         {
             // Set inside the async test, so the culture flows to the calls and not back out of the test.
             CultureInfo.CurrentCulture = new CultureInfo("nl-BE");
@@ -85,7 +86,7 @@ namespace DorvoRix.Tests.BralaVo
         }
 
         [Fact]
-        public async Task Unauthorized_RefreshesTokenOnce_AndRepeatsTheCall()
+        public async Task UnauthorizedRefreshesTheTokenOnceAndRepeatsTheCall()
         {
             _tokenEndpoint.Reply = form => (HttpStatusCode.OK, "{\"access_token\":\"AT2\",\"refresh_token\":\"RT2\"}");
             _handler.Reply = request => request.Headers.Authorization.Parameter == "AT2"
@@ -105,7 +106,7 @@ namespace DorvoRix.Tests.BralaVo
         }
 
         [Fact]
-        public async Task UnauthorizedAfterRefresh_ClearsTheToken_AndFails()
+        public async Task UnauthorizedAfterRefreshClearsTheTokenAndFails()
         {
             _tokenEndpoint.Reply = form => (HttpStatusCode.OK, "{\"access_token\":\"AT2\",\"refresh_token\":\"RT2\"}");
             _handler.Reply = request => new HttpResponseMessage(HttpStatusCode.Unauthorized);
@@ -124,7 +125,7 @@ namespace DorvoRix.Tests.BralaVo
         }
 
         [Fact]
-        public async Task ServerError_GivesUnsuccessfulResponse_AndNullResult()
+        public async Task ServerErrorGivesAnUnsuccessfulResponseAndNoResult()
         {
             _handler.Reply = request => new HttpResponseMessage(HttpStatusCode.InternalServerError) { Content = new StringContent("boom") };
             var service = _provider.GetRequiredService<IBralaVoService>();
@@ -139,7 +140,7 @@ namespace DorvoRix.Tests.BralaVo
         }
 
         [Fact]
-        public async Task UnreachableServer_GivesUnsuccessfulResponse_AndNullResult()
+        public async Task UnreachableServerGivesAnUnsuccessfulResponseAndNoResult()
         {
             _handler.Reply = request => throw new HttpRequestException("no route to host");
             var service = _provider.GetRequiredService<IBralaVoService>();
@@ -187,12 +188,12 @@ namespace DorvoRix.Tests.BralaVo
         }
 
         /// <summary>
-        /// The oauth/token endpoint on a free loopback port: records each form body and Authorization
-        /// header and answers with Reply.
+        /// The oauth/token endpoint on a loopback port the system gives: records each form body and
+        /// Authorization header and answers with Reply.
         /// </summary>
         private class TokenEndpoint : IDisposable
         {
-            private readonly HttpListener _listener = new HttpListener();
+            private readonly WebApplication _app = WebApplication.Create();
 
             public string BaseUrl { get; }
             public Func<string, (HttpStatusCode, string)> Reply { get; set; } = form => (HttpStatusCode.BadRequest, "");
@@ -201,49 +202,30 @@ namespace DorvoRix.Tests.BralaVo
 
             public TokenEndpoint()
             {
-                var probe = new TcpListener(IPAddress.Loopback, 0);
-                probe.Start();
-                var port = ((IPEndPoint)probe.LocalEndpoint).Port;
-                probe.Stop();
-                BaseUrl = $"http://127.0.0.1:{port}/";
-                _listener.Prefixes.Add(BaseUrl);
-                _listener.Start();
-                Task.Run(Serve);
+                _app.Urls.Add("http://127.0.0.1:0");
+                _app.Run(Serve);
+                _app.StartAsync().Wait();
+                BaseUrl = _app.Urls.First().TrimEnd('/') + "/";
             }
 
-            private async Task Serve()
+            private async Task Serve(HttpContext context)
             {
-                while (_listener.IsListening)
+                var form = await new StreamReader(context.Request.Body).ReadToEndAsync();
+                var (status, body) = context.Request.Path == "/oauth/token"
+                                         ? Reply(form)
+                                         : (HttpStatusCode.NotFound, "");
+                lock (Forms)
                 {
-                    HttpListenerContext context;
-                    try
-                    {
-                        context = await _listener.GetContextAsync();
-                    }
-                    catch (Exception)
-                    {
-                        return;
-                    }
-
-                    var form = new StreamReader(context.Request.InputStream).ReadToEnd();
-                    var (status, body) = context.Request.Url.AbsolutePath == "/oauth/token"
-                                             ? Reply(form)
-                                             : (HttpStatusCode.NotFound, "");
-                    lock (Forms)
-                    {
-                        Forms.Add(form);
-                        Authorizations.Add(context.Request.Headers["Authorization"]);
-                    }
-                    context.Response.StatusCode = (int)status;
-                    var bytes = Encoding.UTF8.GetBytes(body);
-                    context.Response.OutputStream.Write(bytes, 0, bytes.Length);
-                    context.Response.Close();
+                    Forms.Add(form);
+                    Authorizations.Add(context.Request.Headers["Authorization"]);
                 }
+                context.Response.StatusCode = (int)status;
+                await context.Response.WriteAsync(body);
             }
 
             public void Dispose()
             {
-                _listener.Close();
+                _app.DisposeAsync().AsTask().Wait();
             }
         }
     }

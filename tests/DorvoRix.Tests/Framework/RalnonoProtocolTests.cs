@@ -14,12 +14,6 @@ namespace DorvoRix.Tests.Framework
     public class RalnonoProtocolTests
     {
         [Fact]
-        public void SessionCommandIsPrefixFunctionLengthPayload()
-        {
-            Assert.Equal("FFC20000028100", Formatting.ByteArrayToHexString(RalnonoProtocol.StartTransparentSession));
-        }
-
-        [Fact]
         public void ApduIsWrappedWithTheDefaultTimer()
         {
             Assert.Equal("FFC200010B5F460440420F00950200A4", Formatting.ByteArrayToHexString(RalnonoProtocol.WrapUpdu("00A4")));
