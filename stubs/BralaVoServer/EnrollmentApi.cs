@@ -237,7 +237,8 @@ namespace BralaVoServer
                 EntityType = consumable.EntityType,
                 EntityTypeDescription = Type(store, consumable.EntityType)?.Label ?? consumable.EntityTypeDescription,
                 Description = consumable.Description,
-                Code = consumable.Code,
+                // The app reads a consumable's code as the code of the tag linked to it.
+                Code = TagsOf(store, LinkType.CONSUMABLE, consumable.Id).Select(t => t.Codes.FirstOrDefault()).FirstOrDefault(),
                 Cost = consumable.Cost,
                 StockKeepingUnits = store.Data.Skus.Where(s => s.Consumable == consumable.Id).Select(s => SkuMo(store, s)).ToList(),
                 CustomFields = Fields(store, Consumables, consumable.EntityType, consumable.CustomFields),
@@ -268,8 +269,8 @@ namespace BralaVoServer
 
         private static SeedDeviceConfiguration TargetConfiguration(Store store, SeedTag tag)
         {
-            var configs = store.Data.DeviceConfigurations.Where(c => c.TagType == tag.TagType).ToList();
-            return configs.FirstOrDefault(c => c.Crc == tag.CurrentConfigurationCrc) ?? configs.FirstOrDefault();
+            // Only a configuration assigned to the tag is its target; without one the user chooses.
+            return store.Data.DeviceConfigurations.FirstOrDefault(c => c.TagType == tag.TagType && c.Crc == tag.TargetConfigurationCrc);
         }
 
         private static SeedFirmware TargetFirmware(Store store, SeedTag tag)

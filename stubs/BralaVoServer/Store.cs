@@ -153,6 +153,7 @@ namespace BralaVoServer
         public string CurrentBattery { get; set; }
         public string CurrentConfiguration { get; set; }
         public int? CurrentConfigurationCrc { get; set; }
+        public int? TargetConfigurationCrc { get; set; }
         public int? CurrentFirmwareVersion { get; set; }
     }
 

@@ -18,13 +18,17 @@ namespace Enrollment.Extensions
         {
             ChecklistInputType.TEXT => InputTypeEnum.TEXT,
             ChecklistInputType.ATTACHMENT => InputTypeEnum.IMAGE,
+            ChecklistInputType.File => InputTypeEnum.File,
             ChecklistInputType.NUMERIC => InputTypeEnum.Decimal,
             ChecklistInputType.CHECKBOX => InputTypeEnum.BOOLEAN,
+            ChecklistInputType.Header => InputTypeEnum.Header,
+            ChecklistInputType.HeaderAll => InputTypeEnum.HeaderAll,
+            ChecklistInputType.RowTemplate => InputTypeEnum.RowTemplate,
             _ => throw new ArgumentOutOfRangeException(nameof(checklistInputType), checklistInputType, null)
         };
 
         /// <summary>
-        /// NUMERIC and Decimal both become NUMERIC. DateTime, Guid and the header kinds have no checklist kind and
+        /// NUMERIC and Decimal both become NUMERIC. DateTime and Guid have no checklist kind and
         /// throw NoCorrespondingEnumValueException; only unlisted values throw
         /// ArgumentOutOfRangeException.
         /// </summary>
@@ -37,10 +41,10 @@ namespace Enrollment.Extensions
             InputTypeEnum.IMAGE => ChecklistInputType.ATTACHMENT,
             InputTypeEnum.Decimal => ChecklistInputType.NUMERIC,
             InputTypeEnum.Guid => throw new NoCorrespondingEnumValueException(nameof(inputTypeEnum), inputTypeEnum),
-            InputTypeEnum.File => ChecklistInputType.ATTACHMENT,
-            InputTypeEnum.Header => throw new NoCorrespondingEnumValueException(nameof(inputTypeEnum), inputTypeEnum),
-            InputTypeEnum.HeaderAll => throw new NoCorrespondingEnumValueException(nameof(inputTypeEnum), inputTypeEnum),
-            InputTypeEnum.RowTemplate => throw new NoCorrespondingEnumValueException(nameof(inputTypeEnum), inputTypeEnum),
+            InputTypeEnum.File => ChecklistInputType.File,
+            InputTypeEnum.Header => ChecklistInputType.Header,
+            InputTypeEnum.HeaderAll => ChecklistInputType.HeaderAll,
+            InputTypeEnum.RowTemplate => ChecklistInputType.RowTemplate,
             _ => throw new ArgumentOutOfRangeException(nameof(inputTypeEnum), inputTypeEnum, null)
         };
 
@@ -55,6 +59,12 @@ namespace Enrollment.Extensions
             CustomFieldTypeMo.DATE => InputTypeEnum.DATE,
             CustomFieldTypeMo.BOOLEAN => InputTypeEnum.BOOLEAN,
             CustomFieldTypeMo.ATTACHMENT => InputTypeEnum.IMAGE,
+            CustomFieldTypeMo.Decimal => InputTypeEnum.Decimal,
+            CustomFieldTypeMo.Guid => InputTypeEnum.Guid,
+            CustomFieldTypeMo.File => InputTypeEnum.File,
+            CustomFieldTypeMo.Header => InputTypeEnum.Header,
+            CustomFieldTypeMo.HeaderAll => InputTypeEnum.HeaderAll,
+            CustomFieldTypeMo.RowTemplate => InputTypeEnum.RowTemplate,
             CustomFieldTypeMo.SELECT => InputTypeEnum.SELECT,
             CustomFieldTypeMo.MULTI_SELECT => InputTypeEnum.MULTI_SELECT,
             CustomFieldTypeMo.UNIT => InputTypeEnum.UNIT,

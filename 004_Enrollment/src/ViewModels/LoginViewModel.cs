@@ -244,6 +244,7 @@ namespace Enrollment.ViewModels
             if (!loginSuccessfull)
             {
                 LvOptions.Error = AppLang.SC_errorLogin;
+                IsBusy = false;
                 return;
             }
 

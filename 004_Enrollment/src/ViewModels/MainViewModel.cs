@@ -269,6 +269,9 @@ namespace Enrollment.ViewModels
         {
             if (scanResult != null)
             {
+                // The read ends the wait, so the "Ready to scan" popup closes before what follows.
+                await Device.InvokeOnMainThreadAsync(this.navigation.ClosePopupsAsync);
+
                 // The error flags are checked in a fixed order, and only the first one set
                 // produces a popup.
                 if (scanResult.NotFound)

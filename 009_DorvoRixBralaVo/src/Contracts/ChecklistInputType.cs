@@ -23,6 +23,10 @@ namespace DorvoRix.BralaVo.Contracts
         PERSON,
         LOCATION,
         ATTACHMENT,
+        File,
+        Header,
+        HeaderAll,
+        RowTemplate,
     }
 
 }

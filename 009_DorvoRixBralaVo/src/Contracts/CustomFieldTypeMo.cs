@@ -25,6 +25,12 @@ namespace DorvoRix.BralaVo.Contracts
         UNIT,
         PERSON,
         LOCATION,
+        Decimal,
+        Guid,
+        File,
+        Header,
+        HeaderAll,
+        RowTemplate,
     }
 
 }

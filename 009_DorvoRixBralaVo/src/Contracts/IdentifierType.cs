@@ -17,6 +17,9 @@ namespace DorvoRix.BralaVo.Contracts
         CODE,
         LINKED_TAG_DEV_EUI,
         LINKED_IXDALIN_IDENTIFIER,
+        IMEI,
+        Chip,
+        Mac,
     }
 
 }

@@ -62,8 +62,8 @@ namespace Enrollment.CustomComponents.DynamicEntry
                         config.Editable, config.CheckBoxEditable, config.DefaultValue,
                         config.ShowTime);
                 }
-                // USER, OBSERVER and PROJECT share one control, which tells them apart only by the
-                // Type passed in.
+                // UNIT, PERSON, Fence (a location), USER, OBSERVER and PROJECT share one control,
+                // which tells them apart only by the Type passed in.
                 case InputTypeEnum.UNIT:
                 case InputTypeEnum.PERSON:
                 case InputTypeEnum.Fence:

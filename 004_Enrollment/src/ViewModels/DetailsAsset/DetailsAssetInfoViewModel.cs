@@ -195,9 +195,9 @@ namespace Enrollment.ViewModels.DetailsAsset
                 data.PredifinedFirmwareName = scanResult.TagInfoResponse.TargetFirmwareDescription;
             }
 
-            // NFC tags, and any tag scanned over Bluetooth, go to the NFC update page; everything
-            // else goes to the Bluetooth update page.
-            if (scanResult.TagInfoResponse.TagType.Equals(TagType.A_TAG) || scanResult.Source == ScanSource.BLE)
+            // NFC tags, and any tag read over NFC, go to the NFC update page; everything else goes
+            // to the Bluetooth update page.
+            if (scanResult.TagInfoResponse.TagType.Equals(TagType.A_TAG) || scanResult.Source == ScanSource.NFC)
             {
                 await navigationService.NavigateToAsync<UpdateNfcConfigViewModel>(true, data);
                 // Unsubscribing first keeps repeated taps from stacking handlers; the handler also
@@ -303,6 +303,7 @@ namespace Enrollment.ViewModels.DetailsAsset
                 {
                     await navigationService.NavigateToAsync<SearchAssetViewModel>(true, new AssetSearchEntity()
                     {
+                        Behaviour = SearchBehaviour.TryLink,
                         TagScanResult = ScanResult
                     });
                 }
@@ -316,10 +317,6 @@ namespace Enrollment.ViewModels.DetailsAsset
         /// </summary>
         private async void OnTagInfoResponse()
         {
-            // The firmware version is cleared before comparing, so any target firmware version
-            // counts as an available update here.
-            tagInfoResponse.CurrentFirmwareVersion = null;
-
             bool isNotIOS = Device.RuntimePlatform != "iOS";
             bool isLocationEnabled = locationService.CurrentLocation != null && !locationService.CurrentLocation.IsNone();
             bool isUpdateConfigAvaliable = TagInfoResponse.TargetConfigurationCrc != null
@@ -336,7 +333,7 @@ namespace Enrollment.ViewModels.DetailsAsset
             else if (TagInfoResponse?.Unit?.Identifiers != null && TagInfoResponse?.Unit?.Identifiers?.Count > 0)
             {
                 var codeIdentifier = TagInfoResponse.Unit.Identifiers
-                    .FirstOrDefault(i => IdentifierType.CODE.Equals(i.Type) || IdentifierType.CODE.Equals(i.Type));
+                    .FirstOrDefault(i => IdentifierType.CODE.Equals(i.Type) || IdentifierType.IMEI.Equals(i.Type));
                 if (codeIdentifier != null)
                 {
                     Tag.TagName = codeIdentifier.Value;

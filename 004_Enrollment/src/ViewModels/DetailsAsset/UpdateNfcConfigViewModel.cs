@@ -648,8 +648,6 @@ namespace Enrollment.ViewModels.DetailsAsset
                     else
                     {
                         BusyText = Strings.nfcConfigInstallFailed;
-                        // The tag refused the write: the popup tells so; trying again starts over.
-                        await navigation.ShowPopupAsync<Popups.ScanNfcFailedViewModel>();
                     }
                     return;
                 }

@@ -263,6 +263,7 @@ namespace Enrollment.ViewModels.DetailsTag
                 await navigationService.NavigateToAsync<SearchEntity.SearchAssetViewModel>(true, new AssetSearchEntity
                 {
                     ShowUnlinkedOnly = true,
+                    Behaviour = SearchBehaviour.TryLink,
                     TagScanResult = ScanResult
                 });
             });
@@ -275,6 +276,7 @@ namespace Enrollment.ViewModels.DetailsTag
                 await navigationService.NavigateToAsync<SearchEntity.SearchConsumablesViewModel>(true, new AssetSearchEntity
                 {
                     ShowUnlinkedOnly = true,
+                    Behaviour = SearchBehaviour.TryLink,
                     TagScanResult = ScanResult
                 });
             });

@@ -192,9 +192,14 @@ namespace Enrollment.ViewModels.LocationSearch
 			var request = ResetForScan();
 
 			// Sets SortOrderOptions[0], the ascending entry, as the selection; LoadNextResults
-			// reads it, so it must be set before that call.
-			this.SelectedSortOrder = this.SortOrderOptions[0];
-			this.OnPropertyChanged("SelectedSortOrder");
+			// reads it, so it must be set before that call. A changed selection loads through the
+			// picker's change event (SortListCommand), so it is not loaded a second time here.
+			if (this.SelectedSortOrder != this.SortOrderOptions[0])
+			{
+				this.SelectedSortOrder = this.SortOrderOptions[0];
+				this.OnPropertyChanged("SelectedSortOrder");
+				return;
+			}
 			request.SortOrder = SelectedSortOrder.Value;
 
 			pagedRequestService.SetInitialRequest(request);

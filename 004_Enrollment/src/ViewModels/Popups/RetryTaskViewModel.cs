@@ -37,9 +37,8 @@ namespace Enrollment.ViewModels.Popups
 
         private async Task Retry() 
         {
-            // TaskToRetry must be set. Awaiting the same task again returns its stored result; it
-            // does not start the call a second time.
-            var result = await RetryTaskData.TaskToRetry;
+            // TaskToRetry must be set. Each retry starts the call again.
+            var result = await RetryTaskData.TaskToRetry();
 
             if (result.Success)
             {
@@ -78,7 +77,7 @@ namespace Enrollment.ViewModels.Popups
     {
         public string Message { get; set; }
 
-        public Task<BralaVoResponse> TaskToRetry { get; set; }
+        public Func<Task<BralaVoResponse>> TaskToRetry { get; set; }
 
         public string RetryFailedMessage { get; set; }
 

@@ -339,7 +339,7 @@ namespace Enrollment.ViewModels.SearchEntity
             {
                 // The first identifier of type Mac or Devuid is used. With no identifiers, or none
                 // of those types, this gives null.
-                return unitLinkInfo.Identifiers.FirstOrDefault(i => IdentifierType.LINKED_TAG_DEV_EUI.Equals(i.Type) || IdentifierType.LINKED_TAG_DEV_EUI.Equals(i.Type))?.Value;
+                return unitLinkInfo.Identifiers.FirstOrDefault(i => IdentifierType.Mac.Equals(i.Type) || IdentifierType.LINKED_TAG_DEV_EUI.Equals(i.Type))?.Value;
             }
             else
             {

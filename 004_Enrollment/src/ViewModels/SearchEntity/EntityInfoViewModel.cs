@@ -136,7 +136,7 @@ namespace Enrollment.ViewModels.SearchEntity
                                 {
                                     if (!String.IsNullOrEmpty(EntityInfo.Unit.CustomFields[i].Value))
                                     {
-                                        var view = EntityInfo.Unit.CustomFields[i].ToDynamicEntry();
+                                        var view = EntityInfo.Unit.CustomFields[i].ToDynamicEntry(editable: false);
                                         AttributesStackLayout.Children.Add(view);
                                     }
                                 }
@@ -196,7 +196,7 @@ namespace Enrollment.ViewModels.SearchEntity
                         // convert to null are dropped.
                         EntityInfo.Consumable.CustomFields
                             .Where(customFields => !String.IsNullOrEmpty(customFields.Value))
-                            .Select(field => field.ToDynamicEntry())
+                            .Select(field => field.ToDynamicEntry(editable: false))
                             .Where(field => field != null)
                             .ForEach(AttributesStackLayout.Children.Add);
 

@@ -190,7 +190,7 @@ namespace Enrollment.ViewModels.SearchEntity
         /// </summary>
         private string GetDevuid(UnitLinkInfo unitLinkInfo)
         {
-            return unitLinkInfo?.Identifiers != null && unitLinkInfo.Identifiers.Count > 0 ? unitLinkInfo.Identifiers.FirstOrDefault(i => IdentifierType.LINKED_TAG_DEV_EUI.Equals(i.Type) || IdentifierType.LINKED_TAG_DEV_EUI.Equals(i.Type))?.Value : null;
+            return unitLinkInfo?.Identifiers != null && unitLinkInfo.Identifiers.Count > 0 ? unitLinkInfo.Identifiers.FirstOrDefault(i => IdentifierType.LINKED_TAG_DEV_EUI.Equals(i.Type) || IdentifierType.Chip.Equals(i.Type))?.Value : null;
         }
 
         /// <summary>

@@ -160,10 +160,10 @@ namespace Enrollment.ViewModels.TagDetail
                 ScanType = tagScanResult.Source.ToAssetInfoScanType()
             };
 
-            // The task itself is kept so that it can be given to the retry popup.
-            System.Threading.Tasks.Task<BralaVoResponse> taskToRetry = gatewayService.PostTagUnlink(unlinkConsumableRequest);
+            // The call itself is kept so that the retry popup can make it again.
+            System.Func<Task<BralaVoResponse>> taskToRetry = () => gatewayService.PostTagUnlink(unlinkConsumableRequest);
 
-            var response = await taskToRetry;
+            var response = await taskToRetry();
 
             if (response.Success)
             {

@@ -16,7 +16,7 @@ namespace DorvoRix.Services.Scanning.ACR
     /// session to exchange APDUs with an ISO 14443-4 card; SendData wraps each APDU in a
     /// transparent exchange.
     /// </summary>
-    public class ExternalReaderService : IExternalReaderService
+    public class ExternalReaderService : MvvmHelpers.ObservableObject, IExternalReaderService
     {
         private const int DeviceInfoModelNumberString = 10788;
         private const int DeviceInfoSerialNumberString = 10789;
@@ -311,12 +311,15 @@ namespace DorvoRix.Services.Scanning.ACR
             {
                 case DeviceInfoModelNumberString:
                     Model = info.deviceInfo;
+                    OnPropertyChanged(nameof(Model));
                     break;
                 case DeviceInfoSerialNumberString:
                     SerialNumber = info.deviceInfo;
+                    OnPropertyChanged(nameof(SerialNumber));
                     break;
                 case DeviceInfoFirmwareRevisionString:
                     Firmware = info.deviceInfo;
+                    OnPropertyChanged(nameof(Firmware));
                     break;
             }
         }
