@@ -161,6 +161,10 @@ namespace Enrollment.ViewModels.LocationSearch
 
 			LocationScanEventHandler += async (s, e) => await HandleScanningAsync(s, e);
 
+			// The sort is chosen before the view binds it, so the first load's setting it again
+			// raises no change event, whose SortListCommand would load the list a second time.
+			this.selectedSortOrder = this.sortOrderOptions[0];
+
 			// The first load runs off the constructor, so the view model is returned before any
 			// results arrive.
 			Task.Run(async () =>
@@ -192,14 +196,9 @@ namespace Enrollment.ViewModels.LocationSearch
 			var request = ResetForScan();
 
 			// Sets SortOrderOptions[0], the ascending entry, as the selection; LoadNextResults
-			// reads it, so it must be set before that call. A changed selection loads through the
-			// picker's change event (SortListCommand), so it is not loaded a second time here.
-			if (this.SelectedSortOrder != this.SortOrderOptions[0])
-			{
-				this.SelectedSortOrder = this.SortOrderOptions[0];
-				this.OnPropertyChanged("SelectedSortOrder");
-				return;
-			}
+			// reads it, so it must be set before that call.
+			this.SelectedSortOrder = this.SortOrderOptions[0];
+			this.OnPropertyChanged("SelectedSortOrder");
 			request.SortOrder = SelectedSortOrder.Value;
 
 			pagedRequestService.SetInitialRequest(request);
