@@ -16,6 +16,7 @@ using Enrollment.Models.BLE;
 using Enrollment.Models.NFC;
 using Enrollment.Services.NFC;
 using Enrollment.ViewModels.DetailsAsset;
+using Enrollment.ViewModels.DetailsTag;
 using Plugin.BLE;
 using Plugin.BLE.Abstractions;
 using Plugin.BLE.Abstractions.Contracts;
@@ -43,45 +44,59 @@ namespace DorvoRix.Tests.Enrollment
             ScanResult = new TagScanResult { Value = code, Source = ScanSource.QR, TagInfoResponse = Steps.Gateway.PostTagInfo(new TagInfoRequest { Code = code, ScanType = AssetInfoScanType.QR }).Result.Item2 }
         };
 
-        private static int? ServedCrc(string code) => Steps.Gateway.PostTagInfo(new TagInfoRequest { Code = code, ScanType = AssetInfoScanType.QR }).Result.Item2.CurrentConfigurationCrc;
+        private static TagInfoResponse Served(string code) => Steps.Gateway.PostTagInfo(new TagInfoRequest { Code = code, ScanType = AssetInfoScanType.QR }).Result.Item2;
+
+        private static int? ServedCrc(string code) => Served(code).CurrentConfigurationCrc;
 
         private static byte[] Settings(byte first) => Enumerable.Range(0, TagConfigCreator.FILE_BYTE_SIZE).Select(i => i == 0 ? first : (byte)(i % 7)).ToArray();
 
         [Fact]
-        public void ChosenConfigIsWrittenToTheHeldTagVerifiedAndConfirmed()
+        public void DeactivatedTagIsActivatedWithTheChosenConfigVerifiedAndConfirmed()
         {
-            var update = Steps.Open<UpdateNfcConfigViewModel>(UpdateOf("04AA11BB22CC04"));
-            Steps.Eventually(() => update.Configs.Count == 2, "the tag's configurations are listed");
+            var tag = Steps.Open<DetailsTagInfoViewModel>(UpdateOf("04AA11BB22CC08").ScanResult);
+            Waits.Eventually(() => tag.Tag.ActivateButtonVisible, "the deactivated tag offers Activate");
+            tag.ActivateCommand.Execute(null);
+            Waits.Eventually(() => Steps.Shown is UpdateNfcConfigViewModel, "Activate opens the NFC writer");
+            var update = (UpdateNfcConfigViewModel)Steps.Shown;
+            Waits.Eventually(() => update.Configs.Count == 2, "the tag's configurations are listed to choose from");
             update.SelectedConfig = update.Configs.Single(c => c.Crc == 4661);
             update.OnAppearing();
 
             update.StartCommand.Execute(null);
-            Plugin.NFC.CrossNFC.HoldTag("04AA11BB22CC04");
-            Steps.Eventually(() => update.Progress == 1, "the tag takes the configuration");
+            Plugin.NFC.CrossNFC.HoldTag("04AA11BB22CC08");
+            Waits.Eventually(() => update.Progress == 1, "the tag takes the configuration");
 
             // The user holds the restarted tag to the phone until the app, listening again, reads it.
-            Steps.Eventually(() =>
+            Waits.Eventually(() =>
             {
-                Plugin.NFC.CrossNFC.HoldTag("04AA11BB22CC04");
+                Plugin.NFC.CrossNFC.HoldTag("04AA11BB22CC08");
                 Thread.Sleep(500);
-                return ServedCrc("04AA11BB22CC04") == 4661;
+                return ServedCrc("04AA11BB22CC08") == 4661;
             }, "the restarted tag runs it and the server is told");
             update.OnDisappearing();
+            Assert.True(Served("04AA11BB22CC08").Active);
         }
 
         [Fact]
-        public void ChosenConfigIsWrittenToTheTrackerAfterItsProgrammingSettings()
+        public void ChosenConfigIsWrittenToTheTrackerFoundByBleAfterItsProgrammingSettings()
         {
-            var manufacturerData = Convert.FromHexString("0000000078567CC6F0123456780600000000");
-            CrossBluetoothLE.AddDevice(Guid.Parse("00000000-0000-0000-0000-f01234567806"), "TRACK-706", -60, new AdvertisementRecord(AdvertisementRecordType.ManufacturerSpecificData, manufacturerData));
-            var update = Steps.Open<BleUpdateConfigViewModel>(UpdateOf("F01234567806"));
-            Steps.Eventually(() => update.Configs.Count == 2, "the tracker's configurations are listed");
+            var manufacturerData = Convert.FromHexString("0000000078567CC6F0123456780500000000");
+            CrossBluetoothLE.AddDevice(Guid.Parse("00000000-0000-0000-0000-f01234567805"), "TRACK-705", -60, new AdvertisementRecord(AdvertisementRecordType.ManufacturerSpecificData, manufacturerData));
+            var found = UpdateOf("F01234567805").ScanResult;
+            found.Source = ScanSource.BLE;
+            var details = Steps.Open<DetailsAssetInfoViewModel>(found);
+            Waits.Eventually(() => Steps.Popup<DialogViewModel>() != null, "the tracker's pending firmware is offered");
+            Steps.ClosePopups();
+            details.UpdateConfigCommand.Execute(null);
+            Waits.Eventually(() => Steps.Shown is BleUpdateConfigViewModel, "a tracker found by BLE opens the BLE writer");
+            var update = (BleUpdateConfigViewModel)Steps.Shown;
+            Waits.Eventually(() => update.Configs.Count == 2, "the tracker's configurations are listed");
             update.SelectedConfig = update.Configs.Single(c => c.Crc == 22137);
 
             update.StartCommand.Execute(null);
 
-            Steps.Eventually(() => Steps.Popup<DialogViewModel>() != null, "the tracker is written, restarted and confirmed", 40);
-            Assert.Equal(22137, ServedCrc("F01234567806"));
+            Waits.Eventually(() => Steps.Popup<DialogViewModel>() != null, "the tracker is written, restarted and confirmed", 40);
+            Assert.Equal(22137, ServedCrc("F01234567805"));
         }
 
         /// <summary>

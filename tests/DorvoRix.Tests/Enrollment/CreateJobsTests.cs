@@ -1,6 +1,5 @@
 using System;
 using System.Linq;
-using System.Threading;
 using DorvoRix.BralaVo;
 using DorvoRix.BralaVo.Contracts;
 using DorvoRix.Enums;
@@ -49,15 +48,6 @@ namespace DorvoRix.Tests.Enrollment
             return Assert.IsType<T>(Shown);
         }
 
-        public static void Eventually(Func<bool> done, string what, int seconds = 10)
-        {
-            for (int i = 0; i < seconds * 20 && !done(); i++)
-            {
-                Thread.Sleep(50);
-            }
-            Assert.True(done(), what);
-        }
-
         public static void ClosePopups() => PopupNavigation.Instance.PopAllAsync(false).Wait();
 
 
@@ -66,7 +56,7 @@ namespace DorvoRix.Tests.Enrollment
         /// </summary>
         public static void Dismiss()
         {
-            Eventually(() => Popup<DialogViewModel>() != null, "a dialog comes up");
+            Waits.Eventually(() => Popup<DialogViewModel>() != null, "a dialog comes up");
             Popup<DialogViewModel>().ExitCommand.Execute(null);
         }
     }
@@ -98,7 +88,7 @@ namespace DorvoRix.Tests.Enrollment
             create.SaveCommand.Execute(null);
             Steps.Dismiss();
 
-            Steps.Eventually(() => Steps.Shown is EntityInfoViewModel, "the new asset's info opens");
+            Waits.Eventually(() => Steps.Shown is EntityInfoViewModel, "the new asset's info opens");
             var unit = Steps.Gateway.GetUnitById(((EntityInfoViewModel)Steps.Shown).EntityInfo.Unit.Id).Result.Item2;
             Assert.Equal("Drill created by test", unit.Name);
             Assert.Equal("SN-CREATE-1", unit.CustomFields.Single(f => f.DefinitionId == 1).Value);
@@ -112,15 +102,15 @@ namespace DorvoRix.Tests.Enrollment
             Steps.Open<DetailsConsumableInfoViewModel>(new TagScanResult { TagInfoResponse = new TagInfoResponse { Consumable = consumable, LinkedItemType = LinkType.CONSUMABLE } });
             var info = Steps.Open<EntityInfoViewModel>(new EntityInfoDataModel { Consumable = consumable });
             info.EditInfoCommand.Execute(null);
-            Steps.Eventually(() => Steps.Shown is EditEntityInfoViewModel edit && edit.AttributesStackLayout.Children.OfType<TextEntry>().Any(), "the edit page lists the fields");
+            Waits.Eventually(() => Steps.Shown is EditEntityInfoViewModel edit && edit.AttributesStackLayout.Children.OfType<TextEntry>().Any(), "the edit page lists the fields");
             var edit = (EditEntityInfoViewModel)Steps.Shown;
             Entry<TextEntry>(edit.AttributesStackLayout, 21).Value = "Supplier edited by test";
 
             edit.SaveCommand.Execute(null);
 
-            Steps.Eventually(() => Steps.Gateway.GetConsumableById(503).Result.Item2.CustomFields.Any(f => f.DefinitionId == 21 && f.Value == "Supplier edited by test"), "the field is saved");
+            Waits.Eventually(() => Steps.Gateway.GetConsumableById(503).Result.Item2.CustomFields.Any(f => f.DefinitionId == 21 && f.Value == "Supplier edited by test"), "the field is saved");
             Steps.Dismiss();
-            Steps.Eventually(() => Steps.Shown is EntityInfoViewModel, "the info page shows the saved consumable");
+            Waits.Eventually(() => Steps.Shown is EntityInfoViewModel, "the info page shows the saved consumable");
         }
 
         [Fact]
@@ -134,7 +124,7 @@ namespace DorvoRix.Tests.Enrollment
 
             Assert.False(Entry<TextEntry>(create.CustomFieldsView, 1).IsValid);
             Assert.True(Entry<NumericEntry>(create.CustomFieldsView, 3).IsValid);
-            Thread.Sleep(300);
+            Waits.Eventually(() => !create.Saving, "the save stops");
             Assert.Null(Steps.Popup<DialogViewModel>());
             Assert.IsType<CreateEntityViewModel>(Steps.Shown);
         }

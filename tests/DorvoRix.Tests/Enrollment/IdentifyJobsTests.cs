@@ -26,6 +26,8 @@ using Rg.Plugins.Popup.Services;
 using Xamarin.Essentials;
 using Xamarin.Forms;
 using Xunit;
+using static DorvoRix.Tests.Enrollment.Steps;
+using static DorvoRix.Tests.Waits;
 
 namespace DorvoRix.Tests.Enrollment
 {
@@ -63,42 +65,6 @@ namespace DorvoRix.Tests.Enrollment
                 Eventually(() => !search.IsBusy && search.Locations.Count > 1, "the location search settles");
             }
             Thread.Sleep(200);
-        }
-
-        internal static T Service<T>() => global::Enrollment.App.ServiceProvider.GetRequiredService<T>();
-
-        internal static void Eventually(Func<bool> done, string what)
-        {
-            for (int i = 0; i < 200 && !Settled(done); i++)
-            {
-                Thread.Sleep(50);
-            }
-            Assert.True(Settled(done), what);
-        }
-
-        /// <summary>
-        /// A list the app is still filling from its own thread reads as not settled yet.
-        /// </summary>
-        private static bool Settled(Func<bool> done)
-        {
-            try
-            {
-                return done();
-            }
-            catch (InvalidOperationException)
-            {
-                return false;
-            }
-        }
-
-        internal static object Shown => ((NavigationPage)Application.Current.MainPage).CurrentPage?.BindingContext;
-
-        internal static T Popup<T>() where T : class => PopupNavigation.Instance.PopupStack.Select(p => p.BindingContext).OfType<T>().LastOrDefault();
-
-        internal static T Open<T>(object parameter) where T : MvvmHelpers.BaseViewModel
-        {
-            Service<INavigationService>().NavigateToAsync<T>(true, parameter).Wait();
-            return Assert.IsType<T>(Shown);
         }
 
         /// <summary>
@@ -147,6 +113,9 @@ namespace DorvoRix.Tests.Enrollment
 
             login.LoginCommand.Execute(LoginType.NONE);
             Eventually(() => login.LvOptions.HasTwoFactor, "the one-time password is asked");
+            login.LvOptions.OneTimePassword.Value = "111111";
+            login.LoginCommand.Execute(LoginType.NONE);
+            Eventually(() => !string.IsNullOrEmpty(login.LvOptions.Error) && !login.IsBusy, "a wrong one-time password is refused and the spinner stops");
             login.LvOptions.OneTimePassword.Value = "424242";
             login.LoginCommand.Execute(LoginType.NONE);
 
@@ -218,11 +187,13 @@ namespace DorvoRix.Tests.Enrollment
         [InlineData("QR-ASSET-402", typeof(DetailsAssetInfoViewModel))]
         public void ScannedTagOpensTheDetailsOfWhatItLinks(string code, Type details)
         {
-            Main();
+            Main().NFCScanCommand.Execute(null);
+            Eventually(() => Popup<ScanNfcViewModel>() != null, "the phone is ready to scan");
 
             Plugin.NFC.CrossNFC.HoldTag(code);
 
             Eventually(() => details.IsInstanceOfType(Shown), $"{code} opens {details.Name}");
+            Assert.Null(Popup<ScanNfcViewModel>());
         }
 
         [Fact]
@@ -343,6 +314,7 @@ namespace DorvoRix.Tests.Enrollment
             var search = Open<LocationSearchViewModel>(null);
             Eventually(() => search.Locations.Any(l => l.Description == "Warehouse Ghent") && !search.IsBusy, "the locations are listed");
             Assert.True(search.Locations.First().IsNone());
+            Assert.Equal(search.Locations.Count, search.Locations.Select(l => l.Id).Distinct().Count());
 
             search.ItemSelectedCommand.Execute(search.Locations.First(l => l.Description == "Warehouse Ghent"));
 
@@ -418,7 +390,8 @@ namespace DorvoRix.Tests.Enrollment
             PopupNavigation.Instance.PopAllAsync(false).Wait();
             details.ShowInfoCommand.Execute(null);
 
-            Eventually(() => Shown is EntityInfoViewModel, "more info opens");
+            Eventually(() => Shown is EntityInfoViewModel info && info.AttributesStackLayout.Children.OfType<global::Enrollment.CustomComponents.DynamicEntry.DynamicEntry>().Any(), "more info opens");
+            Assert.All(((EntityInfoViewModel)Shown).AttributesStackLayout.Children.OfType<global::Enrollment.CustomComponents.DynamicEntry.DynamicEntry>(), e => Assert.False(e.Editable));
             Assert.Contains("Drill", Service<global::DorvoRix.Services.Searching.ISearchHistoryService>().GetSearchHistory("anna", SearchHistoryType.Asset));
         }
 
@@ -435,13 +408,36 @@ namespace DorvoRix.Tests.Enrollment
         }
 
         [Fact]
-        public void ScannedTagIsLinkedToTheShownUnlinkedAsset()
+        public void TagDetailsLinkTheTagToTheChosenAsset()
         {
             var gateway = Service<IBralaVoService>();
             var tag = Open<DetailsTagInfoViewModel>(new TagScanResult { Value = "QR-NEW-709", Source = ScanSource.QR, TagInfoResponse = gateway.PostTagInfo(new TagInfoRequest { Code = "QR-NEW-709", ScanType = AssetInfoScanType.QR }).Result.Item2 });
             tag.ShowSearchAssetCommand.Execute(null);
             Eventually(() => Shown is SearchAssetViewModel, "the unlinked assets are searched");
             var search = (SearchAssetViewModel)Shown;
+            search.SearchCommand.Execute("Laser");
+            Eventually(() => search.Items.Any(i => i.Id == 405), "the unlinked laser level is found");
+            try
+            {
+                search.ItemSelectedCommand.Execute(search.Items.Single(i => i.Id == 405));
+                Eventually(() => Popup<DialogViewModel>() != null, "the link succeeds");
+                Popup<DialogViewModel>().ConfirmCommand.Execute(null);
+
+                Eventually(() => Shown is DetailsAssetInfoViewModel, "the linked asset's details open");
+                Assert.DoesNotContain(((NavigationPage)Application.Current.MainPage).Navigation.NavigationStack, p => p.BindingContext is DetailsTagInfoViewModel);
+                Assert.Equal(405, gateway.PostTagInfo(new TagInfoRequest { Code = "QR-NEW-709", ScanType = AssetInfoScanType.QR }).Result.Item2.Unit.Id);
+            }
+            finally
+            {
+                gateway.PostTagUnlink(new TagUnlinkRequest { ScanType = AssetInfoScanType.QR, ScanValue = "QR-NEW-709", TargetType = LinkTargetType.ASSET, TargetId = 405, UnlinkReason = "OTHER" }).Wait();
+            }
+        }
+
+        [Fact]
+        public void ScannedTagIsLinkedToTheShownUnlinkedAsset()
+        {
+            var gateway = Service<IBralaVoService>();
+            var search = Open<SearchAssetViewModel>(new AssetSearchEntity { Behaviour = SearchBehaviour.ShowDetail, ShowUnlinkedOnly = true });
             search.SearchCommand.Execute("Laser");
             Eventually(() => search.Items.Any(i => i.Id == 405), "the unlinked laser level is found");
             search.ItemSelectedCommand.Execute(search.Items.Single(i => i.Id == 405));

@@ -49,13 +49,13 @@ namespace DorvoRix.Tests.Enrollment
             try
             {
                 details.HardwareScan("SKU-TEST-50");
-                Steps.Eventually(() => details.SkuDetailsData.Sku.Code == "SKU-TEST-50", "the scanned code fills the SKU's code");
+                Waits.Eventually(() => details.SkuDetailsData.Sku.Code == "SKU-TEST-50", "the scanned code fills the SKU's code");
 
                 details.SaveSkuCommand.Execute(null);
 
-                Steps.Eventually(() => StoredSku(503, "Bag of 50")?.Code == "SKU-TEST-50", "the SKU is stored with its code");
+                Waits.Eventually(() => StoredSku(503, "Bag of 50")?.Code == "SKU-TEST-50", "the SKU is stored with its code");
                 Steps.Dismiss();
-                Steps.Eventually(() => Steps.Shown is DetailsConsumableInfoViewModel shown && shown.ScanResult.TagInfoResponse.Consumable.StockKeepingUnits.Any(s => s.Description == "Bag of 50"), "the consumable's details list it");
+                Waits.Eventually(() => Steps.Shown is DetailsConsumableInfoViewModel shown && shown.ScanResult.TagInfoResponse.Consumable.StockKeepingUnits.Any(s => s.Description == "Bag of 50"), "the consumable's details list it");
             }
             finally
             {
@@ -72,7 +72,7 @@ namespace DorvoRix.Tests.Enrollment
         {
             var create = Steps.Open<DetailsSkuViewModel>(NewSku(501, "Box of 100", 10));
             create.SaveSkuCommand.Execute(null);
-            Steps.Eventually(() => Steps.Popup<DialogViewModel>()?.Config.Body == Strings.descriptionNotUnique, "a description the consumable has is refused");
+            Waits.Eventually(() => Steps.Popup<DialogViewModel>()?.Config.Body == Strings.descriptionNotUnique, "a description the consumable has is refused");
             Steps.ClosePopups();
 
             var sku = StoredSku(501, "Box of 500");
@@ -84,7 +84,7 @@ namespace DorvoRix.Tests.Enrollment
             });
             edit.EditSkuCommand.Execute(null);
 
-            Steps.Eventually(() => Steps.Popup<DialogViewModel>()?.Config.Body == Strings.qrCodeNotUnique, "a code another SKU has is refused");
+            Waits.Eventually(() => Steps.Popup<DialogViewModel>()?.Config.Body == Strings.qrCodeNotUnique, "a code another SKU has is refused");
             Assert.Equal("SKU-602", StoredSku(501, "Box of 500").Code);
         }
 
@@ -97,7 +97,7 @@ namespace DorvoRix.Tests.Enrollment
             try
             {
                 link.HardwareScan("QR-TAG-702");
-                Steps.Eventually(() => Steps.Shown is DetailsSkuViewModel, "the scanned consumable's new SKU opens");
+                Waits.Eventually(() => Steps.Shown is DetailsSkuViewModel, "the scanned consumable's new SKU opens");
                 var details = (DetailsSkuViewModel)Steps.Shown;
                 Assert.Equal("QR-NEW-709", details.SkuDetailsData.Sku.Code);
                 details.SkuDetailsData.Sku.Description = "Tagged bag";
@@ -105,7 +105,7 @@ namespace DorvoRix.Tests.Enrollment
 
                 details.SaveSkuCommand.Execute(null);
 
-                Steps.Eventually(() => StoredSku(501, "Tagged bag")?.Code == "QR-NEW-709", "the SKU is stored with the tag's code");
+                Waits.Eventually(() => StoredSku(501, "Tagged bag")?.Code == "QR-NEW-709", "the SKU is stored with the tag's code");
             }
             finally
             {
@@ -125,17 +125,17 @@ namespace DorvoRix.Tests.Enrollment
             stock.AddCommand.Execute(stock.SkuUnitMos.Single(s => s.Description == "Pair"));
 
             stock.ScanCommand.Execute(null);
-            Steps.Eventually(() => Steps.Shown is BatchScanningViewModel, "batch scanning opens");
+            Waits.Eventually(() => Steps.Shown is BatchScanningViewModel, "batch scanning opens");
             var batch = (BatchScanningViewModel)Steps.Shown;
             batch.HandleScan(new ScanResult { Value = "SKU-604", Source = ScanSource.QR });
-            Steps.Eventually(() => batch.LastScanned == "Pack of 10 pairs", "the scanned SKU is reported back");
+            Waits.Eventually(() => batch.LastScanned == "Pack of 10 pairs", "the scanned SKU is reported back");
             batch.EndCommand.Execute(null);
-            Steps.Eventually(() => Steps.Shown == stock, "the count is back");
+            Waits.Eventually(() => Steps.Shown == stock, "the count is back");
             Assert.Equal(11, stock.NewValue);
 
             stock.SaveCommand.Execute(null);
 
-            Steps.Eventually(() => Steps.Gateway.GetConsumableById(502).Result.Item2.NrInStockCurrentLocation == 11, "the new stock is stored at Depot Boom");
+            Waits.Eventually(() => Steps.Gateway.GetConsumableById(502).Result.Item2.NrInStockCurrentLocation == 11, "the new stock is stored at Depot Boom");
         }
     }
 }

@@ -7,6 +7,7 @@ using Enrollment.Models;
 using Enrollment.ViewModels.DetailsAsset;
 using Enrollment.ViewModels.DetailsConsumable;
 using Enrollment.ViewModels.Licenses;
+using Enrollment.ViewModels.Popups;
 using Enrollment.ViewModels.TagDetail;
 using Xunit;
 
@@ -33,6 +34,9 @@ namespace DorvoRix.Tests.Enrollment
         private static void FreeTheCode(long consumable) =>
             Steps.Gateway.PostTagUnlink(new TagUnlinkRequest { ScanType = AssetInfoScanType.QR, ScanValue = FreeCode, TargetType = LinkTargetType.CONSUMABLE, TargetId = consumable, UnlinkReason = "OTHER" }).Wait();
 
+        private static void LinkTheCode(long consumable) =>
+            Steps.Gateway.PostTagLink(new TagLinkRequest { ScanType = AssetInfoScanType.QR, ScanValue = FreeCode, TargetType = LinkTargetType.CONSUMABLE, TargetId = consumable }).Wait();
+
         [Fact]
         public void ScannedCodeTagIsLinkedToTheConsumable()
         {
@@ -41,7 +45,7 @@ namespace DorvoRix.Tests.Enrollment
             {
                 detection.HardwareScan(FreeCode);
 
-                Steps.Eventually(() => Steps.Shown is DetailsConsumableInfoViewModel, "the linked consumable's details open");
+                Waits.Eventually(() => Steps.Shown is DetailsConsumableInfoViewModel, "the linked consumable's details open");
                 Assert.Equal(503, TagInfo(FreeCode).Consumable.Id);
             }
             finally
@@ -51,20 +55,24 @@ namespace DorvoRix.Tests.Enrollment
         }
 
         [Fact]
-        public void TagIsUnlinkedForTheChosenReason()
+        public void TagIsUnlinkedForTheChosenReasonOnRetry()
         {
-            Steps.Gateway.PostTagLink(new TagLinkRequest { ScanType = AssetInfoScanType.QR, ScanValue = FreeCode, TargetType = LinkTargetType.CONSUMABLE, TargetId = 503 }).Wait();
+            LinkTheCode(503);
             var unlink = Steps.Open<UnlinkTagViewModel>(new TagScanResult { Value = FreeCode, Source = ScanSource.QR, TagInfoResponse = TagInfo(FreeCode) });
             try
             {
                 unlink.OnAppearing();
-                Steps.Eventually(() => unlink.UnlinkReasons?.Count > 0, "the reasons are listed");
+                Waits.Eventually(() => unlink.UnlinkReasons?.Count > 0, "the reasons are listed");
                 unlink.SelectedReason = unlink.UnlinkReasons.Single(r => r.Key == "LOST");
-
+                // Another phone unlinks it first, so this unlink fails; then the tag is linked again.
+                FreeTheCode(503);
                 unlink.SaveCommand.Execute(null);
+                Waits.Eventually(() => Steps.Popup<RetryTaskViewModel>() != null, "the failed unlink offers a retry");
+                LinkTheCode(503);
 
-                Steps.Eventually(() => Steps.Popup<DialogViewModel>() != null, "the unlink succeeds");
-                Assert.False(TagInfo(FreeCode).Linked);
+                Steps.Popup<RetryTaskViewModel>().RetryCommand.Execute(null);
+
+                Waits.Eventually(() => !TagInfo(FreeCode).Linked, "the retry unlinks the tag");
             }
             finally
             {
@@ -77,11 +85,11 @@ namespace DorvoRix.Tests.Enrollment
         {
             var battery = Steps.Open<SetAssetBatteryViewModel>(TagInfo("TRACK-705"));
             battery.OnAppearing();
-            Steps.Eventually(() => battery.BatteryList.Count > 1, "the battery types are listed");
+            Waits.Eventually(() => battery.BatteryList.Count > 1, "the battery types are listed");
 
             battery.SelectItemCommand.Execute(battery.BatteryList.Single(b => b.Name == "AA Lithium"));
 
-            Steps.Eventually(() => TagInfo("TRACK-705").CurrentBattery == "AA Lithium", "the tracker's battery is stored");
+            Waits.Eventually(() => TagInfo("TRACK-705").CurrentBattery == "AA Lithium", "the tracker's battery is stored");
             Steps.Gateway.PostBatteryLink(new BatteryLinkRequest { UnitId = 403, BatteryName = "CR2477" }).Wait();
         }
 
@@ -93,7 +101,7 @@ namespace DorvoRix.Tests.Enrollment
             licences.OnAppearing();
 
             var served = Steps.Gateway.GetLicenses().Result.Item2;
-            Steps.Eventually(() => licences.Charts.Count == served.Count, "a chart per licence");
+            Waits.Eventually(() => licences.Charts.Count == served.Count, "a chart per licence");
             var first = licences.Charts[0];
             Assert.Equal(served[0].Description, first.Description);
             Assert.Equal(new float[] { served[0].Used, served[0].Max - served[0].Used }, first.Chart.Entries.Take(2).Select(e => e.Value));
