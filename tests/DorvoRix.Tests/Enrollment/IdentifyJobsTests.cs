@@ -400,11 +400,13 @@ namespace DorvoRix.Tests.Enrollment
         {
             var search = Open<SearchConsumablesViewModel>(new AssetSearchEntity { Behaviour = SearchBehaviour.ShowDetail });
 
-            search.SearchCommand.Execute("Screws 4x40");
-            Eventually(() => search.Items.Any(i => i.Id == 501), "the screws are found");
-            search.ItemSelectedCommand.Execute(search.Items.Single(i => i.Id == 501));
+            search.SearchCommand.Execute("Safety gloves");
+            Eventually(() => search.Items.Any(i => i.Id == 502), "the gloves are found");
+            search.ItemSelectedCommand.Execute(search.Items.Single(i => i.Id == 502));
 
-            Eventually(() => Shown is DetailsConsumableInfoViewModel details && details.Model?.Consumable?.Id == 501, "the consumable's details open");
+            Eventually(() => Shown is DetailsConsumableInfoViewModel details && details.Model?.Consumable?.Id == 502, "the consumable's details open");
+            // No tag links the gloves, so they offer Link and not Unlink.
+            Assert.False(((DetailsConsumableInfoViewModel)Shown).Model.Linked);
         }
 
         [Fact]
