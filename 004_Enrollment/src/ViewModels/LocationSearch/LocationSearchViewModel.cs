@@ -161,6 +161,10 @@ namespace Enrollment.ViewModels.LocationSearch
 
 			LocationScanEventHandler += async (s, e) => await HandleScanningAsync(s, e);
 
+			// The sort is chosen before the view binds it, so the first load's setting it again
+			// raises no change event, whose SortListCommand would load the list a second time.
+			this.selectedSortOrder = this.sortOrderOptions[0];
+
 			// The first load runs off the constructor, so the view model is returned before any
 			// results arrive.
 			Task.Run(async () =>
