@@ -8,6 +8,8 @@ namespace Time.Styles.Themes
 	{
 		private sealed partial class tm
 		{
+			internal object[] parentValues;
+
 			internal object LoadDataTemplate()
 			{
 				var root = new AbsoluteLayout();

@@ -7,6 +7,8 @@ namespace Time.Views.PersonSection
 	{
 		private sealed partial class af
 		{
+			internal object[] parentValues;
+
 			internal object LoadDataTemplate()
 			{
 				var cell = new ViewCell();

@@ -1,0 +1,4 @@
+namespace Time.Views.PersonSection {
+	public partial class PersonHomeView {
+	}
+}
