@@ -231,6 +231,7 @@ namespace BralaVoServer
                 return Wire.NotFound("WRONG_ASSOCIATION");
             }
 
+            request.Site = request.Site ?? sessionUnit?.Site;
             var site = store.Site(request.Site);
             if (request.Site != null && site == null)
             {

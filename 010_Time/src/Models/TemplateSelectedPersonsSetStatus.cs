@@ -7,9 +7,13 @@ namespace Time.Models
     /// </summary>
     public class TemplateSelectedPersonsSetStatus : ObservableObject
     {
-        public int NOPersons { get; set; }
-        public int NOPersonsNV { get; set; }
-        public bool OnePerson { get; set; }
-        public bool MoreThen2 { get; set; }
+        private int noPersons;
+        public int NOPersons { get => noPersons; set => SetProperty(ref noPersons, value); }
+        private int noPersonsNV;
+        public int NOPersonsNV { get => noPersonsNV; set => SetProperty(ref noPersonsNV, value); }
+        private bool onePerson;
+        public bool OnePerson { get => onePerson; set => SetProperty(ref onePerson, value); }
+        private bool moreThen2;
+        public bool MoreThen2 { get => moreThen2; set => SetProperty(ref moreThen2, value); }
     }
 }

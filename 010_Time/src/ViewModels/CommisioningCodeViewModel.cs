@@ -395,6 +395,7 @@ namespace Time.ViewModels
                 Action retryAction = async () => { await Login(code); };
                 await PopupNavigation.Instance.PushAsync(new LoginFailedView(retryAction));
             }
+            IsBusy = false;
         }
 
         private async Task GetUnit(string code)

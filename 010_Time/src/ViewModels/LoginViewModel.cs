@@ -270,6 +270,7 @@ namespace Time.ViewModels
             else
             {
                 LvOptions.Error = AppLang.SC_errorLogin;
+                IsBusy = false;
             }
         }
 

@@ -341,7 +341,7 @@ namespace Time.ViewModels.PersonSection
                 }
                 else
                 {
-                    // If the server reports a driver without a badge, every local driver flag is
+                    // If the server reports a person without a status, every local driver flag is
                     // cleared and the page stays open.
                     if (checkinResult.response?.Content != null 
                         && checkinResult.response.Content.Contains(ReasonPhrase.ERROR_PERSON_WITHOUT_STATUS.ToString()))

@@ -340,9 +340,9 @@ namespace Time.ViewModels.PersonSection
                 CountSelected = 0;
             }
 
-            // Evaluated on both branches. Delete is enabled when the session user is selected or
-            // the team is empty.
-            EnableDelete = session.User.IsSelected || TeamMembers.Count == 0;
+            // Evaluated on both branches. Delete is enabled when the team has members and the
+            // session user is not selected.
+            EnableDelete = !session.User.IsSelected && TeamMembers.Count != 0;
         }
 
         /// <summary>
@@ -520,7 +520,7 @@ namespace Time.ViewModels.PersonSection
 
                         if (responsePost.Item1.Success)
                         {
-                            session.SelectedStatus = new TemplateStatusActivity { Id = (long)session.LatestIdentification.StatusId, StatusDescription = session.LatestIdentification.StatusDescription, StatusColor = session.LatestIdentification.Color };
+                            session.SelectedStatus = new TemplateStatusActivity { StatusId = (long)session.LatestIdentification.StatusId, StatusDescription = session.LatestIdentification.StatusDescription, StatusColor = session.LatestIdentification.Color };
                             await Shell.Current.GoToAsync($"SetStatusDetailsView?QPSuggesting={true}");
                         }
                     }
@@ -1208,7 +1208,7 @@ namespace Time.ViewModels.PersonSection
 
                             if (response.Item1.Success)
                             {
-                                session.SelectedStatus = new TemplateStatusActivity { Id = (long)session.LatestIdentification.StatusId, StatusDescription = session.LatestIdentification.StatusDescription, StatusColor = session.LatestIdentification.Color };
+                                session.SelectedStatus = new TemplateStatusActivity { StatusId = (long)session.LatestIdentification.StatusId, StatusDescription = session.LatestIdentification.StatusDescription, StatusColor = session.LatestIdentification.Color };
 
                                 await Shell.Current.GoToAsync($"SetStatusDetailsView?QPSuggesting={true}");
                             }

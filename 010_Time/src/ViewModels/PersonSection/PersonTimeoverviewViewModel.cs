@@ -590,7 +590,7 @@ namespace Time.ViewModels.PersonSection
                     // other days say nothing about the current status.
                     if (selectedDate.Date.Equals(DateTime.Today.Date) && relatedTimeStatusResult.Item2.Count > 0)
                     {
-                        var lastStatus = mapper.MapThis(relatedTimeStatusResult.Item2.Last()).To<TimeIdentificationsModel>();
+                        var lastStatus = mapper.MapThis(relatedTimeStatusResult.Item2.First()).To<TimeIdentificationsModel>();
                         await UpdateLocalDatabaseAndSession(lastStatus);
                     }
                 }
@@ -835,6 +835,7 @@ namespace Time.ViewModels.PersonSection
             if (date == DateTime.Today)
             {
                 DisableAddDate = true;
+                DateTitle = Strings.today;
             }
             else
             {

@@ -313,7 +313,7 @@ namespace Time.ViewModels.PersonSection
             // failures; the site popup retries the same check-in.
             if (response.Item1?.Content != null)
             {
-                if (response.Item1.Content.Contains(ReasonPhrase.ERROR_UNKNOWN_PERSON.ToString()))
+                if (response.Item1.Content.Contains(ReasonPhrase.ERROR_TIMECLOCK_WITHOUT_SITE.ToString()))
                 {
                     Action action = async () =>
                     {
@@ -392,7 +392,7 @@ namespace Time.ViewModels.PersonSection
             {
                 if (response.Item1?.Content != null)
                 {
-                    if (response.Item1.Content.Contains(ReasonPhrase.ERROR_UNKNOWN_PERSON.ToString()))
+                    if (response.Item1.Content.Contains(ReasonPhrase.ERROR_TIMECLOCK_WITHOUT_SITE.ToString()))
                     {
                         Action action = async () =>
                         {

@@ -242,12 +242,13 @@ namespace Time.ViewModels.PinCodeSection
                     session.PincodePerson = data;
 
                     // A mismatch pops this page and opens a fresh create step flagged as wrong,
-                    // keeping the flow mode.
+                    // keeping the flow mode and the badge.
                     await Shell.Current.GoToAsync($"../");
                     await Shell.Current.GoToAsync($"PinCodeInputView" +
                         $"?{nameof(QPPageMode)}={PinPageMode.CREATE}" +
                         $"&{nameof(QPPinWrong)}={true}" +
-                        $"&QPFlowMode={QPFlowMode}");
+                        $"&QPFlowMode={QPFlowMode}" +
+                        $"&{nameof(QPNfc)}={Nfc}");
                 }
             }
             else if (PinPageMode.AUTHORIZE.Equals(pageMode))

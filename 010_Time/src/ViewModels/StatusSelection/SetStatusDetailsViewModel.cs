@@ -871,15 +871,15 @@ namespace Time.ViewModels.StatusSelection
             }
             else
             {
-                // Server reasons are recognised by searching the response content for the numeric
-                // value of the reason code. A missing site offers a site choice and then repeats
-                // the confirmation.
-                if (postResponse.response?.Content != null && postResponse.response.Content.Contains(((int)ReasonPhrase.ERROR_TIMECLOCK_WITHOUT_SITE).ToString())) // NO_SITE_FOR_CHECKIN (precondition required)
+                // Server reasons are recognised by searching the response content for the name
+                // of the reason code. A missing site offers a site choice and then repeats the
+                // confirmation.
+                if (postResponse.response?.Content != null && postResponse.response.Content.Contains(ReasonPhrase.ERROR_TIMECLOCK_WITHOUT_SITE.ToString()))
                 {
                     Action success = async () => { await OnConfirmStatus(); };
                     await PopupNavigation.Instance.PushAsync(new TimeClockWithoutSite(success));
                 }
-                else if (session.Login.AppView.Equals(TimeAppView.VEHICLE) && postResponse.response?.Content != null && postResponse.response.Content.Contains(((int)ReasonPhrase.WRONG_ASSOCIATION).ToString())) // WRONG_UNIT_ASSOCIATION (absent/not found)
+                else if (session.Login.AppView.Equals(TimeAppView.VEHICLE) && postResponse.response?.Content != null && postResponse.response.Content.Contains(ReasonPhrase.WRONG_ASSOCIATION.ToString()))
                 {
                     // A wrong unit is logged, the stack is reset to vehicle selection filtered by
                     // app token, and the popup is shown on top of that page.
@@ -1402,16 +1402,16 @@ namespace Time.ViewModels.StatusSelection
 
 
         /// <summary>
-        /// Refreshes the selected status and unit when editing, and loads <c>StatusDetails</c> the first time the page appears.
+        /// Refreshes the selected status, and the unit when editing, and loads <c>StatusDetails</c> the first time the page appears.
         /// </summary>
         public async void OnAppearing()
         {
-            // In edit mode the header is refreshed on every appearance, since the status picker
-            // may have changed the selected status.
+            // The header is refreshed on every appearance, since the status picker may have
+            // changed the selected status.
+            SetSelectedStatus = session.SelectedStatus.StatusDescription;
+            StatusColor = session.SelectedStatus.StatusColor;
             if (Editing)
             {
-                SetSelectedStatus = session.SelectedStatus.StatusDescription;
-                StatusColor = session.SelectedStatus.StatusColor;
                 UnitName = session.SelectedStatus.UnitName;
                 // On the first appearance while adding at an earlier time, the unit falls back to
                 // the login's unit. The unit id is copied only when the status had none.

@@ -143,8 +143,8 @@ namespace Time.ViewModels.StatusSelection
             }
             else
             {
-                // A Forbidden response gets its own popup; any other failure shows the generic
-                // data error view. Both retry with the same request.
+                // A time clock without a site gets its own popup; any other failure shows the
+                // generic data error view. Both retry with the same request.
                 if (response?.Content != null && response.Content.Contains(ReasonPhrase.ERROR_TIMECLOCK_WITHOUT_SITE.ToString()))
                 {
                     async void tryagain() => await GetStatusses(request);

@@ -179,7 +179,7 @@ namespace Time.ViewModels.TimeClockSection
                         {
                             session.SelectedStatus = new TemplateStatusActivity
                             {
-                                Id = session.LatestIdentification.StatusId.Value,
+                                StatusId = session.LatestIdentification.StatusId.Value,
                                 StatusDescription = session.LatestIdentification.StatusDescription,
                                 StatusColor = session.LatestIdentification.Color
                             };
@@ -327,8 +327,8 @@ namespace Time.ViewModels.TimeClockSection
             {
                 if (res.Item1?.Content != null)
                 {
-                    // A stop-timeout reason gets its own popup and returns early, so the generic
-                    // save-failed view is not shown as well.
+                    // A time clock without a site gets its own popup and returns early, so the
+                    // generic save-failed view is not shown as well.
                     if (res.Item1.Content.Contains(ReasonPhrase.ERROR_TIMECLOCK_WITHOUT_SITE.ToString()))
                     {
                         Action action = async () =>

@@ -179,6 +179,7 @@ namespace Time.ViewModels.VehicleSection
                     Statuses.Add(new TemplateStatusActivity
                     {
                         Id = status.Id,
+                        StatusId = status.Id,
                         StatusDescription = status.Description,
                         StatusColor = status.Color,
                         IsSelected = false

@@ -146,7 +146,6 @@ namespace Time.ViewModels.VehicleSection
 
                         // The session list shares the same PersonModel objects as DriverList, so
                         // resetting the flags here also affects the visible list.
-                        session.DriverList = DriverList;
                         session.DriverList.ForEach(x =>
                         {
                             x.IsDriver = false;
@@ -202,7 +201,6 @@ namespace Time.ViewModels.VehicleSection
                                 }
                             }
 
-                            session.DriverList = DriverList;
                             session.DriverList.ForEach(x =>
                             {
                                 x.IsDriver = false;

@@ -412,7 +412,7 @@ namespace Time.ViewModels.VehicleSection
 
                     if (response.Item1?.Content != null)
                     {
-                        // The server refused because the unit has no status. The vehicle is then
+                        // The server refused because a person has no status. The vehicle is then
                         // left with no driver, both locally and in the list, before the popup
                         // explains why.
                         if (response.Item1.Content.Contains(ReasonPhrase.ERROR_PERSON_WITHOUT_STATUS.ToString()))
@@ -559,7 +559,7 @@ namespace Time.ViewModels.VehicleSection
                     {
                         session.SelectedStatus = new TemplateStatusActivity
                         {
-                            Id = session.LatestIdentification.StatusId.Value,
+                            StatusId = session.LatestIdentification.StatusId.Value,
                             StatusDescription = session.LatestIdentification.StatusDescription,
                             StatusColor = session.LatestIdentification.Color
                         };
@@ -725,7 +725,7 @@ namespace Time.ViewModels.VehicleSection
                     {
                         session.SelectedStatus = new TemplateStatusActivity
                         {
-                            Id = session.LatestIdentification.StatusId.Value,
+                            StatusId = session.LatestIdentification.StatusId.Value,
                             StatusDescription = session.LatestIdentification.StatusDescription,
                             StatusColor = session.LatestIdentification.Color
                         };
