@@ -8,15 +8,5 @@ namespace Time.Views.PersonSection
     [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class MemberDeviceRegistrationView : PreferredOrientationContentPage
     {
-        public MemberDeviceRegistrationView()
-        {
-            // Must run first, since the named element is null until the XAML is loaded.
-            InitializeComponent();
-
-            var viewModel = new MemberDeviceRegistrationViewModel();
-            // The view model is bound to the MemberDeviceRegistration element, not the page, so
-            // only that subtree sees it.
-            MemberDeviceRegistration.BindingContext = viewModel;
-        }
     }
 }

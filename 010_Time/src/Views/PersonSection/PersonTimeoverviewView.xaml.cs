@@ -14,6 +14,9 @@ namespace Time.Views.PersonSection
         public PersonTimeoverviewView()
         {
             InitializeComponent();
+            TimelineList.ItemTemplate = new DataTemplate(CreateTimeEntryCell);
+            TotalList.ItemTemplate = CreateStatusItemTemplate();
+            CheckinList.ItemTemplate = new DataTemplate(new af { parentValues = new object[] { this } }.LoadDataTemplate);
             BindingContext = new PersonTimeoverviewViewModel();
         }
 

@@ -11,6 +11,18 @@ namespace Time.Views.PersonSection {
     public partial class MemberDeviceRegistrationView : PreferredOrientationContentPage {
 
         /// <summary>
+        /// The page creates its own view model; any binding context set from outside is replaced
+        /// here.
+        /// </summary>
+        public MemberDeviceRegistrationView() {
+            InitializeComponent();
+            RegistrationList.GroupHeaderTemplate = CreateGroupHeaderTemplate();
+            RegistrationList.ItemTemplate = new DataTemplate(CreateStatusItemCell);
+
+            this.BindingContext = new MemberDeviceRegistrationViewModel();
+        }
+
+        /// <summary>
         /// Appearing is forwarded after the base page has run its own appearing logic, so the view
         /// model starts once the page is already set up.
         /// </summary>

@@ -6,6 +6,9 @@ using DorvoRix.Styles;
 using DorvoRix.Views.PopUps;
 using System;
 using System.Linq;
+#if SELECT_SITE_PAGE_MODEL // Time.PageModels.Popups.SelectSitePageModel exists nowhere, so its lines stay out of the build (README)
+using Time.PageModels.Popups;
+#endif
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
@@ -18,6 +21,50 @@ namespace Time.Views.Popups
         BoxView BoxViewPortrait;
         StackLayout SLCloseLandscape;
         BoxView BoxViewLandscape;
+#if SELECT_SITE_PAGE_MODEL
+        /// <summary>
+        /// Taken from BindingContext after InitializeComponent, so the page model must be assigned
+        /// as a resource or elsewhere before this runs; a null context would fail on the event
+        /// subscriptions below.
+        /// </summary>
+        SelectSitePageModel pageModel;
+
+        bool popped = false;
+        bool dismissed = false;
+
+        public SelectSiteView()
+        {
+            InitializeComponent();
+
+            this.pageModel = (SelectSitePageModel)this.BindingContext;
+            pageModel.SiteSelected += async (sender, e) =>
+            {
+                // Marks that the popup closed because a site was chosen rather than by dismissal.
+                this.popped = true;
+                await PopupNavigation.Instance.PopAsync(true);
+            };
+            pageModel.OnDismissed += async (sender, e) =>
+            {
+                // Guards against popping twice when OnDismissed is raised more than once.
+                if (this.dismissed == false)
+                {
+                    this.dismissed = true;
+                    await PopupNavigation.Instance.PopAsync(true);
+                }
+            };
+            this.PopupDismissed += async (sender, e) =>
+            {
+                // Hides the header, close buttons and separator lines while the popup animates
+                // out, then lets the page model clean up.
+                this.SLHeader.IsVisible = false;
+                this.SLClosePortrait.IsVisible = false;
+                this.SLCloseLandscape.IsVisible = false;
+                this.BoxViewPortrait.IsVisible = false;
+                this.BoxViewLandscape.IsVisible = false;
+                await this.pageModel.TerminateAsync();
+            };
+        }
+#endif
 
         private void InitializeComponent()
         {

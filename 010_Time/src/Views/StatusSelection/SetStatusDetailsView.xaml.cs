@@ -11,6 +11,8 @@ namespace Time.Views.StatusSelection
         public SetStatusDetailsView()
         {
             InitializeComponent();
+            BindableLayout.SetItemTemplate(AvatarList, CreateAvatarTemplate());
+            BindableLayout.SetItemTemplate(StatusTextList, CreateStatusTextTemplate());
             BindingContext = new SetStatusDetailsViewModel();
         }
 
