@@ -179,10 +179,11 @@ namespace DorvoRix.Tests.Time
         public void UnknownCodeFailsToSignIn()
         {
             // The check digits are right (20269999 mod 97 = 6), so the back end is asked.
-            Continue("102026999906", false);
+            var code = Continue("102026999906", false);
 
             Answer<LoginFailedView>();
             Assert.Null(new LoginDao().SelectCurrentLoggedIn().Result);
+            Eventually(() => !code.IsBusy, "the code can be typed again");
         }
 
         [Fact]

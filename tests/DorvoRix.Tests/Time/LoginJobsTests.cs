@@ -67,6 +67,7 @@ namespace DorvoRix.Tests.Time
             LoginModel stored = SignedIn(Anna);
             Assert.Equal(LoginValueType.USERNAME, stored.ValueType);
             Assert.Equal("Anna Peeters", stored.RelatedPersonName);
+            Assert.True(Session.CheckinPermission);
 
             Shell.Current.GoToAsync("//CommisioningCodeView").Wait();
             var resumed = Form(null, null);
@@ -90,6 +91,9 @@ namespace DorvoRix.Tests.Time
             form.LoginCommand.Execute(LoginType.NONE);
             Eventually(() => form.LvOptions.HasTwoFactor && !form.IsBusy, "the one-time password is asked");
             Assert.Null(Session.Login);
+            form.LvOptions.OneTimePassword.Value = "111111";
+            form.LoginCommand.Execute(LoginType.NONE);
+            Eventually(() => !string.IsNullOrEmpty(form.LvOptions.Error) && !form.IsBusy, "a wrong one-time password is refused and the form is back");
 
             form.LvOptions.OneTimePassword.Value = "424242";
             form.LoginCommand.Execute(LoginType.NONE);

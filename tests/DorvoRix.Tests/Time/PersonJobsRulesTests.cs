@@ -85,6 +85,27 @@ namespace DorvoRix.Tests.Time
         }
 
         [Fact]
+        public void PinMismatchAsksAgainAndKeepsTheBadge()
+        {
+            Session.PincodePerson = new PersonModel { FirstName = "Nina", LastName = "Badge", Name = "Nina Badge" };
+            Session.NfcValue = "01FFFFFFFFFF04";
+            Xamarin.Forms.Shell.Current.GoToAsync($"PinCodeInputView?QPPageMode=CONFIRM&QPFlowMode=CREATE&QPNfc=True&QPPinToCheck={Hash("1357")}").Wait();
+
+            Enter(Page(), "2468");
+            Eventually(() => Page().QPPageMode == "CREATE" && Page().WrongPin, "the PIN is asked again");
+            Assert.True(Page().Nfc);
+            Enter(Page(), "1357");
+            Eventually(() => Page().QPPageMode == "CONFIRM", "the PIN is confirmed");
+            Enter(Page(), "1357");
+
+            Eventually(() => Session.TeamMembers.Any(m => m.Name == "Nina Badge" && m.PersonId != null), "Nina is created and added");
+            var scan = Gateway.PostPersonsScan(new DorvoRix.BralaVo.Contracts.EntityScanRequest { Identifier = "01FFFFFFFFFF04", ScanType = DorvoRix.BralaVo.Contracts.AssetInfoScanType.NFC }).Result;
+            Assert.Equal(Session.TeamMembers.First(m => m.Name == "Nina Badge").PersonId, scan.Item2.Id);
+        }
+
+        private static PinCodeInputViewModel Page() => (PinCodeInputViewModel)Xamarin.Forms.Shell.Current.CurrentPage.BindingContext;
+
+        [Fact]
         public void SkippingThePinCreatesThePersonWithoutOne()
         {
             var page = PinPage(new PersonModel { FirstName = "Yves", LastName = "Zonder", Name = "Yves Zonder" }, "CREATE");

@@ -49,11 +49,20 @@ namespace DorvoRix.Tests.Time
 
         internal static void Eventually(Func<bool> done, string what)
         {
-            for (int i = 0; i < 200 && !done(); i++)
-            {
-                Thread.Sleep(50);
-            }
-            Assert.True(done(), what);
+            Waits.Eventually(done, what);
+        }
+
+        /// <summary>
+        /// The status details the app opened on its own (a suggestion, leaving the vehicle),
+        /// loaded.
+        /// </summary>
+        internal static SetStatusDetailsViewModel OpenedDetails()
+        {
+            Eventually(() => Shell.Current.CurrentPage?.BindingContext is SetStatusDetailsViewModel, "the status details open");
+            var details = (SetStatusDetailsViewModel)Shell.Current.CurrentPage.BindingContext;
+            details.OnAppearing();
+            Eventually(() => !details.IsBusy, "the status details load");
+            return details;
         }
 
         internal static T Popup<T>()
@@ -130,7 +139,19 @@ namespace DorvoRix.Tests.Time
         [Fact]
         public void SetOwnStatusPostsItAndKeepsItHere()
         {
-            SetOwnStatus("Training");
+            Session.User.IsSelected = true;
+            var details = Details("Work");
+            details.ChangeStatusCommand.Execute(null);
+            Eventually(() => Shell.Current.CurrentPage?.BindingContext is SetStatusViewModel, "Change status lists the statuses");
+            var statuses = (SetStatusViewModel)Shell.Current.CurrentPage.BindingContext;
+            statuses.OnAppearing();
+            Eventually(() => statuses.Statuses.Any(s => s.StatusDescription == "Training") && !statuses.IsBusy, "Training is offered");
+            statuses.ItemSelectedCommand.Execute(statuses.Statuses.First(s => s.StatusDescription == "Training"));
+            Eventually(() => Session.SelectedStatus?.StatusDescription == "Training", "Training is chosen");
+            details.OnAppearing();
+            Eventually(() => details.SetSelectedStatus == "Training" && !details.IsBusy, "the header shows the changed status");
+            details.ConfirmStatusCommand.Execute(null);
+            Eventually(() => Session.SelectedStatus == null, "Training is confirmed");
 
             var local = new TimeIdentificationDao().SelectCurrentIdentification(Anna).Result;
             Assert.Equal("Training", local.StatusDescription);
@@ -177,6 +198,10 @@ namespace DorvoRix.Tests.Time
 
             Eventually(() => Session.SelectedStatus?.StatusDescription == "Break", "the latest status is suggested");
             Assert.Equal(Chris, Session.SelectedPersons.Single().PersonId);
+
+            OpenedDetails().ConfirmStatusCommand.Execute(null);
+            Eventually(() => new TeamMemberDao().SelectSpecificMember(Chris).Result?.StatusDescription == "Break", "Chris's suggested status is kept");
+            Assert.Contains(Gateway.GetTimeCurrentState(Chris).Result.Item2.LastIdentifications, i => i.Status == 4);
         }
 
         [Fact]
@@ -203,8 +228,10 @@ namespace DorvoRix.Tests.Time
 
             home.SelectAllCommand.Execute(null);
             Assert.True(home.SelectedAll && home.User.IsSelected && home.TeamMembers.All(m => m.IsSelected));
+            Assert.False(home.EnableDelete);
             home.DeSelectAllCommand.Execute(null);
             Assert.False(home.SelectedAll || home.User.IsSelected || home.TeamMembers.Any(m => m.IsSelected));
+            Assert.True(home.EnableDelete);
         }
 
         [Fact]
@@ -348,6 +375,7 @@ namespace DorvoRix.Tests.Time
             SetOwnStatus("Break");
             Session.SelectedPersons.Clear();
             Session.User.IsSelected = true;
+            Session.User.Status = null;
             var overview = new PersonTimeoverviewViewModel();
 
             overview.OnAppearing();
@@ -355,8 +383,14 @@ namespace DorvoRix.Tests.Time
             overview.TotalTodaySelectedCommand.Execute(null);
             Assert.Contains(overview.TodayList, t => t.StatusDescription == "Work");
 
+            Eventually(() => Session.User.Status != null, "the current status is taken from the overview");
+            Assert.Equal("Break", Session.User.Status.StatusDescription);
+            Assert.Equal("Break", new TimeIdentificationDao().SelectCurrentIdentification(Anna).Result.StatusDescription);
+
             overview.SubtractDateCommand.Execute(null);
-            Eventually(() => overview.SelectedDate == DateTime.Today.AddDays(-1) && !overview.IsBusy, "the day before is shown");
+            Eventually(() => overview.SelectedDate == DateTime.Today.AddDays(-1) && !overview.IsBusy && !overview.DisableAddDate, "the day before is shown");
+            overview.AddDateCommand.Execute(null);
+            Eventually(() => overview.SelectedDate == DateTime.Today && overview.DateTitle == global::Time.Resources.Strings.today, "today is shown again under its title");
         }
 
         [Fact]

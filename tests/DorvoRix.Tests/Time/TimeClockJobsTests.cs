@@ -52,7 +52,7 @@ namespace DorvoRix.Tests.Time
         }
 
         [Fact]
-        public void BadgeWithoutEasyIdAsksForTheStatus()
+        public void BadgeWithoutEasyIdAsksForTheStatusThenSuggestsItToTheNext()
         {
             TimeClock(TimeClockCode);
 
@@ -60,6 +60,13 @@ namespace DorvoRix.Tests.Time
 
             Eventually(() => Location.Contains("SetStatusView"), "the statuses open for the badge's person");
             Assert.Equal(Anna, Session.SelectedPersons.Single().PersonId);
+            Details("Work").ConfirmStatusCommand.Execute(null);
+            Eventually(() => Gateway.GetTimeCurrentState(Anna).Result.Item2.LastIdentifications?.Any(i => i.Status == 1 && i.Site == 1) == true, "Anna's status is posted at the clock's site");
+
+            Badge(BramBadge);
+            Eventually(() => Session.SelectedPersons.SingleOrDefault()?.PersonId == Bram && Session.SelectedStatus?.StatusDescription == "Work", "Anna's status is suggested to Bram");
+            OpenedDetails().ConfirmStatusCommand.Execute(null);
+            Eventually(() => Gateway.GetTimeCurrentState(Bram).Result.Item2.LastIdentifications?.Any(i => i.Status == 1) == true, "Bram's suggested status is posted");
         }
 
         [Fact]

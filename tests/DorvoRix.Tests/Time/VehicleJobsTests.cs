@@ -141,6 +141,15 @@ namespace DorvoRix.Tests.Time
         public void ChangingDriverAmongSeveralIsChosenOnSelectDriverView()
         {
             var overview = VanWithAnnaAndBram();
+            Gateway.PostTimeIdentification(new TimeIdentificationMo
+            {
+                Status = 1,
+                Unit = 201,
+                IdentificationTimestamp = DateTime.Now,
+                PersonIdentificationMos = new List<PersonIdentificationMo> { new PersonIdentificationMo { Person = Chris } }
+            }).Wait();
+            Badge("04A1B2C3D4E503");
+            Eventually(() => overview.Drivers.Count == 3 && !overview.IsBusy, "Chris, who never drives, boards");
 
             overview.ChangeDriverCommand.Execute(null);
             Eventually(() => Location.Contains("SelectDriverView"), "the driver is chosen among the crew");
@@ -150,6 +159,7 @@ namespace DorvoRix.Tests.Time
 
             Eventually(() => !choose.IsBusy && StoredDriver(Anna), "Anna is kept as the driver");
             Assert.False(StoredDriver(Bram));
+            Assert.Equal(new long?[] { Anna, Bram, Chris }, Session.DriverList.Select(d => d.PersonId));
         }
 
         [Fact]
@@ -244,6 +254,10 @@ namespace DorvoRix.Tests.Time
             Eventually(() => Location.Contains("SetStatusDetailsView"), "the new status's details open");
             Assert.Equal("Break", Session.SelectedStatus.StatusDescription);
             Assert.Equal(2, new DriverDao().SelectDrivers(201, true).Result.Count);
+
+            OpenedDetails().ConfirmStatusCommand.Execute(null);
+            Eventually(() => Gateway.GetTimeCurrentState(Bram).Result.Item2.LastIdentifications.OrderBy(i => i.IdentificationTimestamp).Last().Status == 4, "Bram's status after leaving is posted");
+            Eventually(() => new DriverDao().SelectDrivers(201, true).Result.Select(d => d.PersonId).SequenceEqual(new long[] { Anna }), "Bram has left the van");
         }
 
         [Fact]

@@ -1402,16 +1402,16 @@ namespace Time.ViewModels.StatusSelection
 
 
         /// <summary>
-        /// Refreshes the selected status, and the unit when editing, and loads <c>StatusDetails</c> the first time the page appears.
+        /// Refreshes the selected status and unit when editing, and loads <c>StatusDetails</c> the first time the page appears.
         /// </summary>
         public async void OnAppearing()
         {
-            // The header is refreshed on every appearance, since the status picker may have
-            // changed the selected status.
-            SetSelectedStatus = session.SelectedStatus.StatusDescription;
-            StatusColor = session.SelectedStatus.StatusColor;
+            // In edit mode the header is refreshed on every appearance, since the status picker
+            // may have changed the selected status.
             if (Editing)
             {
+                SetSelectedStatus = session.SelectedStatus.StatusDescription;
+                StatusColor = session.SelectedStatus.StatusColor;
                 UnitName = session.SelectedStatus.UnitName;
                 // On the first appearance while adding at an earlier time, the unit falls back to
                 // the login's unit. The unit id is copied only when the status had none.
@@ -1461,10 +1461,13 @@ namespace Time.ViewModels.StatusSelection
             }
 
             // init is cleared before the load is awaited, so an appearance during loading does not
-            // start a second load.
+            // start a second load. The header follows the status whose details are loaded, which
+            // "Change status" may have replaced.
             if (init)
             {
                 init = false;
+                SetSelectedStatus = session.SelectedStatus.StatusDescription;
+                StatusColor = session.SelectedStatus.StatusColor;
                 await LoadStatusDetails();
             }
         }
