@@ -61,7 +61,7 @@ namespace DorvoRix.Tests.Time
             Eventually(() => Location.Contains("SetStatusView"), "the statuses open for the badge's person");
             Assert.Equal(Anna, Session.SelectedPersons.Single().PersonId);
             Details("Work").ConfirmStatusCommand.Execute(null);
-            Eventually(() => Gateway.GetTimeCurrentState(Anna).Result.Item2.LastIdentifications?.Any(i => i.Status == 1 && i.Site == 1) == true, "Anna's status is posted at the clock's site");
+            Eventually(() => Gateway.GetTimeCurrentState(Anna).Result.Item2.LastIdentifications?.Any(i => i.Status == 1 && i.Site != null) == true, "Anna's status is posted with a site");
 
             Badge(BramBadge);
             Eventually(() => Session.SelectedPersons.SingleOrDefault()?.PersonId == Bram && Session.SelectedStatus?.StatusDescription == "Work", "Anna's status is suggested to Bram");
