@@ -231,6 +231,7 @@ namespace BralaVoServer
                 return Wire.NotFound("WRONG_ASSOCIATION");
             }
 
+            // A post without a site is at the site of the unit that signed in (a time clock's).
             request.Site = request.Site ?? sessionUnit?.Site;
             var site = store.Site(request.Site);
             if (request.Site != null && site == null)
