@@ -871,15 +871,15 @@ namespace Time.ViewModels.StatusSelection
             }
             else
             {
-                // Server reasons are recognised by searching the response content for the numeric
-                // value of the reason code. A missing site offers a site choice and then repeats
-                // the confirmation.
-                if (postResponse.response?.Content != null && postResponse.response.Content.Contains(((int)ReasonPhrase.ERROR_TIMECLOCK_WITHOUT_SITE).ToString())) // NO_SITE_FOR_CHECKIN (precondition required)
+                // Server reasons are recognised by searching the response content for the name
+                // of the reason code. A missing site offers a site choice and then repeats the
+                // confirmation.
+                if (postResponse.response?.Content != null && postResponse.response.Content.Contains(ReasonPhrase.ERROR_TIMECLOCK_WITHOUT_SITE.ToString()))
                 {
                     Action success = async () => { await OnConfirmStatus(); };
                     await PopupNavigation.Instance.PushAsync(new TimeClockWithoutSite(success));
                 }
-                else if (session.Login.AppView.Equals(TimeAppView.VEHICLE) && postResponse.response?.Content != null && postResponse.response.Content.Contains(((int)ReasonPhrase.WRONG_ASSOCIATION).ToString())) // WRONG_UNIT_ASSOCIATION (absent/not found)
+                else if (session.Login.AppView.Equals(TimeAppView.VEHICLE) && postResponse.response?.Content != null && postResponse.response.Content.Contains(ReasonPhrase.WRONG_ASSOCIATION.ToString()))
                 {
                     // A wrong unit is logged, the stack is reset to vehicle selection filtered by
                     // app token, and the popup is shown on top of that page.
@@ -1461,10 +1461,13 @@ namespace Time.ViewModels.StatusSelection
             }
 
             // init is cleared before the load is awaited, so an appearance during loading does not
-            // start a second load.
+            // start a second load. The header follows the status whose details are loaded, which
+            // "Change status" may have replaced.
             if (init)
             {
                 init = false;
+                SetSelectedStatus = session.SelectedStatus.StatusDescription;
+                StatusColor = session.SelectedStatus.StatusColor;
                 await LoadStatusDetails();
             }
         }
