@@ -16,6 +16,7 @@ using Xamarin.Essentials;
 using Xamarin.Forms;
 using Xunit;
 using static DorvoRix.Tests.Time.PersonJobsTests;
+using static DorvoRix.Tests.Waits;
 
 namespace DorvoRix.Tests.Time
 {

@@ -10,6 +10,7 @@ using Time.ViewModels.StatusSelection;
 using Xamarin.Essentials;
 using Xunit;
 using static DorvoRix.Tests.Time.PersonJobsTests;
+using static DorvoRix.Tests.Waits;
 
 namespace DorvoRix.Tests.Time
 {

@@ -16,6 +16,7 @@ using Time.Views.Popups;
 using Xamarin.Essentials;
 using Xamarin.Forms;
 using Xunit;
+using static DorvoRix.Tests.Waits;
 
 namespace DorvoRix.Tests.Time
 {
@@ -46,11 +47,6 @@ namespace DorvoRix.Tests.Time
         internal static ISessionService Session => global::Time.App.ServiceProvider.GetRequiredService<ISessionService>();
 
         internal static IBralaVoService Gateway => global::Time.App.ServiceProvider.GetRequiredService<IBralaVoService>();
-
-        internal static void Eventually(Func<bool> done, string what)
-        {
-            Waits.Eventually(done, what);
-        }
 
         /// <summary>
         /// The status details the app opened on its own (a suggestion, leaving the vehicle),

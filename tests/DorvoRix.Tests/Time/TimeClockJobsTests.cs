@@ -7,6 +7,7 @@ using Xunit;
 using static DorvoRix.Tests.Time.CommissioningTests;
 using static DorvoRix.Tests.Time.PersonJobsTests;
 using static DorvoRix.Tests.Time.VehicleJobsTests;
+using static DorvoRix.Tests.Waits;
 
 namespace DorvoRix.Tests.Time
 {

@@ -14,6 +14,7 @@ using Xamarin.Forms;
 using Xunit;
 using static DorvoRix.Tests.Time.CommissioningTests;
 using static DorvoRix.Tests.Time.PersonJobsTests;
+using static DorvoRix.Tests.Waits;
 
 namespace DorvoRix.Tests.Time
 {
