@@ -244,7 +244,7 @@ namespace BralaVoServer
         public readonly Dictionary<string, Session> Sessions = new Dictionary<string, Session>();
         public readonly Dictionary<string, Session> RefreshTokens = new Dictionary<string, Session>();
 
-        // The sign-in provider (OpenId): codes not yet traded for their id token, and whose each id token is.
+        // The sign-in provider (OpenId): codes not yet traded for their id token, and the user each id token stands for.
         public readonly Dictionary<string, string> OpenIdCodes = new Dictionary<string, string>();
         public readonly Dictionary<string, SeedUser> IdTokens = new Dictionary<string, SeedUser>();
 

@@ -239,10 +239,18 @@ namespace PhoneHost
                     return;
                 case "outside":
                     // A tap on the background around the top popup.
+                    if (PopupNavigation.Instance.PopupStack.Count == 0)
+                    {
+                        throw new ArgumentException("no popup is open");
+                    }
                     Rg.Plugins.Popup.Popup.SendBackgroundClickAsync();
                     return;
                 case "flyout":
                     // A swipe from the edge or the menu button opens the Shell's flyout.
+                    if (!Screen.HasMenu(CurrentPage(), Application.Current.MainPage as Shell))
+                    {
+                        throw new ArgumentException("there is no menu on this page");
+                    }
                     ((Shell)Application.Current.MainPage).FlyoutIsPresented = true;
                     return;
                 case "keys":
@@ -276,6 +284,10 @@ namespace PhoneHost
                     return;
                 case "network":
                     // The phone goes on or off line: network on|off
+                    if (argument != "on" && argument != "off")
+                    {
+                        throw new ArgumentException("network on|off");
+                    }
                     Xamarin.Essentials.Connectivity.SetNetworkAccess(argument == "off" ? Xamarin.Essentials.NetworkAccess.None : Xamarin.Essentials.NetworkAccess.Internet);
                     return;
                 case "gps":
@@ -415,7 +427,12 @@ namespace PhoneHost
                     timePicker.Time = TimeSpan.Parse(text);
                     return;
                 case Picker picker:
-                    picker.SelectedIndex = int.TryParse(text, out var index) ? index : picker.Items.IndexOf(text);
+                    var index = int.TryParse(text, out var number) ? number : picker.Items.IndexOf(text);
+                    if (index < 0 || index >= picker.Items.Count)
+                    {
+                        throw new ArgumentException($"that picker has no item {text}");
+                    }
+                    picker.SelectedIndex = index;
                     return;
                 default:
                     throw new ArgumentException("that element takes no text");

@@ -65,7 +65,7 @@ namespace PhoneHost
                 Line(toolbarItem, 1, $"[toolbar] {toolbarItem.Text}", true);
             }
             Walk(page, 1);
-            if (shell != null && shell.FlyoutBehavior == FlyoutBehavior.Flyout && Shell.GetFlyoutBehavior(page) != FlyoutBehavior.Disabled && !(page is Rg.Plugins.Popup.Pages.PopupPage))
+            if (HasMenu(page, shell))
             {
                 _out.AppendLine(shell.FlyoutIsPresented ? "  -- menu (open) --" : "  -- menu --");
                 if (shell.FlyoutHeader is View header)
@@ -87,6 +87,14 @@ namespace PhoneHost
                 }
             }
             return _out.ToString();
+        }
+
+        /// <summary>
+        /// Whether the page shows the Shell's menu (flyout).
+        /// </summary>
+        public static bool HasMenu(Page page, Shell shell)
+        {
+            return shell != null && shell.FlyoutBehavior == FlyoutBehavior.Flyout && Shell.GetFlyoutBehavior(page) != FlyoutBehavior.Disabled && !(page is Rg.Plugins.Popup.Pages.PopupPage);
         }
 
         private static string Describe(Page page)

@@ -131,16 +131,12 @@ namespace Realms
     {
         private readonly RealmStore store;
         private Transaction transaction;
+        private bool closed;
 
         private Realm(RealmConfigurationBase config)
         {
-            Config = config;
             store = RealmStore.For(config.DatabasePath);
         }
-
-        public RealmConfigurationBase Config { get; }
-
-        public bool IsClosed { get; private set; }
 
         public static Realm GetInstance(RealmConfigurationBase config = null)
         {
@@ -264,12 +260,12 @@ namespace Realms
 
         public void Dispose()
         {
-            if (IsClosed)
+            if (closed)
             {
                 return;
             }
             transaction?.Dispose();
-            IsClosed = true;
+            closed = true;
         }
 
         internal void EndTransaction(Transaction ended, bool committed)
@@ -311,7 +307,7 @@ namespace Realms
 
         private void ThrowIfClosed()
         {
-            if (IsClosed)
+            if (closed)
             {
                 throw new ObjectDisposedException(nameof(Realm));
             }

@@ -55,57 +55,31 @@ namespace Xamarin.Forms.Maps
     }
 
     /// <summary>
-    /// A length on the map.
+    /// A length on the map: nothing is drawn, so no caller reads it and it is not kept.
     /// </summary>
     public struct Distance
     {
-        const double MetersPerKilometer = 1000d;
-
-        public Distance(double meters)
-        {
-            Meters = meters;
-        }
-
-        public double Meters { get; }
-
-        public double Kilometers => Meters / MetersPerKilometer;
-
         public static Distance FromKilometers(double kilometers)
         {
-            return new Distance(kilometers * MetersPerKilometer);
+            return new Distance();
         }
     }
 
     /// <summary>
-    /// The part of the map shown: a centre and the latitude and longitude degrees it spans.
+    /// The part of the map shown: only its centre is kept, as nothing is drawn.
     /// </summary>
     public sealed class MapSpan
     {
-        // Length of one degree of latitude (and of longitude at the equator) on a spherical earth.
-        const double KilometersPerDegree = 111.32d;
-
-        public MapSpan(Position center, double latitudeDegrees, double longitudeDegrees)
+        private MapSpan(Position center)
         {
             Center = center;
-            LatitudeDegrees = latitudeDegrees;
-            LongitudeDegrees = longitudeDegrees;
         }
 
         public Position Center { get; }
 
-        public double LatitudeDegrees { get; }
-
-        public double LongitudeDegrees { get; }
-
-        /// <summary>
-        /// The span around center whose shorter side is twice radius: longitude degrees grow
-        /// towards the poles, where a degree of longitude is shorter.
-        /// </summary>
         public static MapSpan FromCenterAndRadius(Position center, Distance radius)
         {
-            var latitudeDegrees = 2d * radius.Kilometers / KilometersPerDegree;
-            var longitudeDegrees = latitudeDegrees / Math.Cos(center.Latitude * Math.PI / 180d);
-            return new MapSpan(center, latitudeDegrees, longitudeDegrees);
+            return new MapSpan(center);
         }
     }
 }

@@ -231,9 +231,10 @@ namespace Eco.ViewModels
         /// <summary>
         /// Builds the violation list from the current unit's non-green items. Each rebuild gives
         /// every item a new Guid, so ids taken from an earlier list no longer match. Each rebuild
-        /// also resets the address to Loading and closes the item, so the lookup runs again. The items are changed in
+        /// also resets the address to Loading, so the lookup runs again. The items are changed in
         /// place inside MapData. A new collection is assigned so the view sees one replacement
         /// rather than many adds.
+        /// Each rebuild closes every item too.
         /// </summary>
         private void getViolations()
         {

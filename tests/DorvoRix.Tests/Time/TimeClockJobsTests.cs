@@ -1,5 +1,7 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
+using DorvoRix.BralaVo.Contracts;
 using Rg.Plugins.Popup.Services;
 using Time.ViewModels.TimeClockSection;
 using Time.Views.Popups;
@@ -56,13 +58,14 @@ namespace DorvoRix.Tests.Time
         public void BadgeWithoutEasyIdAsksForTheStatusThenSuggestsItToTheNext()
         {
             TimeClock(TimeClockCode);
+            var earlier = (Gateway.GetTimeCurrentState(Anna).Result.Item2.LastIdentifications ?? new List<TimeIdentificationMo>()).Select(i => i.Id).ToList();
 
             Badge(AnnaBadge);
 
             Eventually(() => Location.Contains("SetStatusView"), "the statuses open for the badge's person");
             Assert.Equal(Anna, Session.SelectedPersons.Single().PersonId);
             Details("Work").ConfirmStatusCommand.Execute(null);
-            Eventually(() => Gateway.GetTimeCurrentState(Anna).Result.Item2.LastIdentifications?.Any(i => i.Status == 1 && i.Site != null) == true, "Anna's status is posted with a site");
+            Eventually(() => Gateway.GetTimeCurrentState(Anna).Result.Item2.LastIdentifications?.Any(i => i.Status == 1 && !earlier.Contains(i.Id)) == true, "Anna's Work is posted");
 
             Badge(BramBadge);
             Eventually(() => Session.SelectedPersons.SingleOrDefault()?.PersonId == Bram && Session.SelectedStatus?.StatusDescription == "Work", "Anna's status is suggested to Bram");

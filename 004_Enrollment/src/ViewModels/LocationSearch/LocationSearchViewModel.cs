@@ -161,8 +161,9 @@ namespace Enrollment.ViewModels.LocationSearch
 
 			LocationScanEventHandler += async (s, e) => await HandleScanningAsync(s, e);
 
-			// The sort is chosen before the view binds it, so the first load's setting it again
-			// raises no change event, whose SortListCommand would load the list a second time.
+			// The sort is chosen before the view binds it, so when the first load sets it again the
+			// picker's index stays put and its SelectedIndexChanged, whose SortListCommand would
+			// load the list a second time, does not fire.
 			this.selectedSortOrder = this.sortOrderOptions[0];
 
 			// The first load runs off the constructor, so the view model is returned before any
