@@ -60,21 +60,51 @@ namespace DorvoRix.Tests.Enrollment
             var update = (UpdateNfcConfigViewModel)Steps.Shown;
             Waits.Eventually(() => update.Configs.Count == 2, "the tag's configurations are listed to choose from");
             update.SelectedConfig = update.Configs.Single(c => c.Crc == 4661);
-            update.OnAppearing();
 
+            Write(update, "04AA11BB22CC08", () => ServedCrc("04AA11BB22CC08") == 4661);
+            Assert.True(Served("04AA11BB22CC08").Active);
+        }
+
+        /// <summary>
+        /// Start writing, the tag held to the phone, then the restarted tag held again until the
+        /// server is told.
+        /// </summary>
+        private static void Write(UpdateNfcConfigViewModel update, string code, Func<bool> told)
+        {
+            update.OnAppearing();
             update.StartCommand.Execute(null);
-            Plugin.NFC.CrossNFC.HoldTag("04AA11BB22CC08");
-            Waits.Eventually(() => update.Progress == 1, "the tag takes the configuration");
+            Plugin.NFC.CrossNFC.HoldTag(code);
+            Waits.Eventually(() => update.Progress == 1, "the tag takes the write");
 
             // The user holds the restarted tag to the phone until the app, listening again, reads it.
             Waits.Eventually(() =>
             {
-                Plugin.NFC.CrossNFC.HoldTag("04AA11BB22CC08");
+                Plugin.NFC.CrossNFC.HoldTag(code);
                 Thread.Sleep(500);
-                return ServedCrc("04AA11BB22CC08") == 4661;
+                return told();
             }, "the restarted tag runs it and the server is told");
             update.OnDisappearing();
-            Assert.True(Served("04AA11BB22CC08").Active);
+        }
+
+        [Fact]
+        public void ConfigWrittenAfterThePendingFirmwareLeavesNoUpdateWaiting()
+        {
+            var details = Steps.Open<DetailsAssetInfoViewModel>(UpdateOf("04CC00000201").ScanResult);
+            Waits.Eventually(() => Steps.Popup<DialogViewModel>() != null, "the tag's pending firmware is offered");
+            Steps.Popup<DialogViewModel>().ConfirmCommand.Execute(null);
+            Waits.Eventually(() => Steps.Shown is UpdateNfcConfigViewModel writer && writer.SelectedConfig != null, "the firmware is chosen in the NFC writer");
+            Write((UpdateNfcConfigViewModel)Steps.Shown, "04CC00000201", () => Served("04CC00000201").CurrentFirmwareVersion == 3);
+            Waits.Eventually(() => Steps.Shown == details, "the details are back");
+
+            details.UpdateConfigCommand.Execute(null);
+            Waits.Eventually(() => Steps.Shown is UpdateNfcConfigViewModel writer && writer.Configs.Count == 2, "the tag's configurations are listed");
+            var update = (UpdateNfcConfigViewModel)Steps.Shown;
+            update.SelectedConfig = update.Configs.Single(c => c.Crc == 4661);
+            Write(update, "04CC00000201", () => ServedCrc("04CC00000201") == 4661);
+
+            Waits.Eventually(() => Steps.Shown == details, "the details are back");
+            Assert.Null(Steps.Popup<DialogViewModel>());
+            Assert.True(details.Tag.CanUpdateConfig);
         }
 
         [Fact]

@@ -577,9 +577,9 @@ public class BleUpdateConfigViewModel : BaseViewModel
                 this.SuccessVisible = true;
                 await this.navigation.ShowPopupAsync<DialogViewModel>(new SuccessDialogConfigModel(Strings.alertSucces, async () =>
                 {
-                    // Only a settings change is broadcast on "ConfigUpdate". A firmware-only write
-                    // sends no message.
-                    if(config.Crc.HasValue)
+                    // A settings or firmware change is broadcast on "ConfigUpdate", so the details
+                    // page's copy of the tag keeps the firmware now on it.
+                    if(config.Crc.HasValue || config.FirmwareVersion.HasValue)
                         MessagingCenter.Send(this, "ConfigUpdate", config);
                     await this.navigation.GoBack();
                 }, closeDialogAfter: 2000));

@@ -718,9 +718,10 @@ namespace Enrollment.ViewModels.DetailsAsset
                 {
                     BusyText = Strings.done;
                 }
-                if (config.Crc.HasValue)
+                if (config.Crc.HasValue || config.FirmwareVersion.HasValue)
                 {
-                    // Only settings changes are broadcast. A firmware-only update sends nothing.
+                    // Settings and firmware changes are both broadcast, so the details page's copy
+                    // of the tag keeps the firmware now on it.
                     MessagingCenter.Send(this, "ConfigUpdate", config);
                 }
                 await Task.Delay(2000);
