@@ -205,6 +205,11 @@ namespace DorvoRix.Tests.Eco
             Assert.Equal(100 - scores[1].IdlingTimePercent, viewModel.DrivingPercent);
             Assert.Equal(scores[1].IdlingTimePercent, donut.Progress);
             Assert.True(viewModel.SubVisible);
+
+            // A unit without an idling share empties the donut rather than keeping the last unit's arc.
+            scores[0].IdlingTimePercent = null;
+            viewModel.SubUnitIdCommand.Execute(null);
+            Assert.Equal(0, donut.Progress);
         }
 
         [Fact]
