@@ -422,7 +422,7 @@ namespace Time.ViewModels.VehicleSection
                 // Each returned avatar updates both the session cache and the visible row. An
                 // entry with no Data leaves the row without a picture, but its placeholder remains
                 // in the cache.
-                foreach (var item in result.Item2.EntityAvatars)
+                foreach (var item in result.Item2?.EntityAvatars ?? new List<EntityAvatarMo>())
                 {
                     var cachedItem = session.Avatars.FirstOrDefault(avatar => avatar.Id == item.EntityId);
 
