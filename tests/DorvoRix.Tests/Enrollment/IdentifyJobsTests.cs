@@ -419,14 +419,24 @@ namespace DorvoRix.Tests.Enrollment
             var search = (SearchAssetViewModel)Shown;
             search.SearchCommand.Execute("Laser");
             Eventually(() => search.Items.Any(i => i.Id == 405), "the unlinked laser level is found");
+
+            LinksQrNew709ToTheLaserLevel(gateway, () => search.ItemSelectedCommand.Execute(search.Items.Single(i => i.Id == 405)));
+            Assert.DoesNotContain(((NavigationPage)Application.Current.MainPage).Navigation.NavigationStack, p => p.BindingContext is DetailsTagInfoViewModel);
+        }
+
+        /// <summary>
+        /// The link step, confirmed: the linked asset's details open and the server has QR-NEW-709
+        /// on the laser level (405), which is unlinked again after.
+        /// </summary>
+        private static void LinksQrNew709ToTheLaserLevel(IBralaVoService gateway, Action link)
+        {
             try
             {
-                search.ItemSelectedCommand.Execute(search.Items.Single(i => i.Id == 405));
+                link();
                 Eventually(() => Popup<DialogViewModel>() != null, "the link succeeds");
                 Popup<DialogViewModel>().ConfirmCommand.Execute(null);
 
                 Eventually(() => Shown is DetailsAssetInfoViewModel, "the linked asset's details open");
-                Assert.DoesNotContain(((NavigationPage)Application.Current.MainPage).Navigation.NavigationStack, p => p.BindingContext is DetailsTagInfoViewModel);
                 Assert.Equal(405, gateway.PostTagInfo(new TagInfoRequest { Code = "QR-NEW-709", ScanType = AssetInfoScanType.QR }).Result.Item2.Unit.Id);
             }
             finally
@@ -445,20 +455,12 @@ namespace DorvoRix.Tests.Enrollment
             search.ItemSelectedCommand.Execute(search.Items.Single(i => i.Id == 405));
             Eventually(() => Shown is EntityDetailViewModel, "the unlinked asset's page opens");
             var entity = (EntityDetailViewModel)Shown;
-            try
+
+            LinksQrNew709ToTheLaserLevel(gateway, () =>
             {
                 ZXing.Mobile.MobileBarcodeScanner.GiveCode("QR-NEW-709");
                 entity.BarcodeScanCommand.Execute(null);
-                Eventually(() => Popup<DialogViewModel>() != null, "the link succeeds");
-                Popup<DialogViewModel>().ConfirmCommand.Execute(null);
-
-                Eventually(() => Shown is DetailsAssetInfoViewModel, "the linked asset's details open");
-                Assert.Equal(405, gateway.PostTagInfo(new TagInfoRequest { Code = "QR-NEW-709", ScanType = AssetInfoScanType.QR }).Result.Item2.Unit.Id);
-            }
-            finally
-            {
-                gateway.PostTagUnlink(new TagUnlinkRequest { ScanType = AssetInfoScanType.QR, ScanValue = "QR-NEW-709", TargetType = LinkTargetType.ASSET, TargetId = 405, UnlinkReason = "OTHER" }).Wait();
-            }
+            });
         }
 
         [Fact]
