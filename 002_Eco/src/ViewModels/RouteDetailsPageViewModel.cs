@@ -95,15 +95,17 @@ namespace Eco.ViewModels
         public void ViolationClicked(string id)
         {
             // When no item matches the id, FirstOrDefault gives null and IndexOf returns -1. That
-            // value still passes the check below.
+            // value is rejected by the check below.
             var index = Violations.IndexOf(Violations.FirstOrDefault(x => x.Id == id));
-            if (index < Violations.Count)
+            if (index >= 0 && index < Violations.Count)
                 MessagingCenter.Send(this, "ViolationClicked", index);
         }
 
         private void OnPinClicked(Object obj)
         {
             var violation = Violations.FirstOrDefault(x => x.Id == (string)obj);
+            if (violation == null)
+                return;
             var index = Violations.IndexOf(violation);
             // Receivers on Android get the item itself. Every other platform gets its position in
             // Violations.
