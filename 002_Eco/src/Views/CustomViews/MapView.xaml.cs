@@ -58,6 +58,8 @@ namespace Eco.Views.CustomViews
             mapView.map.CustomPins = new List<CustomPin>();
 
             MapData mapData = (MapData)newValue;
+            if (mapData == null)
+                return;
             foreach(UnitMapData unit in mapData.MapDatas)
             {
                 foreach(MapDataItem mapDataItem in unit.MapDatas)
