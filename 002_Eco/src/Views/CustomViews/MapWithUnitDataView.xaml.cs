@@ -16,14 +16,14 @@ namespace Eco.Views.CustomViews
         #region Private Fields
 
         /// <summary>
-        /// These are static so the static pin handlers can reach them. They refer to the most
-        /// recently constructed view and its trip.
+        /// These belong to this view so its pin handlers can reach them. They refer to this view
+        /// and its trip.
         /// </summary>
-        static CustomMap map;
-        static double DistanceZoom = 0;
-        static double FinalLat = 0;
-        static double FinalLon = 0;
-        static MapWithUnitDataView view;
+        CustomMap map;
+        double DistanceZoom = 0;
+        double FinalLat = 0;
+        double FinalLon = 0;
+        MapWithUnitDataView view;
         #endregion
 
         #region Constructor
@@ -124,8 +124,8 @@ namespace Eco.Views.CustomViews
                                     Label = label,
                                     Name = item.Id
                                 };
-                                customPin.MarkerClicked += Pin_Clicked;
-                                customPin.InfoWindowClicked += Pin_InfoWindowClicked;
+                                customPin.MarkerClicked += customMap.Pin_Clicked;
+                                customPin.InfoWindowClicked += customMap.Pin_InfoWindowClicked;
                                 customMap.MarkerMap.CustomPins.Add(customPin);
                                 customMap.MarkerMap.Pins.Add(customPin);
                             }
@@ -147,38 +147,44 @@ namespace Eco.Views.CustomViews
                 }
 
                 // Saved so that closing an info window can return to this trip region later.
-                FinalLat = mapData.LatZoom;
-                FinalLon = mapData.LonZoom;
-                DistanceZoom = mapData.DistanceZoom;
+                customMap.FinalLat = mapData.LatZoom;
+                customMap.FinalLon = mapData.LonZoom;
+                customMap.DistanceZoom = mapData.DistanceZoom;
                 // Start is the first point of the first item and Finish the last point of the last
                 // item. These pins get no handlers, so tapping them neither runs the command nor
                 // zooms.
                 if (mapData.MapDatas.Count > 0)
                 {
-                    var firstCustomPin = new CustomPin
+                    if (mapData.MapDatas[0].Points.Count > 0)
                     {
-                        Type = PinType.Place,
-                        Position = new Position(mapData.MapDatas[0].Points[0].Latitude, mapData.MapDatas[0].Points[0].Longitude),
-                        Label = "Start",
-                        Name = "Start"
-                    };
-                    customMap.MarkerMap.CustomPins.Add(firstCustomPin);
-                    customMap.MarkerMap.Pins.Add(firstCustomPin);
+                        var firstCustomPin = new CustomPin
+                        {
+                            Type = PinType.Place,
+                            Position = new Position(mapData.MapDatas[0].Points[0].Latitude, mapData.MapDatas[0].Points[0].Longitude),
+                            Label = "Start",
+                            Name = "Start"
+                        };
+                        customMap.MarkerMap.CustomPins.Add(firstCustomPin);
+                        customMap.MarkerMap.Pins.Add(firstCustomPin);
+                    }
                     var mapDatasCount = mapData.MapDatas.Count - 1;
                     var mapDatasPoints = mapData.MapDatas[mapDatasCount].Points.Count - 1;
-                    var lastCustomPin = new CustomPin
+                    if (mapDatasPoints >= 0)
                     {
-                        Type = PinType.Place,
-                        Position = new Position(mapData.MapDatas[mapDatasCount].Points[mapDatasPoints].Latitude, mapData.MapDatas[mapDatasCount].Points[mapDatasPoints].Longitude),
-                        Label = "Finish",
-                        Name = "Finish"
-                    };
-                    customMap.MarkerMap.CustomPins.Add(lastCustomPin);
-                    customMap.MarkerMap.Pins.Add(lastCustomPin);
+                        var lastCustomPin = new CustomPin
+                        {
+                            Type = PinType.Place,
+                            Position = new Position(mapData.MapDatas[mapDatasCount].Points[mapDatasPoints].Latitude, mapData.MapDatas[mapDatasCount].Points[mapDatasPoints].Longitude),
+                            Label = "Finish",
+                            Name = "Finish"
+                        };
+                        customMap.MarkerMap.CustomPins.Add(lastCustomPin);
+                        customMap.MarkerMap.Pins.Add(lastCustomPin);
+                    }
                 }
 
                 // The radius DistanceZoom is in kilometres.
-                customMap.MarkerMap.MoveToRegion(MapSpan.FromCenterAndRadius(new Position(FinalLat, FinalLon), Distance.FromKilometers(DistanceZoom)));
+                customMap.MarkerMap.MoveToRegion(MapSpan.FromCenterAndRadius(new Position(customMap.FinalLat, customMap.FinalLon), Distance.FromKilometers(customMap.DistanceZoom)));
             }
         }
 
@@ -198,7 +204,7 @@ namespace Eco.Views.CustomViews
         /// Closing a violation pin's info window zooms back out to the whole-trip region saved at
         /// the last data change.
         /// </summary>
-        private static void Pin_InfoWindowClicked(object sender, PinClickedEventArgs e)
+        private void Pin_InfoWindowClicked(object sender, PinClickedEventArgs e)
         {
             var customPin = (CustomPin)sender;
             e.HideInfoWindow = true;
@@ -210,7 +216,7 @@ namespace Eco.Views.CustomViews
         /// with no null check. After the command runs, the map zooms to a 0.7 km radius around the
         /// pin.
         /// </summary>
-        private static void Pin_Clicked(object sender, EventArgs e)
+        private void Pin_Clicked(object sender, EventArgs e)
         {
             var customPin = (CustomPin)sender;
             view.PinClickedCommand.Execute(customPin.Name);
