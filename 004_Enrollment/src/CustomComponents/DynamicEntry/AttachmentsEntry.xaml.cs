@@ -77,7 +77,9 @@ namespace Enrollment.CustomComponents.DynamicEntry
                                                                      in _required,
                                                                      in _editable,
                                                                      in _checkBoxEditable,
-                                                                     guid))
+                                                                     guid,
+                                                                     SelectedCallBack,
+                                                                     DeletedCallBack))
                         .ForEach(entry => AttachmentEntries.Add(entry));
             }
         }
@@ -159,7 +161,7 @@ namespace Enrollment.CustomComponents.DynamicEntry
         public override bool Validate()
         {
             // A field that is not required is always valid. A required one needs GetValue to
-            // return a non-empty list.
+            // return at least one non-empty id.
             var valid = !Required || (Required && HasValue());
             SetValue(IsValidProperty, valid);
             return valid;
@@ -174,7 +176,7 @@ namespace Enrollment.CustomComponents.DynamicEntry
         private bool HasValue()
         {
             var test = GetValue();
-            return test != null && test.Count > 0;
+            return test != null && test.Any(v => !string.IsNullOrEmpty(v));
         }
 
         private List<string> GetValue()
