@@ -55,7 +55,7 @@ namespace Enrollment.CustomComponents.DynamicEntry
                     date = date.Value.Date.AddTicks(TimePicker.Time.Ticks);
                 }
 
-                return date == null ? (long?)null : DateTimeConverter.ToLong(date.GetValueOrDefault().ToLocalTime());
+                return date == null ? (long?)null : DateTimeConverter.ToLong(date.GetValueOrDefault().ToUniversalTime());
             }
             set
             {
