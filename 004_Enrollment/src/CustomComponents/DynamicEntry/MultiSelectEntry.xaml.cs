@@ -37,7 +37,7 @@ namespace Enrollment.CustomComponents.DynamicEntry
                 }
                 if (value is not null)
                 {
-                    MultiSelectEntryViewModel.Items = GetItems(value, Value as ICollection<object> ?? new List<object>());
+                    MultiSelectEntryViewModel.Items = GetItems(value, MultiSelectEntryViewModel.Items.Where(item => item.IsChecked).Select(item => (object)item.SelectEntryItem.Value).ToList());
                 }
                 else
                 {
