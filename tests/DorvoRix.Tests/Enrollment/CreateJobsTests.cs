@@ -152,6 +152,10 @@ namespace DorvoRix.Tests.Enrollment
             Assert.Equal(InputTypeEnum.Fence, entries[6].InputType);
             Assert.Equal(new[] { "a text", "2.5", "True", "Battery", "[\"Case\"]", "1002", null, "86400000", null },
                 entries.Select(e => e.ToCustomFieldSaveMo().Value));
+
+            // A cleared choice is saved empty.
+            entries[3].ClearValue();
+            Assert.Equal("", entries[3].ToCustomFieldSaveMo().Value);
         }
     }
 }

@@ -24,9 +24,9 @@ namespace Enrollment.CustomComponents.DynamicEntry
         public List<SelectEntryItem> Options { get => (List<SelectEntryItem>)GetValue(OptionsProperty); set { SetValue(OptionsProperty, value); if (SelectEntryViewModel?.Items != null) { if (value != null) { SelectEntryViewModel.Items = GetItems(value, Value as string ?? ""); } else { SelectEntryViewModel.Items = new List<MultiSelectItem>(); } } } }
         /// <summary>
         /// The getter returns the first checked option's Value, or "" when none is checked. The
-        /// setter matches option Text, not Value, and only checks items, never unchecking others.
+        /// setter matches option Value, checking matching items and unchecking all others.
         /// </summary>
-        public override object Value { get => SelectEntryViewModel?.Items?.Where(item => item.IsChecked).Select(item => item.SelectEntryItem.Value).FirstOrDefault() ?? ""; set { SelectEntryViewModel?.Items?.Where(item => Equals(item.SelectEntryItem.Text, value)).ForEach(item => item.IsChecked = true); } }
+        public override object Value { get => SelectEntryViewModel?.Items?.Where(item => item.IsChecked).Select(item => item.SelectEntryItem.Value).FirstOrDefault() ?? ""; set { SelectEntryViewModel?.Items?.ForEach(item => item.IsChecked = Equals(item.SelectEntryItem.Value, value)); } }
         private InputTypeEnum type;
         private object defaultValue;
 
