@@ -215,10 +215,10 @@ namespace DorvoRix.Tests.Enrollment
         }
 
         /// <summary>
-        /// The test's own BLE tracker: it answers begin, report and end with the given status and keeps
-        /// the data of each packet.
+        /// The test's own BLE tracker, and the radio that connects to it: it answers begin, report and
+        /// end with the given status and keeps the data of each packet.
         /// </summary>
-        private sealed class OwnTracker : IDevice, IService
+        private sealed class OwnTracker : IDevice, IService, IAdapter
         {
             private readonly Characteristic read;
             private readonly Characteristic write;
@@ -256,6 +256,15 @@ namespace DorvoRix.Tests.Enrollment
             public IList<AdvertisementRecord> AdvertisementRecords { get; } = new List<AdvertisementRecord>();
             public Task<IService> GetServiceAsync(Guid id, CancellationToken cancellationToken = default) => Task.FromResult<IService>(this);
             public Task<ICharacteristic> GetCharacteristicAsync(Guid id) => Task.FromResult<ICharacteristic>(id.ToString().StartsWith("0000ffd1") ? read : write);
+            public event EventHandler<DeviceEventArgs> DeviceAdvertised { add { } remove { } }
+            public event EventHandler<DeviceEventArgs> DeviceDiscovered { add { } remove { } }
+            public bool IsScanning => false;
+            public int ScanTimeout { get; set; }
+            public ScanMode ScanMode { get; set; }
+            public Task StartScanningForDevicesAsync() => Task.CompletedTask;
+            public Task StopScanningForDevicesAsync() => Task.CompletedTask;
+            public Task ConnectToDeviceAsync(IDevice device, ConnectParameters connectParameters = default, CancellationToken cancellationToken = default) => Task.CompletedTask;
+            public Task DisconnectDeviceAsync(IDevice device) => Task.CompletedTask;
             public void Dispose()
             {
             }
@@ -292,14 +301,22 @@ namespace DorvoRix.Tests.Enrollment
             }
         }
 
-        private static BleConnectionManager Manager() => new BleConnectionManager(Steps.Service<IDevicePermissionService>(), Steps.Service<ILogService>());
+        /// <summary>
+        /// A manager whose radio is the tracker's own, as the phone's radio is for the trackers it finds.
+        /// </summary>
+        private static BleConnectionManager Manager(OwnTracker tracker)
+        {
+            var manager = new BleConnectionManager(Steps.Service<IDevicePermissionService>(), Steps.Service<ILogService>());
+            typeof(BleConnectionManager).GetField("adapter", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).SetValue(manager, tracker);
+            return manager;
+        }
 
         [Fact]
         public void BleWriteSendsNumberedPacketsWithReportsUntilTheEnd()
         {
             var config = new BleConfig { Crc = 0x3333, FileName = "own.tns", Data = Settings(5) };
             var tracker = new OwnTracker(0);
-            var manager = Manager();
+            var manager = Manager(tracker);
             Assert.Equal(ConnectResult.Success, manager.Connect(tracker).Result);
 
             Assert.Equal(WriteResult.Success, manager.WriteConfig(config).Result);
@@ -313,7 +330,7 @@ namespace DorvoRix.Tests.Enrollment
         public void BleWriteStopsWhenTheTrackerReportsACorruptFile()
         {
             var tracker = new OwnTracker(2);
-            var manager = Manager();
+            var manager = Manager(tracker);
             manager.Connect(tracker).Wait();
 
             Assert.Equal(WriteResult.CorruptData, manager.WriteConfig(new BleConfig { FileName = "own.tns", Data = Settings(1) }).Result);

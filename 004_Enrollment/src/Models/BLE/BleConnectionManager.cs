@@ -152,17 +152,18 @@ namespace Enrollment.Models.BLE {
                 {
                     try
                     {
-                        // Connection failures are swallowed here, so a failed connect continues
-                        // into the service lookup and is reported there as a service or
-                        // characteristic failure.
+                        // Connection failures are rethrown, so the outer handler logs them and
+                        // reports a connect failure.
                         await adapter.ConnectToDeviceAsync(device, p);
                     }
                     catch (DeviceConnectionException)
                     {
                         // could not connect to device
+                        throw;
                     }
                     catch (Exception)
                     {
+                        throw;
                     }
                 });
             }
@@ -170,7 +171,7 @@ namespace Enrollment.Models.BLE {
               var props = logService.DefaultProperties("BLECONMAN0001", "Failed to connect to device");
               if(device!=null) props.Add("DeviceId", device.Id.ToString());
               logService.LogError(e, props);
-              // Only failures outside the connect call itself, such as stopping the scan, end up
+              // Failures of the connect call itself, or of stopping the scan, end up
               // here.
               return ConnectResult.Connect;
             }
@@ -351,7 +352,7 @@ namespace Enrollment.Models.BLE {
             if (newValue.Count > 0)
             {
                 /* If this is our first read, or this is different from the last read. */
-                if (previousReadValue.Count == 0 || !newValue.Equals(previousReadValue))
+                if (previousReadValue.Count == 0 || !newValue.SequenceEqual(previousReadValue))
                 {
                     previousReadValue.Clear();
                     previousReadValue.AddRange(newValue);
