@@ -222,6 +222,7 @@ namespace Enrollment.Models.BLE
             if (content == null || content.Length == 0) return;
 
             originalTns = null;
+            originalBin = null;
 
             if (fileExtension.Equals(TagConfigFileExtension.TNS))
             {
