@@ -89,6 +89,7 @@ namespace Enrollment.Models.BLE
             {
                 var logService = App.ServiceProvider.GetRequiredService<ILogService>();
                 logService.LogError(e, logService.DefaultProperties("TAGFIRMWARE0001", "failed to parse firmware"));
+                throw;
             }
         }
     }
