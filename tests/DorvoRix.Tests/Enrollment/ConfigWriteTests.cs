@@ -140,6 +140,10 @@ namespace DorvoRix.Tests.Enrollment
             public readonly List<byte> Written = new List<byte>();
             public int[] Begin;
             public bool Ended;
+            // A write begun earlier and not ended: a begin is answered "already in progress" until
+            // an end, and packets are refused while no write is open.
+            public bool InProgress;
+            private bool open;
 
             public OwnTag(int settings)
             {
@@ -173,13 +177,23 @@ namespace DorvoRix.Tests.Enrollment
                     case 0x31:
                         return Task.FromResult(new byte[] { 0x32, 4, 3, 0, (byte)settings, (byte)(settings >> 8) });
                     case 0x02:
+                        if (InProgress)
+                        {
+                            return Task.FromResult(new byte[] { 0x03, 8, 6, 0, 0, 0, 0, 0, 0, 0 });
+                        }
                         Begin = new[] { BitConverter.ToInt32(payload, 0), BitConverter.ToInt32(payload, 4), payload[8] };
+                        open = true;
                         return Task.FromResult(new byte[] { 0x03, 1, 0 });
                     case 0x04:
+                        if (!open)
+                        {
+                            return Task.FromResult(new byte[] { 0x05, 1, 3 });
+                        }
                         Written.AddRange(payload.Skip(1));
                         return Task.FromResult(new byte[] { 0x05, 1, 0 });
                     default:
                         Ended = message[0] == 0x08;
+                        InProgress = open = false;
                         return Task.FromResult(new byte[] { 0x09, 0 });
                 }
             }
@@ -202,6 +216,11 @@ namespace DorvoRix.Tests.Enrollment
             Assert.Equal(image.Skip(4), other.Written);
             Assert.True(other.Ended);
             Assert.Equal(100, writer.PercentageDone);
+
+            // A write left unfinished is ended and begun again when a new one is required.
+            var unfinished = new OwnTag(0x1111) { InProgress = true };
+            Assert.Equal(NfcWriteResponse.FlashEnd, writer.WriteConfigAsync(config, unfinished, true).Result);
+            Assert.Equal(image.Skip(4), unfinished.Written);
         }
 
         private static byte[] Resource(string name)

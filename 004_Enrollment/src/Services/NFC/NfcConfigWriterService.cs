@@ -69,7 +69,12 @@ namespace Enrollment.Services.NFC
 
             var config_info = await GetActiveConfig(tag);
             // GetActiveConfig returns null when the tag does not answer with a config response,
-            // and this line then throws.
+            // and the write is then not attempted.
+            if (config_info == null)
+            {
+                Log("Failed to get active config");
+                return NfcWriteResponse.FlashWriteCommunicationError;
+            }
             if ((!config.Crc.HasValue || config_info.Settings == config.Crc) && (!config.FirmwareVersion.HasValue || config_info.Firmware == config.FirmwareVersion))
             {
                 Log("New config is already installed on device");
@@ -146,6 +151,14 @@ namespace Enrollment.Services.NFC
                             broken_dwn_relative_addr = 0;
 
                             if (response != NfcWriteResponse.FlashEnd)
+                            {
+                                return response;
+                            }
+
+                            Log("Sending begin write request");
+                            responseData = await SendData(data, tag);
+                            response = ProcessResponse(responseData);
+                            if (response != NfcWriteResponse.FlashBegin)
                             {
                                 return response;
                             }
