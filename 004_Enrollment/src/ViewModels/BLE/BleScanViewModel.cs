@@ -97,8 +97,10 @@ namespace Enrollment.ViewModels.BLE
             bluetoothLEAdapter.ScanMode = Plugin.BLE.Abstractions.Contracts.ScanMode.LowLatency;
 
 
-            // Handlers are added on every call and never removed here, so each further scan adds
-            // another subscription to the shared adapter.
+            // Handlers are removed before being added, so the shared adapter holds one
+            // subscription of each however many scans are run.
+            bluetoothLEAdapter.DeviceDiscovered -= OnDeviceDiscovered;
+            bluetoothLEAdapter.DeviceAdvertised -= onDeviceAdvertised;
             bluetoothLEAdapter.DeviceDiscovered += OnDeviceDiscovered;
             bluetoothLEAdapter.DeviceAdvertised += onDeviceAdvertised;
 
@@ -107,7 +109,11 @@ namespace Enrollment.ViewModels.BLE
             // scan or it is stopped.
             await bluetoothLEAdapter.StartScanningForDevicesAsync();
 
-            IsBusy = false;
+            // A write started from ItemSelected owns the busy state once it has begun.
+            if (BusyText == "Scanning ...")
+            {
+                IsBusy = false;
+            }
 
 
 
@@ -142,21 +148,20 @@ namespace Enrollment.ViewModels.BLE
         private async Task ItemSelected(BleScanResultItem item)
         {
             var bluetoothLEAdapter = CrossBluetoothLE.Current.Adapter;
+            // IsBusy is true both while scanning and while writing; the adapter's scanning
+            // state tells the two apart, so a tap during a scan stops it and a tap during a
+            // write is refused.
+            if (IsBusy && bluetoothLEAdapter.IsScanning)
+            {
+                await bluetoothLEAdapter.StopScanningForDevicesAsync();
+            }
+            else if (IsBusy && !bluetoothLEAdapter.IsScanning)
+            {
+                await ShowMessage("NO U", $"Writing in progress, please wait for this action to finish.", "OK");
+                return;
+            }
             try
             {
-
-                // IsBusy is true both while scanning and while writing; the adapter's scanning
-                // state tells the two apart, so a tap during a scan stops it and a tap during a
-                // write is refused.
-                if (IsBusy && bluetoothLEAdapter.IsScanning)
-                {
-                    await bluetoothLEAdapter.StopScanningForDevicesAsync();
-                }
-                else if (IsBusy && !bluetoothLEAdapter.IsScanning)
-                {
-                    await ShowMessage("NO U", $"Writing in progress, please wait for this action to finish.", "OK");
-                    return;
-                }
 
                 if (selectedConfig == null)
                 {
@@ -209,6 +214,7 @@ namespace Enrollment.ViewModels.BLE
                 // Disconnect runs here as well as just above, so on the normal path it is called
                 // twice.
                 await bleConnectionManager.Disconnect();
+                IsBusy = false;
 
             }
         }
