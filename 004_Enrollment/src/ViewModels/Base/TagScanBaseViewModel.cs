@@ -72,6 +72,7 @@ namespace Enrollment.ViewModels.Base
             
             // Hardware scanner values arrive as "DataWedge" messages and are handled only while
             // the screen is visible; OnDisappearing unsubscribes with the same key.
+            MessagingCenter.Unsubscribe<string>(this, "DataWedge");
             MessagingCenter.Subscribe<string>(this, "DataWedge", value =>
             {
                 this.HardwareScan(value);
