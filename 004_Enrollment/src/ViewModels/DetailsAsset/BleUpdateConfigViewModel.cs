@@ -73,7 +73,9 @@ public class BleUpdateConfigViewModel : BaseViewModel
 
         public ICommand InstructionsCommand => new Command(async () =>
         {
-            // An unset instruction link makes the Uri constructor throw inside this async handler.
+            // An unset instruction link opens nothing.
+            if (string.IsNullOrEmpty(this.instructionLink))
+                return;
             await Launcher.OpenAsync(new Uri(this.instructionLink));
         });
         
@@ -260,9 +262,9 @@ public class BleUpdateConfigViewModel : BaseViewModel
                 return;
             }
 
-            // A second start while a scan is running is ignored silently. During a write, the user
+            // A second start while a flow is running is ignored silently. During a write, the user
             // is told instead.
-            if (this.IsBusy && bleManager.IsScanning)
+            if (this.IsBusy && !bleManager.IsWriting)
                 return;
 
             if(this.IsBusy && bleManager.IsWriting)
@@ -276,6 +278,8 @@ public class BleUpdateConfigViewModel : BaseViewModel
                 return;
             }
 
+            this.IsBusy = true;
+
             // Every download happens before scanning, so a backend failure stops the flow before
             // the tag is touched.
             if(config.Crc.HasValue)
@@ -285,6 +289,7 @@ public class BleUpdateConfigViewModel : BaseViewModel
                 if (!downloadResponse.Success || configuration?.Data == null)
                 {
                     await ShowMessage(Strings.bleConfigPayloadErrorTitle, Strings.bleConfigPayloadRetrieveMessage, Strings.ok);
+                    this.IsBusy = false;
                     return;
                 }
                 // The downloaded CRC, data and description replace the values listed for the
@@ -308,6 +313,7 @@ public class BleUpdateConfigViewModel : BaseViewModel
                 if (!downloadResponse.Success || firmware?.Data == null)
                 {
                     await ShowMessage(Strings.bleFirmwarePayloadErrorTitle, Strings.bleFirmwarePayloadRetrieveMessage, Strings.ok);
+                    this.IsBusy = false;
                     return;
                 }
                 config.FirmwareVersion = firmware.Version;
@@ -322,6 +328,7 @@ public class BleUpdateConfigViewModel : BaseViewModel
                         if (!settingResponse.Success || firmwareSetting?.Data == null)
                         {
                             await ShowMessage(Strings.bleConfigPayloadErrorTitle, Strings.bleConfigPayloadRetrieveMessage, Strings.ok);
+                            this.IsBusy = false;
                             return;
                         }
                         config.Crc = firmwareSetting.Crc;
@@ -333,6 +340,7 @@ public class BleUpdateConfigViewModel : BaseViewModel
                     else
                     {
                         await ShowMessage(Strings.alertError, Strings.bleNoSettingsForFirmware, Strings.ok);
+                        this.IsBusy = false;
                         return;
                     }
                 }
