@@ -53,7 +53,7 @@ namespace Enrollment.ViewModels.DetailsAsset
 
         public ICommand CancelCommand => new Command(async () => await navigationService.GoBack());
 
-        public ICommand InstructionsCommand => new Command(async () => await Launcher.OpenAsync(new Uri(instructionLink)));
+        public ICommand InstructionsCommand => new Command(async () => { if (!string.IsNullOrEmpty(instructionLink)) await Launcher.OpenAsync(new Uri(instructionLink)); });
 
         public SetAssetBatteryViewModel(
             INavigationService navigationService,
