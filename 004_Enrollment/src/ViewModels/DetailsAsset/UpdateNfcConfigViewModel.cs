@@ -81,7 +81,11 @@ namespace Enrollment.ViewModels.DetailsAsset
         /// </summary>
         public ICommand CancelCommand => new Command(async () => await CancelPopupAsync());
         public ICommand StartCommand => new Command(async () => await StartWrite());
-        public ICommand InstructionsCommand => new Command(async () => await Launcher.OpenAsync(new Uri(instructionLink)));
+        public ICommand InstructionsCommand => new Command(async () =>
+        {
+            if (!string.IsNullOrEmpty(instructionLink))
+                await Launcher.OpenAsync(new Uri(instructionLink));
+        });
         
         public ConfigUpdateModel ConfigUpdateModel
         {
@@ -486,6 +490,8 @@ namespace Enrollment.ViewModels.DetailsAsset
                     Log("NFC_DISCONNECT (1)");
                     return;
                 }
+                // The restart tap has arrived, so the pending timeout must not tear down the flow.
+                restartHandled = true;
                 BusyText = Strings.nfcCheckingInstall;
                 TagConfigInfo newConfig = await GetActiveCrc(detectedTag);
                 // A null Crc or FirmwareVersion on installedConfig means that part was not
