@@ -168,7 +168,7 @@ namespace Enrollment.ViewModels.LocationSearch
 
 			// The first load runs off the constructor, so the view model is returned before any
 			// results arrive.
-			Task.Run(async () =>
+			MainThread.BeginInvokeOnMainThread(async () =>
 			{
 				IsLoadingLocations = true;
 				await this.SortAlphabeticAsync();
