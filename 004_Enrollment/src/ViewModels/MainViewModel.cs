@@ -210,9 +210,9 @@ namespace Enrollment.ViewModels
                 // becomes Internet.
                 if (e.NetworkAccess == NetworkAccess.Internet)
                 {
-                    // Runs off the event thread. The properties below are set from that background
-                    // task.
-                    Task.Run(async () =>
+                    // Runs on the main thread, so the permission requests and the properties below
+                    // are handled there.
+                    MainThread.BeginInvokeOnMainThread(async () =>
                     {
                         this.LoadPermissions();
                         this.UpdateLocation();
