@@ -154,8 +154,8 @@ namespace Enrollment.ViewModels.SearchEntity
                 }
                 else
                 {
-                    // Unlike the consumable branch, this label is added without clearing earlier
-                    // children.
+                    // Earlier children are cleared before this label is added.
+                    AttributesStackLayout.Children.Clear();
                     AttributesStackLayout.Children.Add(new Label
                     {
                         Text = Resources.Strings.noAttributes,
@@ -176,14 +176,15 @@ namespace Enrollment.ViewModels.SearchEntity
                     {
                         AttributesStackLayout.Children.Clear();
                         EntityInfo.Consumable.CustomFields.Sort(new CustomFieldComparer());
-                        // Here null fields are filtered before conversion, so a null result of
-                        // ToDynamicEntry would still be added.
-                        EntityInfo.Consumable.CustomFields.Where(field => field != null).Select(field => field.ToDynamicEntry()).ForEach(AttributesStackLayout.Children.Add);
+                        // Null fields are filtered before conversion, and null results of
+                        // ToDynamicEntry after it.
+                        EntityInfo.Consumable.CustomFields.Where(field => field != null).Select(field => field.ToDynamicEntry()).Where(entry => entry != null).ForEach(AttributesStackLayout.Children.Add);
                     }
                     OnPropertyChanged(nameof(AttributesStackLayout));
                 }
                 else
                 {
+                    AttributesStackLayout.Children.Clear();
                     AttributesStackLayout.Children.Add(new Label
                     {
                         Text = Resources.Strings.noAttributes,
