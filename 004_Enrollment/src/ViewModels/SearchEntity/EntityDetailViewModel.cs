@@ -248,11 +248,14 @@ namespace Enrollment.ViewModels.SearchEntity
             }
             else
             {
-                await navigationService.ShowPopupAsync<DialogViewModel>(new WarningDialogConfigModel(
-                    message: Strings.alreadyLinked,
-                    title: Strings.alertError,
-                    closeDialogAfter: 2000)
-                );
+                await Xamarin.Forms.Device.InvokeOnMainThreadAsync(async () =>
+                {
+                    await navigationService.ShowPopupAsync<DialogViewModel>(new WarningDialogConfigModel(
+                        message: Strings.alreadyLinked,
+                        title: Strings.alertError,
+                        closeDialogAfter: 2000)
+                    );
+                });
             }
         }
 
