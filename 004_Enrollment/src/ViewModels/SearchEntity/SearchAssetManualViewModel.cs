@@ -240,6 +240,9 @@ namespace Enrollment.ViewModels.SearchEntity
             {
                 if (resultLink.Success)
                 {
+                    if (scanResult.TagInfoResponse == null)
+                        scanResult.TagInfoResponse = new TagInfoResponse();
+
                     scanResult.TagInfoResponse.Linked = true;
 
                     if (LinkEntity.Asset != null)
