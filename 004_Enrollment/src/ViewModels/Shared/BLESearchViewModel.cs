@@ -95,7 +95,7 @@ namespace Enrollment.ViewModels.Shared
 
             // The scan starts without waiting, so construction returns at once and any failure in
             // the task is not observed here.
-            Task.Run(async () =>
+            Device.InvokeOnMainThreadAsync(async () =>
             {
                 await StartScan();
             });
