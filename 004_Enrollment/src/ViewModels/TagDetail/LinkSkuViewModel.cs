@@ -159,6 +159,7 @@ namespace Enrollment.ViewModels.TagDetail
             // The subscription is added after the navigation call returns and stays until
             // OnPopped. Subscribing again with the same sender type and message adds another
             // callback.
+            MessagingCenter.Unsubscribe<SearchAssetManualViewModel, TagScanResult>(this, "SearchAssetManualScanned");
             MessagingCenter.Subscribe<SearchAssetManualViewModel, TagScanResult>(this, "SearchAssetManualScanned",
                 async (sender, result) =>
                 {
@@ -180,6 +181,7 @@ namespace Enrollment.ViewModels.TagDetail
 
             // The chosen consumable is wrapped as an external scan, so it goes through the same
             // path as a real scan.
+            MessagingCenter.Unsubscribe<SearchConsumablesViewModel, ConsumableMo>(this, "ConsumableSelected");
             MessagingCenter.Subscribe<SearchConsumablesViewModel, ConsumableMo>(this, "ConsumableSelected",
                 async (sender, consumable) =>
                 {
