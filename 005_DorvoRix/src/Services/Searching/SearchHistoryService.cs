@@ -51,8 +51,7 @@ namespace DorvoRix.Services.Searching
 
             var userSearchHistory = GetSearchHistoryForUser(username, type);
 
-            // The new record takes its username from device preferences rather than from the
-            // parameter used for the lookup.
+            // The new record takes its username from the same parameter used for the lookup.
             if (userSearchHistory == null)
             {
                 // Writes run on a pool thread and are awaited synchronously, so the method returns
@@ -63,7 +62,7 @@ namespace DorvoRix.Services.Searching
                     {
                         _repository.Add(new SearchHistory
                         {
-                            Username = Preferences.Get("username", string.Empty),
+                            Username = username,
                             SearchHistoryType = type,
                             SearchHistoryData = JsonConvert.SerializeObject(searchHistory.ToArray())
                         });
