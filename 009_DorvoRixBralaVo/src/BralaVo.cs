@@ -732,12 +732,12 @@ namespace DorvoRix.BralaVo
         [Get("/subordinates")]
         Task<List<PersonMo>> GetSubordinates();
 
-        [Post("/hours/batchdelete")]
+        [Post("/hours/delete")]
         Task<SetWorkHoursResponse> PostTimeRegistrationDeleteWorkHours([Body] DeleteWorkHoursRequest deleteWorkHoursRequest);
 
         /// <summary>
-        /// Same verb and route as the single-delete call above, but with a different body type.
-        /// Refit tells the two calls apart by method name only.
+        /// Same verb as the single-delete call above, but with its own batch route and a different
+        /// body type.
         /// </summary>
         [Post("/hours/batchdelete")]
         Task<SetWorkHoursResponse> PostTimeRegistrationDeleteWorkHoursBatch([Body] BatchDeleteWorkHoursRequest batchDeleteWorkHoursRequest);
@@ -1821,8 +1821,8 @@ namespace DorvoRix.BralaVo
         Task<DorvoRix.BralaVo.Contracts.SetWorkHoursResponse> IBralaVo.PostTimeRegistrationDeleteWorkHours(DorvoRix.BralaVo.Contracts.DeleteWorkHoursRequest deleteWorkHoursRequest)
         {
             object[] arguments = new object[] { deleteWorkHoursRequest };
-            // Two forwarders target the same route. Each one passes its own name string and body
-            // type, so each still resolves to its own interface method.
+            // Two delete forwarders sit side by side. Each one passes its own name string and body
+            // type, so each resolves to its own interface method.
             return (Task<DorvoRix.BralaVo.Contracts.SetWorkHoursResponse>)requestBuilder.BuildRestResultFuncForMethod("PostTimeRegistrationDeleteWorkHours", new Type[] { typeof(DorvoRix.BralaVo.Contracts.DeleteWorkHoursRequest) })(Client, arguments);
         }
 
