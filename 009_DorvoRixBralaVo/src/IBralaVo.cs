@@ -489,7 +489,7 @@ namespace DorvoRix.BralaVo
         /// Returns the new message id. It is nullable, so a response without an id still
         /// deserializes.
         /// </summary>
-        [Post("/draveren-app/markMessageRead")]
+        [Post("/draveren-app/sendMessage")]
         Task<long?> PostSendMessage([Body] SendMessageRequest request);
 
         [Post("/draveren-app/search")]
