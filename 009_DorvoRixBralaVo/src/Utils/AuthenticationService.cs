@@ -181,33 +181,36 @@ namespace DorvoRix.BralaVo.Utils
 
         public Task<Token> RefreshAccessToken()
         {
-            if (_refreshTask != null)
+            lock (_lockObject)
             {
-                return _refreshTask;
-            }
-
-            if (_currentToken == null)
-            {
-                return Task.FromResult<Token>(null);
-            }
-
-            _refreshTask = Task.Run(() =>
-            {
-                if (string.IsNullOrEmpty(_currentToken.RefreshToken))
+                if (_refreshTask != null && !_refreshTask.IsCompleted)
                 {
-                    if (_grandTypeClientCredentials)
-                        return GenerateAccessToken();
-
-                    CurrentToken = null;
-                    _refreshTask = null;
-                    return null;
+                    return _refreshTask;
                 }
 
-                var requestData = "grant_type=refresh_token&refresh_token=" + _currentToken.RefreshToken;
-                return Authenticate(requestData);
-            });
+                if (_currentToken == null)
+                {
+                    return Task.FromResult<Token>(null);
+                }
 
-            return _refreshTask;
+                _refreshTask = Task.Run(() =>
+                {
+                    if (string.IsNullOrEmpty(_currentToken.RefreshToken))
+                    {
+                        if (_grandTypeClientCredentials)
+                            return GenerateAccessToken();
+
+                        CurrentToken = null;
+                        _refreshTask = null;
+                        return null;
+                    }
+
+                    var requestData = "grant_type=refresh_token&refresh_token=" + _currentToken.RefreshToken;
+                    return Authenticate(requestData);
+                });
+
+                return _refreshTask;
+            }
         }
 
         private Token Authenticate(string requestData)
