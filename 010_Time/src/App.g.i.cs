@@ -160,7 +160,14 @@ namespace Time {
                 return;
             }
             Xamarin.Essentials.SecureStorage.Remove("token");
-            Task.Run(async () => { await GoToLogin(); });
+            Xamarin.Essentials.MainThread.BeginInvokeOnMainThread(async () => {
+                try {
+                    await GoToLogin();
+                }
+                catch (Exception) {
+                    await Shell.Current.GoToAsync("//CommisioningCodeView", false);
+                }
+            });
 
         }
         private void HandleUserIdChanged(object sender, long? userId) {
