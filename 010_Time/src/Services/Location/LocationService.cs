@@ -31,7 +31,7 @@ namespace Time.Services.Location
 
                     // A cached location is reused unless none exists or it is older than the
                     // cutoff. Only in those cases is a new fix requested.
-                    if (location == null || location.Timestamp < DateTime.Now.AddMinutes(-600000))
+                    if (location == null || location.Timestamp < DateTime.Now.AddMilliseconds(-600000))
                     {
                         // Medium accuracy, with a 3-second timeout. A timeout or failure falls
                         // through to the catch blocks, which log the error, and the method then
