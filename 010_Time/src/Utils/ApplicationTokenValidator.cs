@@ -21,7 +21,7 @@ namespace Time.Utils
                 // Inserting from the end keeps earlier offsets valid. For example, "1234567890"
                 // becomes "1234-5678-90", and a 12-digit token such as "001234567890" becomes
                 // "00-1234-5678-90".
-                token = token.Insert(token.Length - 10, HYPHEN);
+                if (token.Length > 10) token = token.Insert(token.Length - 10, HYPHEN);
                 token = token.Insert(token.Length - 6, HYPHEN);
                 token = token.Insert(token.Length - 2, HYPHEN);
             }
