@@ -17,9 +17,8 @@ namespace Time.Utils.Mapping
             if (to == null)
                 to = new TemplateStatusActivity();
 
-            // This throws when Id is null, so the random fallback on the next assignment never
-            // takes effect.
-            to.Id = from.Id.Value;
+            // Falls back to a random id when Id is null.
+            to.Id = from.Id ?? new Random().Next();
             to.StatusId = from.Status;
             to.IdentificationId = from.Id ?? new Random().Next();
             // Only the first identification's person is kept.
