@@ -244,13 +244,15 @@ namespace Time.ViewModels
                 }
                 else
                 {
-                    // Not awaiting a retry here means execution continues to the token request
-                    // even when the config call failed.
+                    // When the config call failed, this call stops after the error view and any
+                    // retry runs a fresh login.
                     await DataErrorView.Show(async () =>
                     {
                         logService.LogError(new Exception("failed to get TimeConfig"), new Dictionary<string, string>{{"CODE",MaskCode(code)}});
                         await Login(code);
                     });
+                    IsBusy = false;
+                    return;
                 }
 
                 var tokenResponse = await gateway.GetApplicationToken();
@@ -348,6 +350,11 @@ namespace Time.ViewModels
                             else
                             {
                                 await GetUnit(code);
+                            }
+
+                            if (session.Login == null)
+                            {
+                                await SaveLogin(TimeAppView.VEHICLE, code, switchUnit);
                             }
 
                             if (Application.Current.RequestedTheme != OSAppTheme.Dark)
