@@ -62,8 +62,8 @@ namespace Time.ViewModels.PersonSection
 
             if (result.Model.Success)
             {
-                // An empty result leaves the previous list on screen as it was.
-                if (result.json.Count > 0)
+                // An empty result also replaces the previous list on screen.
+                if (result.json != null)
                 {
                     var tempItems = new List<TemplateCheckin>();
                     foreach (var item in result.json)
