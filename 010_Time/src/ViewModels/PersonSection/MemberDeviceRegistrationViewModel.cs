@@ -429,12 +429,12 @@ namespace Time.ViewModels.PersonSection
         }
 
         /// <summary>
-        /// Details can be shown only with check-in permission. CheckinId is assumed present on the
-        /// tapped row; a failed call offers a retry.
+        /// Details can be shown only with check-in permission and a CheckinId on the tapped row;
+        /// a failed call offers a retry.
         /// </summary>
         async Task OnShowCheckinDetails(TemplateStatusActivity item)
         {
-            if (session.CheckinPermission)
+            if (session.CheckinPermission && item.CheckinId.HasValue)
             {
                 var result = await gateway.GetTimeCheckinDetails(item.CheckinId.Value);
 
