@@ -590,6 +590,7 @@ namespace Time.ViewModels.PersonSection
             // NFC readers give the identifier bytes in the opposite order from how the server
             // stores badges, so it is reversed before the lookup; the reversed value is also what
             // a new badge gets registered with.
+            var scannedValue = arg;
             arg = NfcHelper.Reverse(arg);
             var request = new EntityScanRequest()
             {
@@ -634,7 +635,7 @@ namespace Time.ViewModels.PersonSection
                     default:
                         await DataErrorView.Show(async () =>
                         {
-                            await this.HandleNfcScan(arg);
+                            await this.HandleNfcScan(scannedValue);
                         });
                         break;
                 }
