@@ -382,8 +382,8 @@ namespace Time.ViewModels.Popups
 
         /// <summary>
         /// Asks the paging service whether the item at this index calls for the next page; null
-        /// means no request is needed. The result goes to the list of the selected tab, and to
-        /// Search when no tab flag is set.
+        /// means no request is needed. The result goes to Search while searching, otherwise to the
+        /// list of the selected tab, and to Search when no tab flag is set.
         /// </summary>
         private async Task ItemAppearing(TemplateCodeProject site)
         {
@@ -395,7 +395,11 @@ namespace Time.ViewModels.Popups
                     return;
                 }
                 IsBusy = true;
-                if (allSelected)
+                if (IsSearching)
+                {
+                    await PostCodes(pagedRequest, List.Search);
+                }
+                else if (allSelected)
                 {
                     await PostCodes(pagedRequest, List.All);
                 }
