@@ -305,6 +305,7 @@ namespace Time.ViewModels.Popups
         private async Task LoadAllSites()
         {
             IsBusy = true;
+            AllSites.Clear();
             var pagedRequest = pagedRequestService.SetInitialRequest(new SiteSearchRequest
             {
                 SortOrder = SortOrder.ALPHABETICAL
@@ -375,9 +376,13 @@ namespace Time.ViewModels.Popups
                     return;
                 }
                 IsBusy = true;
-                // The target list follows the tab flags in this order: All, Nearby, Recent, then
-                // Search when none is set.
-                if (allSelected)
+                // While searching the target list is Search; otherwise it follows the tab flags in
+                // this order: All, Nearby, Recent, then Search when none is set.
+                if (IsSearching)
+                {
+                    await PostSites(pagedRequest, List.Search);
+                }
+                else if (allSelected)
                 {
                     await PostSites(pagedRequest, List.All);
                 }
