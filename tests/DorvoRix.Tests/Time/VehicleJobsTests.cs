@@ -7,6 +7,7 @@ using Rg.Plugins.Popup.Services;
 using Time.Database.Daos;
 using Time.Models;
 using Time.ViewModels;
+using Time.ViewModels.StatusSelection;
 using Time.ViewModels.VehicleSection;
 using Time.Views.Popups;
 using Time.Views.VehicleSection;
@@ -136,6 +137,51 @@ namespace DorvoRix.Tests.Time
             Eventually(() => overview.Drivers.Any(d => d.PersonId == Bram && d.IsDriver), "Bram drives");
             Assert.True(StoredDriver(Bram));
             Assert.False(StoredDriver(Anna));
+        }
+
+        [Fact]
+        public void DrivingStatusOfTheOtherOneMakesThemTheOnlyDriver()
+        {
+            var overview = VanWithAnnaAndBram();
+            overview.DeSelectAllCommand.Execute(null);
+            overview.Drivers.First(d => d.PersonId == Anna).IsSelected = true;
+            overview.DriverSelectedCommand.Execute(overview.Drivers.First());
+            overview.ChangeDriverCommand.Execute(null);
+            Eventually(() => StoredDriver(Anna), "Anna drives");
+            Session.SelectedPersons.Clear();
+            Session.SelectedPersons.Add(Session.DriverList.First(d => d.PersonId == Bram));
+
+            var drive = Details("Drive");
+            drive.IsDriverSelected = "True";
+            drive.ConfirmStatusCommand.Execute(null);
+
+            Eventually(() => StoredDriver(Bram), "Bram drives");
+            Assert.False(StoredDriver(Anna));
+            Assert.Equal(new long?[] { Bram }, Session.DriverList.Where(d => d.IsDriver).Select(d => d.PersonId));
+        }
+
+        [Fact]
+        public void StatusChangedAwayFromEndOfDayKeepsThePersonAboard()
+        {
+            VanWithAnnaAndBram();
+            Session.SelectedPersons.Clear();
+            Session.SelectedPersons.Add(Session.DriverList.First(d => d.PersonId == Bram));
+            var details = Details("End of day");
+
+            details.ChangeStatusCommand.Execute(null);
+            Eventually(() => Shell.Current.CurrentPage?.BindingContext is SetStatusViewModel, "the statuses open");
+            var statuses = (SetStatusViewModel)Shell.Current.CurrentPage.BindingContext;
+            statuses.OnAppearing();
+            Eventually(() => statuses.Statuses.Any(s => s.StatusDescription == "Break") && !statuses.IsBusy, "the statuses load");
+            statuses.ItemSelectedCommand.Execute(statuses.Statuses.First(s => s.StatusDescription == "Break"));
+            Eventually(() => Session.SelectedStatus?.StatusDescription == "Break" && !(Shell.Current.CurrentPage?.BindingContext is SetStatusViewModel), "Break is chosen");
+            details.OnAppearing();
+            Eventually(() => !details.IsBusy, "the details of Break load");
+            details.ConfirmStatusCommand.Execute(null);
+
+            Eventually(() => Gateway.GetTimeCurrentState(Bram).Result.Item2.LastIdentifications.OrderBy(i => i.IdentificationTimestamp).Last().Status == 4, "Bram's break is posted");
+            Eventually(() => Session.SelectedStatus == null, "the break is confirmed");
+            Assert.Equal(new long[] { Anna, Bram }, new DriverDao().SelectDrivers(201, true).Result.Select(d => d.PersonId));
         }
 
         [Fact]

@@ -53,6 +53,9 @@ namespace Time.ViewModels.StatusSelection
         private long? selectedDriver;
         private bool leavingVehicle = false;
         private bool driverIsLeaving = false;
+        // The leaving flags the page was opened with, which a change of status keeps.
+        private bool leavingVehicleOnOpen;
+        private bool driverIsLeavingOnOpen;
         private bool suggestingStatus = false;
         private string setSelectedStatus;
         private string statusColor;
@@ -88,13 +91,13 @@ namespace Time.ViewModels.StatusSelection
         public bool QPLeavingVehicle
         {
             get => LeavingVehicle;
-            set => LeavingVehicle = value;
+            set => LeavingVehicle = leavingVehicleOnOpen = value;
         }
 
         public bool QPDriverIsLeaving
         {
             get => DriverIsLeaving;
-            set => DriverIsLeaving = value;
+            set => DriverIsLeaving = driverIsLeavingOnOpen = value;
         }
 
         public bool QPSuggesting
@@ -120,12 +123,12 @@ namespace Time.ViewModels.StatusSelection
                     if (long.TryParse(value, out long parsedVal))
                     {
                         SetProperty(ref selectedDriver, parsedVal, nameof(QPSelectedDriver));
-                        // Parsing a driver id restarts the confirmation on a background task. With
+                        // Parsing a driver id restarts the confirmation on the main thread. With
                         // selectedDriver set, IsNotMobilityOrKnownDriver marks that person as
                         // DRIVER and everyone else as PASSENGER, instead of opening driver
                         // selection again. A null or unparsable value only clears the driver and
                         // does not restart anything.
-                        Task.Run(async () => await OnConfirmStatus());
+                        MainThread.BeginInvokeOnMainThread(async () => await OnConfirmStatus());
                     }
                     else
                     {
@@ -398,11 +401,15 @@ namespace Time.ViewModels.StatusSelection
         }
 
         /// <summary>
-        /// Reset so the details for the newly picked status are loaded on the next appearance.
+        /// Reset so the details for the newly picked status are loaded on the next appearance. The
+        /// leaving flags go back to those the page was opened with, dropping any that a vehicle
+        /// logout status set.
         /// </summary>
         private async Task OnChangeStatusCommand()
         {
             init = true;
+            LeavingVehicle = leavingVehicleOnOpen;
+            DriverIsLeaving = driverIsLeavingOnOpen;
             await Shell.Current.GoToAsync($"SetStatusView?{nameof(SetStatusViewModel.QPGoBack)}={true}");
         }
 
@@ -532,6 +539,11 @@ namespace Time.ViewModels.StatusSelection
 
         private async Task OnConfirmStatus()
         {
+            if (Status == null)
+            {
+                return;
+            }
+
             // A required code blocks the confirmation before any server call.
             if (Status.CodeBehavior == CodeBehavior.REQUIRED && SelectedCodeProject == null)
             {
@@ -715,7 +727,7 @@ namespace Time.ViewModels.StatusSelection
                     }
                 }
 
-                if (timeIdentifications != null)
+                if (timeIdentifications.Count > 0)
                 {
                     if (session.SelectedStatus.Editing)
                     {
@@ -1223,11 +1235,12 @@ namespace Time.ViewModels.StatusSelection
 
                                 if (Status.Mobility)
                                 {
-                                    // A stored driver flag on this same person is cleared and
-                                    // saved, then set again from the returned role.
+                                    // When this person becomes the driver, a stored driver flag on
+                                    // another person is cleared and saved. This person's flag is
+                                    // then set from the returned role.
                                     var oldDriver = drivers.Where(x => x.IsDriver).FirstOrDefault();
 
-                                    if (oldDriver != null && oldDriver.PersonId == driver.PersonId)
+                                    if (oldDriver != null && oldDriver.PersonId != driver.PersonId && item.RoleType == PersonRoleType.DRIVER)
                                     {
                                         oldDriver.IsDriver = false;
                                         await driverDao.Update(oldDriver);
@@ -1258,7 +1271,7 @@ namespace Time.ViewModels.StatusSelection
                                     // The same driver-flag handling is applied to the in-memory
                                     // driver list.
                                     var oldDriver = session.DriverList.Where(x => x.IsDriver).FirstOrDefault();
-                                    if (oldDriver != null && oldDriver.PersonId == found.PersonId)
+                                    if (oldDriver != null && oldDriver.PersonId != found.PersonId && item.RoleType == PersonRoleType.DRIVER)
                                     {
                                         oldDriver.IsDriver = false;
                                     }
