@@ -394,8 +394,8 @@ namespace Time.ViewModels.VehicleSection
                 if (cachedItem == null)
                 {
                     // The placeholder is added before the request returns, so later calls, such as
-                    // after each page load, do not request this id again even if no picture
-                    // arrives.
+                    // after each page load, do not request this id again even if a successful
+                    // batch brings no picture for it.
                     session.Avatars.Add(new AvatarModel { Id = item.Id });
                     request.EntityIds.Add(item.Id);
                 }
@@ -419,10 +419,25 @@ namespace Time.ViewModels.VehicleSection
             {
                 var result = await gateway.PostEntityAvatarsBatch(request);
 
+                if (!result.Item1.Success || result.Item2?.EntityAvatars == null)
+                {
+                    foreach (var id in request.EntityIds)
+                    {
+                        var placeholder = session.Avatars.FirstOrDefault(avatar => avatar.Id == id);
+                        if (placeholder != null)
+                        {
+                            session.Avatars.Remove(placeholder);
+                        }
+                    }
+
+                    IsBusy = false;
+                    return;
+                }
+
                 // Each returned avatar updates both the session cache and the visible row. An
                 // entry with no Data leaves the row without a picture, but its placeholder remains
                 // in the cache.
-                foreach (var item in result.Item2?.EntityAvatars ?? new List<EntityAvatarMo>())
+                foreach (var item in result.Item2.EntityAvatars)
                 {
                     var cachedItem = session.Avatars.FirstOrDefault(avatar => avatar.Id == item.EntityId);
 
