@@ -469,6 +469,7 @@ namespace Time.ViewModels.VehicleSection
             // indicator for this scan too early.
             cancelToken?.Cancel();
             IsNFCScanning = true;
+            var scannedValue = arg;
             arg = NfcHelper.Reverse(arg);
             var (response, data) = await gateway.PostPersonsScan(new EntityScanRequest
             {
@@ -592,9 +593,9 @@ namespace Time.ViewModels.VehicleSection
                 }
                 else
                 {
-                    // The retry passes the already reversed value back in, so it is reversed again
+                    // The retry passes the original scanned value back in, so it is reversed once
                     // on the next attempt.
-                    await DataErrorView.Show(async () => await HandleNfcScan(arg));
+                    await DataErrorView.Show(async () => await HandleNfcScan(scannedValue));
                 }
             }
 
@@ -822,11 +823,12 @@ namespace Time.ViewModels.VehicleSection
                     VehicleEmpty = Drivers.Count <= 0;
                 });
                 // A badge that opened the app is processed once, after the list is loaded. It is
-                // cleared afterwards so it is not handled again.
+                // cleared first so it is not handled again.
                 if (session.OpenWithNfcValue != null)
                 {
-                    await HandleNfcScan(session.OpenWithNfcValue);
+                    var openNfcValue = session.OpenWithNfcValue;
                     session.OpenWithNfcValue = null;
+                    await HandleNfcScan(openNfcValue);
                 }
                 if (Shell.Current is AppShell appShell)
                 {
