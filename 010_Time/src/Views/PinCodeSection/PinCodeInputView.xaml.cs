@@ -26,7 +26,7 @@ namespace Time.Views.PinCodeSection
 
 		protected override void SetupLandscapeLayout()
 		{
-			base.SetupPortraitLayout();
+			base.SetupLandscapeLayout();
 
 			if (SLMain != null)
 				SLMain.Orientation = Xamarin.Forms.StackOrientation.Horizontal;
