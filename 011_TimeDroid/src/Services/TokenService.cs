@@ -13,7 +13,14 @@ public class TokenService : ITokenService
 {
 	public async void DeleteToken()
 	{
-		await FirebaseMessaging.Instance.DeleteToken();
+		try
+		{
+			await FirebaseMessaging.Instance.DeleteToken();
+		}
+		catch (System.Exception ex)
+		{
+			Android.Util.Log.Warn(nameof(TokenService), ex.ToString());
+		}
 	}
 
 	public async Task<string> GetToken()
@@ -24,11 +31,25 @@ public class TokenService : ITokenService
 
 	public async void SubscribeToTopic(string topic)
 	{
-		await FirebaseMessaging.Instance.SubscribeToTopic(topic);
+		try
+		{
+			await FirebaseMessaging.Instance.SubscribeToTopic(topic);
+		}
+		catch (System.Exception ex)
+		{
+			Android.Util.Log.Warn(nameof(TokenService), ex.ToString());
+		}
 	}
 
 	public async void UnsubscribeFromTopic(string topic)
 	{
-		await FirebaseMessaging.Instance.UnsubscribeFromTopic(topic);
+		try
+		{
+			await FirebaseMessaging.Instance.UnsubscribeFromTopic(topic);
+		}
+		catch (System.Exception ex)
+		{
+			Android.Util.Log.Warn(nameof(TokenService), ex.ToString());
+		}
 	}
 }
