@@ -425,7 +425,8 @@ namespace Time.ViewModels.PersonSection
             cancelToken?.Cancel();
             IsNFCScanning = true;
 
-            // Lookups, the retry and session.NfcValue all use the reversed value.
+            // Lookups and session.NfcValue use the reversed value; the retry passes the scanned one.
+            var scannedValue = value;
             value = NfcHelper.Reverse(value);
 
             var response = await gateway.PostPersonsScan(new EntityScanRequest { Identifier = value, ScanType = AssetInfoScanType.NFC });
@@ -552,7 +553,7 @@ namespace Time.ViewModels.PersonSection
                 }
                 else
                 {
-                    await DataErrorView.Show(async () => await HandleNfcScan(value));
+                    await DataErrorView.Show(async () => await HandleNfcScan(scannedValue));
                 }
             }
 

@@ -122,6 +122,7 @@ namespace Time.ViewModels.TimeClockSection
         {
             // The raw NFC value is reversed before lookup, so identifiers stored by the backend
             // are expected in the reversed order.
+            var scannedValue = arg;
             arg = NfcHelper.Reverse(arg);
             
             var req = new EntityScanRequest
@@ -225,8 +226,8 @@ namespace Time.ViewModels.TimeClockSection
                 else
                 {
                     // Retrying after the connection returns re-runs the whole scan with the
-                    // already reversed value, and HandleNfcScan reverses it again on entry.
-                    Action act = async () => { await HandleNfcScan(arg); };
+                    // scanned value, which HandleNfcScan reverses once on entry.
+                    Action act = async () => { await HandleNfcScan(scannedValue); };
                     await PopupNavigation.Instance.PushAsync(new NoInternetView(act), true);
                 }
             }
