@@ -67,9 +67,12 @@ public LocationScanBaseViewModel(
 
   
             // NFC and DataWedge scans are only listened for while the page is visible; QR scans
-            // stay subscribed from the constructor on.
+            // stay subscribed from the constructor on. Removing before adding keeps a single
+            // subscription when OnAppearing runs more than once without OnDisappearing in between.
+            NFCScanEventHandler -= nfcScanResultHandler;
             NFCScanEventHandler += nfcScanResultHandler;
             
+            MessagingCenter.Unsubscribe<string>(this, "DataWedge");
             MessagingCenter.Subscribe<string>(this, "DataWedge", (value) =>
             {
                 HardwareScan(value);
