@@ -16,22 +16,17 @@ namespace Eco.Views.CustomViews
         #region Private Fields
 
         /// <summary>
-        /// These belong to this view so its pin handlers can reach them. They refer to this view
-        /// and its trip.
+        /// The whole-trip region saved at the last data change, for the pin handlers to return to.
         /// </summary>
-        CustomMap map;
         double DistanceZoom = 0;
         double FinalLat = 0;
         double FinalLon = 0;
-        MapWithUnitDataView view;
         #endregion
 
         #region Constructor
         public MapWithUnitDataView()
         {
             InitializeComponent();
-            map = MarkerMap;
-            view = this;
         }
         #endregion
 
@@ -208,7 +203,7 @@ namespace Eco.Views.CustomViews
         {
             var customPin = (CustomPin)sender;
             e.HideInfoWindow = true;
-            map.MoveToRegion(MapSpan.FromCenterAndRadius(new Position(FinalLat, FinalLon), Distance.FromKilometers(DistanceZoom)));
+            MarkerMap.MoveToRegion(MapSpan.FromCenterAndRadius(new Position(FinalLat, FinalLon), Distance.FromKilometers(DistanceZoom)));
         }
 
         /// <summary>
@@ -219,8 +214,8 @@ namespace Eco.Views.CustomViews
         private void Pin_Clicked(object sender, EventArgs e)
         {
             var customPin = (CustomPin)sender;
-            view.PinClickedCommand.Execute(customPin.Name);
-            map.MoveToRegion(MapSpan.FromCenterAndRadius(new Position(customPin.Position.Latitude, customPin.Position.Longitude), Distance.FromKilometers(0.7)));
+            PinClickedCommand.Execute(customPin.Name);
+            MarkerMap.MoveToRegion(MapSpan.FromCenterAndRadius(new Position(customPin.Position.Latitude, customPin.Position.Longitude), Distance.FromKilometers(0.7)));
         }
         #endregion
     }
