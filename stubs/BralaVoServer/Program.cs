@@ -1,4 +1,4 @@
-// Stand-in for the BralaVo REST back end that DorvoRix.BralaVo (009_DorvoRixBralaVo) talks to.
+// Stand-in for the BralaVo REST back end that DorvoRix.BralaVo (DorvoRix.BralaVo) talks to.
 // The real back end can't be had here, so this ASP.NET Core minimal API answers the calls the
 // apps (Time, Eco, Enrollment) make, with the same wire protocol: OAuth-style sign-in on
 // oauth/token and login-options (Basic client id and secret), bearer tokens that expire so the

@@ -1,4 +1,4 @@
-// Stands in for Time's Android head (011_TimeDroid): the DependencyService services it would register, and
+// Stands in for Time's Android head (Time.Droid): the DependencyService services it would register, and
 // its push messaging service.
 using System;
 using System.Collections.Generic;
