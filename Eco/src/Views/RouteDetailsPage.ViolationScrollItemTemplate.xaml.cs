@@ -6,7 +6,7 @@ namespace Eco.Views
 {
     public partial class RouteDetailsPage : ContentPage
     {
-        private sealed partial class j
+        private sealed partial class ViolationScrollItemTemplate
         {
             internal RouteDetailsPage root;
 

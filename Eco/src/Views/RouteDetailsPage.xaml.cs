@@ -25,7 +25,7 @@ namespace Eco.Views
         {
             InitializeComponent();
             ViolationList.ItemTemplate = CreateViolationTemplate();
-            BindableLayout.SetItemTemplate(SLScroll, new DataTemplate(() => new j { root = this }.LoadDataTemplate()));
+            BindableLayout.SetItemTemplate(SLScroll, new DataTemplate(() => new ViolationScrollItemTemplate { root = this }.LoadDataTemplate()));
             // MapDatas and EcoScores are static and read only here, so they must be set before the
             // page is constructed.
             BindingContext = viewModel = new RouteDetailsPageViewModel(MapDatas,EcoScores);

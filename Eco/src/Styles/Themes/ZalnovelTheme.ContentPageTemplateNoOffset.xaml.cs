@@ -8,7 +8,7 @@ namespace Eco.Styles.Themes
 {
     public partial class ZalnovelTheme : ResourceDictionary
     {
-        private sealed partial class br
+        private sealed partial class ContentPageTemplateNoOffsetLoader
         {
             internal object[] parentValues;
 

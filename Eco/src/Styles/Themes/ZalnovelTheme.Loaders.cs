@@ -5,7 +5,7 @@ namespace Eco.Styles.Themes
         /// <summary>
         /// Loader of "ContentPageTemplate": the bordered page of LoadPageBorderTemplate.
         /// </summary>
-        private sealed class bp
+        private sealed class ContentPageTemplateLoader
         {
             internal object[] parentValues;
 
@@ -20,7 +20,7 @@ namespace Eco.Styles.Themes
         /// <summary>
         /// Loader of "PopupPageTemplate": the border strips around the padded content grid.
         /// </summary>
-        private sealed class bq
+        private sealed class PopupPageTemplateLoader
         {
             internal object[] parentValues;
 
@@ -35,7 +35,7 @@ namespace Eco.Styles.Themes
         /// <summary>
         /// Loader of "ContentPageTemplateWithOffset": borders, subtitle and the padded content.
         /// </summary>
-        private sealed class bs
+        private sealed class ContentPageTemplateWithOffsetLoader
         {
             internal object[] parentValues;
 
@@ -51,7 +51,7 @@ namespace Eco.Styles.Themes
         /// Loader of "ContentPageTemplateFull": the content on the secondary background inside the
         /// borders.
         /// </summary>
-        private sealed class bt
+        private sealed class ContentPageTemplateFullLoader
         {
             internal object[] parentValues;
 
@@ -66,7 +66,7 @@ namespace Eco.Styles.Themes
         /// <summary>
         /// Loader of "ContentPageTemplatePopups": the content presenter at the bottom.
         /// </summary>
-        private sealed class bu
+        private sealed class ContentPageTemplatePopupsLoader
         {
             internal object[] parentValues;
 

@@ -3,7 +3,7 @@ using Xamarin.Forms.Xaml;
 
 namespace Eco.Views.Templates {
 	public partial class MovingTemplate : ViewCell {
-		private sealed partial class k {
+		private sealed partial class IdleMomentTemplate {
 			internal object[] parentValues;
 
 			internal object LoadDataTemplate () {

@@ -11,7 +11,7 @@ namespace Eco.Views.Templates
         public MovingTemplate()
         {
             InitializeComponent();
-            BindableLayout.SetItemTemplate(IdleMomentsList, new DataTemplate(() => new k().LoadDataTemplate()));
+            BindableLayout.SetItemTemplate(IdleMomentsList, new DataTemplate(() => new IdleMomentTemplate().LoadDataTemplate()));
         }
 
         /// <summary>

@@ -9,7 +9,7 @@ namespace Eco.Views.Templates
         /// coordinates, never both. Both address and coordinate blocks bind visibility to
         /// Addresses[0] through opposite converters, so the two must stay paired.
         /// </summary>
-        StackLayout ApartOfMeal()
+        StackLayout CreateIdleMomentRow()
         {
             // Every time part binds to From or To and formats with D2, so 9:05 shows as "09:05"
             // instead of "9:5". MinimumWidthRequest 30 keeps the hour and minute columns from

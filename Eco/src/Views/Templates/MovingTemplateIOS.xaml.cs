@@ -10,7 +10,7 @@ namespace Eco.Views.Templates
         public MovingTemplateIOS()
         {
             InitializeComponent();
-            BindableLayout.SetItemTemplate(IdleMomentsList, new DataTemplate(ApartOfMeal));
+            BindableLayout.SetItemTemplate(IdleMomentsList, new DataTemplate(CreateIdleMomentRow));
         }      
 
         /// <summary>

@@ -6,7 +6,7 @@ namespace Time.Styles.Themes
 {
 	public partial class ZalnovelTheme : ResourceDictionary
 	{
-		private sealed partial class tm
+		private sealed partial class SubtitledBorderTemplate
 		{
 			internal object[] parentValues;
 

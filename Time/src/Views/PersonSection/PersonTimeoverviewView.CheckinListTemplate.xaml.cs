@@ -5,7 +5,7 @@ namespace Time.Views.PersonSection
 {
 	public partial class PersonTimeoverviewView : global::DorvoRix.Views.Base.PreferredOrientationContentPage
 	{
-		private sealed partial class af
+		private sealed partial class CheckinListTemplate
 		{
 			internal object[] parentValues;
 

@@ -16,7 +16,7 @@ namespace Time.Views.PersonSection
             InitializeComponent();
             TimelineList.ItemTemplate = new DataTemplate(CreateTimeEntryCell);
             TotalList.ItemTemplate = CreateStatusItemTemplate();
-            CheckinList.ItemTemplate = new DataTemplate(new af { parentValues = new object[] { this } }.LoadDataTemplate);
+            CheckinList.ItemTemplate = new DataTemplate(new CheckinListTemplate { parentValues = new object[] { this } }.LoadDataTemplate);
             BindingContext = new PersonTimeoverviewViewModel();
         }
 

@@ -17,7 +17,7 @@ namespace Time.Views.Popups
         /// Loader of the project list's rows, as InitializeComponent creates it; the row itself is
         /// CreateCodeTemplate's.
         /// </summary>
-        private sealed class v
+        private sealed class CodeTemplateLoader
         {
             internal SelectCodeView root;
             internal object[] parentValues;

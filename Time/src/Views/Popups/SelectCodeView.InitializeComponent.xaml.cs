@@ -204,7 +204,7 @@ namespace Time.Views.Popups
             };
             projectList.SetBinding(ItemsView<Cell>.ItemsSourceProperty, "Projects");
 
-            var templateLoader = new v { root = this };
+            var templateLoader = new CodeTemplateLoader { root = this };
             var itemTemplate = new DataTemplate(templateLoader.LoadDataTemplate);
             templateLoader.parentValues = new object[] { itemTemplate, projectList, contentStack, mainStack, pageLayout, this };
             projectList.ItemTemplate = itemTemplate;
