@@ -34,7 +34,7 @@ namespace Eco.Views
 
         void jumpToMap(RouteDetailsPageViewModel sender, int arg)
         {
-            var map = ((CustomViews.MapWithUnitDataView)this.FindByName<CustomViews.MapWithUnitDataView>("MapView")).FindByName<Xamarin.Forms.Maps.Map>("MarkerMap");
+            var map = this.FindByName<CustomViews.MapWithUnitDataView>("MapView").FindByName<Xamarin.Forms.Maps.Map>("MarkerMap");
             // An index past the last pin is ignored, so the map keeps its current region.
             if (arg < map.Pins.Count)
             {

@@ -274,7 +274,7 @@ namespace Eco.Views
             {
                 // Calls the markup extension directly with no service provider. This works only as
                 // long as ProvideValue does not need one.
-                return ((Xamarin.Forms.Xaml.IMarkupExtension)new TranslateExtension { Text = key }).ProvideValue(null);
+                return new TranslateExtension { Text = key }.ProvideValue(null);
             }
         }
     }

@@ -125,7 +125,7 @@ namespace Enrollment.Extensions
                 CustomFieldTypeMo.UNIT => GetDefaultValueForEntityEntry(field),
                 CustomFieldTypeMo.PERSON => GetDefaultValueForEntityEntry(field),
                 CustomFieldTypeMo.LOCATION => GetDefaultValueForEntityEntry(field),
-                CustomFieldTypeMo.MULTI_SELECT => string.IsNullOrEmpty(field.Value) ? value : (object)JsonConvert.DeserializeObject<ICollection<object>>(field.Value),
+                CustomFieldTypeMo.MULTI_SELECT => string.IsNullOrEmpty(field.Value) ? value : JsonConvert.DeserializeObject<ICollection<object>>(field.Value),
                 _ => value
             };
         }

@@ -113,7 +113,7 @@ namespace Eco.Views.CustomViews
             var converter = new LayoutOptionsConverter();
             LayoutOptions value = (LayoutOptions)converter.ConvertFromInvariantString((string)newValue);
 
-            control.scoreFrame.HorizontalOptions = (LayoutOptions)value;
+            control.scoreFrame.HorizontalOptions = value;
         }
 
         public static readonly BindableProperty fontSizeLabelProperty = BindableProperty.Create(

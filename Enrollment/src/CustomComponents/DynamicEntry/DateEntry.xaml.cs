@@ -37,7 +37,7 @@ namespace Enrollment.CustomComponents.DynamicEntry
             // Only a long default fills the pickers; any other type leaves the date empty.
             if (defaultValue is long value)
             {
-                DateTime localDate = DateTimeConverter.ToDateTime((long)value).ToLocalTime();
+                DateTime localDate = DateTimeConverter.ToDateTime(value).ToLocalTime();
                 this.DatePicker.NullableDate = localDate;
                 this.TimePicker.Time = localDate.TimeOfDay;
             }

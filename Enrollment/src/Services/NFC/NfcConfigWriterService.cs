@@ -338,7 +338,7 @@ namespace Enrollment.Services.NFC
             List<int> mtemp = new List<int>();
             foreach (byte rb in responseData)
             {
-                mtemp.Add((int)rb & 0xFF);
+                mtemp.Add(rb & 0xFF);
             }
 
             Log("NFC---------------------------- RESPONSE data: " + string.Join(" - ", mtemp));

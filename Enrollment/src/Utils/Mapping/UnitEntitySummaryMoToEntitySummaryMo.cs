@@ -16,8 +16,8 @@ namespace Enrollment.Utils.Mapping
 
 			// Casting to the base type reads its Id and Description even where the derived type
 			// declares members of the same name.
-			to.Id = ((EntitySummaryMo)from).Id;
-			to.Description = ((EntitySummaryMo)from).Description;
+			to.Id = from.Id;
+			to.Description = from.Description;
 
 			return to;
 		}

@@ -154,7 +154,7 @@ namespace Enrollment.ViewModels.Shared
                     var scanResults = new List<BleScanResult>();
                     // Devices without advertisement records are skipped, since all matching below
                     // works on the record bytes.
-                    foreach (var device in deviceInfos.Where(d => d != null && (d as IDevice).AdvertisementRecords != null && (d as IDevice).AdvertisementRecords.Count > 0).Select(d => d as IDevice))
+                    foreach (var device in deviceInfos.Where(d => d != null && d.AdvertisementRecords != null && d.AdvertisementRecords.Count > 0))
                     {
                         // All records are joined into one uppercase hex string, two characters per
                         // byte, so prefixes can be matched across record boundaries.

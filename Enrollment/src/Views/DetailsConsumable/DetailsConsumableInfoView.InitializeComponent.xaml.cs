@@ -343,7 +343,7 @@ namespace Enrollment.Views.DetailsConsumable
         {
             // Calls the translate markup extension directly, with no service provider, to get the
             // localized text for a key in code.
-            return (string)((IMarkupExtension)new TranslateExtension { Text = key }).ProvideValue(null);
+            return (string)new TranslateExtension { Text = key }.ProvideValue(null);
         }
 
         /// <summary>

@@ -244,7 +244,7 @@ namespace Enrollment.Views.SearchEntity
         /// </summary>
         private static string Translate(string key)
         {
-            return (string)((Xamarin.Forms.Xaml.IMarkupExtension)new DorvoRix.Styles.TranslateExtension { Text = key }).ProvideValue(null);
+            return (string)new DorvoRix.Styles.TranslateExtension { Text = key }.ProvideValue(null);
         }
     }
 }

@@ -127,7 +127,7 @@ namespace Time.Views.PersonSection
             // shows as blank instead of the "noAdvStatus" text.
             descriptionLabel.SetBinding(Label.TextProperty, new Binding("StatusDescription")
             {
-                TargetNullValue = ((IMarkupExtension)new TranslateExtension { Text = "noAdvStatus" }).ProvideValue(null)
+                TargetNullValue = new TranslateExtension { Text = "noAdvStatus" }.ProvideValue(null)
             });
             statusRow.Children.Add(descriptionLabel);
 

@@ -282,7 +282,7 @@ namespace Time.Views.Popups
         {
             // No service provider is passed, so the text is resolved once here and stays fixed if
             // the language changes later.
-            return (string)((IMarkupExtension)new TranslateExtension { Text = key }).ProvideValue(null);
+            return (string)new TranslateExtension { Text = key }.ProvideValue(null);
         }
 
         private static TapGestureRecognizer CreateTap(string commandPath)

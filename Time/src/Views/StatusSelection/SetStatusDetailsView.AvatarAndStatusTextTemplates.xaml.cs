@@ -96,7 +96,7 @@ namespace Time.Views.StatusSelection
         {
             // ProvideValue is called with a null service provider, so the extension must not need
             // one.
-            return ((IMarkupExtension)new TranslateExtension { Text = key }).ProvideValue(null);
+            return new TranslateExtension { Text = key }.ProvideValue(null);
         }
     }
 }

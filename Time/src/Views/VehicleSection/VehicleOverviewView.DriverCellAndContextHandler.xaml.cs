@@ -154,7 +154,7 @@ namespace Time.Views.VehicleSection
             // step with the warning icon trigger above.
             statusLabel.SetBinding(Label.TextProperty, new Binding("Status.StatusDescription")
             {
-                TargetNullValue = ((IMarkupExtension)new DorvoRix.Styles.TranslateExtension { Text = "noStatus" }).ProvideValue(null)
+                TargetNullValue = new DorvoRix.Styles.TranslateExtension { Text = "noStatus" }.ProvideValue(null)
             });
             statusLabel.Padding = new Thickness(0);
             statusLine.Children.Add(statusLabel);
