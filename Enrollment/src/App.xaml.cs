@@ -373,9 +373,9 @@ namespace Enrollment
             {
                 SecureStorage.Remove("token");
 
-                // The handler is synchronous, so navigation runs on a separate task instead of
+                // The handler is synchronous, so navigation is queued on the main thread instead of
                 // being awaited here.
-                Task.Run(async () =>
+                MainThread.BeginInvokeOnMainThread(async () =>
                 {
                     await GoToLogin();
                 });
