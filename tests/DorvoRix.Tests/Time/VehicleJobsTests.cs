@@ -79,6 +79,20 @@ namespace DorvoRix.Tests.Time
             return Overview(AnnaBadge, BramBadge);
         }
 
+        /// <summary>
+        /// Boards Anna and Bram and makes Anna, selected alone, the driver.
+        /// </summary>
+        private static VehicleOverviewViewModel VanDrivenByAnna()
+        {
+            var overview = VanWithAnnaAndBram();
+            overview.DeSelectAllCommand.Execute(null);
+            overview.Drivers.First(d => d.PersonId == Anna).IsSelected = true;
+            overview.DriverSelectedCommand.Execute(overview.Drivers.First());
+            overview.ChangeDriverCommand.Execute(null);
+            Eventually(() => StoredDriver(Anna), "Anna drives");
+            return overview;
+        }
+
         internal static bool StoredDriver(long person)
         {
             return new DriverDao().SelectDrivers(201, true).Result.Single(d => d.PersonId == person).IsDriver;
@@ -142,12 +156,7 @@ namespace DorvoRix.Tests.Time
         [Fact]
         public void DrivingStatusOfTheOtherOneMakesThemTheOnlyDriver()
         {
-            var overview = VanWithAnnaAndBram();
-            overview.DeSelectAllCommand.Execute(null);
-            overview.Drivers.First(d => d.PersonId == Anna).IsSelected = true;
-            overview.DriverSelectedCommand.Execute(overview.Drivers.First());
-            overview.ChangeDriverCommand.Execute(null);
-            Eventually(() => StoredDriver(Anna), "Anna drives");
+            VanDrivenByAnna();
             Session.SelectedPersons.Clear();
             Session.SelectedPersons.Add(Session.DriverList.First(d => d.PersonId == Bram));
 
@@ -264,12 +273,7 @@ namespace DorvoRix.Tests.Time
         [Fact]
         public void DriverLeavingKeepsTheStatusAndTheRestChooseANewDriver()
         {
-            var overview = VanWithAnnaAndBram();
-            overview.DeSelectAllCommand.Execute(null);
-            overview.Drivers.First(d => d.PersonId == Anna).IsSelected = true;
-            overview.DriverSelectedCommand.Execute(overview.Drivers.First());
-            overview.ChangeDriverCommand.Execute(null);
-            Eventually(() => StoredDriver(Anna), "Anna drives");
+            var overview = VanDrivenByAnna();
 
             overview.Drivers.First(d => d.PersonId == Anna).IsSelected = true;
             overview.LeaveVehicleCommand.Execute(null);
