@@ -3,7 +3,6 @@
 namespace DorvoRix.Base.Android {
 	
 	
-	[global::System.CodeDom.Compiler.GeneratedCodeAttribute("Xamarin.Android.Build.Tasks", "12.2.8.165")]
 	public partial class Resource {
 		
 		public partial class Styleable {

@@ -11,6 +11,7 @@ using DorvoRix.BralaVo.Contracts;
 
 namespace DorvoRix.BralaVo.Contracts
 {
+    [global::Newtonsoft.Json.JsonConverterAttribute(typeof(global::DorvoRix.BralaVo.Utils.TolerantEnumConverter))]
     public enum UnitSummary
     {
         OFFLINE,

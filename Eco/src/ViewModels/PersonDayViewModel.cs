@@ -389,12 +389,12 @@ namespace Eco.ViewModels
 							}
 						}
 
-						// Min and Max throw on an empty list, so a unit whose MapData yields no
-						// points (for example a single sample) fails here.
-						var latmin = lstLatItem.Min();
-						var latmax = lstLatItem.Max();
-						var lonmin = lstLonItem.Min();
-						var lonmax = lstLonItem.Max();
+						// A unit whose MapData yields no points (for example a single sample)
+						// keeps its place in the list, with a zero zoom.
+						var latmin = lstLatItem.DefaultIfEmpty().Min();
+						var latmax = lstLatItem.DefaultIfEmpty().Max();
+						var lonmin = lstLonItem.DefaultIfEmpty().Min();
+						var lonmax = lstLonItem.DefaultIfEmpty().Max();
 
 						// Zoom centre is the middle of the bounding box, e.g. latitudes 51.0 and
 						// 51.2 give 51.1; the radius is the distance between its opposite corners.

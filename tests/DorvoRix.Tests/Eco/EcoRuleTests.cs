@@ -100,6 +100,21 @@ namespace DorvoRix.Tests.Eco
         }
 
         [Fact]
+        public void AUnitWithASingleSampleKeepsItsPlaceBesideTheRoutes()
+        {
+            var viewModel = new PersonDayViewModel(new ContentPage().Navigation);
+            viewModel.CalcMapDataItems(new List<EcoScoresMo>
+            {
+                new EcoScoresMo { UnitId = 201, UnitName = "Van", MapData = new List<DorvoRix.BralaVo.Contracts.MapData> { Sample(0, 51.00), Sample(10, 51.01), Sample(20, 51.02) } },
+                new EcoScoresMo { UnitId = 202, UnitName = "Car", MapData = new List<DorvoRix.BralaVo.Contracts.MapData> { Sample(0, 50.90) } }
+            });
+
+            Assert.Equal(new long[] { 201, 202 }, viewModel.CalculatedMapData.MapDatas.Select(u => u.UnitId));
+            Assert.Empty(viewModel.CalculatedMapData.MapDatas[1].MapDatas);
+            Assert.Equal((51.00 + 51.01) / 2, viewModel.CalculatedMapData.LatZoom, 6);
+        }
+
+        [Fact]
         public void RouteMapPinsViolationsOnlyWhenMarkersAreAsked()
         {
             UnitMapData unit = Calculate(

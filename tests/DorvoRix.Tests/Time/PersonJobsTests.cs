@@ -133,6 +133,25 @@ namespace DorvoRix.Tests.Time
         }
 
         [Fact]
+        public void RetryAfterNoPersonWasLinkedSyncsAtOnce()
+        {
+            long posted = Gateway.PostTimeIdentification(new TimeIdentificationMo
+            {
+                Status = 4,
+                IdentificationTimestamp = DateTime.Now,
+                PersonIdentificationMos = new System.Collections.Generic.List<PersonIdentificationMo> { new PersonIdentificationMo { Person = Anna } }
+            }).Result.Item2.Single().IdentificationId.Value;
+            Session.Login.RelatedPerson = null;
+            new PersonHomeViewModel().OnAppearing();
+            var noPersonLinked = CommissioningTests.Answer<NoPersonLinked>();
+
+            Session.Login.RelatedPerson = Anna;
+            noPersonLinked.ConfirmCommand.Execute(null);
+
+            Eventually(() => new TimeIdentificationDao().SelectIdentifications(Anna).Result.Any(i => i.IdentificationId == posted), "the retry syncs Anna's identifications");
+        }
+
+        [Fact]
         public void SetOwnStatusPostsItAndKeepsItHere()
         {
             Session.User.IsSelected = true;
@@ -400,6 +419,33 @@ namespace DorvoRix.Tests.Time
             Eventually(() => sites.Sites.Count == 5 && !sites.IsBusy, "the nearby sites are listed");
             Assert.Equal("Site Antwerp Harbour", sites.Sites[0].Description);
             Assert.True(sites.Sites[0].Distance < sites.Sites[1].Distance);
+        }
+
+        [Fact]
+        public void NearbySitesPageOnAfterTheAllTabWasOpened()
+        {
+            Geolocation.SetPosition(51.2639, 4.40);
+            var pager = global::Time.App.ServiceProvider.GetRequiredService<global::Time.Services.IPagedRequestService<SiteSearchRequest>>();
+            pager.PageSize = 4;
+            try
+            {
+                var sites = new global::Time.ViewModels.Popups.SelectSiteViewModel(site => { });
+                sites.OnAppearing();
+                Eventually(() => sites.Sites.Count == 4 && !sites.IsBusy && sites.NonVisibleTab == global::Time.ViewModels.Popups.List.Recent, "the first nearby page is listed");
+                var nearby = sites.Sites;
+                sites.AllSelectedCommand.Execute(null);
+                Eventually(() => sites.Sites != nearby && sites.Sites.Count == 4, "the first page of all sites is listed");
+
+                sites.NearbySelectedCommand.Execute(null);
+                sites.ItemAppearingCommand.Execute(sites.Sites[3]);
+
+                Eventually(() => sites.Sites.Count == 5, "the next nearby page is added");
+                Assert.Equal(sites.Sites.OrderBy(s => s.Distance).Select(s => s.Description), sites.Sites.Select(s => s.Description));
+            }
+            finally
+            {
+                pager.PageSize = 20;
+            }
         }
 
         [Fact]

@@ -337,9 +337,13 @@ namespace Enrollment.ViewModels.SearchEntity
             {
                 if (linkResponse.Success)
                 {
-                    // This assumes TagInfoResponse is non-null. HandleScanningAsync also calls
-                    // this method when TagInfoResponse is null, and in that case a successful link
-                    // reaches this line with a null response.
+                    // A code with no tag info can still be linked, so an empty info object is
+                    // created before the local copy is marked as linked.
+                    if (scanResult.TagInfoResponse == null)
+                    {
+                        scanResult.TagInfoResponse = new TagInfoResponse();
+                    }
+
                     scanResult.TagInfoResponse.Linked = true;
                     if (this.Unit != null)
                     {

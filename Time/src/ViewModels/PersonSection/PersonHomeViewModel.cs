@@ -972,7 +972,8 @@ namespace Time.ViewModels.PersonSection
             if (session.LastSync == null || session.LastSync < DateTime.Now.AddMinutes(-5))
             {
                 // Stamped before any await, so nested or repeated calls made during this sync
-                // (CheckRelatedPerson, retries) hit the throttle instead of syncing again.
+                // (CheckRelatedPerson) hit the throttle instead of syncing again. A failed sync
+                // clears it, so its retry and the next appearance sync again.
                 session.LastSync = DateTime.Now;
 
                 await CheckRelatedPerson();
@@ -1016,7 +1017,7 @@ namespace Time.ViewModels.PersonSection
                                         {
                                             if (person.Person != null)
                                             {
-                                                identification.PersonId = session.Login.RelatedPerson;
+                                                identification.PersonId = person.Person;
                                                 await timeIdentificationDao.Insert(identification);
                                             }
                                         }
@@ -1046,6 +1047,8 @@ namespace Time.ViewModels.PersonSection
                     }
                     else
                     {
+                        session.LastSync = null;
+
                         // Failures are told apart by the reason phrase in the response body. A
                         // security failure means no person is linked to this login.
                         if (currentState.Item1?.Content != null && currentState.Item1.Content.Contains(ReasonPhrase.ERROR_INSUFFICIENT_ENTITY_ACCESS.ToString()))
@@ -1084,6 +1087,8 @@ namespace Time.ViewModels.PersonSection
                 }
                 else
                 {
+                    session.LastSync = null;
+
                     Action retry = null;
                     retry = async () => await CheckCurrentState();
 

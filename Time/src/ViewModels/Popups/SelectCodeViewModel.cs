@@ -38,6 +38,8 @@ namespace Time.ViewModels.Popups
         private readonly ILocationService locationService;
         private readonly ISessionService session;
         private Action<TemplateCodeProject> onConfirm;
+        private ProjectCodeSearchRequest nearbyRequest;
+        private ProjectCodeSearchRequest allRequest;
         private string query;
         private int resultCount;
         private bool nearbySelected;
@@ -214,12 +216,12 @@ namespace Time.ViewModels.Popups
         }
 
         /// <summary>
-        /// Resets the paging index, since item positions from the previously shown list do not
-        /// apply to this one.
+        /// Paging goes on with the shown list's own request, since the previously shown list was
+        /// paged with another.
         /// </summary>
         private void OnNearbySelected()
         {
-            pagedRequestService.ResetMaxIndex();
+            ResumePaging(nearbyRequest);
             AllSelected = false;
             NearbySelected = true;
             RecentSelected = false;
@@ -228,7 +230,6 @@ namespace Time.ViewModels.Popups
 
         private async Task OnAllSelected()
         {
-            pagedRequestService.ResetMaxIndex();
             NearbySelected = false;
             RecentSelected = false;
             AllSelected = true;
@@ -237,6 +238,10 @@ namespace Time.ViewModels.Popups
             if (AllProjects.Count() == 0)
             {
                 await LoadAllCodes();
+            }
+            else
+            {
+                ResumePaging(allRequest);
             }
 
             Projects = AllProjects;
@@ -319,12 +324,22 @@ namespace Time.ViewModels.Popups
             onConfirm(selectedSite);
         }
 
+        /// <summary>
+        /// Hands the paged service the request that a list was paged with, at the page it reached,
+        /// so scrolling that list on fetches its own next page.
+        /// </summary>
+        private void ResumePaging(ProjectCodeSearchRequest request)
+        {
+            var pageNumber = request.PageNumber;
+            pagedRequestService.SetInitialRequest(request).PageNumber = pageNumber;
+        }
+
         private async Task LoadAllCodes()
         {
             IsBusy = true;
             // Sorted alphabetically. The coordinate is added only when a location is available;
             // otherwise the request is sent without one.
-            ProjectCodeSearchRequest pagedRequest = pagedRequestService.SetInitialRequest(new ProjectCodeSearchRequest() { SortOrder = SortOrder.ALPHABETICAL });
+            ProjectCodeSearchRequest pagedRequest = allRequest = pagedRequestService.SetInitialRequest(new ProjectCodeSearchRequest() { SortOrder = SortOrder.ALPHABETICAL });
 
             Location location = await locationService.GetGpsLocationAsync();
             if (location != null)
@@ -352,7 +367,7 @@ namespace Time.ViewModels.Popups
             if (location != null)
             {
                 NoNearby = false;
-                ProjectCodeSearchRequest pagedRequest = pagedRequestService.SetInitialRequest(new ProjectCodeSearchRequest() { SortOrder = SortOrder.DISTANCE });
+                ProjectCodeSearchRequest pagedRequest = nearbyRequest = pagedRequestService.SetInitialRequest(new ProjectCodeSearchRequest() { SortOrder = SortOrder.DISTANCE });
                 pagedRequest.Coordinate = new Coordinate
                 {
                     Latitude = location.Latitude,

@@ -34,6 +34,8 @@ namespace Time.ViewModels.Popups
         private readonly ILocationService locationService;
 
         private Action<TemplateSite> onConfirm;
+        private SiteSearchRequest nearbyRequest;
+        private SiteSearchRequest allRequest;
 
         private string query;
         public string Query
@@ -221,9 +223,8 @@ namespace Time.ViewModels.Popups
 
         private void OnNearbySelected()
         {
-            // Sites now points at a different list, so the paging position from the previous list
-            // must not carry over.
-            pagedRequestService.ResetMaxIndex();
+            // Sites now points at a different list, so paging goes on with that list's request.
+            ResumePaging(nearbyRequest);
             AllSelected = false;
             NearbySelected = true;
             RecentSelected = false;
@@ -232,7 +233,6 @@ namespace Time.ViewModels.Popups
 
         private async Task OnAllSelected()
         {
-            pagedRequestService.ResetMaxIndex();
             NearbySelected = false;
             RecentSelected = false;
             AllSelected = true;
@@ -240,6 +240,10 @@ namespace Time.ViewModels.Popups
             if (AllSites.Count() == 0)
             {
                 await LoadAllSites();
+            }
+            else
+            {
+                ResumePaging(allRequest);
             }
             Sites = AllSites;
         }
@@ -302,11 +306,21 @@ namespace Time.ViewModels.Popups
             onConfirm(selectedSite);
         }
 
+        /// <summary>
+        /// Hands the paged service the request that a list was paged with, at the page it reached,
+        /// so scrolling that list on fetches its own next page.
+        /// </summary>
+        private void ResumePaging(SiteSearchRequest request)
+        {
+            var pageNumber = request.PageNumber;
+            pagedRequestService.SetInitialRequest(request).PageNumber = pageNumber;
+        }
+
         private async Task LoadAllSites()
         {
             IsBusy = true;
             AllSites.Clear();
-            var pagedRequest = pagedRequestService.SetInitialRequest(new SiteSearchRequest
+            var pagedRequest = allRequest = pagedRequestService.SetInitialRequest(new SiteSearchRequest
             {
                 SortOrder = SortOrder.ALPHABETICAL
             });
@@ -336,7 +350,7 @@ namespace Time.ViewModels.Popups
             {
                 NoNearby = false;
 
-                var pagedRequest = pagedRequestService.SetInitialRequest(new SiteSearchRequest
+                var pagedRequest = nearbyRequest = pagedRequestService.SetInitialRequest(new SiteSearchRequest
                 {
                     SortOrder = SortOrder.DISTANCE
                 });

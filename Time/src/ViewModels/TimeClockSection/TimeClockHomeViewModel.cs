@@ -246,9 +246,10 @@ namespace Time.ViewModels.TimeClockSection
             // to this page does not replay it.
             if(session.OpenWithNfcValue != null)
             {
-                await HandleNfcScan(session.OpenWithNfcValue);
-
+                var openNfcValue = session.OpenWithNfcValue;
                 session.OpenWithNfcValue = null;
+
+                await HandleNfcScan(openNfcValue);
             }
 
             if (session.SuccesSetStatus)
