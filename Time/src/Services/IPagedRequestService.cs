@@ -30,5 +30,11 @@ namespace Time.Services
 		/// Resets the max page index so that future requests will start from the origin.
 		/// </summary>
         void ResetMaxIndex();
+
+        /// <summary>
+		/// Goes on paging with a request set earlier, from the page it reached.
+		/// </summary>
+		/// <param name="request">The request a list was paged with.</param>
+        void ResumeRequest(TPagedRequest request);
     }
 }

@@ -49,5 +49,11 @@ namespace Time.Services
         {
             currentMaxIndex = PageSize;
         }
+
+        public void ResumeRequest(TPagedRequest request)
+        {
+            currentMaxIndex = PageSize;
+            previousRequest = request;
+        }
     }
 }

@@ -221,7 +221,7 @@ namespace Time.ViewModels.Popups
         /// </summary>
         private void OnNearbySelected()
         {
-            ResumePaging(nearbyRequest);
+            pagedRequestService.ResumeRequest(nearbyRequest);
             AllSelected = false;
             NearbySelected = true;
             RecentSelected = false;
@@ -241,7 +241,7 @@ namespace Time.ViewModels.Popups
             }
             else
             {
-                ResumePaging(allRequest);
+                pagedRequestService.ResumeRequest(allRequest);
             }
 
             Projects = AllProjects;
@@ -322,16 +322,6 @@ namespace Time.ViewModels.Popups
 
             await PopupNavigation.Instance.PopAsync(true);
             onConfirm(selectedSite);
-        }
-
-        /// <summary>
-        /// Hands the paged service the request that a list was paged with, at the page it reached,
-        /// so scrolling that list on fetches its own next page.
-        /// </summary>
-        private void ResumePaging(ProjectCodeSearchRequest request)
-        {
-            var pageNumber = request.PageNumber;
-            pagedRequestService.SetInitialRequest(request).PageNumber = pageNumber;
         }
 
         private async Task LoadAllCodes()

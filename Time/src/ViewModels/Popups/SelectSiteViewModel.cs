@@ -224,7 +224,7 @@ namespace Time.ViewModels.Popups
         private void OnNearbySelected()
         {
             // Sites now points at a different list, so paging goes on with that list's request.
-            ResumePaging(nearbyRequest);
+            pagedRequestService.ResumeRequest(nearbyRequest);
             AllSelected = false;
             NearbySelected = true;
             RecentSelected = false;
@@ -243,7 +243,7 @@ namespace Time.ViewModels.Popups
             }
             else
             {
-                ResumePaging(allRequest);
+                pagedRequestService.ResumeRequest(allRequest);
             }
             Sites = AllSites;
         }
@@ -304,16 +304,6 @@ namespace Time.ViewModels.Popups
             // gone.
             await PopupNavigation.Instance.PopAsync(true);
             onConfirm(selectedSite);
-        }
-
-        /// <summary>
-        /// Hands the paged service the request that a list was paged with, at the page it reached,
-        /// so scrolling that list on fetches its own next page.
-        /// </summary>
-        private void ResumePaging(SiteSearchRequest request)
-        {
-            var pageNumber = request.PageNumber;
-            pagedRequestService.SetInitialRequest(request).PageNumber = pageNumber;
         }
 
         private async Task LoadAllSites()
